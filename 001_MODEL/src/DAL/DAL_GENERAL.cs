@@ -1,0 +1,1157 @@
+using MODEL;
+using MySql.Data.MySqlClient;
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace DAL
+{
+    public partial class DAL_GENERAL
+    {
+        public static string GUID = "";
+        public static int app_version = 317;
+        public static int new_version = 0;
+        public static string version_type = "restaurant";
+        public static int connection_type = 0;
+        public static string remote_connection_string = "";
+        public static string str_connection_string = null;
+        public static string db_name = "";
+        public static USER Entered_user = new USER();
+        public static bool finish = false;
+        public static BILL copy_bill = null;
+        public static MANFACT copy_man_patern = null;
+        public static DataTable copy_items = null;
+        public static DataTable cut_debit_items = null;
+        public static Debit copy_debit = null;
+        public static Debit copy_voucher = null;
+        public static Debit copy_Command = null;
+        public static string Token = "";
+        public static string pc_name = "";
+        public static byte[] Header_Imag = null;
+        public static SETTING_GENERAL current_settings = new SETTING_GENERAL();
+        public static SETTING_RESTURANT setting_resturant = new SETTING_RESTURANT();
+        public static DataTable dt_local_settings = null;
+        public static DataTable dt_local_size_location = null;
+        public static DataTable dt_local_shortcuts = null;
+        public static DataTable DT_MINQUNTITY = null;
+        public static DataTable DT_ENDDATE = null;
+        public static DataTable DT_REMINDER = null;
+        public static DataTable dt_setting_layout { get; set; }
+        public static DataTable dt_setting_condition { get; set; }
+        public static DataTable dt_setting_forms { get; set; }
+        public static DataTable dt_material { get; set; }
+        public static DataTable dt_accounts { get; set; }
+        public static DataTable dt_cur { get; set; }
+        public static DataTable dt_path { get; set; }
+        public static DataTable dt_help_daily = new DataTable();
+        public static DataTable DT_ONLINE_POST = null;
+        public static DataTable DT_ONLINE_FILES = null;
+        [DllImport("Rockey4ND.dll")]
+        static extern ushort Rockey(
+        ushort function,
+        out ushort handle,
+        out uint lp1,
+        out uint lp2,
+        out ushort p1,
+        out ushort p2,
+        out ushort p3,
+        out ushort p4,
+        ref byte buffer
+        );
+        static ushort RY_FIND;
+        static ushort RY_OPEN;
+        static ushort RY_READ_USERID;
+        static ushort[] m_Handle = new ushort[8];
+        /// <summary>
+        /// Replaces every numeric character with a character decoded from a two-byte UTF-8 sequence
+        /// and leaves all other characters as they are. The first byte is fixed, and the second
+        /// byte is 160 plus the digit's numeric value, so '3' uses second byte 163.
+        /// </summary>
+        public static string ConvertToArabicNumerals(string input)
+        {
+            UTF8Encoding utf8 = new UTF8Encoding();
+            Decoder decoder = utf8.GetDecoder();
+            StringBuilder output = new StringBuilder();
+            char[] charSet = new char[1];
+            byte[] byteSet = new byte[2];
+            // The first byte never changes inside the loop. Only byteSet[1] is rewritten for each
+            // digit.
+            byteSet[0] = (byte)217; byteSet[1] = (byte)144;
+            char[] ch = input.ToCharArray();
+            foreach (char c in ch)
+            {
+                // Char.IsNumber also accepts non-ASCII digits and other numeric characters.
+                // GetNumericValue maps each to its value, so an input digit that is already in the
+                // target script yields the same output character.
+                if (Char.IsNumber(c))
+                {
+                    // Convert.ToByte throws OverflowException when 160 plus the value goes past
+                    // 255. It also throws for a fractional numeric value, such as a vulgar
+                    // fraction character, because 160.5 cannot be converted.
+                    byteSet[1] = Convert.ToByte(160 + Char.GetNumericValue(c));
+                    // One shared Decoder is reused for every digit. Each call passes a complete
+                    // two-byte sequence, so no partial state carries over to the next character.
+                    int charLength = decoder.GetChars(byteSet, 0, 2, charSet, 0);
+                    output.Append(charSet[0]);
+                }
+                else
+                {
+                    output.Append(c);
+                }
+            }
+            return (output.ToString());
+        }
+        /// <summary>
+        /// Expects the date at fixed positions: year at 0-3, month at 5-6 and day at 8-9, as in a
+        /// "yyyy-MM-dd" string. A shorter input makes Substring throw ArgumentOutOfRangeException.
+        /// </summary>
+        public static string ConvertToArabicDate(string input)
+        {
+            string y = Generat_White_Char((input.Substring(0, 4)));
+            string m = Generat_White_Char((input.Substring(5, 2)));
+            string d = Generat_White_Char((input.Substring(8, 2)));
+            // The parts are reordered to day-month-year with '-' between them, whatever separator
+            // the input used.
+            return (d + '-' + m + '-' + y);
+        }
+        /// <summary>
+        /// Runs one text statement on a new connection chosen by connection_type: 0 means MySQL and
+        /// any other value means SQL Server. It returns true on success.
+        /// </summary>
+        public static bool one_op(string strSQL)
+        {
+            bool result = false;
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    MySqlCommand comm = new MySqlCommand(strSQL, conn);
+                    comm.CommandType = CommandType.Text;
+                    try
+                    {
+                        conn.Open();
+                        int affected = comm.ExecuteNonQuery();
+                        result = true;
+                    }
+                    catch (MySqlException e)
+                    {
+                        result = false;
+                        // Errors numbered 1005 are swallowed and the method returns false. Every
+                        // other database error is rethrown.
+                        if (e.Number != 1005)
+                            throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    SqlCommand comm = new SqlCommand(strSQL, conn);
+                    comm.CommandType = CommandType.Text;
+                    try
+                    {
+                        conn.Open();
+                        int affected = comm.ExecuteNonQuery();
+                        result = true;
+                    }
+                    catch (SqlException e)
+                    {
+                        result = false;
+                        if (e.Number != 1005)
+                            throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return result;
+        }
+        public static bool one_op(string strSQL, DateTime parm1, DateTime parm2)
+        {
+            bool result = false;
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    MySqlCommand comm = new MySqlCommand(strSQL, conn);
+                    comm.CommandType = CommandType.Text;
+                    try
+                    {
+                        conn.Open();
+                        MySqlParameter param = comm.Parameters.Add("@_Date_From", parm1);
+                        MySqlParameter param1 = comm.Parameters.Add("@_Date_To", parm2);
+                        int affected = comm.ExecuteNonQuery();
+                        result = true;
+                    }
+                    catch (Exception e)
+                    {
+                        result = false;
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    SqlCommand comm = new SqlCommand(strSQL, conn);
+                    comm.CommandType = CommandType.Text;
+                    try
+                    {
+                        conn.Open();
+                        SqlParameter param = comm.Parameters.Add("@_Date_From", parm1);
+                        SqlParameter param1 = comm.Parameters.Add("@_Date_To", parm2);
+
+                        int affected = comm.ExecuteNonQuery();
+                        result = true;
+                    }
+                    catch (Exception e)
+                    {
+                        result = false;
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return result;
+        }
+        public static bool one_op(string strSQL, DateTime parm1, DateTime parm2, DateTime parm4)
+        {
+            bool result = false;
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    MySqlCommand comm = new MySqlCommand(strSQL, conn);
+                    comm.CommandType = CommandType.Text;
+                    try
+                    {
+                        conn.Open();
+                        MySqlParameter param = comm.Parameters.Add("@_Date_From", parm1);
+                        MySqlParameter param1 = comm.Parameters.Add("@_Date_To", parm2);
+                        MySqlParameter param2 = comm.Parameters.Add("@_Date_Period", parm4);
+
+                        int affected = comm.ExecuteNonQuery();
+                        result = true;
+                    }
+                    catch (Exception e)
+                    {
+                        result = false;
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    SqlCommand comm = new SqlCommand(strSQL, conn);
+                    comm.CommandType = CommandType.Text;
+                    try
+                    {
+                        conn.Open();
+                        SqlParameter param = comm.Parameters.Add("@_Date_From", parm1);
+                        SqlParameter param1 = comm.Parameters.Add("@_Date_To", parm2);
+                        SqlParameter param2 = comm.Parameters.Add("@_Date_Period", parm4);
+
+                        int affected = comm.ExecuteNonQuery();
+                        result = true;
+                    }
+                    catch (Exception e)
+                    {
+                        result = false;
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return result;
+        }
+        /// <summary>
+        /// Fills and returns a new table for the query. Database errors reach the caller; an empty
+        /// result gives a table with columns and no rows.
+        /// </summary>
+        public static DataTable select(string strQuery)
+        {
+            DataTable dt = new DataTable();
+
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        conn.Open();
+                        MySqlDataAdapter da = new MySqlDataAdapter(strQuery, conn);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        conn.Open();
+                        SqlDataAdapter da = new SqlDataAdapter(strQuery, conn);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return dt;
+        }
+        /// <summary>
+        /// The single date is passed with its time part, unlike the two- and four-date overloads,
+        /// which truncate to midnight.
+        /// </summary>
+        public static DataTable select(string strQuery, DateTime parm1)
+        {
+            DataTable dt = new DataTable();
+
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                        conn.Open();
+                        MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        SqlCommand cmd = new SqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        SqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                        conn.Open();
+                        SqlDataAdapter da = new SqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (SqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return dt;
+        }
+        public static DataTable select(string strQuery, DateTime parm1, DateTime parm2)
+        {
+            DataTable dt = new DataTable();
+
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        // .Date drops the time. A range ending on a given day therefore binds
+                        // midnight of that day, and the SQL must account for rows later on the
+                        // last day.
+                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1.Date);
+                        MySqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2.Date);
+                        conn.Open();
+                        MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        SqlCommand cmd = new SqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        SqlParameter param = cmd.Parameters.Add("@_Date_From", parm1.Date);
+                        SqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2.Date);
+                        conn.Open();
+                        SqlDataAdapter da = new SqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (SqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return dt;
+        }
+        public static DataTable select(string strQuery, DateTime parm1, DateTime parm2, DateTime parm3
+            , DateTime parm4)
+        {
+            DataTable dt = new DataTable();
+
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1.Date);
+                        MySqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2.Date);
+                        MySqlParameter param2 = cmd.Parameters.Add("@_Date_From2", parm3.Date);
+                        MySqlParameter param3 = cmd.Parameters.Add("@_Date_To2", parm4.Date);
+                        conn.Open();
+                        MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        SqlCommand cmd = new SqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        SqlParameter param = cmd.Parameters.Add("@_Date_From", parm1.Date);
+                        SqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2.Date);
+                        SqlParameter param2 = cmd.Parameters.Add("@_Date_From2", parm3.Date);
+                        SqlParameter param3 = cmd.Parameters.Add("@_Date_To2", parm4.Date);
+                        conn.Open();
+                        SqlDataAdapter da = new SqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (SqlException e)
+                    {
+                        throw e;
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return dt;
+        }
+        /// <summary>
+        /// Runs s1 then s2 in one transaction. If a database error occurs, both are rolled back and
+        /// false is returned without rethrowing.
+        /// </summary>
+        public static bool Multi_op(string s1, string s2)
+        {
+            bool res = true;
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    // Open sits outside the try, so a connection failure propagates as an
+                    // exception instead of returning false.
+                    conn.Open();
+
+                    MySqlTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        MySqlCommand comm1 = new MySqlCommand(s1, conn, trans);
+                        comm1.CommandType = CommandType.Text;
+                        int affected1 = comm1.ExecuteNonQuery();
+                        MySqlCommand comm2 = new MySqlCommand(s2, conn, trans);
+                        comm2.CommandType = CommandType.Text;
+                        int affected2 = comm2.ExecuteNonQuery();
+
+                        // Commit happens only after both statements succeed. A failure in s2 also
+                        // undoes s1.
+                        trans.Commit();
+                    }
+                    catch (MySqlException e)
+                    {
+                        trans.Rollback();
+                        res = false;
+                    }
+                    conn.Close();
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    conn.Open();
+
+                    SqlTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        SqlCommand comm1 = new SqlCommand(s1, conn, trans);
+                        comm1.CommandType = CommandType.Text;
+                        int affected1 = comm1.ExecuteNonQuery();
+                        SqlCommand comm2 = new SqlCommand(s2, conn, trans);
+                        comm2.CommandType = CommandType.Text;
+                        int affected2 = comm2.ExecuteNonQuery();
+
+                        trans.Commit();
+                    }
+                    catch (SqlException e)
+                    {
+                        trans.Rollback();
+                        res = false;
+                    }
+                    conn.Close();
+                }
+            }
+
+
+            return res;
+        }
+        /// <summary>
+        /// Runs three statements atomically in order. Error 1005 rolls back and returns false; any
+        /// other database error rolls back and is rethrown.
+        /// </summary>
+        public static bool Three_op(string s1, string s2, string s3)
+        {
+            bool res = true;
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    conn.Open();
+
+                    MySqlTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        MySqlCommand comm1 = new MySqlCommand(s1, conn, trans);
+                        comm1.CommandType = CommandType.Text;
+                        int affected1 = comm1.ExecuteNonQuery();
+                        MySqlCommand comm2 = new MySqlCommand(s2, conn, trans);
+                        comm2.CommandType = CommandType.Text;
+                        int affected2 = comm2.ExecuteNonQuery();
+                        MySqlCommand comm3 = new MySqlCommand(s3, conn, trans);
+                        comm3.CommandType = CommandType.Text;
+                        int affected3 = comm3.ExecuteNonQuery();
+
+                        trans.Commit();
+                    }
+                    catch (MySqlException e)
+                    {
+                        trans.Rollback();
+                        res = false;
+                        if (e.Number != 1005)
+                            throw e;
+                    }
+                    conn.Close();
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    conn.Open();
+
+                    SqlTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        SqlCommand comm1 = new SqlCommand(s1, conn, trans);
+                        comm1.CommandType = CommandType.Text;
+                        int affected1 = comm1.ExecuteNonQuery();
+                        SqlCommand comm2 = new SqlCommand(s2, conn, trans);
+                        comm2.CommandType = CommandType.Text;
+                        int affected2 = comm2.ExecuteNonQuery();
+                        SqlCommand comm3 = new SqlCommand(s3, conn, trans);
+                        comm3.CommandType = CommandType.Text;
+                        int affected3 = comm3.ExecuteNonQuery();
+
+                        trans.Commit();
+                    }
+                    catch (SqlException e)
+                    {
+                        trans.Rollback();
+                        res = false;
+                        if (e.Number != 1005)
+                            throw e;
+                    }
+                    conn.Close();
+                }
+            }
+            return res;
+        }
+        /// <summary>
+        /// Runs four statements atomically in order. On a database error it rolls back and
+        /// rethrows, so a false return is never reached.
+        /// </summary>
+        public static bool Four_op(string s1, string s2, string s3, string s4)
+        {
+            bool res = true;
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    conn.Open();
+
+                    MySqlTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        MySqlCommand comm1 = new MySqlCommand(s1, conn, trans);
+                        comm1.CommandType = CommandType.Text;
+                        int affected1 = comm1.ExecuteNonQuery();
+                        MySqlCommand comm2 = new MySqlCommand(s2, conn, trans);
+                        comm2.CommandType = CommandType.Text;
+                        int affected2 = comm2.ExecuteNonQuery();
+                        MySqlCommand comm3 = new MySqlCommand(s3, conn, trans);
+                        comm3.CommandType = CommandType.Text;
+                        int affected3 = comm3.ExecuteNonQuery();
+                        MySqlCommand comm4 = new MySqlCommand(s4, conn, trans);
+                        comm4.CommandType = CommandType.Text;
+                        int affected4 = comm4.ExecuteNonQuery();
+
+                        trans.Commit();
+                    }
+                    catch (MySqlException e)
+                    {
+                        trans.Rollback();
+                        res = false;
+                        throw e;
+                    }
+                    conn.Close();
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    conn.Open();
+
+                    SqlTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        SqlCommand comm1 = new SqlCommand(s1, conn, trans);
+                        comm1.CommandType = CommandType.Text;
+                        int affected1 = comm1.ExecuteNonQuery();
+                        SqlCommand comm2 = new SqlCommand(s2, conn, trans);
+                        comm2.CommandType = CommandType.Text;
+                        int affected2 = comm2.ExecuteNonQuery();
+                        SqlCommand comm3 = new SqlCommand(s3, conn, trans);
+                        comm3.CommandType = CommandType.Text;
+                        int affected3 = comm3.ExecuteNonQuery();
+                        SqlCommand comm4 = new SqlCommand(s4, conn, trans);
+                        comm4.CommandType = CommandType.Text;
+                        int affected4 = comm4.ExecuteNonQuery();
+
+                        trans.Commit();
+                    }
+                    catch (MySqlException e)
+                    {
+                        trans.Rollback();
+                        res = false;
+                        throw e;
+                    }
+                    conn.Close();
+                }
+            }
+            return res;
+        }
+        /// <summary>
+        /// Same as select, but a database error leaves the table empty or partly filled and is not
+        /// reported. A caller cannot tell a failure from an empty result.
+        /// </summary>
+        public static DataTable select_without_ex(string strQuery)
+        {
+            DataTable dt = new DataTable();
+
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        conn.Open();
+                        MySqlDataAdapter da = new MySqlDataAdapter(strQuery, conn);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        conn.Open();
+                        SqlDataAdapter da = new SqlDataAdapter(strQuery, conn);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return dt;
+        }
+        /// <summary>
+        /// Error-silent form of the single-date select. The date keeps its time part.
+        /// </summary>
+        public static DataTable select_without_ex(string strQuery, DateTime parm1)
+        {
+            DataTable dt = new DataTable();
+
+            if (connection_type == 0)
+            {
+                using (MySqlConnection conn = new MySqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                        conn.Open();
+                        MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (MySqlException e)
+                    {
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            else
+            {
+                using (SqlConnection conn = new SqlConnection())
+                {
+                    conn.ConnectionString = str_connection_string;
+                    try
+                    {
+                        SqlCommand cmd = new SqlCommand(strQuery, conn);
+                        cmd.CommandType = CommandType.Text;
+                        SqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                        conn.Open();
+                        SqlDataAdapter da = new SqlDataAdapter(cmd);
+                        int rowsAffected = da.Fill(dt);
+                    }
+
+                    catch (SqlException e)
+                    {
+                    }
+                    finally
+                    {
+                        conn.Close();
+                    }
+                }
+            }
+            return dt;
+        }
+        /// <summary>
+        /// Rounds to current_settings.dot_amount places with Math.Round's default banker's
+        /// rounding, so 2.345 at 2 places gives 2.34. The "n" format then adds group separators
+        /// from the current culture.
+        /// </summary>
+        public static string Equal_Value_Get(decimal amount)
+        {
+            return string.Format("{0:n}", Math.Round(amount, current_settings.dot_amount));
+        }
+        /// <summary>
+        /// cur_symbol is used as a composite format string and must contain a {0} placeholder for
+        /// the rounded amount. Otherwise the number is left out. An unbalanced brace throws
+        /// FormatException.
+        /// </summary>
+        public static string Currency_Value_Get(decimal amount)
+        {
+            if (current_settings.main_currency)
+                return string.Format(current_settings.cur_symbol, Math.Round(amount, current_settings.dot_currency));
+            else
+                return string.Format("L.E. " + current_settings.cur_symbol + " ", Math.Round(amount, current_settings.dot_currency));
+        }
+        /// <summary>
+        /// quantity_symbol is likewise a format string that needs {0}. Rounding uses dot_quantity
+        /// places.
+        /// </summary>
+        public static string Quntity_Value_Get(decimal amount)
+        {
+            return string.Format(current_settings.quantity_symbol, Math.Round(amount, current_settings.dot_quantity));
+        }
+        /// <summary>
+        /// Builds an ID from a fixed prefix, the current year, month and day, a dash, and five
+        /// random digits.
+        /// </summary>
+        public static string Generate_ID()
+        {
+            const string alphabet = "0123456789";
+            char[] identifier = new char[5];
+            // A new Random per call is seeded from the clock, so calls made very close together
+            // can produce the same five digits.
+            Random r = new Random();
+            for (int i = 0; i < 5; ++i)
+                identifier[i] = alphabet[r.Next(0, alphabet.Length)];
+            string result = "";
+            for (int i = 0; i < 5; i++)
+                result += identifier[i];
+
+            // Month and day are not zero-padded; month 3 appears as "3", not "03".
+            return "بيان" + DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString()
+                + DateTime.Now.Day.ToString() + "-" + result;
+        }
+        /// <summary>
+        /// Returns only the leading run of numeric characters, or "0" when there is none. For
+        /// example, "12ab3" gives "12" and "ab" gives "0".
+        /// </summary>
+        public static string get_num(string text)
+        {
+            string n_text = "";
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (Char.IsNumber(text[i]))
+                {
+                    n_text += text[i];
+                }
+                else
+                {
+                    // Stops at the first non-numeric character, so digits after it are ignored.
+                    if (n_text.Length == 0)
+                        n_text = "0";
+                    return n_text;
+                }
+
+            }
+            if (n_text.Length == 0)
+                n_text = "0";
+            return n_text;
+        }
+        /// <summary>
+        /// Queries on a separate connection built from the local "server_address" setting instead
+        /// of str_connection_string. It has a 20-second connect timeout.
+        /// </summary>
+        public static DataTable select_link(string strQuery)
+        {
+            DataTable dt = new DataTable();
+            MySqlConnection conn = new MySqlConnection();
+            string add_port = local_Setting_get("server_address");
+            // The SslMode=none option is added only when the address does not contain the given
+            // text.
+            if (add_port.Contains("Microsoft SQL Server"))
+                conn.ConnectionString = "Server=" + add_port + ";Database=" + current_settings.sql_user + ";charset=utf8;Connection Timeout=20";
+            else
+                conn.ConnectionString = "Server=" + add_port + ";Database=" + current_settings.sql_user + ";charset=utf8;SslMode=none;Connection Timeout=20";
+            // The connection is not in a using block. The finally clause is what closes it on both
+            // success and error.
+            try
+            {
+                conn.Open();
+                MySqlDataAdapter da = new MySqlDataAdapter(strQuery, conn);
+                int rowsAffected = da.Fill(dt);
+            }
+
+            catch (MySqlException e)
+            {
+                throw e;
+            }
+            finally
+            {
+                conn.Close();
+            }
+
+            return dt;
+        }
+        public static DataTable select_link(string strQuery, DateTime parm1)
+        {
+            DataTable dt = new DataTable();
+            MySqlConnection conn = new MySqlConnection();
+            string add_port = local_Setting_get("server_address");
+            if (add_port.Contains("Microsoft SQL Server"))
+                conn.ConnectionString = "Server=" + add_port + ";Database=" + current_settings.sql_user + ";charset=utf8;Connection Timeout=20";
+
+            else
+                conn.ConnectionString = "Server=" + add_port + ";Database=" + current_settings.sql_user + ";charset=utf8;SslMode=none;Connection Timeout=20";
+
+            try
+            {
+                MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                cmd.CommandType = CommandType.Text;
+                MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                conn.Open();
+                MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                int rowsAffected = da.Fill(dt);
+            }
+
+            catch (MySqlException e)
+            {
+                throw e;
+            }
+            finally
+            {
+                conn.Close();
+            }
+
+            return dt;
+        }
+        /// <summary>
+        /// Looks up a value in dt_local_settings by st_name. dt_local_settings must be loaded
+        /// first.
+        /// </summary>
+        public static string local_Setting_get(string set_name)
+        {
+            // If no row matches, indexing [0] throws IndexOutOfRangeException. A quote inside
+            // set_name breaks the filter expression. If several rows match, the first one is used.
+            string msg = dt_local_settings.Select("st_name='" + set_name + "'")[0]["st_value"].ToString();
+            return msg;
+        }
+        /// <summary>
+        /// Linked-server form with two dates, both bound without truncating the time.
+        /// </summary>
+        public static DataTable select_link(string strQuery, DateTime parm1, DateTime parm2)
+        {
+            DataTable dt = new DataTable();
+            MySqlConnection conn = new MySqlConnection();
+            string add_port = local_Setting_get("server_address");
+            if (add_port.Contains("Microsoft SQL Server"))
+                conn.ConnectionString = "Server=" + add_port + ";Database=" + current_settings.sql_user + ";charset=utf8;Connection Timeout=20";
+            else
+                conn.ConnectionString = "Server=" + add_port + ";Database=" + current_settings.sql_user + ";charset=utf8;SslMode=none;Connection Timeout=20";
+
+            try
+            {
+                MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                cmd.CommandType = CommandType.Text;
+                MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                MySqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2);
+                conn.Open();
+                MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                int rowsAffected = da.Fill(dt);
+            }
+
+            catch (MySqlException e)
+            {
+                throw e;
+            }
+            finally
+            {
+                conn.Close();
+            }
+
+            return dt;
+        }
+        /// <summary>
+        /// Reads the database row for database_name on the server named in "server_address". It
+        /// returns null when connecting or querying fails, or when no row comes back.
+        /// </summary>
+        public static DataRow db_info_get(string database_name)
+        {
+            DataTable dt = new DataTable();
+            string add_ip_info = local_Setting_get("server_address");
+            // The setting is split on ':'. In the SQL Server form the server is element 1;
+            // otherwise the elements are host, port and user id, in that order. Fewer parts than
+            // used make the indexing throw before the try.
+            string[] arr_add_ip_info = add_ip_info.Split(':');
+            string con_string = "";
+            if (arr_add_ip_info[0].Contains("Microsoft SQL Server"))
+            {
+                con_string = "Server=" + arr_add_ip_info[1] + ";Database=" + database_name
+                    + ";charset=utf8;Connection Timeout=60";
+            }
+            else
+            {
+                // A server string of the form "host:port:user" fills Server, Port and Uid in that
+                // order.
+                con_string = "Server=" + arr_add_ip_info[0] + ";Database=" + database_name + ";Port=" + arr_add_ip_info[1] + ";Uid=" + arr_add_ip_info[2]
+                    + ";charset=utf8;Connection Timeout=60";
+
+            }
+
+            MySqlConnection conn = new MySqlConnection(con_string);
+            MySqlCommand cmd = conn.CreateCommand();
+            try
+            {
+                conn.Open();
+                cmd.CommandText = "SELECT * FROM sys.databases  WHERE name = DB_NAME();";
+
+                MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                int rowsAffected = da.Fill(dt);
+                conn.Close();
+            }
+
+            catch (Exception e)
+            {
+                // Any exception, including a failure to open, is turned into a null return. The
+                // finally clause still closes the connection.
+                return null;
+            }
+            finally
+            {
+                conn.Close();
+            }
+
+            if (dt.Rows.Count > 0)
+                return dt.Rows[0];
+            else
+                return null;
+        }
+        /// <summary>
+        /// Builds a dash-separated path string for account acc_id from the tree_acc table, starting
+        /// from "0".
+        /// </summary>
+        public static string get_id(int acc_id)
+        {
+            string res = "0";
+            // The whole tree_acc table is loaded once and passed down, so the recursion filters in
+            // memory instead of querying again.
+            DataTable dt_acc = select("select * from tree_acc");
+            DataRow[] dr_acc = dt_acc.Select("s_id=" + acc_id);
+            for (int i = 0; i < dr_acc.Length; i++)
+            {
+                // A row whose p_id is 0 adds "-" plus its acc_name. Any other row recurses with
+                // acc_name parsed as an integer, so acc_name must be numeric there or int.Parse
+                // throws.
+                if (int.Parse(dr_acc[i]["p_id"].ToString()) == 0)
+                    res = res + "-" + dr_acc[i]["acc_name"];
+                else
+                {
+                    res = res + get_id2(int.Parse(dr_acc[i]["acc_name"].ToString()), dt_acc);
+                }
+            }
+            return res;
+        }
+        /// <summary>
+        /// Recursive step of get_id over the preloaded table. There is no depth limit, so a cycle
+        /// in the data recurses until the stack overflows.
+        /// </summary>
+        public static string get_id2(int acc_id, DataTable dt_acc)
+        {
+            string res = "";
+            // acc_id is an int, so the filter text is always a plain number. A missing id yields
+            // no rows and adds an empty string.
+            DataRow[] dr_acc = dt_acc.Select("s_id=" + acc_id);
+            for (int i = 0; i < dr_acc.Length; i++)
+            {
+                if (int.Parse(dr_acc[i]["p_id"].ToString()) == 0)
+                    res = res + "-" + dr_acc[i]["acc_name"];
+                else
+                {
+                    res = res + get_id2(int.Parse(dr_acc[i]["acc_name"].ToString()), dt_acc);
+                }
+            }
+            return res;
+        }
+    }
+}
