@@ -217,7 +217,7 @@ namespace DAL
 
  
 
-        public static int? Trip_Add(DAL.MODEL.TRIP trp)
+        public static int? Trip_Add(MODEL.TRIP trp)
         {
  #region security check
             // Trip writes are guarded, and null means the trip was not stored.
@@ -230,7 +230,7 @@ namespace DAL
                 return DAL_Debit_MYSQL.Trip_Add(trp);
         }
 
-        public static bool? Trip_Update(DAL.MODEL.TRIP trp)
+        public static bool? Trip_Update(MODEL.TRIP trp)
         {
 #region security check
             if (MODEL.A5.a100("3d26385c1434f9a4df0c025837ba6caf905c89d2790281f1261c57d21e1c831aG(MODEL.BILL bill)", "71cd6830e49592c29435d2e6a0d6d528F(MODEL.BILL bill)") != 0)
@@ -242,7 +242,7 @@ namespace DAL
                 return DAL_Debit_MYSQL.Trip_Update(trp);
         }
 
-        public static DAL.MODEL.TRIP Trip_Get(int trp_id)
+        public static MODEL.TRIP Trip_Get(int trp_id)
         {
             #region security check
             // Trip_Get is guarded, unlike the other reads here. When the check fails it returns

@@ -110,21 +110,21 @@ namespace DAL
         /// </summary>
         public static string ConvertToArabicDate(string input)
         {
-            string y = Generat_White_Char((input.Substring(0, 4)));
-            string m = Generat_White_Char((input.Substring(5, 2)));
-            string d = Generat_White_Char((input.Substring(8, 2)));
+            string y = ConvertToArabicNumerals((input.Substring(0, 4)));
+            string m = ConvertToArabicNumerals((input.Substring(5, 2)));
+            string d = ConvertToArabicNumerals((input.Substring(8, 2)));
             // The parts are reordered to day-month-year with '-' between them, whatever separator
             // the input used.
             return (d + '-' + m + '-' + y);
         }
         /// <summary>
-        /// Runs one text statement on a new connection chosen by connection_type: 0 means MySQL and
+        /// Runs one text statement on a new connection chosen by connection_type: 1 means MySQL and
         /// any other value means SQL Server. It returns true on success.
         /// </summary>
         public static bool one_op(string strSQL)
         {
             bool result = false;
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -181,7 +181,7 @@ namespace DAL
         public static bool one_op(string strSQL, DateTime parm1, DateTime parm2)
         {
             bool result = false;
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -191,8 +191,8 @@ namespace DAL
                     try
                     {
                         conn.Open();
-                        MySqlParameter param = comm.Parameters.Add("@_Date_From", parm1);
-                        MySqlParameter param1 = comm.Parameters.Add("@_Date_To", parm2);
+                        MySqlParameter param = comm.Parameters.AddWithValue("@_Date_From", parm1);
+                        MySqlParameter param1 = comm.Parameters.AddWithValue("@_Date_To", parm2);
                         int affected = comm.ExecuteNonQuery();
                         result = true;
                     }
@@ -239,7 +239,7 @@ namespace DAL
         public static bool one_op(string strSQL, DateTime parm1, DateTime parm2, DateTime parm4)
         {
             bool result = false;
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -249,9 +249,9 @@ namespace DAL
                     try
                     {
                         conn.Open();
-                        MySqlParameter param = comm.Parameters.Add("@_Date_From", parm1);
-                        MySqlParameter param1 = comm.Parameters.Add("@_Date_To", parm2);
-                        MySqlParameter param2 = comm.Parameters.Add("@_Date_Period", parm4);
+                        MySqlParameter param = comm.Parameters.AddWithValue("@_Date_From", parm1);
+                        MySqlParameter param1 = comm.Parameters.AddWithValue("@_Date_To", parm2);
+                        MySqlParameter param2 = comm.Parameters.AddWithValue("@_Date_Period", parm4);
 
                         int affected = comm.ExecuteNonQuery();
                         result = true;
@@ -305,7 +305,7 @@ namespace DAL
         {
             DataTable dt = new DataTable();
 
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -359,7 +359,7 @@ namespace DAL
         {
             DataTable dt = new DataTable();
 
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -368,7 +368,7 @@ namespace DAL
                     {
                         MySqlCommand cmd = new MySqlCommand(strQuery, conn);
                         cmd.CommandType = CommandType.Text;
-                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                        MySqlParameter param = cmd.Parameters.AddWithValue("@_Date_From", parm1);
                         conn.Open();
                         MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                         int rowsAffected = da.Fill(dt);
@@ -415,7 +415,7 @@ namespace DAL
         {
             DataTable dt = new DataTable();
 
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -427,8 +427,8 @@ namespace DAL
                         // .Date drops the time. A range ending on a given day therefore binds
                         // midnight of that day, and the SQL must account for rows later on the
                         // last day.
-                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1.Date);
-                        MySqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2.Date);
+                        MySqlParameter param = cmd.Parameters.AddWithValue("@_Date_From", parm1.Date);
+                        MySqlParameter param1 = cmd.Parameters.AddWithValue("@_Date_To", parm2.Date);
                         conn.Open();
                         MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                         int rowsAffected = da.Fill(dt);
@@ -477,7 +477,7 @@ namespace DAL
         {
             DataTable dt = new DataTable();
 
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -486,10 +486,10 @@ namespace DAL
                     {
                         MySqlCommand cmd = new MySqlCommand(strQuery, conn);
                         cmd.CommandType = CommandType.Text;
-                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1.Date);
-                        MySqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2.Date);
-                        MySqlParameter param2 = cmd.Parameters.Add("@_Date_From2", parm3.Date);
-                        MySqlParameter param3 = cmd.Parameters.Add("@_Date_To2", parm4.Date);
+                        MySqlParameter param = cmd.Parameters.AddWithValue("@_Date_From", parm1.Date);
+                        MySqlParameter param1 = cmd.Parameters.AddWithValue("@_Date_To", parm2.Date);
+                        MySqlParameter param2 = cmd.Parameters.AddWithValue("@_Date_From2", parm3.Date);
+                        MySqlParameter param3 = cmd.Parameters.AddWithValue("@_Date_To2", parm4.Date);
                         conn.Open();
                         MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                         int rowsAffected = da.Fill(dt);
@@ -542,7 +542,7 @@ namespace DAL
         public static bool Multi_op(string s1, string s2)
         {
             bool res = true;
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -611,7 +611,7 @@ namespace DAL
         public static bool Three_op(string s1, string s2, string s3)
         {
             bool res = true;
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -684,7 +684,7 @@ namespace DAL
         public static bool Four_op(string s1, string s2, string s3, string s4)
         {
             bool res = true;
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -762,7 +762,7 @@ namespace DAL
         {
             DataTable dt = new DataTable();
 
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -813,7 +813,7 @@ namespace DAL
         {
             DataTable dt = new DataTable();
 
-            if (connection_type == 0)
+            if (connection_type == 1)
             {
                 using (MySqlConnection conn = new MySqlConnection())
                 {
@@ -822,7 +822,7 @@ namespace DAL
                     {
                         MySqlCommand cmd = new MySqlCommand(strQuery, conn);
                         cmd.CommandType = CommandType.Text;
-                        MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                        MySqlParameter param = cmd.Parameters.AddWithValue("@_Date_From", parm1);
                         conn.Open();
                         MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                         int rowsAffected = da.Fill(dt);
@@ -989,7 +989,7 @@ namespace DAL
             {
                 MySqlCommand cmd = new MySqlCommand(strQuery, conn);
                 cmd.CommandType = CommandType.Text;
-                MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
+                MySqlParameter param = cmd.Parameters.AddWithValue("@_Date_From", parm1);
                 conn.Open();
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                 int rowsAffected = da.Fill(dt);
@@ -1034,8 +1034,8 @@ namespace DAL
             {
                 MySqlCommand cmd = new MySqlCommand(strQuery, conn);
                 cmd.CommandType = CommandType.Text;
-                MySqlParameter param = cmd.Parameters.Add("@_Date_From", parm1);
-                MySqlParameter param1 = cmd.Parameters.Add("@_Date_To", parm2);
+                MySqlParameter param = cmd.Parameters.AddWithValue("@_Date_From", parm1);
+                MySqlParameter param1 = cmd.Parameters.AddWithValue("@_Date_To", parm2);
                 conn.Open();
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                 int rowsAffected = da.Fill(dt);

@@ -1364,7 +1364,7 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
             { con_new_no.Close(); }
         }
 
-        public static Nullable<int> Trip_Add(DAL.MODEL.TRIP trp)
+        public static Nullable<int> Trip_Add(MODEL.TRIP trp)
         {
             if (DAL.DAL_GENERAL.Test_Update == 1) { return null; }
 
@@ -1553,7 +1553,7 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
             return pak_id;
         }
 
-        public static Nullable<bool> Trip_Update(DAL.MODEL.TRIP trp)
+        public static Nullable<bool> Trip_Update(MODEL.TRIP trp)
         {
             if (DAL.DAL_GENERAL.Test_Update == 1) { return null; }
 
@@ -1765,11 +1765,11 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
             return saved;
         }
 
-        public static DAL.MODEL.TRIP TRIP_Get(int trp_id)
+        public static MODEL.TRIP TRIP_Get(int trp_id)
         {
 
             DataTable dt = new DataTable();
-            DAL.MODEL.TRIP trp = new DAL.MODEL.TRIP();
+            MODEL.TRIP trp = new MODEL.TRIP();
 
             MySqlConnection con = new MySqlConnection();
             con.ConnectionString = DAL.DAL_GENERAL.str_connection_string;

@@ -119,5 +119,12 @@ namespace MODEL
             /// Non-nullable, so a backup that has never been sent reads as DateTime.MinValue.
             /// </summary>
             public DateTime backup_email_date { get; set; }
+            public int dot_amount { get; set; }
+            public int dot_currency { get; set; }
+            public int dot_quantity { get; set; }
+            public bool main_currency { get; set; }
+            public string cur_symbol { get; set; }
+            public string quantity_symbol { get; set; }
+            public string sql_user { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace DAL.MODEL
+namespace MODEL
 {
     /// <summary>
     /// Plain data holder with public fields, not properties, so property-based data binding does
