@@ -1153,5 +1153,59 @@ namespace DAL
             }
             return res;
         }
+        //ادوات الاتصال المجزأة التي تستخدمها طبقة MySQL
+        public static MySqlConnection connection()
+        {
+            return new MySqlConnection();
+        }
+        public static void open_connection(MySqlConnection conn, string connection_string)
+        {
+            conn.ConnectionString = connection_string;
+        }
+        public static void open_connection(MySqlConnection conn)
+        {
+            if (conn.State != ConnectionState.Open)
+                conn.Open();
+        }
+        public static void close(MySqlConnection conn)
+        {
+            conn.Close();
+        }
+        public static MySqlCommand getcommand_log(string commandtxt, MySqlConnection conn)
+        {
+            return new MySqlCommand(commandtxt, conn);
+        }
+        public static void SET_COMMANDTEXT(MySqlCommand command, MySqlConnection conn)
+        {
+            command.Connection = conn;
+        }
+        public static void set_commandtype(MySqlCommand command, CommandType type)
+        {
+            command.CommandType = type;
+        }
+        public static MySqlParameterCollection get_parm(MySqlCommand command)
+        {
+            return command.Parameters;
+        }
+        public static MySqlParameter add_parmtoCMD(MySqlParameterCollection parms, string name, object value)
+        {
+            return parms.AddWithValue(name, value);
+        }
+        public static int cmExec(MySqlCommand command)
+        {
+            return command.ExecuteNonQuery();
+        }
+        public static string build_sql_string(string sql, string part)
+        {
+            return sql + part;
+        }
+        public static MySqlDataAdapter make_adapter(MySqlCommand command)
+        {
+            return new MySqlDataAdapter(command);
+        }
+        public static int adapter_data(MySqlDataAdapter da, DataTable dt)
+        {
+            return da.Fill(dt);
+        }
     }
 }

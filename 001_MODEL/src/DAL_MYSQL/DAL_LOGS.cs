@@ -24,7 +24,7 @@ namespace DAL_MYSQL
             MySqlParameter in_user_machine_id = DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_user_machine_id", log.user_machine_id);
             MySqlParameter in_user_id = DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_user_id", log.user_id);
             DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_pc_name", DAL.DAL_GENERAL.pc_name);
-            MySqlParameter in_entered_user = DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_entered_user", DAL.DAL_GENERAL.Entered_user);
+            MySqlParameter in_entered_user = DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_entered_user", DAL.DAL_GENERAL.Entered_user.usr_id);
             MySqlParameter in_kind = DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_kind", log.kind);
             DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_description", log.description);
             MySqlParameter in_station_cd = DAL.DAL_GENERAL.add_parmtoCMD(DAL.DAL_GENERAL.get_parm(command), "in_station_cd", log.station_cd);

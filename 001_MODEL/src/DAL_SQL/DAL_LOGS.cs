@@ -16,7 +16,7 @@ namespace DAL_SQL
       SqlParameter p1 = cmd.Parameters.AddWithValue("@USER", log.USER);
       SqlParameter p2 = cmd.Parameters.AddWithValue("@MODULE", log.MODULE);
       SqlParameter p3 = cmd.Parameters.AddWithValue("@CONNECTION", DAL.DAL_GENERAL.pc_name);
-      SqlParameter p4 = cmd.Parameters.AddWithValue("@AUTHER", DAL.DAL_GENERAL.Entered_user);
+      SqlParameter p4 = cmd.Parameters.AddWithValue("@AUTHER", DAL.DAL_GENERAL.Entered_user.usr_id);
       SqlParameter p5 = cmd.Parameters.AddWithValue("@OPR", log.OPR);
       SqlParameter p6 = cmd.Parameters.AddWithValue("@TABCODE", log.TABCODE);
       SqlParameter p7 = cmd.Parameters.AddWithValue("@TABNAME", log.TABNAME);
@@ -83,6 +83,7 @@ namespace DAL_SQL
         cmd.Connection = conn;
         cmd.CommandType = CommandType.Text;
         object obj = cmd.ExecuteScalar();
+        result = true;
       }
       catch (System.Exception ex)
       {

@@ -17,5 +17,15 @@ namespace MODEL
         public string LOG_KIND { get; set; }
         public int ITEM_ID { get; set; }
         public string ITEM_KIND { get; set; }
+        public string user_machine_id { get; set; }
+        public string user_id { get; set; }
+        public string kind { get; set; }
+        public string description { get; set; }
+        public string station_cd { get; set; }
+        public int USER { get; set; }
+        public string MODULE { get; set; }
+        public string OPR { get; set; }
+        public int TABCODE { get; set; }
+        public string TABNAME { get; set; }
     }
 }

@@ -136,6 +136,10 @@ namespace MODEL
         public int bil_reminder { get; set; }
         public DateTime? bil_reminder_date_from { get; set; }//بداية التارخي (تاريخ التذكير)
         public DateTime? bil_reminder_date_to { get; set; }//نهاية التارخي (تاريخ التذكير)
+        public DateTime s_date { get; set; }
+        public DateTime d_date { get; set; }
+        public int Int01 { get; set; }
+        public int Int02 { get; set; }
     }
     /// <summary>
     /// Bundles the document id, print choices, form settings and report parameters for one print
