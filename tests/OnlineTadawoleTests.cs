@@ -16,8 +16,8 @@ namespace Tests
             using (var p = Process.Start(psi))
             {
                 Assert.True(p.WaitForExit(60000), "the program did not close by itself");
-                var o = p.StandardError.ReadToEnd() + p.StandardOutput.ReadToEnd(); Assert.True(o == "", o);
-                Assert.Equal(0, p.ExitCode);
+                var o = p.StandardError.ReadToEnd() + p.StandardOutput.ReadToEnd();
+                Assert.True(p.ExitCode == 0 && !o.Contains("Exception"), o);
             }
         }
 

@@ -25,4 +25,4 @@ SQL
 for f in 001_MODEL/db/mysql/*.sql; do mysql -uroot backend < "$f"; done
 [ -f 002_ONLINETADAWOLE/db/remote.sql ] && mysql -uroot app_db < 002_ONLINETADAWOLE/db/remote.sql
 [ -f 002_ONLINETADAWOLE/db/local.sql ] && mysql -uroot config < 002_ONLINETADAWOLE/db/local.sql
-xvfb-run -a dotnet test tests/Tests.csproj
+xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" dotnet test tests/Tests.csproj

@@ -1154,6 +1154,26 @@ namespace DAL
             return res;
         }
         //ادوات الاتصال المجزأة التي تستخدمها طبقة MySQL
+        public const int WESTATE_GENERAL_ERROR = -1;
+        public static DataTable USR_CHART_DETAILS_TABLE { get; set; }
+        public static DataTable USR_CHART_REMOTE_TABLE { get; set; }
+        public static object Run_Select_Scalar(string strQuery)
+        {
+            using (MySqlConnection conn = new MySqlConnection(str_connection_string))
+            {
+                conn.Open();
+                return new MySqlCommand(strQuery, conn).ExecuteScalar();
+            }
+        }
+        public static int Conver2INT(string value)
+        {
+            int result;
+            return int.TryParse(value, out result) ? result : 0;
+        }
+        public static int GET_MYSQL_ERROR_CODE(MySqlException ex)
+        {
+            return ex.Number;
+        }
         public static MySqlConnection connection()
         {
             return new MySqlConnection();

@@ -18,58 +18,58 @@ namespace DAL
         public static DataTable CheckUser(global::MODEL.USER usr)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.CheckUser(usr);
+                return DAL_SQL.DAL_USER.CheckUser(usr);
             else
-                return MySql.USER.USER.CheckUser(usr);
+                return DAL_MYSQL.DAL_USER.CheckUser(usr);
         }
         public static bool UpdatePassword(global::MODEL.USER usr, string new_password)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.UpdatePassword(usr, new_password);
+                return DAL_SQL.DAL_USER.UpdatePassword(usr, new_password);
             else
-                return MySql.USER.USER.UpdatePassword(usr, new_password);
+                return DAL_MYSQL.DAL_USER.UpdatePassword(usr, new_password);
         }
         public static bool Update_Offer(int ofr_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.Update_Offer(ofr_id);
+                return DAL_SQL.DAL_USER.Update_Offer(ofr_id);
             else
-                return MySql.USER.USER.Update_Offer(ofr_id);
+                return DAL_MYSQL.DAL_USER.Update_Offer(ofr_id);
         }
         public static int ADD(global::MODEL.USER usr)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.ADD(usr);
+                return DAL_SQL.DAL_USER.ADD(usr);
             else
-                return MySql.USER.USER.ADD(usr);
+                return DAL_MYSQL.DAL_USER.ADD(usr);
         }
         public static bool Update(global::MODEL.USER usr)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.Update(usr);
+                return DAL_SQL.DAL_USER.Update(usr);
             else
-                return MySql.USER.USER.Update(usr);
+                return DAL_MYSQL.DAL_USER.Update(usr);
         }
         public static bool Delete(int usr_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.Delete(usr_id);
+                return DAL_SQL.DAL_USER.Delete(usr_id);
             else
-                return MySql.USER.USER.Delete(usr_id);
+                return DAL_MYSQL.DAL_USER.Delete(usr_id);
         }
         public static global::MODEL.USER Get(int usr_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.Get(usr_id);
+                return DAL_SQL.DAL_USER.Get(usr_id);
             else
-                return MySql.USER.USER.Get(usr_id);
+                return DAL_MYSQL.DAL_USER.Get(usr_id);
         }
         public static DataTable GetAll()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.GetAll();
+                return DAL_SQL.DAL_USER.GetAll();
             else
-                return MySql.USER.USER.GetAll();
+                return DAL_MYSQL.DAL_USER.GetAll();
         }
 
         public static DataView DAL_Filter_User(string strFilter, DataTable dt_usr)
@@ -77,12 +77,12 @@ namespace DAL
             try
             {
                 // A null filter becomes empty, so the pattern is '%%' and every row with a
-                // user_name passes. Doubling single quotes keeps the text inside the RowFilter
+                // usr_name passes. Doubling single quotes keeps the text inside the RowFilter
                 // literal, for example O'Neil becomes O''Neil.
                 string safeFilter = (strFilter ?? "").Replace("'", "''");
-                // Rows are sorted by user_name, and CurrentRows leaves out rows marked deleted in
+                // Rows are sorted by usr_name, and CurrentRows leaves out rows marked deleted in
                 // dt_usr.
-                DataView dv_usr = new DataView(dt_usr, "[user_name] LIKE '%" + safeFilter + "%'", "user_name", DataViewRowState.CurrentRows);
+                DataView dv_usr = new DataView(dt_usr, "[usr_name] LIKE '%" + safeFilter + "%'", "usr_name", DataViewRowState.CurrentRows);
                 return dv_usr;
             }
             catch (MySqlException error)
@@ -93,9 +93,9 @@ namespace DAL
         public static bool Update_setting_layout_and_condtion()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.USER.USER.Update_setting_layout_and_condtion();
+                return DAL_SQL.DAL_USER.Update_setting_layout_and_condtion();
             else
-                return MySql.USER.USER.Update_setting_layout_and_condtion();
+                return DAL_MYSQL.DAL_USER.Update_setting_layout_and_condtion();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace DAL_MYSQL
                 DbCommand_Select.CommandText = Sql_Query;
                 DbCommand_Select.Connection = DbConnection;
                 MySqlParameter Param_USR_CODE = DbCommand_Select.Parameters.AddWithValue("@_usr_code", usr.USR_CODE);
-                MySqlParameter Param_USR_PASSWORD = DbCommand_Select.Parameters.AddWithValue("@_usr_password", usr.USR_PASSWORD);
+                MySqlParameter Param_USR_PASSWORD = DbCommand_Select.Parameters.AddWithValue("@_usr_password", usr.usr_password);
                 MySqlDataAdapter Adapter = new MySqlDataAdapter(DbCommand_Select);
                 Int32 Code = Adapter.Fill(dt_Result);
                 return dt_Result;
@@ -46,7 +46,7 @@ namespace DAL_MYSQL
             DbConnection.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
             MySqlCommand DbCommand = new MySqlCommand();
             DbCommand.Connection = DbConnection;
-            DbCommand.CommandText = "UPDATE user SET usr_password = @_usr_password WHERE usr_id_pk = " + usr.USR_ID;
+            DbCommand.CommandText = "UPDATE user SET usr_password = @_usr_password WHERE usr_id_pk = " + usr.usr_id;
             DbCommand.Parameters.AddWithValue("@_usr_password", new_password ?? string.Empty);
             DbCommand.CommandType = CommandType.Text;
             try
@@ -67,7 +67,7 @@ namespace DAL_MYSQL
             DbConnection.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
             MySqlCommand DbCommand = new MySqlCommand();
             DbCommand.Connection = DbConnection;
-            DbCommand.CommandText = "UPDATE user SET usr_offer = " + ofr_id + " WHERE usr_id_pk = " + DAL.DAL_GENERAL.Entered_user.USR_ID;
+            DbCommand.CommandText = "UPDATE user SET usr_offer = " + ofr_id + " WHERE usr_id_pk = " + DAL.DAL_GENERAL.Entered_user.usr_id;
             DbCommand.CommandType = CommandType.Text;
             try
             {
@@ -94,10 +94,9 @@ namespace DAL_MYSQL
                 MySqlCommand DbCommand = new MySqlCommand(QUERY, DbConnection, Transaction);
                 DbCommand.CommandType = CommandType.StoredProcedure;
                 MySqlParameter Param_USR_CODE = DbCommand.Parameters.AddWithValue("?_USR_CODE", usr.USR_CODE);// ?_usr_code
-                MySqlParameter Param_USR_NAME = DbCommand.Parameters.AddWithValue("?_USR_NAME", usr.USR_NAME);
-                MySqlParameter Param_USR_USER = DbCommand.Parameters.AddWithValue("?_USR_USER", DAL.DAL_GENERAL.Entered_user.USR_ID);
+                MySqlParameter Param_USR_NAME = DbCommand.Parameters.AddWithValue("?_USR_NAME", usr.usr_name);
+                MySqlParameter Param_USR_USER = DbCommand.Parameters.AddWithValue("?_USR_USER", DAL.DAL_GENERAL.Entered_user.usr_id);
                 DbCommand.CommandType = CommandType.StoredProcedure;
-                int Code = DbCommand.ExecuteNonQuery();
                 result = Convert.ToInt32(DbCommand.ExecuteScalar());// this will return the returned id from the procedure
 
                 //Fill the rest of user information
@@ -156,15 +155,15 @@ namespace DAL_MYSQL
             DbCommand.CommandText = QUERY;
             DbCommand.CommandType = CommandType.StoredProcedure;
             MySqlParameter Param_USR_CODE = DbCommand.Parameters.AddWithValue("?_USR_CODE", usr.USR_CODE);
-            MySqlParameter Param_USR_NAME = DbCommand.Parameters.AddWithValue("?_USR_NAME", usr.USR_NAME);
-            MySqlParameter Param_USR_ID = DbCommand.Parameters.AddWithValue("?_USR_ID", usr.USR_ID);
+            MySqlParameter Param_USR_NAME = DbCommand.Parameters.AddWithValue("?_USR_NAME", usr.usr_name);
+            MySqlParameter Param_USR_ID = DbCommand.Parameters.AddWithValue("?_USR_ID", usr.usr_id);
 
             try
             {
                 int Code = DbCommand.ExecuteNonQuery();
 
                 //update user remote access
-                String QUERY6 = "DELETE FROM usr_remote_access WHERE usr_id_fk = " + usr.USR_ID + " ;";
+                String QUERY6 = "DELETE FROM usr_remote_access WHERE usr_id_fk = " + usr.usr_id + " ;";
                 MySqlCommand DbCommand6 = new MySqlCommand(QUERY6, DbConnection, Transaction);
                 DbCommand6.CommandType = CommandType.Text;
                 int Code6 = DbCommand6.ExecuteNonQuery();
@@ -177,7 +176,7 @@ namespace DAL_MYSQL
                     DbCommand7.CommandType = CommandType.Text;
                     DbCommand7.Parameters.AddWithValue("@cpoints_name", Rows["cpoints_name"]?.ToString());
                     DbCommand7.Parameters.AddWithValue("@cpoints_in", Rows["cpoints_in"]?.ToString());
-                    DbCommand7.Parameters.AddWithValue("@cpoints_usr_id_fk", usr.USR_ID.ToString());
+                    DbCommand7.Parameters.AddWithValue("@cpoints_usr_id_fk", usr.usr_id.ToString());
                     int Code7 = DbCommand7.ExecuteNonQuery();
                 }
                 ////////////////////////////////// END OF CHART INSIDE/OUT -- REVENUE/Expences POINTS FILLING /////////////////////////////////////////
@@ -204,7 +203,7 @@ namespace DAL_MYSQL
             string q1 = "DELETE FROM chart_points WHERE cpoints_usr_id_fk  =   " + usr_id + " ;";
             string q2 = "DELETE FROM usr_remote_access WHERE usr_id_fk  =   " + usr_id + " ;";
             string q3 = "DELETE FROM user WHERE usr_id_pk =    " + usr_id + " ;";
-            return DAL.DAL_GENERAL.Run_SQL_Delete_COMMAND_NO_CONNECTION(q1, q2, q3);
+            return DAL.DAL_GENERAL.Three_op(q1, q2, q3);
         }
         /************************************************************************/
         /// <summary>     /// GET
@@ -228,20 +227,20 @@ namespace DAL_MYSQL
                 DbReader = DbCommand.ExecuteReader();
                 if (DbReader.Read())
                 {  //Returned id is NOT NULL - Get Values attributed in the user
-                    usr.USR_ID = usr_id;
+                    usr.usr_id = usr_id;
                     usr.USR_CODE = DbReader.GetString(DbReader.GetOrdinal("usr_code"));
-                    usr.USR_NAME = DbReader.GetString(DbReader.GetOrdinal("usr_name"));
+                    usr.usr_name = DbReader.GetString(DbReader.GetOrdinal("usr_name"));
                     usr.USR_HIRARCHY = DbReader.GetString(DbReader.GetOrdinal("usr_hirarchy"));
                     usr.USR_OFFER = DAL.DAL_GENERAL.Conver2INT(DbReader.GetString(DbReader.GetOrdinal("usr_offer")));
                 }
                 DbReader.Close();
-                usr.USR_CHART_DETAILS_TABLE = DAL.DAL_GENERAL.Run_Select_Query("SELECT cpoints_id_pk, cpoints_name, cpoints_in, cpoints_in_retn_code , cpoints_out , cpoints_out_retn_code FROM chart_points WHERE cpoints_usr_id_fk = " + usr_id + " ;");
+                usr.USR_CHART_DETAILS_TABLE = DAL.DAL_GENERAL.select("SELECT cpoints_id_pk, cpoints_name, cpoints_in, cpoints_in_retn_code , cpoints_out , cpoints_out_retn_code FROM chart_points WHERE cpoints_usr_id_fk = " + usr_id + " ;");
                 ////////////Get Access Rights/////////////////////////////
                 string[] rights_columns = { "Company", "Branches", "Users", "General", "Item_types", "Items", "Sizes", "PriceLists", "GeneralAccounts", "Flows", "JournalEntry", "Transfers", "Expenses", "Receipts", "Invoices", "PaymentTerms", "Trans", "Inventory", "TheBill", "GeneralLedger", "IncomeStatement", "BalanceSheet", "Report_Rep", "Scenarios", "Charts", "Build_Templates", "Remote", "BackupRestore", "Settings" };
                 object obj_RSLT = DAL.DAL_GENERAL.Run_Select_Scalar("SELECT COUNT(*) FROM usr_remote_access WHERE usr_id_fk = " + usr_id + ";");
                 if (Convert.ToInt32(obj_RSLT) > 0)
                 {
-                    DataTable temp = DAL.DAL_GENERAL.Run_Select_Query("SELECT * FROM usr_remote_access WHERE usr_id_fk = " + usr_id + ";");
+                    DataTable temp = DAL.DAL_GENERAL.select("SELECT * FROM usr_remote_access WHERE usr_id_fk = " + usr_id + ";");
                     foreach (string column in rights_columns)
                         temp.Columns.Add(column, typeof(Boolean));
                     foreach (DataRow Rows in temp.Rows)
@@ -280,7 +279,7 @@ namespace DAL_MYSQL
                 }
                 else
                 {
-                    DataTable temp = DAL.DAL_GENERAL.Run_Select_Query("SELECT comp_code , comp_name , comp_id_pk FROM company;");
+                    DataTable temp = DAL.DAL_GENERAL.select("SELECT comp_code , comp_name , comp_id_pk FROM company;");
                     foreach (string column in rights_columns)
                         temp.Columns.Add(column, typeof(Boolean));
 
@@ -391,7 +390,7 @@ namespace DAL_MYSQL
                     {
                         MySqlParameter Param_cpoints_usr_id_fk = DbCommand.Parameters.AddWithValue("@cpoints_usr_id_fk", Rows["cpoints_usr_id_fk"]);
                     }
-                    MySqlParameter Param_control_id = DbCommand.Parameters.AddWithValue("?_control_id", DAL.DAL_GENERAL.Entered_user.USR_ID);
+                    MySqlParameter Param_control_id = DbCommand.Parameters.AddWithValue("?_control_id", DAL.DAL_GENERAL.Entered_user.usr_id);
                     int Code = DbCommand.ExecuteNonQuery();
                 }
                 foreach (DataRow Rows in DAL.DAL_GENERAL.USR_CHART_REMOTE_TABLE.Rows)

@@ -172,7 +172,7 @@ namespace DAL_SQL {
           "T_ID_FK, CLTPRDCT_COMP_ID_FK, CLTPRDCT_FLAG_4)\r\nSELECT PRDCT_ID_PK, PRDCT_ID_PK, 1, 0\r" +
           "\nFROM            GST_PRODUCT_MASTER") + (" WHERE PRDCT_ID_TYPE_ID_FK<>" + (usr_id.ToString() + ""));
       string sp_name = ("DELETE FROM USER_FORM_MAPPING where USR_FRM_USR_ID_FK = " + (usr_id.ToString() + " and (USR_FRM_FORM_ID_FK <>0)"));
-      return DAL.DAL_GENERAL.Main_Transactions(order_to_fifo_sp_name, update_item, sp_name);
+      return DAL.DAL_GENERAL.Three_op(order_to_fifo_sp_name, update_item, sp_name);
     }
     
     public static MODEL.USER Get(int usr_id) {
@@ -188,28 +188,28 @@ namespace DAL_SQL {
         System.Data.SqlClient.SqlDataReader read = null;
         read = cmd.ExecuteReader();
         if (read.Read()) {
-          usr.USR_ID_PK = usr_id;
+          usr.usr_id = usr_id;
           usr.USR_CODE = read.GetString(read.GetOrdinal("USR_CODE"));
-          usr.USR_NAME = read.GetString(read.GetOrdinal("USR_NAME"));
-          usr.USR_PASSWORD = read.GetString(read.GetOrdinal("USR_PASSWORD"));
+          usr.usr_name = read.GetString(read.GetOrdinal("USR_NAME"));
+          usr.usr_password = read.GetString(read.GetOrdinal("USR_PASSWORD"));
           int disable_form_ordinal = read.GetOrdinal("USR_DISABLE_FORM");
           usr.DISABLE_FORM = read.IsDBNull(disable_form_ordinal) ? 0 : System.Convert.ToInt32(read.GetValue(disable_form_ordinal));
         }
         read.Close();
-        usr.DTL_USER_FORM_MAPPING = DAL.DAL_GENERAL.Execute(("SELECT USR_FRM_USR_ID_FK, USR_FRM_MENU_NAME, USR_FRM_MENU_ONLINE_I" +
+        usr.DTL_USER_FORM_MAPPING = DAL.DAL_GENERAL.select(("SELECT USR_FRM_USR_ID_FK, USR_FRM_MENU_NAME, USR_FRM_MENU_ONLINE_I" +
           "D, USR_FRM_FORM_NAME, USR_FRM_FORM_ID_FK, USR_FRM_USER_ID_FK\r\nFROM            " +
           "dbo.USER_FORM_MAPPING WHERE (USR_FRM_USR_ID_FK = " + (usr_id.ToString() + ")")));
-        SettingsFormParams.dt_user_form_list = DAL.DAL_GENERAL.Execute(("SELECT USR_FRM_USR_ID_FK, USR_FRM_FORM_NAME, USR_FRM_FORM_ID_FK, USR_FRM_FORM_LOCATION," +
+        SettingsFormParams.dt_user_form_list = DAL.DAL_GENERAL.select(("SELECT USR_FRM_USR_ID_FK, USR_FRM_FORM_NAME, USR_FRM_FORM_ID_FK, USR_FRM_FORM_LOCATION," +
           " USR_FRM_FORM_DISABLED, USR_FRM_USER_ID_FK FROM dbo.USER_FORM_MAPPING WHERE (US" +
           "R_FRM_USR_ID_FK = " + (usr_id.ToString() + ")")));
         DataColumn changed_flag = SettingsFormParams.dt_user_form_list.Columns.Add("CHANGED_FLAG", typeof(bool));
-        SettingsFormParams.dt_user_layout_conditions = DAL.DAL_GENERAL.Execute(("Select USR_LYT_CND_USR_ID_FK, USR_LYT_CND_FORM_ID_FK, USR_LYT_CND_FIELD_NAME, USR_LYT_CND_SL" +
+        SettingsFormParams.dt_user_layout_conditions = DAL.DAL_GENERAL.select(("Select USR_LYT_CND_USR_ID_FK, USR_LYT_CND_FORM_ID_FK, USR_LYT_CND_FIELD_NAME, USR_LYT_CND_SL" +
           "OT_INDEX, USR_LYT_CND_DISABLE_FLAG, USR_LYT_CND_COND_TABAPGE, USR_LYT_CND_COND_FLAG" +
           ", USR_LYT_CND_COND_COND, USR_LYT_CND_COND_REQ, USR_LYT_CND_COND_FLD_NAME, USR_LYT_COND" +
           "_TO_FIELD_NAME, USR_LYT_CND_USER_ID_FK\r\nFROM            dbo.GST_USER_LAY" +
           "OUT_CONDITIONS\r\nWHERE USR_LYT_CND_USR_ID_FK=") + (usr_id.ToString() + ""));
         DataColumn changed_flag1 = SettingsFormParams.dt_user_layout_conditions.Columns.Add("CHANGED_FLAG", typeof(bool));
-        SettingsFormParams.dt_license_master = DAL.DAL_GENERAL.Execute(("Select * from LIC_MASTER"));
+        SettingsFormParams.dt_license_master = DAL.DAL_GENERAL.select(("Select * from LIC_MASTER"));
         return usr;
       } catch(System.Data.SqlClient.SqlException ex) {
         throw ex;

@@ -13,5 +13,12 @@ namespace MODEL
         public DataTable dt_permissions { get; set; }
         public string panels { get; set; }
         public int ofr_id { get; set; } // مكتب الشركة
+        public string USR_CODE { get; set; }
+        public string USR_HIRARCHY { get; set; }
+        public int USR_OFFER { get; set; }
+        public DataTable USR_CHART_DETAILS_TABLE { get; set; }
+        public DataTable USR_CHART_REMOTE_TABLE { get; set; }
+        public DataTable DTL_USER_FORM_MAPPING { get; set; }
+        public int DISABLE_FORM { get; set; }
     }
 }
