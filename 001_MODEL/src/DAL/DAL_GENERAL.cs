@@ -1155,6 +1155,10 @@ namespace DAL
         }
         //ادوات الاتصال المجزأة التي تستخدمها طبقة MySQL
         public const int WESTATE_GENERAL_ERROR = -1;
+        public static class Enumerator_Setting
+        {
+            public const int TIME_H24 = 1;
+        }
         public static DataTable USR_CHART_DETAILS_TABLE { get; set; }
         public static DataTable USR_CHART_REMOTE_TABLE { get; set; }
         public static object Run_Select_Scalar(string strQuery)

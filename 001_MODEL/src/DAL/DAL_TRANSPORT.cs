@@ -14,9 +14,9 @@ namespace DAL
         public static int TRANSPORT_NEW_NO()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.Transport.TRANSPORT.TRANSPORT_NEW_NO();
+                return DAL_SQL.DAL_TRANSPORT.TRANSPORT_NEW_NO();
             else
-                return MySql.Transport.TRANSPORT.TRANSPORT_NEW_NO(); ;
+                return DAL_MYSQL.DAL_TRANSPORT.TRANSPORT_NEW_NO(); ;
         }
         /// <summary>
         /// Passes both the transport number and the record key to the backend check.
@@ -24,37 +24,37 @@ namespace DAL
         public static bool CHECK_BILL_NO_EXIT(int TRS_NO, int TRS_ID_PK)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.Transport.TRANSPORT.CHECK_BILL_NO_EXIT(TRS_NO, TRS_ID_PK);
+                return DAL_SQL.DAL_TRANSPORT.CHECK_BILL_NO_EXIT(TRS_NO, TRS_ID_PK);
             else
-                return MySql.Transport.TRANSPORT.CHECK_BILL_NO_EXIT(TRS_NO, TRS_ID_PK);
+                return DAL_MYSQL.DAL_TRANSPORT.CHECK_BILL_NO_EXIT(TRS_NO, TRS_ID_PK);
         }
         public static int TRANSPORT_ADD(global::MODEL.TRANSPORT TRS)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.Transport.TRANSPORT.TRANSPORT_ADD(TRS);
+                return DAL_SQL.DAL_TRANSPORT.TRANSPORT_ADD(TRS);
             else
-                return MySql.Transport.TRANSPORT.TRANSPORT_ADD(TRS);
+                return DAL_MYSQL.DAL_TRANSPORT.TRANSPORT_ADD(TRS);
         }
         public static bool TRANSPORT_UPDATE(global::MODEL.TRANSPORT TRS)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.Transport.TRANSPORT.TRANSPORT_UPDATE(TRS);
+                return DAL_SQL.DAL_TRANSPORT.TRANSPORT_UPDATE(TRS);
             else
-                return MySql.Transport.TRANSPORT.TRANSPORT_UPDATE(TRS);
+                return DAL_MYSQL.DAL_TRANSPORT.TRANSPORT_UPDATE(TRS);
         }
         public static bool TRANSPORT_DELETE(int TRS_id_pk)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.Transport.TRANSPORT.TRANSPORT_DELETE(TRS_id_pk);
+                return DAL_SQL.DAL_TRANSPORT.TRANSPORT_DELETE(TRS_id_pk);
             else
-                return MySql.Transport.TRANSPORT.TRANSPORT_DELETE(TRS_id_pk);
+                return DAL_MYSQL.DAL_TRANSPORT.TRANSPORT_DELETE(TRS_id_pk);
         }
         public static global::MODEL.TRANSPORT TRANSPORT_GET_BY_ID(int TRS_IS_PK)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.Transport.TRANSPORT.TRANSPORT_GET_BY_ID(TRS_IS_PK);
+                return DAL_SQL.DAL_TRANSPORT.TRANSPORT_GET_BY_ID(TRS_IS_PK);
             else
-                return MySql.Transport.TRANSPORT.TRANSPORT_GET_BY_ID(TRS_IS_PK);
+                return DAL_MYSQL.DAL_TRANSPORT.TRANSPORT_GET_BY_ID(TRS_IS_PK);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace DAL_SQL {
     
     public static bool CHECK_BILL_NO_EXIT(int TRS_NO, int TRS_ID_PK) {
       if (System.Convert.ToInt32(
-        DAL.DAL_GENERAL.Execute(("SELECT      COUNT(*)\r\nFROM            dbo.GST_D" +
+        DAL.DAL_GENERAL.select(("SELECT      COUNT(*)\r\nFROM            dbo.GST_D" +
           "ELIVARY_TRANSPORTER_M\r\nWHERE        (TRS_NO = " + (TRS_NO.ToString() + ") AND (TRS_ID_PK <> (" + (TRS_ID_PK.ToString() + ") )")))).Rows[0][0]) > 0) {
         return true;
       }
@@ -52,7 +52,7 @@ namespace DAL_SQL {
           cmd_insert_TRANS = new SqlCommand(insert_TRANS_sp_name, conn, trans);
         cmd_insert_TRANS.CommandType = CommandType.StoredProcedure;
         SqlParameter param_TRS_NO = 
-          cmd_insert_TRANS.Parameters.Add("@TRS_NO", (object)TRS.TRS_NO);
+          cmd_insert_TRANS.Parameters.Add("@TRS_NO", (object)TRS.TRS_NUMBER);
         SqlParameter param_TRS_DATE = 
           cmd_insert_TRANS.Parameters.Add("@TRS_DATE", (object)TRS.TRS_DATE);
         SqlParameter param_TRS_FOR_ID = 
@@ -102,7 +102,7 @@ namespace DAL_SQL {
       try {
         string 
           delete_TRANS_DTL_sp_name = ("DELETE FROM dbo.GST_DELIVARY_TRANSPORTER_D WHERE        (TRSD_PAREN" +
-            "T_ID = " + System.Convert.ToString(TRS.TRS_ID_PK) + ")");
+            "T_ID = " + System.Convert.ToString(TRS.TRS_ID) + ")");
         SqlCommand 
           cmd_delete_TRANS_DTL = new SqlCommand(delete_TRANS_DTL_sp_name, conn, trans);
         cmd_delete_TRANS_DTL.CommandType = CommandType.Text;
@@ -112,7 +112,7 @@ namespace DAL_SQL {
         SqlCommand 
           cmd_update_TRANS = new SqlCommand(update_TRANS_sp_name, conn, trans);
         cmd_update_TRANS.CommandType = CommandType.StoredProcedure;
-        cmd_update_TRANS.Parameters.Add("@TRS_NO", (object)TRS.TRS_NO);
+        cmd_update_TRANS.Parameters.Add("@TRS_NO", (object)TRS.TRS_NUMBER);
         SqlParameter param_TRS_DATE = 
           cmd_update_TRANS.Parameters.Add("@TRS_DATE", (object)TRS.TRS_DATE);
         cmd_update_TRANS.Parameters.Add("@TRS_FOR_ID", TRS.TRS_FOR_ID);
@@ -135,7 +135,7 @@ namespace DAL_SQL {
             cmd_insert_TRANS_DTL.Parameters.Add("@TRSD_PARTY_NAME", (object)child_row["TRSD_PARTY_NAME"]);
           SqlParameter param_TRSD_AMOUNT = 
             cmd_insert_TRANS_DTL.Parameters.Add("@TRSD_AMOUNT", (object)child_row["TRSD_AMOUNT"]);
-          cmd_insert_TRANS_DTL.Parameters.Add("@TRSD_PARENT_ID", (object)TRS.TRS_ID_PK);
+          cmd_insert_TRANS_DTL.Parameters.Add("@TRSD_PARENT_ID", (object)TRS.TRS_ID);
           SqlParameter param_TRSD_DEL_NO = 
             cmd_insert_TRANS_DTL.Parameters.Add("@TRSD_DEL_NO", (object)child_row["TRSD_DEL_NO"]);
           cmd_insert_TRANS_DTL.ExecuteNonQuery();
@@ -187,7 +187,7 @@ namespace DAL_SQL {
       DataTable dta = new DataTable();
       SqlConnection conn = new SqlConnection();
       MODEL.TRANSPORT trans = new MODEL.TRANSPORT();
-      trans.TRS_ID_PK = TRS_IS_PK;
+      trans.TRS_ID = TRS_IS_PK;
       conn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
       string 
         GET_TRO_location_data_sp_name = ("SELECT TRS_NO, TRS_CREATOR_ID, TRS_CREATOR_DTM\r\nFROM            dbo.GST_" +
@@ -198,22 +198,22 @@ namespace DAL_SQL {
           adapter_GET_TRO_location_data = new SqlDataAdapter(GET_TRO_location_data_sp_name, conn);
         adapter_GET_TRO_location_data.Fill(dta);
         if (dta.Rows.Count > 0) {
-          trans.TRS_ID_PK = (int)dta.Rows[0]["TRS_NO"];
+          trans.TRS_ID = (int)dta.Rows[0]["TRS_NO"];
           trans.TRS_CREATOR_ID = (int)dta.Rows[0]["TRS_CREATOR_ID"];
           trans.TRS_CREATOR_DTM = (System.DateTime)dta.Rows[0]["TRS_CREATOR_DTM"];
           trans.TRS_CREATOR = System.Convert.ToInt32(dta.Rows[0]["TRS_CREATOR"].ToString());
           trans.TRS_MODIFIER = dta.Rows[0]["TRS_MODIFIER"].ToString();
         } else {
-          trans.TRS_ID_PK = 0;
+          trans.TRS_ID = 0;
         }
         string str_UserName_Computer = "LOCAL_USER_NAME";
-        if (DAL.DAL_GENERAL.current_settings == 0) {
+        if (DAL.DAL_GENERAL.current_settings.time_format == 0) {
           str_UserName_Computer = "GARMETRA_COMP_USER_NAME";
         }
         string 
           get_currency_details_sp_name = ("select ifnull(" + (str_UserName_Computer + ",\'admin\') from gst_general_setting") +
           " where GNRL_ID_PK=" + TRS_IS_PK.ToString());
-        trans.DTL_GST_DELIVARY_TRANSPORTER_D = DAL.DAL_GENERAL.Execute(get_currency_details_sp_name);
+        trans.DTL_GST_DELIVARY_TRANSPORTER_D = DAL.DAL_GENERAL.select(get_currency_details_sp_name);
       } catch(System.Data.SqlClient.SqlException ex) {
         throw ex;
       } finally {

@@ -126,5 +126,9 @@ namespace MODEL
             public string cur_symbol { get; set; }
             public string quantity_symbol { get; set; }
             public string sql_user { get; set; }
+            /// <summary>
+            /// How times are shown; DAL_GENERAL.Enumerator_Setting.TIME_H24 means 24-hour.
+            /// </summary>
+            public int time_format { get; set; }
     }
 }
