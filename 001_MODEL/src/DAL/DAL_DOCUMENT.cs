@@ -1,4 +1,6 @@
 using MySql.Data.MySqlClient;
+using DAL_DOCUMENT_ACCDB = DAL_SQL.DAL_DOCUMENT;
+using DAL_DOCUMENT_MYSQL = DAL_MYSQL.DAL_DOCUMENT;
 
 namespace DAL
 {
@@ -15,7 +17,7 @@ namespace DAL
         /// </summary>
         public static int DOCUMENT_ADD(MODEL.DOCUMENT doc)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DOCUMENT_ACCDB.DOCUMENT_ADD(doc);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_ADD(doc);
@@ -23,7 +25,7 @@ namespace DAL
 
         public static bool DOCUMENT_UPDATE(MODEL.DOCUMENT doc)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DOCUMENT_ACCDB.DOCUMENT_UPDATE(doc);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_UPDATE(doc);
@@ -34,7 +36,7 @@ namespace DAL
         /// </summary>
         public static bool DOCUMENT_DELETE(int id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DOCUMENT_ACCDB.DOCUMENT_DELETE(id);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_DELETE(id);
@@ -42,7 +44,7 @@ namespace DAL
 
         public static MODEL.DOCUMENT DOCUMENT_GET_BY_ID(int DOC_ID)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DOCUMENT_ACCDB.DOCUMENT_GET_BY_ID(DOC_ID);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_GET_BY_ID(DOC_ID);

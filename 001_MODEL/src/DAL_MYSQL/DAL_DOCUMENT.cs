@@ -40,7 +40,7 @@ namespace DAL_MYSQL
                 MySqlParameter mysql_para_Entery_Date = comm.Parameters.AddWithValue("@Entery_Date", doc.ENTERY_DATE);
                 // The entering user comes from the shared DAL_GENERAL value, not from the
                 // document, and must convert to an int.
-                MySqlParameter mysql_para_Entery_user = comm.Parameters.AddWithValue("@Entery_user", Convert.ToInt32(DAL.DAL_GENERAL.Entered_user));
+                MySqlParameter mysql_para_Entery_user = comm.Parameters.AddWithValue("@Entery_user", Convert.ToInt32(DAL.DAL_GENERAL.Entered_user.usr_id));
 
                 // ExecuteScalar returns the first column of the first row, which is the value
                 // selected after the insert, converted to int as the new key.

@@ -42,7 +42,7 @@ namespace DAL_SQL
                     SqlParameter doc_cust_code = CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_cust_code", doc.DOC_CUST_CODE));
                     CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_sp_code", doc.DOC_SP_CODE));
                     SqlParameter doc_type = CMD_AddDoc.Parameters.Add(new SqlParameter("doc_type", doc.DOC_TYPE));
-                    SqlParameter doc_exec = CMD_AddDoc.Parameters.Add(new SqlParameter("doc_exec", DAL.DAL_GENERAL.Entered_user));
+                    SqlParameter doc_exec = CMD_AddDoc.Parameters.Add(new SqlParameter("doc_exec", DAL.DAL_GENERAL.Entered_user.usr_id));
 
                     // ExecuteScalar returns the first column of the first row; the cast to int
                     // throws if that is null or not an int. Commit happens only after it succeeds.

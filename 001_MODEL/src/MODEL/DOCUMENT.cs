@@ -17,6 +17,23 @@ namespace MODEL
         public int USR_ID { get; set; }
         public string ID_KIND { get; set; }
         public int ID_PK { get; set; }//البرايمري كي للجدول الذي ينتمي اليه المرفق
+        public string DOC_CODE { get; set; }
+        public int DOC_NUMBER { get; set; }
+        public string DOC_TYPE_NAME { get; set; }
+        public DateTime ENTERY_DATE { get; set; }
+        public bool IS_ACTIVE { get; set; }
+        public decimal DOC_AMOUNT { get; set; }
+        public int DOC_APP { get; set; }
+        public string DOC_BANK { get; set; }
+        public string DOC_BRANCH { get; set; }
+        public DateTime DOC_CHEQUE_DATE { get; set; }
+        public string DOC_CHEQUE_NO { get; set; }
+        public string DOC_CUST_CODE { get; set; }
+        public string DOC_REC_NO { get; set; }
+        public string DOC_REFERENCE { get; set; }
+        public string DOC_REMARK { get; set; }
+        public string DOC_SP_CODE { get; set; }
+        public int DOC_TYPE { get; set; }
 
     }
 }
