@@ -1219,6 +1219,46 @@ namespace DAL
         {
             return command.ExecuteNonQuery();
         }
+        public static MySqlConnection getConnectionObject()
+        {
+            return connection();
+        }
+        public static MySqlCommand getCommandObject(string commandtxt, MySqlConnection conn, MySqlTransaction trans)
+        {
+            return new MySqlCommand(commandtxt, conn, trans);
+        }
+        public static MySqlCommand setCommandType(MySqlCommand command, CommandType type)
+        {
+            set_commandtype(command, type);
+            return command;
+        }
+        public static MySqlParameter getParameterObject(MySqlParameterCollection parms, string name, object value)
+        {
+            return add_parmtoCMD(parms, name, value);
+        }
+        public static int executeNonQuery(MySqlCommand command)
+        {
+            return cmExec(command);
+        }
+        public static void closeConnection(MySqlConnection conn)
+        {
+            close(conn);
+        }
+        public static void CommitTransaction(MySqlTransaction trans)
+        {
+            trans.Commit();
+        }
+        public static void RollBackTransaction(MySqlTransaction trans)
+        {
+            trans.Rollback();
+        }
+        /// <summary>
+        /// A database null as null, so Convert gives the type's empty value.
+        /// </summary>
+        public static object CheckNull(object value)
+        {
+            return value == DBNull.Value ? null : value;
+        }
         public static string build_sql_string(string sql, string part)
         {
             return sql + part;

@@ -6,7 +6,6 @@ using System.Data;
 using MySql.Data.MySqlClient;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using CLASS;
 
 namespace DAL_MYSQL
 {
@@ -35,13 +34,13 @@ namespace DAL_MYSQL
                 DAL_GENERAL.setCommandType(Mycommand, CommandType.Text).Parameters;
 
 
-                MySqlParameter MysqlParameter_r_date = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_date", rem.R_date);
+                MySqlParameter MysqlParameter_r_date = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_date", rem.rem_date);
 
 
                 MySqlParameter MysqlParameter_r_time = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_time", rem.R_time);
 
 
-                MySqlParameter MysqlParameter_description = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@description", rem.Description);
+                MySqlParameter MysqlParameter_description = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@description", rem.rem_description);
 
 
                 DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@disease", rem.Disease);
@@ -50,7 +49,7 @@ namespace DAL_MYSQL
                 MySqlParameter MysqlParameter_mobile = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@mobile", rem.Mobile);
 
 
-                MySqlParameter MysqlParameter_created_by = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@created_by", DAL_GENERAL.Entered_user.ToString());
+                MySqlParameter MysqlParameter_created_by = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@created_by", DAL_GENERAL.Entered_user.usr_id.ToString());
 
 
 
@@ -97,13 +96,13 @@ namespace DAL_MYSQL
                 DAL_GENERAL.setCommandType(Mycommand, CommandType.Text).Parameters;
 
 
-                DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_date", rem.R_date);
+                DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_date", rem.rem_date);
 
 
                 MySqlParameter MysqlParameter_r_time = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_time", rem.R_time);
 
 
-                MySqlParameter MysqlParameter_description = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@description", rem.Description);
+                MySqlParameter MysqlParameter_description = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@description", rem.rem_description);
 
 
                 MySqlParameter MysqlParameter_disease = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@disease", rem.Disease);
@@ -115,7 +114,7 @@ namespace DAL_MYSQL
                 MySqlParameter MysqlParameter_msg = DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@msg", rem.Msg);
 
 
-                DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_id", rem.R_id);
+                DAL_GENERAL.getParameterObject(MysqlParameterCollection, "@r_id", rem.rem_id);
 
                 DAL_GENERAL.executeNonQuery(Mycommand);
 
@@ -173,21 +172,21 @@ namespace DAL_MYSQL
 
             string get_rem = "SELECT * FROM reminders WHERE r_id = " + rem_id;
             REMINDER rem = new REMINDER();
-            rem.R_id = 0;
-            DataTable dt = DAL.DAL_GENERAL.getDataTable(get_rem);
+            rem.rem_id = 0;
+            DataTable dt = DAL.DAL_GENERAL.select(get_rem);
             foreach (DataRow dr in dt.Rows)
             {
 
 
-                rem.R_id = Convert.ToInt32(dr["r_id"].ToString());
-                rem.R_date = Convert.ToDateTime(dr["r_date"].ToString());
+                rem.rem_id = Convert.ToInt32(dr["r_id"].ToString());
+                rem.rem_date = Convert.ToDateTime(dr["r_date"].ToString());
                 rem.R_time = Convert.ToDateTime(dr["r_time"].ToString());
-                rem.Description = Convert.ToString(dr["description"].ToString());
+                rem.rem_description = Convert.ToString(dr["description"].ToString());
                 rem.Disease = Convert.ToString(dr["disease"].ToString());
                 rem.Mobile = Convert.ToChar(dr["mobile"].ToString());
-                rem.Created_on = Convert.ToDateTime(dr["created_on"].ToString());
+                rem.rem_create_date = Convert.ToDateTime(dr["created_on"].ToString());
                 rem.Msg = Convert.ToString(dr["msg"].ToString());
-                rem.Created_by = Convert.ToInt32(dr["created_by"].ToString());
+                rem.usr_id = Convert.ToInt32(dr["created_by"].ToString());
 
 
             }
@@ -199,7 +198,7 @@ namespace DAL_MYSQL
 
         {
             string get_all_Reminder = "Select * from reminders " + cond + " order by r_date desc";
-            DataTable dt = DAL.DAL_GENERAL.getDataTable(get_all_Reminder);
+            DataTable dt = DAL.DAL_GENERAL.select(get_all_Reminder);
             return dt;
         }
 
@@ -208,7 +207,7 @@ namespace DAL_MYSQL
             DataView dv = null;
             try
             {
-                dv = new DataView(dt_out, " r_id ='" + strFilter +
+                dv = new DataView(dt_out, " Convert(r_id, 'System.String') ='" + strFilter +
                     "'OR description like '" + strFilter + "'", "description", DataViewRowState.CurrentRows);
                 
             }

@@ -32,11 +32,11 @@ namespace DAL_SQL
                 SqlCommand cmd = new SqlCommand(strCMD, con, tr);
                 cmd.CommandType = System.Data.CommandType.Text;
                 SqlParameter par1 = cmd.Parameters.AddWithValue(@"@personID", rem.REM_Per_ID);
-                SqlParameter par2 = cmd.Parameters.AddWithValue(@"@Description", rem.REM_Description);
-                SqlParameter par3 = cmd.Parameters.AddWithValue(@"@rem_date", rem.REM_Date);
+                SqlParameter par2 = cmd.Parameters.AddWithValue(@"@Description", rem.rem_description);
+                SqlParameter par3 = cmd.Parameters.AddWithValue(@"@rem_date", rem.rem_date);
                 cmd.Parameters.AddWithValue(@"@status", rem.REM_Status);
                 SqlParameter par5 = cmd.Parameters.AddWithValue(@"@uitbetaling", rem.REM_Uitbetaling);
-                cmd.Parameters.AddWithValue(@"@createdBy", Convert.ToString(DAL_GENERAL.Entered_user));
+                cmd.Parameters.AddWithValue(@"@createdBy", Convert.ToString(DAL_GENERAL.Entered_user.usr_id));
                 cmd.Parameters.AddWithValue(@"@rem_todayDate", rem.REM_Todaydate);
 
                 AllRows = (int)cmd.ExecuteScalar();
@@ -73,13 +73,13 @@ namespace DAL_SQL
                 SqlCommand cmd = new SqlCommand(strCMD, con, tr);
                 cmd.CommandType = System.Data.CommandType.Text;
                 SqlParameter par1 = cmd.Parameters.Add(@"@remID", SqlDbType.Int);
-                par1.Value = rem.REM_ID;
+                par1.Value = rem.rem_id;
                 SqlParameter par2 = cmd.Parameters.Add(@"@personID", SqlDbType.Int);
                 par2.Value = rem.REM_Per_ID;
                 SqlParameter par3 = cmd.Parameters.Add(@"@Description", SqlDbType.NVarChar);
-                par3.Value = rem.REM_Description;
+                par3.Value = rem.rem_description;
                 SqlParameter par4 = cmd.Parameters.Add(@"@rem_date", SqlDbType.Date);
-                par4.Value = rem.REM_Date;
+                par4.Value = rem.rem_date;
                 SqlParameter par5 = cmd.Parameters.Add(@"@status", SqlDbType.Int);
                 par5.Value = rem.REM_Status;
                 SqlParameter par6 = cmd.Parameters.Add(@"@uitbetaling", SqlDbType.Money);
@@ -91,6 +91,7 @@ namespace DAL_SQL
 
                 cmd.ExecuteNonQuery();
                 tr.Commit();
+                rvalue = true;
                 
 
             }
@@ -127,6 +128,7 @@ namespace DAL_SQL
 
                 int n = cmd.ExecuteNonQuery();
                 tr.Commit();
+                rvalue = true;
 
             }
             catch (Exception ex)
@@ -149,17 +151,17 @@ namespace DAL_SQL
 
             MODEL.REMINDER rem = new REMINDER();
             rem.REM_TR_Click = 0;
-            DataTable dt = DataProvider.ExecQuery(strQuery);
+            DataTable dt = DAL_GENERAL.select(strQuery);
 
             foreach(DataRow row in dt.Rows)
             {
                 rem.REM_TR_Click = Convert.ToInt16(DAL_GENERAL.CheckNull(row["TR_Click"]));
-                rem.REM_ID = Convert.ToInt16(DAL_GENERAL.CheckNull(row["remID"]));
+                rem.rem_id = Convert.ToInt16(DAL_GENERAL.CheckNull(row["remID"]));
                 rem.REM_Per_ID = Convert.ToInt16(DAL_GENERAL.CheckNull(row["personID"]));
                 rem.REM_Nummer = Convert.ToInt16(DAL_GENERAL.CheckNull(row["nummer"]));
-                rem.REM_Date = Convert.ToDateTime(DAL_GENERAL.CheckNull(row["rem_date"]));
+                rem.rem_date = Convert.ToDateTime(DAL_GENERAL.CheckNull(row["rem_date"]));
                 rem.REM_Todaydate = Convert.ToDateTime(DAL_GENERAL.CheckNull(row["rem_todayDate"]));
-                rem.REM_Description = Convert.ToString(DAL_GENERAL.CheckNull(row["Description"]));
+                rem.rem_description = Convert.ToString(DAL_GENERAL.CheckNull(row["Description"]));
                 rem.REM_Uitbetaling = Convert.ToDecimal(DAL_GENERAL.CheckNull(row["uitbetaling"]));
                 rem.REM_Save_Points = Convert.ToInt16(DAL_GENERAL.CheckNull(row["Save_Points"]));
 
@@ -172,7 +174,7 @@ namespace DAL_SQL
         {
             string strQuery = "select * from Reminder_view " + cond + " order by rem_date";
 
-            DataTable dt = DataProvider.ExecQuery(strQuery);
+            DataTable dt = DAL_GENERAL.select(strQuery);
             return dt;
 
         }
