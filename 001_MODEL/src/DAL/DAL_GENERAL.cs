@@ -1271,5 +1271,61 @@ namespace DAL
         {
             return da.Fill(dt);
         }
+        /// <summary>
+        /// The demo check: 1 while this copy runs as a demo, which keeps saves such as
+        /// Setting_Update from writing.
+        /// </summary>
+        public static int is_demo_version = 1;
+        public static bool IsDemoVersion(bool show_message)
+        {
+            return is_demo_version != 0;
+        }
+        public static bool ValidateMysqlDupliceKey(MySqlException ex)
+        {
+            return ex.Number == 1062;
+        }
+        static SqlConnection db_main_connection;
+        /// <summary>
+        /// The shared SQL Server connection; made anew once a using block has disposed it.
+        /// </summary>
+        public static SqlConnection DB_MAIN_CONNECTION
+        {
+            get
+            {
+                if (db_main_connection == null || string.IsNullOrEmpty(db_main_connection.ConnectionString))
+                    db_main_connection = new SqlConnection(str_connection_string);
+                return db_main_connection;
+            }
+        }
+        public static DataRow Get_DataRow_First(string strQuery)
+        {
+            DataTable dt = select(strQuery);
+            return dt.Rows.Count > 0 ? dt.Rows[0] : null;
+        }
+        public static int To_Int(object value)
+        {
+            int result;
+            if (value is bool)
+                return Convert.ToInt32(value);
+            return int.TryParse(Convert.ToString(value), out result) ? result : 0;
+        }
+        public static bool To_BOOL(object value)
+        {
+            bool result;
+            return bool.TryParse(Convert.ToString(value), out result) ? result : To_Int(value) != 0;
+        }
+        public static double To_Double(object value)
+        {
+            double result;
+            return double.TryParse(Convert.ToString(value), out result) ? result : 0;
+        }
+        public static string To_String(object value)
+        {
+            return Convert.ToString(value) ?? "";
+        }
+        public static byte[] To_BLOB_Image(byte[] value)
+        {
+            return value;
+        }
     }
 }

@@ -15,16 +15,16 @@ namespace DAL
         public static int Setting_Form_Add(global::MODEL.SETTING_FORM set)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Form_Add(set);
+                return DAL_SQL.DAL_SETTING.Setting_Form_Add(set);
             else
-                return MySql.SETTING.SETTING.Setting_Form_Add(set);
+                return DAL_MYSQL.DAL_SETTING.Setting_Form_Add(set);
         }
         public static bool Setting_Form_Update(global::MODEL.SETTING_FORM set)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Form_Update(set);
+                return DAL_SQL.DAL_SETTING.Setting_Form_Update(set);
             else
-                return MySql.SETTING.SETTING.Setting_Form_Update(set);
+                return DAL_MYSQL.DAL_SETTING.Setting_Form_Update(set);
         }
         /// <summary>
         /// Overload that passes field visibility and display strings for a form identified by name,
@@ -33,9 +33,9 @@ namespace DAL
         public static bool Setting_Form_Update(string fld_visible, string fld_display,string form_name)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Form_Update(fld_visible, fld_display,form_name);
+                return DAL_SQL.DAL_SETTING.Setting_Form_Update(fld_visible, fld_display,form_name);
             else
-                return MySql.SETTING.SETTING.Setting_Form_Update(fld_visible, fld_display,form_name);
+                return DAL_MYSQL.DAL_SETTING.Setting_Form_Update(fld_visible, fld_display,form_name);
         }
         /// <summary>
         /// Looks a form up by its kind string; the overload below looks it up by numeric id.
@@ -43,23 +43,23 @@ namespace DAL
         public static global::MODEL.SETTING_FORM Setting_Form_Get(string form_kind)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Form_Get(form_kind);
+                return DAL_SQL.DAL_SETTING.Setting_Form_Get(form_kind);
             else
-                return MySql.SETTING.SETTING.Setting_Form_Get(form_kind);
+                return DAL_MYSQL.DAL_SETTING.Setting_Form_Get(form_kind);
         }
         public static global::MODEL.SETTING_FORM Setting_Form_Get(int form_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Form_Get(form_id);
+                return DAL_SQL.DAL_SETTING.Setting_Form_Get(form_id);
             else
-                return MySql.SETTING.SETTING.Setting_Form_Get(form_id);
+                return DAL_MYSQL.DAL_SETTING.Setting_Form_Get(form_id);
         }
         public static DataTable Setting_Forms_All_Get(string kind)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Forms_All_Get(kind);
+                return DAL_SQL.DAL_SETTING.Setting_Forms_All_Get(kind);
             else
-                return MySql.SETTING.SETTING.Setting_Forms_All_Get(kind);
+                return DAL_MYSQL.DAL_SETTING.Setting_Forms_All_Get(kind);
         }
         /// <summary>
         /// The backend builds and returns the string result.
@@ -67,9 +67,9 @@ namespace DAL
         public static string Setting_Forms_Is_Used(int form_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Forms_Is_Used(form_id);
+                return DAL_SQL.DAL_SETTING.Setting_Forms_Is_Used(form_id);
             else
-                return MySql.SETTING.SETTING.Setting_Forms_Is_Used(form_id);
+                return DAL_MYSQL.DAL_SETTING.Setting_Forms_Is_Used(form_id);
         }
         public static bool Setting_Update()
         {
@@ -82,36 +82,39 @@ namespace DAL
             else
             {
                 if (DAL_GENERAL.connection_type == 0)
-                    return SQLServer.SETTING.SETTING.Setting_Update();
+                    return DAL_SQL.DAL_SETTING.Setting_Update();
                 else
-                    return MySql.SETTING.SETTING.Setting_Update();
+                    return DAL_MYSQL.DAL_SETTING.Setting_Update();
             }
 
         }
         public static bool Setting_Accourt_Equal_Update(int accourt)
         {
-            return SQLServer.SETTING.SETTING.Setting_Accourt_Equal_Update(accourt);
+            if (DAL_GENERAL.connection_type == 0)
+                return DAL_SQL.DAL_SETTING.Setting_Accourt_Equal_Update(accourt);
+            else
+                return DAL_MYSQL.DAL_SETTING.Setting_Accourt_Equal_Update(accourt);
         }
         public static bool Setting_Accourt_Currency_Update(int accourt)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Accourt_Currency_Update(accourt);
+                return DAL_SQL.DAL_SETTING.Setting_Accourt_Currency_Update(accourt);
             else
-                return MySql.SETTING.SETTING.Setting_Accourt_Currency_Update(accourt);
+                return DAL_MYSQL.DAL_SETTING.Setting_Accourt_Currency_Update(accourt);
         }
         public static bool Setting_Accourt_Quntity_Update(int accourt)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Accourt_Quntity_Update(accourt);
+                return DAL_SQL.DAL_SETTING.Setting_Accourt_Quntity_Update(accourt);
             else
-                return MySql.SETTING.SETTING.Setting_Accourt_Quntity_Update(accourt);
+                return DAL_MYSQL.DAL_SETTING.Setting_Accourt_Quntity_Update(accourt);
         }
         public static void Setting_General_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                SQLServer.SETTING.SETTING.Setting_General_Get();
+                DAL_SQL.DAL_SETTING.Setting_General_Get();
             else
-                MySql.SETTING.SETTING.Setting_General_Get();
+                DAL_MYSQL.DAL_SETTING.Setting_General_Get();
         }
         /// <summary>
         /// The parameterless overload and the one taking a permission table go to matching backend
@@ -120,16 +123,16 @@ namespace DAL
         public static bool Setting_Resturant_Update()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Resturant_Update();
+                return DAL_SQL.DAL_SETTING.Setting_Resturant_Update();
             else
-                return MySql.SETTING.SETTING.Setting_Resturant_Update();
+                return DAL_MYSQL.DAL_SETTING.Setting_Resturant_Update();
         }
         public static bool Setting_Resturant_Update(DataTable dt_permission)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQLServer.SETTING.SETTING.Setting_Resturant_Update(dt_permission);
+                return DAL_SQL.DAL_SETTING.Setting_Resturant_Update(dt_permission);
             else
-                return MySql.SETTING.SETTING.Setting_Resturant_Update(dt_permission);
+                return DAL_MYSQL.DAL_SETTING.Setting_Resturant_Update(dt_permission);
         }
     }
 }

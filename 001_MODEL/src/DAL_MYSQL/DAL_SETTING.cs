@@ -44,7 +44,7 @@ namespace DAL_MYSQL
                 // order of the AddWithValue calls does not matter.
                 mysql_cmd.CommandType = CommandType.StoredProcedure;
                 //add parameters to the database
-                MySqlParameter paramFormName = mysql_cmd.Parameters.AddWithValue("@_FORM_NAME", set.FORM_NAME);
+                MySqlParameter paramFormName = mysql_cmd.Parameters.AddWithValue("@_FORM_NAME", set.form_name);
                 MySqlParameter paramFormNameEn = mysql_cmd.Parameters.AddWithValue("@_FORM_NAME_EN", set.FORM_NAME_EN);
                 MySqlParameter paramFormDescription = mysql_cmd.Parameters.AddWithValue("@_FORM_DESCRIPTION", set.FORM_DESCRIPTION);
                 MySqlParameter paramFormCode = mysql_cmd.Parameters.AddWithValue("@_FORM_CODE", set.FORM_CODE);
@@ -88,7 +88,7 @@ namespace DAL_MYSQL
                 MySqlParameter paramNetCostShow = mysql_cmd.Parameters.AddWithValue("@_NET_COST_SHOW", set.NET_COST_SHOW);
                 MySqlParameter paramFormMjsUpdate = mysql_cmd.Parameters.AddWithValue("@_IS_MJS_UPDATE_OPERATION", set.IS_MJS_UPDATE_OPERATION);
                 MySqlParameter paramFormPrint = mysql_cmd.Parameters.AddWithValue("@_FORM_PRINT", set.FORM_PRINT);
-                MySqlParameter paramFormKind = mysql_cmd.Parameters.AddWithValue("@_FORM_KIND", set.FORM_KIND);
+                MySqlParameter paramFormKind = mysql_cmd.Parameters.AddWithValue("@_FORM_KIND", set.form_kind);
                 MySqlParameter paramFormIsActive = mysql_cmd.Parameters.AddWithValue("@_FORM_IS_ACTIVE", set.FORM_IS_ACTIVE);
                 MySqlParameter paramFormIsUsed = mysql_cmd.Parameters.AddWithValue("@_FORM_IS_USED", set.FORM_IS_USED);
                 MySqlParameter paramPegination = mysql_cmd.Parameters.AddWithValue("@_ROW_PER_PAGE", set.ROW_PER_PAGE);
@@ -113,11 +113,8 @@ namespace DAL_MYSQL
                 MySqlParameter paramTypeDisplay = mysql_cmd.Parameters.AddWithValue("@_TYPE_DISPLAY", set.TYPE_DISPLAY);
                 MySqlParameter paramPrintCopy = mysql_cmd.Parameters.AddWithValue("@_PRINT_COPY", set.PRINT_COPY);
 
-                int n = mysql_cmd.ExecuteNonQuery();
                 // The new form id is read from the first column of the first row the procedure
-                // returns, and the cast requires that value to be a boxed Int32. The command runs
-                // once for ExecuteNonQuery and again for ExecuteScalar, both inside the same
-                // transaction.
+                // returns, and the cast requires that value to be a boxed Int32.
                 form_id = (int)mysql_cmd.ExecuteScalar();
                 mysql_trans.Commit();
             }
@@ -167,7 +164,7 @@ namespace DAL_MYSQL
 
                 mysql_cmd.CommandType = CommandType.StoredProcedure;
                 //add parameters to the database
-                MySqlParameter paramFormName = mysql_cmd.Parameters.AddWithValue("@_FORM_NAME", set.FORM_NAME);
+                MySqlParameter paramFormName = mysql_cmd.Parameters.AddWithValue("@_FORM_NAME", set.form_name);
                 mysql_cmd.Parameters.AddWithValue("@_FORM_NAME_EN", set.FORM_NAME_EN);
                 MySqlParameter paramFormDescription = mysql_cmd.Parameters.AddWithValue("@_FORM_DESCRIPTION", set.FORM_DESCRIPTION);
                 MySqlParameter paramFormCode = mysql_cmd.Parameters.AddWithValue("@_FORM_CODE", set.FORM_CODE);
@@ -215,7 +212,7 @@ namespace DAL_MYSQL
 
 
                 MySqlParameter paramFormPrint = mysql_cmd.Parameters.AddWithValue("@_FORM_PRINT", set.FORM_PRINT);
-                MySqlParameter paramFormKind = mysql_cmd.Parameters.AddWithValue("@_FORM_KIND", set.FORM_KIND);
+                MySqlParameter paramFormKind = mysql_cmd.Parameters.AddWithValue("@_FORM_KIND", set.form_kind);
                 MySqlParameter paramFormIsActive = mysql_cmd.Parameters.AddWithValue("@_FORM_IS_ACTIVE", set.FORM_IS_ACTIVE);
                 MySqlParameter paramFormIsUsed = mysql_cmd.Parameters.AddWithValue("@_FORM_IS_USED", set.FORM_IS_USED);
                 MySqlParameter paramPegination = mysql_cmd.Parameters.AddWithValue("@_ROW_PER_PAGE", set.ROW_PER_PAGE);
@@ -314,13 +311,13 @@ namespace DAL_MYSQL
         public static SETTING_FORM Setting_Form_Get(string form_kind)
         {
             SETTING_FORM set = new SETTING_FORM();
-            set.FORM_ID = 0;
+            set.form_id = 0;
             // form_kind is escaped with MySqlHelper.EscapeString because it is spliced into the
             // SQL text inside single quotes. For example, O'Brien becomes O\'Brien, which keeps
             // the quote inside the string literal.
             string qry = "SELECT * FROM setting_form WHERE FORM_KIND ='" + MySqlHelper.EscapeString(form_kind) + "' AND FORM_IS_ACTIVE = 1 ";
 
-            DataTable dt = DAL_GENERAL.ExecuteDataset(qry);
+            DataTable dt = DAL_GENERAL.select(qry);
 
             if (dt.Rows.Count > 0)
             {
@@ -328,8 +325,8 @@ namespace DAL_MYSQL
 
                 // FORM_ID is the only column checked for DBNull. Everywhere else,
                 // DBNull.ToString() gives an empty string.
-                if (dr["FORM_ID"] != System.DBNull.Value) set.FORM_ID = Convert.ToInt32(dr["FORM_ID"].ToString());
-                set.FORM_NAME = dr["FORM_NAME"].ToString();
+                if (dr["FORM_ID"] != System.DBNull.Value) set.form_id = Convert.ToInt32(dr["FORM_ID"].ToString());
+                set.form_name = dr["FORM_NAME"].ToString();
                 set.FORM_NAME_EN = dr["FORM_NAME_EN"].ToString();
                 set.FORM_DESCRIPTION = dr["FORM_DESCRIPTION"].ToString();
                 set.FORM_CODE = dr["FORM_CODE"].ToString();
@@ -380,7 +377,7 @@ namespace DAL_MYSQL
                 set.NET_COST_SHOW = dr["NET_COST_SHOW"].ToString();
                 set.FORM_PRINT = dr["FORM_PRINT"].ToString();
                 set.PRINT_COPY = Convert.ToInt32(dr["PRINT_COPY"].ToString());
-                set.FORM_KIND = dr["FORM_KIND"].ToString();
+                set.form_kind = dr["FORM_KIND"].ToString();
                 set.FORM_IS_ACTIVE = Convert.ToInt32(dr["FORM_IS_ACTIVE"].ToString());
                 set.FORM_IS_USED = Convert.ToInt32(dr["FORM_IS_USED"].ToString());
                 set.ROW_PER_PAGE = Convert.ToInt32(dr["ROW_PER_PAGE"].ToString());
@@ -413,18 +410,18 @@ namespace DAL_MYSQL
         public static SETTING_FORM Setting_Form_Get(int form_id)
         {
             SETTING_FORM set = new SETTING_FORM();
-            set.FORM_ID = 0;
+            set.form_id = 0;
             string qry = "SELECT * FROM setting_form WHERE FORM_ID=" + form_id.ToString();
 
-            DataTable dt = DAL_GENERAL.ExecuteDataset(qry);
+            DataTable dt = DAL_GENERAL.select(qry);
 
             if (dt.Rows.Count > 0)
             {
                 DataRow dr = dt.Rows[0];
 
 
-                if (dr["FORM_ID"] != System.DBNull.Value) set.FORM_ID = Convert.ToInt32(dr["FORM_ID"].ToString());
-                set.FORM_NAME = dr["FORM_NAME"].ToString();
+                if (dr["FORM_ID"] != System.DBNull.Value) set.form_id = Convert.ToInt32(dr["FORM_ID"].ToString());
+                set.form_name = dr["FORM_NAME"].ToString();
                 set.FORM_NAME_EN = dr["FORM_NAME_EN"].ToString();
                 set.FORM_DESCRIPTION = dr["FORM_DESCRIPTION"].ToString();
                 set.FORM_CODE = dr["FORM_CODE"].ToString();
@@ -470,7 +467,7 @@ namespace DAL_MYSQL
                 set.NET_COST_SHOW = dr["NET_COST_SHOW"].ToString();
                 set.FORM_PRINT = dr["FORM_PRINT"].ToString();
                 set.PRINT_COPY = Convert.ToInt32(dr["PRINT_COPY"].ToString());
-                set.FORM_KIND = dr["FORM_KIND"].ToString();
+                set.form_kind = dr["FORM_KIND"].ToString();
                 set.FORM_IS_ACTIVE = Convert.ToInt32(dr["FORM_IS_ACTIVE"].ToString());
                 set.FORM_IS_USED = Convert.ToInt32(dr["FORM_IS_USED"].ToString());
                 set.ROW_PER_PAGE = Convert.ToInt32(dr["ROW_PER_PAGE"].ToString());
@@ -503,7 +500,7 @@ namespace DAL_MYSQL
         {
             // kind is escaped for the same reason as form_kind above.
             string qry = "SELECT * FROM setting_form WHERE FORM_KIND ='" + MySqlHelper.EscapeString(kind) + "' order by FORM_CODE";
-            DataTable dt = DAL_GENERAL.ExecuteDataset(qry);
+            DataTable dt = DAL_GENERAL.select(qry);
             return dt;
         }
 
@@ -517,7 +514,7 @@ namespace DAL_MYSQL
             string is_used = string.Empty;
             // UNION ALL combines the ids from both tables, so one query checks two tables. Only
             // the row count matters here, not which table the id came from.
-            DataTable dt = DAL_GENERAL.ExecuteDataset("SELECT ORDER_ID FROM orders WHERE IS_CANCEL =0 AND IS_HOLD=0 AND ORDER_FORM_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString() +
+            DataTable dt = DAL_GENERAL.select("SELECT ORDER_ID FROM orders WHERE IS_CANCEL =0 AND IS_HOLD=0 AND ORDER_FORM_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString() +
                                                       " UNION ALL SELECT EXP_ID FROM exports WHERE IS_CANCEL =0 AND IS_HOLD=0 AND EXP_FORM_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString());
             if (dt.Rows.Count > 0)
             {
@@ -525,14 +522,14 @@ namespace DAL_MYSQL
             }
             // Every query runs even after a match is found. The result only ever moves from empty
             // to "form_used" and is never reset.
-            dt = DAL_GENERAL.ExecuteDataset("SELECT IMP_ID FROM imports WHERE IS_CANCEL =0 AND IS_HOLD=0 AND IMP_FORM_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString() +
+            dt = DAL_GENERAL.select("SELECT IMP_ID FROM imports WHERE IS_CANCEL =0 AND IS_HOLD=0 AND IMP_FORM_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString() +
                                             " UNION ALL SELECT CTYD_ID FROM container_yard WHERE IS_CANCEL =0 AND IS_HOLD=0 AND CTYD_FORM_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString());
             if (dt.Rows.Count > 0)
             {
                 is_used = "form_used";
             }
             // daily_log has no cancel or hold flags, so only DL_IS_ACTIVE limits it.
-            dt = DAL_GENERAL.ExecuteDataset("SELECT DL_ID FROM daily_log WHERE DL_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString());
+            dt = DAL_GENERAL.select("SELECT DL_ID FROM daily_log WHERE DL_IS_ACTIVE =1 AND FORM_ID=" + form_id.ToString());
             if (dt.Rows.Count > 0)
             {
                 is_used = "form_used";
@@ -634,27 +631,27 @@ namespace DAL_MYSQL
 
         /// <summary>
         /// Sets CUR_NUMBER to accourt across the accounting tables and ACC_CU_NUM on
-        /// account_rec_pay_lines. Each ExecuteNonQuary call sends several statements separated by
+        /// account_rec_pay_lines. Each one_op call sends several statements separated by
         /// semicolons as one batch.
         /// </summary>
         public static bool Setting_Accourt_Currency_Update(int accourt)
         {
             // accourt is an int, so concatenating it into the SQL cannot change the statements'
             // structure. For example, 3 yields "SET CUR_NUMBER=3".
-            bool r1 = DAL_GENERAL.ExecuteNonQuary("UPDATE sales_accourt SET CUR_NUMBER=" + accourt.ToString() +
+            bool r1 = DAL_GENERAL.one_op("UPDATE sales_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE cusomer_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE item_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE purchasing_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE pricetype_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE vendor_accourt SET CUR_NUMBER=" + accourt.ToString() + "");
-            bool r2 = DAL_GENERAL.ExecuteNonQuary("UPDATE units_accourt SET CUR_NUMBER=" + accourt.ToString() +
+            bool r2 = DAL_GENERAL.one_op("UPDATE units_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE delegate_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  production_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  processing_line_accourt SET CUR_NUMBER=" + accourt.ToString() + "");
-            bool r3 = DAL_GENERAL.ExecuteNonQuary("UPDATE  processing_type_accourt SET CUR_NUMBER=" + accourt.ToString() +
+            bool r3 = DAL_GENERAL.one_op("UPDATE  processing_type_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  processing_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  res_branches_accourt SET CUR_NUMBER=" + accourt.ToString() + "");
-            bool r4 = DAL_GENERAL.ExecuteNonQuary("UPDATE  res_menus_accourt SET CUR_NUMBER=" + accourt.ToString() +
+            bool r4 = DAL_GENERAL.one_op("UPDATE  res_menus_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  res_tables_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  tax_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  location_accourt SET CUR_NUMBER=" + accourt.ToString() +
@@ -663,7 +660,7 @@ namespace DAL_MYSQL
                                                   "; UPDATE  vehicles_accourt SET CUR_NUMBER=" + accourt.ToString() +
                                                   "; UPDATE  company_drivers_accourt SET CUR_NUMBER=" + accourt.ToString() + "");
             // The result of this update is not part of the returned value.
-            bool r5 = DAL_GENERAL.ExecuteNonQuary("update  account_rec_pay_lines set ACC_CU_NUM =" + accourt.ToString() + "");
+            bool r5 = DAL_GENERAL.one_op("update  account_rec_pay_lines set ACC_CU_NUM =" + accourt.ToString() + "");
 
             // The single & evaluates all four results, with no short-circuit. Every batch has
             // already run before this line, so a false result does not undo any batch that
@@ -691,9 +688,9 @@ namespace DAL_MYSQL
             string q3 = "update processing_lines set QTY=QTY*0,INVOICE_DISCOUNT=INVOICE_DISCOUNT*0,EXTRA_DISCOUNT=EXTRA_DISCOUNT*0,DISCOUNT_RATIO=DISCOUNT_RATIO*0,DISCOUNT=DISCOUNT*0,GROSSAMOUNT=GROSSAMOUNT*0,COST_PRICE=COST_PRICE*0,NET_COST=NET_COST*0 where IS_PRIM=0 AND NUM =" + accourt.ToString() + "";
             string q4 = "update particular_processing_lines set QTY=QTY*0,INVOICE_DISCOUNT=INVOICE_DISCOUNT*0,EXTRA_DISCOUNT=EXTRA_DISCOUNT*0,DISCOUNT_RATIO=DISCOUNT_RATIO*0,DISCOUNT=DISCOUNT*0,GROSSAMOUNT=GROSSAMOUNT*0,COST_PRICE=COST_PRICE*0,NET_COST=NET_COST*0 where IS_PRIM=0 AND NUM =" + accourt.ToString() + "";
 
-            // The four batches are passed together in a single call. Whether they share a
-            // transaction is decided by DAL_GENERAL.ExecuteNonQuary.
-            return DAL_GENERAL.ExecuteNonQuary(q1, q2, q3, q4);
+            // The four batches are passed together in a single call, and DAL_GENERAL.Four_op runs
+            // them in one transaction.
+            return DAL_GENERAL.Four_op(q1, q2, q3, q4);
         }
 
         /// <summary>
@@ -703,8 +700,8 @@ namespace DAL_MYSQL
         /// </summary>
         public static bool Setting_Accourt_Equal_Update(int accourt)
         {
-            bool r1 = DAL_GENERAL.ExecuteNonQuary("update delegate_employee set EMP_NUM =" + accourt.ToString() + "");
-            bool r2 = DAL_GENERAL.ExecuteNonQuary("update  account_rec_pay_lines set ACC_CU_NUM =" + accourt.ToString() + "");
+            bool r1 = DAL_GENERAL.one_op("update delegate_employee set EMP_NUM =" + accourt.ToString() + "");
+            bool r2 = DAL_GENERAL.one_op("update  account_rec_pay_lines set ACC_CU_NUM =" + accourt.ToString() + "");
             
             return r1 & r2;
         }
@@ -718,14 +715,14 @@ namespace DAL_MYSQL
         {
             // Rows[0] throws IndexOutOfRangeException when the settings table is empty. The
             // backticks quote the table name settings.
-            DataRow dr = DAL_GENERAL.ExecuteDataset("SELECT * FROM `settings`").Rows[0];
+            DataRow dr = DAL_GENERAL.select("SELECT * FROM `settings`").Rows[0];
 
             SETTING_GENERAL set = new SETTING_GENERAL();
 
             set.COM_ID = Convert.ToInt32(dr["COM_ID"].ToString());
             set.COM_NAME_EN = dr["COM_NAME_EN"].ToString();
             set.COM_PHONE = dr["COM_PHONE"].ToString();
-            set.COM_ADDRESS = dr["COM_ADDRESS"].ToString();
+            set.com_address = dr["COM_ADDRESS"].ToString();
             set.COM_LOGO = Convert.ToInt32(dr["COM_LOGO"].ToString());
             set.CURRENCY_ID = Convert.ToInt32(dr["CURRENCY_ID"].ToString());
             set.ACTIVE_MONTHS = Convert.ToInt32(dr["ACTIVE_MONTHS"].ToString());

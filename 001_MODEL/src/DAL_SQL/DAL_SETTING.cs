@@ -709,7 +709,7 @@ namespace DAL_SQL
             // "Sales " with a trailing space in the table does not match. Single quotes are
             // doubled before the value is put into the SQL text, so o'x becomes 'o''x'. A null
             // form_kind throws NullReferenceException at Trim.
-            DataTable dt_forms = DAL_GENERAL.Search_DataTable(
+            DataTable dt_forms = DAL_GENERAL.select(
                               @" SELECT [form_id]
                                       ,[form_kind]
                                       ,[form_name]
@@ -953,7 +953,7 @@ namespace DAL_SQL
 
             // The id is an int formatted into the SQL text, so it can only produce digits and a
             // minus sign.
-            DataTable dt_forms = DAL_GENERAL.Search_DataTable(
+            DataTable dt_forms = DAL_GENERAL.select(
                               @" SELECT [form_id]
                                       ,[form_kind]
                                       ,[form_name]
@@ -1203,7 +1203,7 @@ namespace DAL_SQL
             // A null kind is replaced by an empty string, so it returns only rows whose form_kind
             // is ''. Unlike Setting_Form_Get, there is no trim or lower here, so case handling
             // depends on the column collation. Rows come back in ascending form_id order.
-            return DAL_GENERAL.Search_DataTable(
+            return DAL_GENERAL.select(
                      " SELECT * FROM [setting_forms] WHERE form_kind = '" + (kind ?? string.Empty).Replace("'", "''") + "' order by form_id ");
         }
 
@@ -1222,13 +1222,13 @@ namespace DAL_SQL
             // and [active] for home, panel_visible and _active for the menu.
             string result = string.Empty;
 
-            if (DAL_GENERAL.Search_DataTable(
+            if (DAL_GENERAL.select(
                 " SELECT form_name FROM [setting_sizer] WHERE form_id = " + form_id
                 + " AND [visible] = 1 AND [active] = 1 ").Rows.Count > 0)
 
                 result = "This Form Used In Sizer Home";
 
-            if (DAL_GENERAL.Search_DataTable(
+            if (DAL_GENERAL.select(
                     " SELECT * FROM [setting_sizer] WHERE form_id = " + form_id
                                                      + " AND panel_visible = 1 AND _active = 1").Rows.Count > 0)
 
@@ -1236,7 +1236,7 @@ namespace DAL_SQL
 
             // A permissions reference counts whatever its flags, and it returns at once because
             // nothing outranks it.
-            if (DAL_GENERAL.Search_DataTable(
+            if (DAL_GENERAL.select(
                      "SELECT * FROM [Application_Forms_Permissions] WHERE form_id= " + form_id).Rows.Count > 0)
 
 
@@ -1693,7 +1693,7 @@ namespace DAL_SQL
         public static bool Setting_Accourt_Currency_Update(int accourt)
         {
             // ارصدة الحسابات والصناديق في العملة الرئيسية
-            bool d1 = DAL_GENERAL.IUD_Without_Date(
+            bool d1 = DAL_GENERAL.one_op(
                      "UPDATE comp_acourts SET [comp_acourts_currency_balance] = ( " +
                      " select isnull( " +
                      " (ISNULL(sum(bouquet_debt), 0)-ISNULL(sum(bouquet_credit), 0))  " +
@@ -1701,7 +1701,7 @@ namespace DAL_SQL
 
 
             // ارصدة الحسابات والصناديق في العملة الثانوية
-            bool d2 = DAL_GENERAL.IUD_Without_Date(
+            bool d2 = DAL_GENERAL.one_op(
                      "UPDATE comp_acourts SET [comp_acourts_another_currency_balance] = ( " +
                      " select isnull( " +
                      " (ISNULL(sum(bouquet_another_debt), 0)-ISNULL(sum(bouquet_another_credit), 0))  " +
@@ -1710,7 +1710,7 @@ namespace DAL_SQL
 
 
             // ارصدة الحسابات والصناديق في العملة الثالثة    
-            bool d3 = DAL_GENERAL.IUD_Without_Date(
+            bool d3 = DAL_GENERAL.one_op(
                     "UPDATE comp_acourts SET [comp_acourts_another_currency_balance2] = ( "
                     + "    select isnull( "
                     + "     (ISNULL(sum(bouquet_another_debt2), 0)-ISNULL(sum(bouquet_another_credit2), 0))  "
@@ -1719,7 +1719,7 @@ namespace DAL_SQL
 
 
             // ارصدة الحسابات والصناديق في العملة الرابعة
-            bool d4 = DAL_GENERAL.IUD_Without_Date(
+            bool d4 = DAL_GENERAL.one_op(
                      "UPDATE comp_acourts SET [comp_acourts_another_currency_balance3] = ( "
                    + "     select isnull( "
                    + "     (ISNULL(sum(bouquet_another_debt3), 0)-ISNULL(sum(bouquet_another_credit3), 0))  "
@@ -1728,7 +1728,7 @@ namespace DAL_SQL
 
 
             // ارصدة الحسابات والصناديق في العملة الخامسة
-            bool d5 = DAL_GENERAL.IUD_Without_Date(
+            bool d5 = DAL_GENERAL.one_op(
                      "UPDATE comp_acourts SET [comp_acourts_another_currency_balance4] = ( "
                    + "      select isnull( "
                    + "     (ISNULL(sum(bouquet_another_debt4), 0)-ISNULL(sum(bouquet_another_credit4), 0))  "
@@ -1741,7 +1741,7 @@ namespace DAL_SQL
 
 
             // تحديث ارصدة حسابات البنوك
-            bool d6 = DAL_GENERAL.IUD_Without_Date(
+            bool d6 = DAL_GENERAL.one_op(
                      "UPDATE comp_acourts SET [comp_acourts_Bank_Balance] = ( "
                   + "      select isnull( "
                   + "     (ISNULL(sum(bouquet_debt), 0)-ISNULL(sum(bouquet_credit), 0))  "
@@ -1750,6 +1750,26 @@ namespace DAL_SQL
 
 
             return d1 && d2 && d3 && d4 && d5 && d6;
+        }
+
+
+        /// <summary>
+        /// تحديث رقم الحساب المعادل للمندوبين وسطور القبض والدفع
+        /// </summary>
+        /// <param name="accourt"></param>
+        /// <returns></returns>
+        public static bool Setting_Accourt_Equal_Update(int accourt)
+        {
+            using (var conn = new SqlConnection(DAL.DAL_GENERAL.str_connection_string))
+            {
+                conn.Open();
+                SqlCommand cmd = new SqlCommand("UPDATE delegate_employee SET [EMP_NUM] = @accourt", conn);
+                cmd.Parameters.AddWithValue("@accourt", accourt);
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "UPDATE account_rec_pay_lines SET [ACC_CU_NUM] = @accourt";
+                cmd.ExecuteNonQuery();
+            }
+            return true;
         }
 
 
@@ -1787,7 +1807,7 @@ namespace DAL_SQL
                         + "   WHERE [item_barcode_acourt_id] = " + accourt + "";
 
 
-            return DAL_GENERAL.IUD_Without_Date(qu1_2_3) && DAL_GENERAL.IUD_Without_Date(qu4);
+            return DAL_GENERAL.one_op(qu1_2_3) && DAL_GENERAL.one_op(qu4);
         }
 
         /// <summary>
@@ -1797,7 +1817,7 @@ namespace DAL_SQL
         {
             // PASS must contain at least one row, otherwise Rows[0] throws. Only the first row is
             // read.
-            DataRow row = DAL_GENERAL.Search_DataTable(@"SELECT * FROM dbo.PASS").Rows[0];
+            DataRow row = DAL_GENERAL.select(@"SELECT * FROM dbo.PASS").Rows[0];
             SETTING_GENERAL set = new SETTING_GENERAL();
 
             set.gr_running_jobs_mode = DAL_GENERAL.To_Int(row["Gr_Running_Jobs_Mode"].ToString());
