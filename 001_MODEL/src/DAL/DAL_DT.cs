@@ -1,5 +1,7 @@
 using System.Data;
 using MySql.Data.MySqlClient;
+using DAL_DT_ACCDB = DAL_SQL.DAL_DT;
+using DAL_DT_MYSQL = DAL_MYSQL.DAL_DT;
 
 namespace DAL
 {
@@ -7,7 +9,7 @@ namespace DAL
     /// Front for lookup lists such as salesmen, stores, categories, points, tables, kitchens,
     /// taxes, groups, materials, currencies and paths. None of these methods is guarded by A5.a100,
     /// so every add, update and delete here reaches the store directly. Each method picks the class
-    /// by the same "accdb" test.
+    /// by the same connection_type test.
     /// </summary>
     public class DAL_DT
     {
@@ -21,7 +23,7 @@ namespace DAL
         /// </summary>
         public static int Generate_New_NO(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Generate_New_NO(gen);
             else
                 return DAL_DT_MYSQL.Generate_New_NO(gen);
@@ -29,7 +31,7 @@ namespace DAL
 
         public static int ADD(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.ADD(gen);
             else
                 return DAL_DT_MYSQL.ADD(gen);
@@ -37,7 +39,7 @@ namespace DAL
 
         public static bool UPDATE(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.UPDATE(gen);
             else
                 return DAL_DT_MYSQL.UPDATE(gen);
@@ -45,7 +47,7 @@ namespace DAL
 
         public static bool DELETE(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.DELETE(gen);
             else
                 return DAL_DT_MYSQL.DELETE(gen);
@@ -53,7 +55,7 @@ namespace DAL
 
         public static DataTable GET_ALL(MODEL.GENERAL_DT GEN)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.GET_ALL(GEN);
             else
                 return DAL_DT_MYSQL.GET_ALL(GEN);
@@ -64,7 +66,7 @@ namespace DAL
         /// </summary>
         public static bool IS_USEDD(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.IS_USEDD(gen);
             else
                 return DAL_DT_MYSQL.IS_USEDD(gen);
@@ -77,7 +79,7 @@ namespace DAL
         /// </summary>
         public static DataTable Salman_All_Get()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Salman_All_Get();
             else
                 return DAL_DT_MYSQL.Salman_All_Get();
@@ -89,7 +91,7 @@ namespace DAL
 
         public static DataTable Store_All_Get()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Store_All_Get();
             else
                 return DAL_DT_MYSQL.Store_All_Get();
@@ -101,7 +103,7 @@ namespace DAL
 
         public static DataTable Category_Account_All_Get()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Category_Account_All_Get();
             else
                 return DAL_DT_MYSQL.Category_Account_All_Get();
@@ -113,7 +115,7 @@ namespace DAL
 
         public static DataTable Point_All_Get()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Point_All_Get();
             else
                 return DAL_DT_MYSQL.Point_All_Get();
@@ -130,7 +132,7 @@ namespace DAL
         /// </summary>
         public static int ADD_SALEMAN(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.ADD_SALEMAN(gen);
             else
                 return DAL_DT_MYSQL.ADD_SALEMAN(gen);
@@ -138,7 +140,7 @@ namespace DAL
 
         public static bool UPDATE_SALEMAN(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.UPDATE_SALEMAN(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_SALEMAN(gen);
@@ -146,7 +148,7 @@ namespace DAL
 
         public static bool DELETE_SALEMAN(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.DELETE_SALEMAN(gen);
             else
                 return DAL_DT_MYSQL.DELETE_SALEMAN(gen);
@@ -157,7 +159,7 @@ namespace DAL
         /// </summary>
         public static MODEL.GENERAL_DT GET_SALMAN(int sal_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.GET_SALMAN(sal_id);
             else
                 return DAL_DT_MYSQL.GET_SALMAN(sal_id);
@@ -172,7 +174,7 @@ namespace DAL
         /// </summary>
         public static int ADD_TABLE(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.ADD_TABLE(gen);
             else
                 return DAL_DT_MYSQL.ADD_TABLE(gen);
@@ -180,7 +182,7 @@ namespace DAL
 
         public static bool UPDATE_TABLE(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.UPDATE_TABLE(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_TABLE(gen);
@@ -192,7 +194,7 @@ namespace DAL
 
         public static int ADD_KITCHEN(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.ADD_KITCHEN(gen);
             else
                 return DAL_DT_MYSQL.ADD_KITCHEN(gen);
@@ -200,7 +202,7 @@ namespace DAL
 
         public static bool UPDATE_KITCHEN(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.UPDATE_KITCHEN(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_KITCHEN(gen);
@@ -212,7 +214,7 @@ namespace DAL
 
         public static int ADD_TAX(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.ADD_TAX(gen);
             else
                 return DAL_DT_MYSQL.ADD_TAX(gen);
@@ -220,7 +222,7 @@ namespace DAL
 
         public static bool UPDATE_TAX(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.UPDATE_TAX(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_TAX(gen);
@@ -232,7 +234,7 @@ namespace DAL
 
         public static int Group_Add(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Group_Add(gen);
             else
                 return DAL_DT_MYSQL.Group_Add(gen);
@@ -240,7 +242,7 @@ namespace DAL
 
         public static bool Group_update(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Group_update(gen);
             else
                 return DAL_DT_MYSQL.Group_update(gen);
@@ -256,7 +258,7 @@ namespace DAL
         /// </summary>
         public static bool Material_Update(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Material_Update(gen);
             else
                 return DAL_DT_MYSQL.Material_Update(gen);
@@ -264,7 +266,7 @@ namespace DAL
 
         public static int Material_Add(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.Material_Add(gen);
             else
                 return DAL_DT_MYSQL.Material_Add(gen);
@@ -276,7 +278,7 @@ namespace DAL
 
         public static int CURRENCY_ADD(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.CURRENCY_ADD(gen);
             else
                 return DAL_DT_MYSQL.CURRENCY_ADD(gen);
@@ -284,7 +286,7 @@ namespace DAL
 
         public static bool CURRENCY_UPDATE(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.CURRENCY_UPDATE(gen);
             else
                 return DAL_DT_MYSQL.CURRENCY_UPDATE(gen);
@@ -298,7 +300,7 @@ namespace DAL
         /// </summary>
         public static DataTable currency_All_Get()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.currency_All_Get();
             else
                 return DAL_DT_MYSQL.currency_All_Get();
@@ -314,7 +316,7 @@ namespace DAL
         /// </summary>
         public static int PATH_ADD(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.PATH_ADD(gen);
             else
                 return DAL_DT_MYSQL.PATH_ADD(gen);
@@ -322,7 +324,7 @@ namespace DAL
 
         public static bool PATH_UPDATE(MODEL.GENERAL_DT gen)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.PATH_UPDATE(gen);
             else
                 return DAL_DT_MYSQL.PATH_UPDATE(gen);
@@ -330,7 +332,7 @@ namespace DAL
 
         public static DataTable PATH_All_Get()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_DT_ACCDB.PATH_All_Get();
             else
                 return DAL_DT_MYSQL.PATH_All_Get();

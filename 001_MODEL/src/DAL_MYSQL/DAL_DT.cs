@@ -25,6 +25,8 @@ namespace DAL_MYSQL
             try
             {
                 con.Open();
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "select no from general_four_dt where _type=@type and year=@year";
                 result = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 return result;
             }
@@ -243,8 +245,8 @@ namespace DAL_MYSQL
             try
             {
                 con.Open();
-                int result = command.ExecuteNonQuery();
-                res = (int)command.LastInsertedId;
+                // A CALL reports no inserted id, so the procedure hands the new id back as a row.
+                res = Convert.ToInt32(command.ExecuteScalar());
             }
             catch (MySqlException ex)
             {
@@ -259,7 +261,7 @@ namespace DAL_MYSQL
         public static bool UPDATE_SALEMAN(GENERAL_DT gen)
         {
             string query2 = "";
-            string query_check = "select _id,salses_man_percent_per_store,order_percent_per_store,receipt_percent_per_store,customers_per_store from salesman_four where sal_id="+gen.ID;
+            string query_check = "select _id,salses_man_percent_per_store,order_percent_per_store,receipt_percent_per_store,customers_per_store,int_replace from salesman_four where sal_id="+gen.ID;
             DataTable dt = new DataTable();
             dt = common_sp.FetchRecords(query_check);
             query2 = dt.Rows[0]["int_replace"].ToString() + " ";
@@ -311,7 +313,7 @@ namespace DAL_MYSQL
         public static bool DELETE_SALEMAN(GENERAL_DT gen)
         {
             string query2 = "";
-            string query_check = "select store_id,salsesman_id from salesman_four where sal_id=" + gen.ID;
+            string query_check = "select store_id,salsesman_id,int_replace from salesman_four where sal_id=" + gen.ID;
             DataTable dt = new DataTable();
             dt = common_sp.FetchRecords(query_check);
             query2 = dt.Rows[0]["int_replace"].ToString() + " ";

@@ -40,9 +40,9 @@ namespace DAL_SQL
             try
             {
                 con.Open();
-                // On an empty table MAX returns NULL, so the result here depends on how BL_str and
+                // On an empty table MAX returns NULL, so the result here depends on how To_String and
                 // Convert.ToInt32 handle that value.
-                count = Convert.ToInt32(DAL.DAL_GENERAL.BL_str(cmd.ExecuteScalar()));
+                count = Convert.ToInt32(DAL.DAL_GENERAL.To_String(cmd.ExecuteScalar()));
                 return count;
             }
             catch (Exception xx) { throw xx; }
@@ -129,9 +129,9 @@ namespace DAL_SQL
             if (GEN.table_name.Equals("Atype")){return Store_All_Get(); }
             else if (GEN.table_name.Equals("SubAtype")) { return Category_Account_All_Get(); }
             else if (GEN.table_name.Equals("Tables")) { return Point_All_Get(); }
-            else if (GEN.table_name.Equals("kitchenss")) { return DAL.DAL_GENERAL.DT("select * from  kitchenss order by kitchen_no "); }
-            else if (GEN.table_name.Equals("TaxSetting")) { return DAL.DAL_GENERAL.DT("select * from  TaxSetting order by TaxSetting_no "); }
-            else return DAL.DAL_GENERAL.DT("select * from " + GEN.table_name + " order by " + GEN.succ); 
+            else if (GEN.table_name.Equals("kitchenss")) { return DAL.DAL_GENERAL.select("select * from  kitchenss order by kitchen_no "); }
+            else if (GEN.table_name.Equals("TaxSetting")) { return DAL.DAL_GENERAL.select("select * from  TaxSetting order by TaxSetting_no "); }
+            else return DAL.DAL_GENERAL.select("select * from " + GEN.table_name + " order by " + GEN.succ); 
         }
 
         #endregion
@@ -147,57 +147,57 @@ namespace DAL_SQL
             // A table name with no check below leaves the count at 0, so such a record is always
             // reported as not in use.
             if (gen.table_name.Equals("User_table"))
-            { i += DAL.DAL_GENERAL.DT("select * from " + gen.table_name + " Where " + gen.Valu_int + "= " + gen.int1 + "  ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("select * from " + gen.table_name + " Where " + gen.Valu_int + "= " + gen.int1 + "  ").Rows.Count; }
 
             // SubAtype is checked against both accchart_tran and items, and both counts add to the
             // same total.
             if (gen.table_name.Equals("SubAtype"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM accchart_tran WHERE account_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM accchart_tran WHERE account_no = " + gen.int1 + " ").Rows.Count; }
 
             // Atype has three checks in all, against SubAtype, accchart_tran and points, and any
             // one of them can mark it as in use.
             if (gen.table_name.Equals("Atype"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM SubAtype WHERE SubAtype_Atype_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM SubAtype WHERE SubAtype_Atype_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("acc_cost_type"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM acc_cost_type Cost_type WHERE acc_cost_type_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM acc_cost_type Cost_type WHERE acc_cost_type_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("Category_type"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM items WHERE item_cat = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM items WHERE item_cat = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("country"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM accchart_tran WHERE city_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM accchart_tran WHERE city_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("nation"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM accchart_tran WHERE nation_no= " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM accchart_tran WHERE nation_no= " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("store_type"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM stores WHERE store_type = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM stores WHERE store_type = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("SubAtype"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM items WHERE item_group = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM items WHERE item_group = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("unit_pos"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM Items_h WHERE items_unot = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM Items_h WHERE items_unot = " + gen.int1 + " ").Rows.Count; }
 
             // items is checked against both recipe_h and loc_halaqah.
             if (gen.table_name.Equals("items"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM recipe_h WHERE item_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM recipe_h WHERE item_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("items"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM loc_halaqah WHERE account_no_main = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM loc_halaqah WHERE account_no_main = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("Atype"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM accchart_tran WHERE account_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM accchart_tran WHERE account_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("curency"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM Item_family WHERE account_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM Item_family WHERE account_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("Atype"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM points WHERE point_Atype_no = " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM points WHERE point_Atype_no = " + gen.int1 + " ").Rows.Count; }
 
             if (gen.table_name.Equals("store_h"))
-            { i += DAL.DAL_GENERAL.DT("SELECT * FROM store_tran WHERE store_no= " + gen.int1 + " ").Rows.Count; }
+            { i += DAL.DAL_GENERAL.select("SELECT * FROM store_tran WHERE store_no= " + gen.int1 + " ").Rows.Count; }
 
             // The result is true exactly when at least one referencing row was found across all
             // the checks that ran.
@@ -217,26 +217,26 @@ namespace DAL_SQL
         //Salman_All_Get
         public static DataTable Salman_All_Get()
         {
-            return DAL.DAL_GENERAL.DT("select * from  Salman order by  salman_no  ");
+            return DAL.DAL_GENERAL.select("select * from  Salman order by  salman_no  ");
         }
 
         //Store_All_Get
         public static DataTable Store_All_Get()
         {
-            return DAL.DAL_GENERAL.DT(" select * from  Atype order by Atype_no ");
+            return DAL.DAL_GENERAL.select(" select * from  Atype order by Atype_no ");
         }
 
         //Category_Account_All_Get
         public static DataTable Category_Account_All_Get()
         {
-            return DAL.DAL_GENERAL.DT(" SELECT * FROM SubAtype ORDER BY SubAtype_no ");
+            return DAL.DAL_GENERAL.select(" SELECT * FROM SubAtype ORDER BY SubAtype_no ");
         }
 
         
         //Point_All_Get
         public static DataTable Point_All_Get()
         {
-            return DAL.DAL_GENERAL.DT("select * from  Tables order by table_no ");
+            return DAL.DAL_GENERAL.select("select * from  Tables order by table_no ");
         }
         #endregion
 
@@ -279,14 +279,14 @@ namespace DAL_SQL
         {
             string str_where_1 = "";
             string str_old_no = ("select salman_no from Salman where salman_no = " + gen.old_int + "");
-            var db_read = DAL.DAL_GENERAL.DT(str_old_no);
+            var db_read = DAL.DAL_GENERAL.select(str_old_no);
 
             // The salesperson number is read back and given a trailing comma because emp_salman
             // stores the link in that form; for example old number 5 gives "5,", and only
             // employees whose value is exactly "5," are matched later. Rows[0] throws when no
             // Salman row has the old number, so the old record must exist before this method is
             // called.
-            str_where_1 = DAL.DAL_GENERAL.BL_str(db_read.Rows[0]["salman_no"]) + ",";
+            str_where_1 = DAL.DAL_GENERAL.To_String(db_read.Rows[0]["salman_no"]) + ",";
 
             bool b = false; 
             SqlConnection con = new SqlConnection();
@@ -309,7 +309,7 @@ namespace DAL_SQL
 
                 int iii = cmd2.ExecuteNonQuery();
                 //Update emp when no changed
-                string str_new = DAL.DAL_GENERAL.BL_str(gen.Valu_int) + ",";
+                string str_new = DAL.DAL_GENERAL.To_String(gen.Valu_int) + ",";
                 string sql = "Update emp set emp_salman = @new_salman  Where emp_salman  = @old_salman";
                 SqlCommand cmd = new SqlCommand(sql, con,tran);               
                 cmd.CommandType = CommandType.Text;
@@ -332,11 +332,11 @@ namespace DAL_SQL
 
             string str_where_1 = "";
             string str_old_no = ("select salman_no from Salman where salman_no = " + gen.old_int + "");
-            var db_read = DAL.DAL_GENERAL.DT(str_old_no);
+            var db_read = DAL.DAL_GENERAL.select(str_old_no);
 
             // As in the update, the stored link form is the number followed by a comma, and
             // Rows[0] throws when the salesperson to delete does not exist.
-            str_where_1 = DAL.DAL_GENERAL.BL_str(db_read.Rows[0]["salman_no"]) + ",";
+            str_where_1 = DAL.DAL_GENERAL.To_String(db_read.Rows[0]["salman_no"]) + ",";
 
             bool b = false; 
             SqlConnection con = new SqlConnection();
@@ -392,7 +392,7 @@ namespace DAL_SQL
                 if (dt_read.Rows.Count > 0)
                 {
                     gen.Valu_int = sal_id;                   
-                    gen.Nam_ar = DAL.DAL_GENERAL.BL_str(dt_read.Rows[0]["Salman_name"]);
+                    gen.Nam_ar = DAL.DAL_GENERAL.To_String(dt_read.Rows[0]["Salman_name"]);
                 }
             }
             catch (SqlException ex) { throw ex; }
@@ -712,7 +712,7 @@ namespace DAL_SQL
             // curency. isnull makes an empty table start at 1; for example, a highest number of 3
             // gives 4. The number is read from curency even if gen.table_name names a different
             // table.
-            i = Convert.ToInt32(DAL.DAL_GENERAL.BL_str(DAL.DAL_GENERAL.DT("select isnull(MAX(curency_no),0)+1 from curency").Rows[0][0]));
+            i = Convert.ToInt32(DAL.DAL_GENERAL.To_String(DAL.DAL_GENERAL.select("select isnull(MAX(curency_no),0)+1 from curency").Rows[0][0]));
             cmd.Parameters.AddWithValue("@curency_no", i);
             try
             {
@@ -756,7 +756,7 @@ namespace DAL_SQL
         //currency_All_Get
         public static DataTable currency_All_Get()
         {
-            return DAL.DAL_GENERAL.DT("select * from  curency order by curency_no ");
+            return DAL.DAL_GENERAL.select("select * from  curency order by curency_no ");
         }
         #endregion
 
@@ -823,7 +823,7 @@ namespace DAL_SQL
         //PATH_All_Get
         public static DataTable PATH_All_Get()
         {
-            return DAL.DAL_GENERAL.DT("select * from  Paths order by Path_no ");
+            return DAL.DAL_GENERAL.select("select * from  Paths order by Path_no ");
         }
         #endregion
         #endregion
