@@ -4,6 +4,12 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+# The program was written for MySQL on Windows, where table names are not case-sensitive.
+cnf=/etc/mysql/mariadb.conf.d/99-backend.cnf
+if [ ! -f "$cnf" ]; then
+  printf '[mysqld]\nlower_case_table_names=1\n' > "$cnf"
+  mysqladmin shutdown >/dev/null 2>&1 || true
+fi
 if ! mysqladmin ping >/dev/null 2>&1; then
   (service mariadb start || (mysqld_safe >/dev/null 2>&1 &)) >/dev/null 2>&1 || true
   for _ in $(seq 60); do mysqladmin ping >/dev/null 2>&1 && break; sleep 1; done

@@ -1,7 +1,8 @@
 using System;
 using System.Data;
 using MySql.Data.MySqlClient;
-using MessagingToolkit.QRCode.Codec;
+using DAL_ACCOUNT_ACCDB = DAL_SQL.DAL_ACCOUNT;
+using DAL_ACCOUNT_MYSQL = DAL_MYSQL.DAL_ACCOUNT;
 namespace DAL
 {
     public class DAL_ACCOUNT
@@ -11,13 +12,13 @@ namespace DAL
 
         }
         /// <summary>
-        /// Front for account operations. Every method picks the Access or MySQL class by
-        /// DAL_GENERAL.connection_type. Only the exact value "accdb" selects Access, and any other
-        /// value, including null, goes to MySQL.
+        /// Front for account operations. Every method picks the SQL Server or MySQL class by
+        /// DAL_GENERAL.connection_type. Only the value 0 selects SQL Server, and any other value
+        /// goes to MySQL.
         /// </summary>
         public static Int64 ACCOUNT_ID_GENERATE(Int32 parent_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.ACCOUNT_ID_GENERATE(parent_id);
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNT_ID_GENERATE(parent_id);
@@ -34,7 +35,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.ADD(ACC);
             else
                 return DAL_ACCOUNT_MYSQL.ADD(ACC);
@@ -50,7 +51,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.UPDATE(ACC);
             else
                 return DAL_ACCOUNT_MYSQL.UPDATE(ACC);
@@ -68,7 +69,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.UPDATE(acc_id_pk, PARENT_ID);
             else
                 return DAL_ACCOUNT_MYSQL.UPDATE(acc_id_pk, PARENT_ID);
@@ -83,7 +84,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.DELETE(ACC);
             else
                 return DAL_ACCOUNT_MYSQL.DELETE(ACC);
@@ -94,7 +95,7 @@ namespace DAL
         /// </summary>
         public static MODEL.ACCOUNT GET(int acc_id_pk)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.GET(acc_id_pk);
             else
                 return DAL_ACCOUNT_MYSQL.GET(acc_id_pk);
@@ -102,7 +103,7 @@ namespace DAL
 
         public static bool ACCOUNT_NAME_CHECK(string acc_name, int acc_id_pk)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.ACCOUNT_NAME_CHECK(acc_name, acc_id_pk);
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNT_NAME_CHECK(acc_name, acc_id_pk);
@@ -113,7 +114,7 @@ namespace DAL
         /// </summary>
         public static System.Data.DataTable GetAll(string condtions)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.GetAll(condtions);
             else
                 return DAL_ACCOUNT_MYSQL.GetAll(condtions);
@@ -122,7 +123,7 @@ namespace DAL
 
         public static bool Is_Found(MODEL.ACCOUNT acc, string name)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.Is_Found(acc, name);
             else
                 return DAL_ACCOUNT_MYSQL.Is_Found(acc, name);
@@ -133,7 +134,7 @@ namespace DAL
         /// </summary>
         public static System.Data.DataView Filter(string strFilter, System.Data.DataTable dt_out)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.Filter(strFilter, dt_out);
             else
                 return DAL_ACCOUNT_MYSQL.Filter(strFilter, dt_out);
@@ -141,7 +142,7 @@ namespace DAL
 
         public static System.Data.DataTable Get_By_Number(int acc_number)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.Get_By_Number(acc_number);
             else
                 return DAL_ACCOUNT_MYSQL.Get_By_Number(acc_number);
@@ -155,7 +156,7 @@ namespace DAL
         public static bool Account_Merg(int ACC_ID_destination,string cond1,
             string cond2,string cond3, string cond4, DateTime from_date,DateTime to_date)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.Account_Merg(ACC_ID_destination, cond1,cond2,cond3,cond4,from_date,to_date);
             else
                 return DAL_ACCOUNT_MYSQL.Account_Merg(ACC_ID_destination, cond1,cond2,cond3,cond4,from_date,to_date);
@@ -166,7 +167,7 @@ namespace DAL
         /// </summary>
         public static System.Data.DataTable ACCOUNTS_IDENTICAL_GET(string ids)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_ACCOUNT_ACCDB.ACCOUNTS_IDENTICAL_GET(ids);
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNTS_IDENTICAL_GET(ids);

@@ -1327,5 +1327,25 @@ namespace DAL
         {
             return value;
         }
+        /// <summary>
+        /// The account tables and views that the account back end filters in memory, read afresh.
+        /// </summary>
+        static DataView table_view(string name)
+        {
+            return new DataView(select("SELECT * FROM " + name));
+        }
+        public static DataView tbl_ACCOUNT_GET_ALL { get { return table_view("ACCOUNT_GET_ALL"); } }
+        public static DataView tbl_ACCOUNT_VS_EXPENSE { get { return table_view("ACCOUNT_VS_EXPENSE"); } }
+        public static DataView tbl_ACCOUNT_ACC_ACC_COST_GET_ALL { get { return table_view("ACCOUNT_ACC_ACC_COST_GET_ALL"); } }
+        public static DataView tbl_ACCOUNT_DATE_ACTION_GET_ALL { get { return table_view("ACCOUNT_DATE_ACTION_GET_ALL"); } }
+        public static DataView tbl_BILL { get { return table_view("BILL"); } }
+        public static DataView tbl_BALANCE_SYNC { get { return table_view("BALANCE_SYNC"); } }
+        public static DataView tbl_ACC_DEF { get { return table_view("ACC_DEF"); } }
+        public static DataView tbl_ACC_CUR { get { return table_view("ACC_CUR"); } }
+        public static DataTable tbl_CUR_SET { get { return select("SELECT * FROM CUR_SET"); } }
+        public static DataTable ACCOUNT_TEMPLATES_GET()
+        {
+            return select("SELECT * FROM ACCOUNT_TEMPLATES");
+        }
     }
 }

@@ -247,13 +247,14 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
             MySqlTransaction transactionBlock = SQLConnection.BeginTransaction();
             try
             {
-                string strSQLCommand_1 = @"UPDATE account SET ACC_ID=@acc_id_pk WHERE ACC_ID=" + acc_id_pk;
+                string strSQLCommand_1 = @"UPDATE account SET PARENT_ID=@PARENT_ID WHERE ACC_ID=" + acc_id_pk;
                 MySqlCommand sqlCommand_1 = new MySqlCommand(strSQLCommand_1, SQLConnection, transactionBlock);
                 sqlCommand_1.CommandType = CommandType.Text;
                 MySqlParameter PAR_ACC_ID = sqlCommand_1.Parameters.Add("@acc_id_pk", MySqlDbType.Int64); PAR_ACC_ID.Value = acc_id_pk;
                 MySqlParameter PAR_PARENT_ID = sqlCommand_1.Parameters.Add("@PARENT_ID", MySqlDbType.Int64); PAR_PARENT_ID.Value = PARENT_ID;
                 int noUse1 = sqlCommand_1.ExecuteNonQuery();
                 transactionBlock.Commit();
+                return_value = true;
             }
             catch (MySqlException SqlEX)
             {
@@ -383,10 +384,10 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
                     if (dtTemp.Rows[0]["BRANCH_ID"] == DBNull.Value) ACCOUNT_OBJ.BRANCH_ID = null;
                     else ACCOUNT_OBJ.BRANCH_ID = Convert.ToInt32(dtTemp.Rows[0]["BRANCH_ID"].ToString());
 
-                    ACCOUNT_OBJ.TBL_CUR_AMOUNT = MODEL.GLOBAL_CONSTS.DB_SELECT("SELECT * FROM ACC_CUR WHERE ACC_ID=" + ACCOUNT_OBJ.ACC_ID);
+                    ACCOUNT_OBJ.TBL_CUR_AMOUNT = DAL.DAL_GENERAL.select("SELECT * FROM ACC_CUR WHERE ACC_ID=" + ACCOUNT_OBJ.ACC_ID);
                     if (ACCOUNT_OBJ.ACC_TYPE == MODEL.GLOBAL_CONSTS.ACCOUNT_TYPE_NORMAL)
                     {
-                        ACCOUNT_OBJ.TBL_ACCOUNT_DEFINES = MODEL.GLOBAL_CONSTS.DB_SELECT("SELECT * FROM ACC_DEF WHERE ACC_ID=" + ACCOUNT_OBJ.ACC_ID + " ORDER BY DAT_DEF_ID");
+                        ACCOUNT_OBJ.TBL_ACCOUNT_DEFINES = DAL.DAL_GENERAL.select("SELECT * FROM ACC_DEF WHERE ACC_ID=" + ACCOUNT_OBJ.ACC_ID + " ORDER BY DAT_DEF_ID");
                     }
                     else ACCOUNT_OBJ.TBL_ACCOUNT_DEFINES = null;
 
@@ -419,7 +420,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
             {
                 foreach (DataRow dr in DAL.DAL_GENERAL.tbl_CUR_SET.Rows)
                 {
-                    int CUR_ID = MODEL.GLOBAL_CONSTS.str_to_int(dr["CUR_ID"].ToString());
+                    int CUR_ID = DAL.DAL_GENERAL.Conver2INT(dr["CUR_ID"].ToString());
                     string CUR_NAME = MySqlHelper.EscapeString(dr["CUR_NAME"].ToString());
                     decimal CUR_DR_PRICE = MODEL.GLOBAL_CONSTS.str_to_decimal(dr["CUR_DR_PRICE"].ToString());
                     string[] zero_1_cur = MODEL.GLOBAL_CONSTS.BALANCE_SYNC_DECLARE_CONDITION(CUR_ID, CUR_DR_PRICE);
@@ -443,7 +444,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
                     }
                 }
                 strSQLCommand = strSQLCommand + " ORDER BY ACC_ID";
-                dt = MODEL.GLOBAL_CONSTS.DB_SELECT(strSQLCommand);
+                dt = DAL.DAL_GENERAL.select(strSQLCommand);
                 foreach (DataRow dr in dt.Rows)
                 {
                     if (dr["CUR_AMOUNT"] != DBNull.Value)
@@ -463,7 +464,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
                 strSQLCommand = strSQLCommand + " GROUP BY ACCOUNT.ACC_ID";
                 strSQLCommand = strSQLCommand + " ORDER BY ACC_ID ";
 
-                dt = MODEL.GLOBAL_CONSTS.DB_SELECT(strSQLCommand);
+                dt = DAL.DAL_GENERAL.select(strSQLCommand);
                 foreach (DataRow dr in dt.Rows)
                 {
                     if (dr["CUR_AMOUNT"] != DBNull.Value)
@@ -504,7 +505,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
         }
         public static DataTable Get_By_Number(int acc_number)
         {
-            return MODEL.GLOBAL_CONSTS.DB_SELECT(@"SELECT ACC_ID, ACC_NAME, A_E_NAME,  BALANCE
+            return DAL.DAL_GENERAL.select(@"SELECT ACC_ID, ACC_NAME, A_E_NAME,  BALANCE
                                                                      FROM ACCOUNT
                                                                      WHERE ACC_ID = " + acc_number);
         }
@@ -533,7 +534,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
                 MySqlParameter PAR_TO_DATE_2 = sqlCommand_2.Parameters.Add("@TO_DATE", MySqlDbType.Date); PAR_TO_DATE_2.Value = to_date;
                 sqlCommand_2.ExecuteNonQuery();
 
-                if (MODEL.GLOBAL_CONSTS.str_to_int(cond3) > (int)MODEL.GLOBAL_CONSTS.ADVANCED_SEARCH_CONDITIONS.NONE)
+                if (DAL.DAL_GENERAL.Conver2INT(cond3) > (int)MODEL.GLOBAL_CONSTS.ADVANCED_SEARCH_CONDITIONS.NONE)
                 {
                     strSQLCommand = "UPDATE bill SET ACCOUNT_ACC_ID_2=" + ACC_ID_destination + " WHERE " + cond3;
                     MySqlCommand sqlCommand_3 = new MySqlCommand(strSQLCommand, SQLConnection, transactionBlock);
@@ -567,7 +568,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
         }
         public static DataTable ACCOUNTS_IDENTICAL_GET(string ids)
         {
-            return MODEL.GLOBAL_CONSTS.DB_SELECT("SELECT * FROM ACCOUNT WHERE ACC_ID IN (" + ids + ")");
+            return DAL.DAL_GENERAL.select("SELECT * FROM ACCOUNT WHERE ACC_ID IN (" + ids + ")");
         }
     }
 }

@@ -125,14 +125,14 @@ namespace DAL_SQL
             int NEW_ID=0;
             if (ACC.ACCOUNT_PARENT_TYPE == 0 || ACC.ACCOUNT_PARENT_TYPE== 1)
             {
-                if (DAL_GENERAL.GET_TABLE("SELECT acc_name FROM ACCOUNT WHERE ACCOUNT_ID_PK <>" + ACC.ACCOUNT_ID_PK.ToString() +
+                if (DAL_GENERAL.select("SELECT acc_name FROM ACCOUNT WHERE ACCOUNT_ID_PK <>" + ACC.ACCOUNT_ID_PK.ToString() +
                           " AND ACCOUNT_NAME=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0
                      )
                 {
                     return -1;
                 }
                 
-                if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 CUSTOMER_ID_PK FROM CUSTOMER WHERE ACCOUNT_ID_FK<>" + ACC.ACCOUNT_ID_PK.ToString() +
+                if (DAL_GENERAL.select("SELECT TOP 1 CUSTOMER_ID_PK FROM CUSTOMER WHERE ACCOUNT_ID_FK<>" + ACC.ACCOUNT_ID_PK.ToString() +
                        " AND CUSTOMER_ID_PK IN(SELECT SOURCE_ID FROM RELATION WHERE DESTINATION_ID=" + ACC.ACCOUNT_ID_PK.ToString() +
                        ") UNION ALL SELECT TOP 1 CUSTOMER_ID_PK FROM CUSTOMER WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
                        " AND CUSTOMER_ID_PK NOT IN(SELECT SOURCE_ID FROM RELATION) AND ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0
@@ -140,7 +140,7 @@ namespace DAL_SQL
                 {
                     return -2;
                 }
-                if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 SUPPLIER_ID_PK FROM SUPPLIER WHERE ACCOUNT_ID_FK<>" + ACC.ACCOUNT_ID_PK.ToString() +
+                if (DAL_GENERAL.select("SELECT TOP 1 SUPPLIER_ID_PK FROM SUPPLIER WHERE ACCOUNT_ID_FK<>" + ACC.ACCOUNT_ID_PK.ToString() +
                         " AND SUPPLIER_ID_PK IN(SELECT SOURCE_ID FROM RELATION WHERE DESTINATION_ID=" + ACC.ACCOUNT_ID_PK.ToString() +
                        ") UNION ALL SELECT TOP 1 SUPPLIER_ID_PK FROM SUPPLIER WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
                        " AND SUPPLIER_ID_PK NOT IN(SELECT SOURCE_ID FROM RELATION) AND ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
@@ -153,14 +153,14 @@ namespace DAL_SQL
                 {
                     return -3;
                 }
-                if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 ACCOUNT_ID_FK FROM JVD WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
+                if (DAL_GENERAL.select("SELECT TOP 1 ACCOUNT_ID_FK FROM JVD WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
                        " UNION ALL SELECT TOP 1 ACCOUNT_ID_FK FROM SIMPLE_INVOICE WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0
                     )
                     return -4;
             }
             if (ACC.ACCOUNT_PARENT_TYPE == 4)
             {
-                if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 ACCOUNT_ID_PK FROM ACCOUNT WHERE PARENT_ID=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0
+                if (DAL_GENERAL.select("SELECT TOP 1 ACCOUNT_ID_PK FROM ACCOUNT WHERE PARENT_ID=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0
                      )
                     return -5;
             }
@@ -293,7 +293,7 @@ namespace DAL_SQL
              if (Global_Identifications.ID_CUSTOMER_SUPLIER(false))
                  return null;
              int NEW_ID = 0;
-             if (DAL_GENERAL.GET_TABLE("SELECT acc_name FROM ACCOUNT WHERE ACCOUNT_ID_PK <>" + ACC.ACCOUNT_ID_PK.ToString() +
+             if (DAL_GENERAL.select("SELECT acc_name FROM ACCOUNT WHERE ACCOUNT_ID_PK <>" + ACC.ACCOUNT_ID_PK.ToString() +
                         " AND ACCOUNT_NAME=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
                  return -1;
 
@@ -301,21 +301,21 @@ namespace DAL_SQL
                        " AND CUSTOMER_ID_PK IN(SELECT SOURCE_ID FROM RELATION WHERE DESTINATION_ID=" , ACC.ACCOUNT_ID_PK.ToString(),
                        ") UNION ALL SELECT TOP 1 CUSTOMER_ID_PK FROM CUSTOMER WHERE ACCOUNT_ID_FK=" , ACC.ACCOUNT_ID_PK.ToString(),
                        " AND CUSTOMER_ID_PK NOT IN(SELECT SOURCE_ID FROM RELATION) AND ACCOUNT_ID_FK=" , ACC.ACCOUNT_ID_PK.ToString() };
-             if (DAL_GENERAL.GET_TABLE(string.Concat(cc)).Rows.Count > 0)
+             if (DAL_GENERAL.select(string.Concat(cc)).Rows.Count > 0)
              {
-                 if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 BOND_ID_PK FROM CHQU_BOND WHERE ACCOUNT_BMK_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
+                 if (DAL_GENERAL.select("SELECT TOP 1 BOND_ID_PK FROM CHQU_BOND WHERE ACCOUNT_BMK_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
                            " OR ACCOUNT_DRAWEE_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
                      return -2;
              }
 
-             if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 ACCOUNT_ID_FK FROM JVD WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
+             if (DAL_GENERAL.select("SELECT TOP 1 ACCOUNT_ID_FK FROM JVD WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString() +
                        " UNION ALL SELECT TOP 1 ACCOUNT_ID_FK FROM SIMPLE_INVOICE WHERE ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
                  return -4;
 
-             if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 ACCOUNT_ID_PK FROM ACCOUNT WHERE PARENT_ID=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
+             if (DAL_GENERAL.select("SELECT TOP 1 ACCOUNT_ID_PK FROM ACCOUNT WHERE PARENT_ID=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
                  return -5;
 
-             if (DAL_GENERAL.GET_TABLE("SELECT TOP 1 REL_ACCOUNT_ID_FK FROM CHQU_ROCEIVING_INFO WHERE REL_ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
+             if (DAL_GENERAL.select("SELECT TOP 1 REL_ACCOUNT_ID_FK FROM CHQU_ROCEIVING_INFO WHERE REL_ACCOUNT_ID_FK=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0)
                  return -6;
 
              string[] cc1 = { "SELECT TOP 1 SUPPLIER_ID_PK FROM SUPPLIER WHERE ACCOUNT_ID_FK<>", ACC.ACCOUNT_ID_PK.ToString(),
@@ -327,7 +327,7 @@ namespace DAL_SQL
                        ") UNION ALL SELECT TOP 1 EMP_ID_PK FROM EMPLOYEE WHERE ACCOUNT_ID_FK=" , ACC.ACCOUNT_ID_PK.ToString(),
                        " AND EMP_ID_PK NOT IN(SELECT SOURCE_ID FROM RELATION) AND ACCOUNT_ID_FK=" , ACC.ACCOUNT_ID_PK.ToString(),
                        " UNION ALL SELECT TOP 1 ACCOUNT_ID_FK FROM SIMPLE_INVOICE WHERE ACCOUNT_ID_FK=" , ACC.ACCOUNT_ID_PK.ToString() };
-             if (DAL_GENERAL.GET_TABLE(string.Concat(cc1)).Rows.Count > 0)
+             if (DAL_GENERAL.select(string.Concat(cc1)).Rows.Count > 0)
                  return -3;
 
              SqlConnection mysqlcon = new SqlConnection();
@@ -403,11 +403,11 @@ namespace DAL_SQL
                          new_accc.DELETED_FROM = null;
                  
                      string sql_set_num = "SELECT isnull(sum(ACCOUNT_ID_PK),0) as NUM FROM ACCOUNT WHERE PARENT_ID="+new_accc.ACCOUNT_ID_PK.ToString();
-                     new_accc.SET_NUMBER_N = DAL_GENERAL.GET_TABLE(sql_set_num);
+                     new_accc.SET_NUMBER_N = DAL_GENERAL.select(sql_set_num);
                      if (new_accc.ACCOUNT_PARENT_TYPE == 7)
                      {
                          string sql_set_num_customer = "SELECT isnull(max(CUSTOMER_ID_PK),0) as NUM FROM CUSTOMER WHERE ACCOUNT_ID_FK="+new_accc.ACCOUNT_ID_PK.ToString();
-                         new_accc.SET_NUMBER_C = DAL_GENERAL.GET_TABLE(sql_set_num_customer);  
+                         new_accc.SET_NUMBER_C = DAL_GENERAL.select(sql_set_num_customer);  
                      }
                      else
                          new_accc.SET_NUMBER_C = null;
@@ -428,7 +428,7 @@ namespace DAL_SQL
          }
          public static bool ACCOUNT_NAME_CHECK(string acc_name, int acc_id_pk)
          {
-             if (DAL_GENERAL.GET_TABLE("SELECT ACCOUNT_NAME FROM Account WHERE acc_name='" + (acc_name ?? "").Replace("'", "''") + "' AND ACCOUNT_ID_PK <>" + acc_id_pk.ToString()).Rows.Count > 0)
+             if (DAL_GENERAL.select("SELECT ACCOUNT_NAME FROM Account WHERE acc_name='" + (acc_name ?? "").Replace("'", "''") + "' AND ACCOUNT_ID_PK <>" + acc_id_pk.ToString()).Rows.Count > 0)
                  return true;
              else
                  return false;
@@ -472,7 +472,7 @@ namespace DAL_SQL
            }
 
            SQL = SQL + " ORDER BY TYPE";
-           DataTable Table = DAL_GENERAL.FILL_TABLE(SQL);
+           DataTable Table = DAL_GENERAL.select(SQL);
            foreach (DataRow dr in Table.Rows)
            {
                if ((dr["FINAL_BALANCE"]) != DBNull.Value)
@@ -496,7 +496,7 @@ namespace DAL_SQL
             SQL = "SELECT ACCOUNT_ID_PK FROM Account WHERE ACCOUNT_NAME='" + (name ?? "").Replace("'", "''") + "'";
           else
             SQL = "SELECT ACCOUNT_ID_PK FROM Account WHERE ACCOUNT_NAME='" + (name ?? "").Replace("'", "''") + "' AND ACCOUNT_ID_PK<>" + acc.ACCOUNT_ID_PK.ToString();
-          if (DAL_GENERAL.GET_TABLE(SQL).Rows.Count > 0)
+          if (DAL_GENERAL.select(SQL).Rows.Count > 0)
               isfound = true;
           return isfound;
 
@@ -542,7 +542,7 @@ namespace DAL_SQL
       }
       public static DataTable Get_By_Number( int acc_number)
       {
-          return DAL_GENERAL.GET_TABLE("SELECT * FROM ACCOUNT WHERE ACC_NUMBER=" + acc_number.ToString());
+          return DAL_GENERAL.select("SELECT * FROM ACCOUNT WHERE ACC_NUMBER=" + acc_number.ToString());
       }
              public static bool Account_Merg(int ACC_ID_destination, string cond1, string cond2,string cond3,string cond4, DateTime from_date, DateTime to_date)
       {
@@ -602,7 +602,7 @@ namespace DAL_SQL
       }
       public static DataTable ACCOUNTS_IDENTICAL_GET(string ids)
       {
-          return DAL_GENERAL.GET_TABLE("SELECT ACCOUNT_ID_PK,acc_NAME,ACC_NUMBER FROM ACCOUNT WHERE ACCOUNT_ID_PK IN(" + ids + ")");
+          return DAL_GENERAL.select("SELECT ACCOUNT_ID_PK,acc_NAME,ACC_NUMBER FROM ACCOUNT WHERE ACCOUNT_ID_PK IN(" + ids + ")");
       }
     }
 }

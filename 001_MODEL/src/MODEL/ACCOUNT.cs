@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace MODEL
@@ -29,5 +30,42 @@ namespace MODEL
         /// Nullable, unlike the other ids, so an account can exist with no value here.
         /// </summary>
         public int? PTH_ID { get; set; }//يعتمدها الكشف الزمني
+        public string ACC_CODE { get; set; }
+        public string ENT_ACC_CODE { get; set; }
+        public string A_E_NAME { get; set; }
+        public decimal O_B { get; set; }
+        public int O_B_TYPE { get; set; }
+        public DateTime O_B_DATE { get; set; }
+        public decimal BALANCE { get; set; }
+        public int ACC_STATUS { get; set; }
+        public int CHILD_COUNT { get; set; }
+        public string DESCRIPTION { get; set; }
+        public int USER_ID { get; set; }
+        public string TIME { get; set; }
+        public int? BRANCH_ID { get; set; }
+        public int ACC_TYPE { get; set; }
+        public int ACC_CAT { get; set; }
+        public int ACC_ID_NEW { get; set; }
+        public DataTable TBL_CUR_AMOUNT { get; set; }
+        public DataTable TBL_ACCOUNT_DEFINES { get; set; }
+        public int ACCOUNT_ID_PK { get; set; }
+        public string ACCOUNT_NAME { get; set; }
+        public int ACCOUNT_PARENT_TYPE { get; set; }
+        public string DEBIT_MEMO { get; set; }
+        public string DEBIT_MEMO2 { get; set; }
+        public string CREDIT_MEMO { get; set; }
+        public int DEBIT_SUFFIX { get; set; }
+        public int CREDIT_SUFFIX { get; set; }
+        public string NATURAL_ACCOUNT_TYPE { get; set; }
+        public int LOCALE_ACCOUNT_TYPE { get; set; }
+        public string ACCOUNT_STATEMENT { get; set; }
+        public int INSERT_DEPOSIT { get; set; }
+        public string CURRENCY_ID { get; set; }
+        public int? DELETED_FROM { get; set; }
+        public int ISALLOWEDCHANGE { get; set; }
+        public DataTable ACCOUNT_DETAIL_CONSTRAINT { get; set; }
+        public DataTable PARENT_ACCOUNT_CONSTRAINT { get; set; }
+        public DataTable SET_NUMBER_N { get; set; }
+        public DataTable SET_NUMBER_C { get; set; }
     }
 }

@@ -288,5 +288,7 @@ namespace MODEL
         public int gr_restricted_user_allow_edit_amount_after_five { get; set; }
         public int gr_installed_app_code { get; set; }
         public int gr_a9sam { get; set; }
+        public int index_to_modify { get; set; }
+        public int DECIMAL_PLACES { get; set; }
     }
 }
