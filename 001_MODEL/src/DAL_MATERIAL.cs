@@ -9,7 +9,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                 conn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
                 cmd.Connection = conn;
                 cmd.CommandType = CommandType.Text;
-                string sql = "SELECT Max(CAST(MAT_NUMBER AS UNSIGNED)) FROM MATERIAL WHERE MAT_PRENT_ID = " + parent_id.ToString();
+                string sql = "SELECT Max(CAST(MAT_NUMBER AS UNSIGNED)) + 1 FROM MATERIAL WHERE MAT_PRENT_ID = " + parent_id.ToString();
                 cmd.CommandText = sql;
                 try {
                     conn.Open();
@@ -19,7 +19,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                 catch (Exception ex) { throw ex; }
                 finally { conn.Close(); }
                 new_Number = dt.Rows[0][0].ToString();
-                if (new_Number == "") { if (parent_id == 0) { return "1000"; } else { return (AL_OTHER.AL_OTHER_GENERAL.Get_DataTable("SELECT MAT_NUMBER FROM MATERIAL WHERE MAT_ID_PK = " + parent_id.ToString()).Rows[0][0].ToString() + "01"); } } else { return "" + new_Number; }
+                if (new_Number == "") { if (parent_id == 0) { return "1000"; } else { return (DAL.DAL_GENERAL.select("SELECT MAT_NUMBER FROM MATERIAL WHERE MAT_ID_PK = " + parent_id.ToString()).Rows[0][0].ToString() + "01"); } } else { return "" + new_Number; }
             } }//End Generate_new_Number
 
         public static int? Material_Add(MATERIAL m)
@@ -38,9 +38,9 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                     if (m.MAT_DESC == null) { cmd.Parameters.AddWithValue("@MAT_DESC", DBNull.Value); }
                     else { cmd.Parameters.AddWithValue("@MAT_DESC", m.MAT_DESC); }
                     if (m.MAT_DETAILS_REASON == null) { cmd.Parameters.AddWithValue("@MAT_DETAILS_REASON", DBNull.Value); }
-                    else { cmd.Parameters.AddWithValue("@MAT_DETAILS_REASON", m.MAT_DETAILS_REASON); } cmd.Parameters.AddWithValue("@MAT_DISCOUNT1", m.MAT_DISCOUNT1); cmd.Parameters.AddWithValue("@MAT_DISCOUNT2", m.MAT_DISCOUNT2); cmd.Parameters.AddWithValue("@MAT_DISCOUNT3", m.MAT_DISCOUNT3); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME1", m.MAT_DISCOUNT_NAME1.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME2", m.MAT_DISCOUNT_NAME2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME3", m.MAT_DISCOUNT_NAME3.ReplaceEmptyWithNull());
+                    else { cmd.Parameters.AddWithValue("@MAT_DETAILS_REASON", m.MAT_DETAILS_REASON); } cmd.Parameters.AddWithValue("@MAT_DISCOUNT1", m.mat_discount1); cmd.Parameters.AddWithValue("@MAT_DISCOUNT2", m.mat_discount2); cmd.Parameters.AddWithValue("@MAT_DISCOUNT3", m.mat_discount3); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME1", m.MAT_DISCOUNT_NAME1.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME2", m.MAT_DISCOUNT_NAME2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME3", m.MAT_DISCOUNT_NAME3.ReplaceEmptyWithNull());
                     if (m.MAT_EXPIRE == null) { cmd.Parameters.AddWithValue("@MAT_EXPIRE", DBNull.Value); }
-                    else { cmd.Parameters.AddWithValue("@MAT_EXPIRE", m.MAT_EXPIRE); } cmd.Parameters.AddWithValue("@MAT_NAME", m.MAT_NAME.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NAME_2", m.MAT_NAME_2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NOTES", m.MAT_NOTES); cmd.Parameters.AddWithValue("@MAT_NUMBER", m.MAT_NUMBER.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PRENT_ID", m.MAT_PRENT_ID); cmd.Parameters.AddWithValue("@MAT_PRICE1", m.MAT_PRICE1); cmd.Parameters.AddWithValue("@MAT_PRICE1_PERCENT", m.MAT_PRICE1_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE2", m.MAT_PRICE2); cmd.Parameters.AddWithValue("@MAT_PRICE2_PERCENT", m.MAT_PRICE2_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE3", m.MAT_PRICE3); cmd.Parameters.AddWithValue("@MAT_PRICE3_PERCENT", m.MAT_PRICE3_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE4", m.MAT_PRICE4); cmd.Parameters.AddWithValue("@MAT_PRICE4_PERCENT", m.MAT_PRICE4_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE5", m.MAT_PRICE5); cmd.Parameters.AddWithValue("@MAT_PRICE5_PERCENT", m.MAT_PRICE5_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY", m.MAT_PRICE_BUY); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY_LOCAL", m.MAT_PRICE_BUY_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_COST", m.MAT_PRICE_COST); cmd.Parameters.AddWithValue("@MAT_PRICE_COST_LOCAL", m.MAT_PRICE_COST_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_CUR", m.MAT_PRICE_CUR); cmd.Parameters.AddWithValue("@MAT_PRINCIPAL", m.MAT_PRINCIPAL.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PURCH_PACK", m.MAT_PURCH_PACK.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_QTY_MIN", m.MAT_QTY_MIN); cmd.Parameters.AddWithValue("@NCL_ID_FK", m.NCL_ID_FK);
+                    else { cmd.Parameters.AddWithValue("@MAT_EXPIRE", m.MAT_EXPIRE); } cmd.Parameters.AddWithValue("@MAT_NAME", m.mat_name.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NAME_2", m.MAT_NAME_2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NOTES", m.MAT_NOTES); cmd.Parameters.AddWithValue("@MAT_NUMBER", m.mat_number.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PRENT_ID", m.MAT_PRENT_ID); cmd.Parameters.AddWithValue("@MAT_PRICE1", m.mat_price1); cmd.Parameters.AddWithValue("@MAT_PRICE1_PERCENT", m.MAT_PRICE1_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE2", m.mat_price2); cmd.Parameters.AddWithValue("@MAT_PRICE2_PERCENT", m.MAT_PRICE2_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE3", m.mat_price3); cmd.Parameters.AddWithValue("@MAT_PRICE3_PERCENT", m.MAT_PRICE3_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE4", m.mat_price4); cmd.Parameters.AddWithValue("@MAT_PRICE4_PERCENT", m.MAT_PRICE4_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE5", m.MAT_PRICE5); cmd.Parameters.AddWithValue("@MAT_PRICE5_PERCENT", m.MAT_PRICE5_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY", m.MAT_PRICE_BUY); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY_LOCAL", m.MAT_PRICE_BUY_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_COST", m.MAT_PRICE_COST); cmd.Parameters.AddWithValue("@MAT_PRICE_COST_LOCAL", m.MAT_PRICE_COST_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_CUR", m.MAT_PRICE_CUR); cmd.Parameters.AddWithValue("@MAT_PRINCIPAL", m.MAT_PRINCIPAL.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PURCH_PACK", m.MAT_PURCH_PACK.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_QTY_MIN", m.MAT_QTY_MIN); cmd.Parameters.AddWithValue("@NCL_ID_FK", m.NCL_ID_FK);
                     if (m.ATC_ID_PK.HasValue) { cmd.Parameters.AddWithValue("@ATC_ID_PK", m.ATC_ID_PK); }
                     else { cmd.Parameters.AddWithValue("@ATC_ID_PK", DBNull.Value); }
                     if (m.AGN_ID_PK.HasValue) { cmd.Parameters.AddWithValue("@AGN_ID_PK", m.AGN_ID_PK); }
@@ -76,9 +76,9 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                     if (m.MAT_DESC == null) { cmd.Parameters.AddWithValue("@MAT_DESC", DBNull.Value); }
                     else { cmd.Parameters.AddWithValue("@MAT_DESC", m.MAT_DESC); }
                     if (m.MAT_DETAILS_REASON == null) { cmd.Parameters.AddWithValue("@MAT_DETAILS_REASON", DBNull.Value); }
-                    else { cmd.Parameters.AddWithValue("@MAT_DETAILS_REASON", m.MAT_DETAILS_REASON); } cmd.Parameters.AddWithValue("@MAT_DISCOUNT1", m.MAT_DISCOUNT1); cmd.Parameters.AddWithValue("@MAT_DISCOUNT2", m.MAT_DISCOUNT2); cmd.Parameters.AddWithValue("@MAT_DISCOUNT3", m.MAT_DISCOUNT3); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME1", m.MAT_DISCOUNT_NAME1.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME2", m.MAT_DISCOUNT_NAME2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME3", m.MAT_DISCOUNT_NAME3.ReplaceEmptyWithNull());
+                    else { cmd.Parameters.AddWithValue("@MAT_DETAILS_REASON", m.MAT_DETAILS_REASON); } cmd.Parameters.AddWithValue("@MAT_DISCOUNT1", m.mat_discount1); cmd.Parameters.AddWithValue("@MAT_DISCOUNT2", m.mat_discount2); cmd.Parameters.AddWithValue("@MAT_DISCOUNT3", m.mat_discount3); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME1", m.MAT_DISCOUNT_NAME1.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME2", m.MAT_DISCOUNT_NAME2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_DISCOUNT_NAME3", m.MAT_DISCOUNT_NAME3.ReplaceEmptyWithNull());
                     if (m.MAT_EXPIRE == null) { cmd.Parameters.AddWithValue("@MAT_EXPIRE", DBNull.Value); }
-                    else { cmd.Parameters.AddWithValue("@MAT_EXPIRE", m.MAT_EXPIRE); } cmd.Parameters.AddWithValue("@MAT_NAME", m.MAT_NAME.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NAME_2", m.MAT_NAME_2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NOTES", m.MAT_NOTES); cmd.Parameters.AddWithValue("@MAT_NUMBER", m.MAT_NUMBER.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PRENT_ID", m.MAT_PRENT_ID); cmd.Parameters.AddWithValue("@MAT_PRICE1", m.MAT_PRICE1); cmd.Parameters.AddWithValue("@MAT_PRICE1_PERCENT", m.MAT_PRICE1_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE2", m.MAT_PRICE2); cmd.Parameters.AddWithValue("@MAT_PRICE2_PERCENT", m.MAT_PRICE2_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE3", m.MAT_PRICE3); cmd.Parameters.AddWithValue("@MAT_PRICE3_PERCENT", m.MAT_PRICE3_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE4", m.MAT_PRICE4); cmd.Parameters.AddWithValue("@MAT_PRICE4_PERCENT", m.MAT_PRICE4_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE5", m.MAT_PRICE5); cmd.Parameters.AddWithValue("@MAT_PRICE5_PERCENT", m.MAT_PRICE5_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY", m.MAT_PRICE_BUY); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY_LOCAL", m.MAT_PRICE_BUY_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_COST", m.MAT_PRICE_COST); cmd.Parameters.AddWithValue("@MAT_PRICE_COST_LOCAL", m.MAT_PRICE_COST_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_CUR", m.MAT_PRICE_CUR); cmd.Parameters.AddWithValue("@MAT_PRINCIPAL", m.MAT_PRINCIPAL.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PURCH_PACK", m.MAT_PURCH_PACK.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_QTY_MIN", m.MAT_QTY_MIN); cmd.Parameters.AddWithValue("@NCL_ID_FK", m.NCL_ID_FK);
+                    else { cmd.Parameters.AddWithValue("@MAT_EXPIRE", m.MAT_EXPIRE); } cmd.Parameters.AddWithValue("@MAT_NAME", m.mat_name.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NAME_2", m.MAT_NAME_2.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_NOTES", m.MAT_NOTES); cmd.Parameters.AddWithValue("@MAT_NUMBER", m.mat_number.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PRENT_ID", m.MAT_PRENT_ID); cmd.Parameters.AddWithValue("@MAT_PRICE1", m.mat_price1); cmd.Parameters.AddWithValue("@MAT_PRICE1_PERCENT", m.MAT_PRICE1_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE2", m.mat_price2); cmd.Parameters.AddWithValue("@MAT_PRICE2_PERCENT", m.MAT_PRICE2_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE3", m.mat_price3); cmd.Parameters.AddWithValue("@MAT_PRICE3_PERCENT", m.MAT_PRICE3_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE4", m.mat_price4); cmd.Parameters.AddWithValue("@MAT_PRICE4_PERCENT", m.MAT_PRICE4_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE5", m.MAT_PRICE5); cmd.Parameters.AddWithValue("@MAT_PRICE5_PERCENT", m.MAT_PRICE5_PERCENT); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY", m.MAT_PRICE_BUY); cmd.Parameters.AddWithValue("@MAT_PRICE_BUY_LOCAL", m.MAT_PRICE_BUY_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_COST", m.MAT_PRICE_COST); cmd.Parameters.AddWithValue("@MAT_PRICE_COST_LOCAL", m.MAT_PRICE_COST_LOCAL); cmd.Parameters.AddWithValue("@MAT_PRICE_CUR", m.MAT_PRICE_CUR); cmd.Parameters.AddWithValue("@MAT_PRINCIPAL", m.MAT_PRINCIPAL.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_PURCH_PACK", m.MAT_PURCH_PACK.ReplaceEmptyWithNull()); cmd.Parameters.AddWithValue("@MAT_QTY_MIN", m.MAT_QTY_MIN); cmd.Parameters.AddWithValue("@NCL_ID_FK", m.NCL_ID_FK);
                     if (m.ATC_ID_PK.HasValue) { cmd.Parameters.AddWithValue("@ATC_ID_PK", m.ATC_ID_PK); }
                     else { cmd.Parameters.AddWithValue("@ATC_ID_PK", DBNull.Value); }
                     if (m.AGN_ID_PK.HasValue) { cmd.Parameters.AddWithValue("@AGN_ID_PK", m.AGN_ID_PK); }
@@ -123,7 +123,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
         public static bool? Material_Delete(int id)
         {
             if (AL_BIN.AL_BIN_GENERAL.MaterialIsUsed(id)) { return null; }
-            return AL_OTHER.AL_OTHER_GENERAL.Execut_SQL_WITHOUT_TRANS("DELETE FROM MATERIAL_QTY WHERE MAT_ID_FK=" + id, "DELETE FROM mat_vendor WHERE MAT_ID_FK=" + id, "DELETE FROM MATERIAL WHERE MAT_ID_PK =" + id);
+            return DAL.DAL_GENERAL.Three_op("DELETE FROM MATERIAL_QTY WHERE MAT_ID_FK=" + id, "DELETE FROM mat_vendor WHERE MAT_ID_FK=" + id, "DELETE FROM MATERIAL WHERE MAT_ID_PK =" + id);
         }// End Material delete
 
         public static MATERIAL Material_Get(string barcode, string number, int? id, out int count)
@@ -142,9 +142,9 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                     if (dt.Rows.Count > 0) {
                         m.MAT_ID_PK = Convert.ToInt32(dt.Rows[0]["MAT_ID_PK"].ToString());
                         m.Child_Count = Convert.ToInt32(dt.Rows[0]["Child_Count"].ToString());
-                        m.MAT_NAME = Convert.ToString(dt.Rows[0]["MAT_NAME"].ToString());
+                        m.mat_name = Convert.ToString(dt.Rows[0]["MAT_NAME"].ToString());
                         m.MAT_NAME_2 = Convert.ToString(dt.Rows[0]["MAT_NAME_2"].ToString());
-                        m.MAT_NUMBER = Convert.ToString(dt.Rows[0]["MAT_NUMBER"].ToString());
+                        m.mat_number = Convert.ToString(dt.Rows[0]["MAT_NUMBER"].ToString());
                         m.MAT_BARCODE = Convert.ToString(dt.Rows[0]["MAT_BARCODE"].ToString());
 
                         m.MAT_CONVERTION = Convert.ToInt32(dt.Rows[0]["MAT_CONVERTION"].ToString());
@@ -180,7 +180,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                         if (System.DBNull.Value == dt.Rows[0]["MAT_WARNING"]) { m.MAT_WARNING = Convert.ToDecimal(0); } else { m.MAT_WARNING = Convert.ToInt32(dt.Rows[0]["MAT_WARNING"].ToString()); }
                         m.MAT_QTY_MIN = Convert.ToDecimal(dt.Rows[0]["MAT_QTY_MIN"].ToString());
                         m.USELL = Convert.ToInt32(dt.Rows[0]["USELL"].ToString());
-                        m.MAT_ACTIVE = Convert.ToInt32(dt.Rows[0]["MAT_ACTIVE"].ToString());
+                        m.MAT_ACTIVE = dt.Rows[0]["MAT_ACTIVE"].ToString();
                         m.USELL = Convert.ToInt32(dt.Rows[0]["USELL"].ToString());
                         m.RESERV = Convert.ToInt32(dt.Rows[0]["RESERV"].ToString());
                         m.BYING = Convert.ToInt32(dt.Rows[0]["BYING"].ToString());
@@ -192,15 +192,15 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                         m.MAT_EMP_ID_EDIT = Convert.ToDecimal(dt.Rows[0]["MAT_EMP_ID_EDIT"].ToString());
                         m.MAT_POINTS_BEFORE = Convert.ToDecimal(dt.Rows[0]["MAT_POINTS_BEFORE"].ToString());
                         m.MAT_POINTS_AFTER = Convert.ToDecimal(dt.Rows[0]["MAT_POINTS_AFTER"].ToString());
-                        if (m.Child_Count > 0) { m.DT_CHILD = AL_OTHER.AL_OTHER_GENERAL.Get_DataTable("SELECT * FROM mat_holder WHERE MAT_ID_MOTHRE_FK = " + m.MAT_ID_PK.ToString()); }
+                        if (m.Child_Count > 0) { m.DT_CHILD = DAL.DAL_GENERAL.select("SELECT * FROM mat_holder WHERE MAT_ID_MOTHRE_FK = " + m.MAT_ID_PK.ToString()); }
 
-                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE1"]) { m.MAT_PRICE1 = null; } else { m.MAT_PRICE1 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE1"].ToString()); }
+                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE1"]) { m.mat_price1 = null; } else { m.mat_price1 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE1"].ToString()); }
                         m.MAT_PRICE1_DEF = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE1_DEF"]); m.MAT_PRICE1_PERCENT = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE1_PERCENT"].ToString());
-                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE2"]) { m.MAT_PRICE2 = null; } else { m.MAT_PRICE2 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE2"].ToString()); }
+                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE2"]) { m.mat_price2 = null; } else { m.mat_price2 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE2"].ToString()); }
                         m.MAT_PRICE2_DEF = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE2_DEF"]); m.MAT_PRICE2_PERCENT = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE2_PERCENT"].ToString());
-                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE3"]) { m.MAT_PRICE3 = null; } else { m.MAT_PRICE3 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE3"].ToString()); }
+                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE3"]) { m.mat_price3 = null; } else { m.mat_price3 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE3"].ToString()); }
                         m.MAT_PRICE3_DEF = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE3_DEF"]); m.MAT_PRICE3_PERCENT = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE3_PERCENT"].ToString());
-                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE4"]) { m.MAT_PRICE4 = null; } else { m.MAT_PRICE4 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE4"].ToString()); }
+                        if (System.DBNull.Value == dt.Rows[0]["MAT_PRICE4"]) { m.mat_price4 = null; } else { m.mat_price4 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE4"].ToString()); }
                         m.MAT_PRICE4_DEF = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE4_DEF"]); m.MAT_PRICE4_PERCENT = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE4_PERCENT"].ToString());
                         m.MAT_PRICE5 = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE5"].ToString());
                         m.MAT_PRICE5_DEF = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE5_DEF"]); m.MAT_PRICE5_PERCENT = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE5_PERCENT"].ToString());
@@ -211,9 +211,9 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                         m.MAT_PRICE5_WITH_VAT = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE5_WITH_VAT"].ToString());
                         m.MAT_PRICE_COST = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE_COST"].ToString());
                         m.MAT_PRICE_COST_LOCAL = Convert.ToDecimal(dt.Rows[0]["MAT_PRICE_COST_LOCAL"].ToString());
-                        m.MAT_DISCOUNT1 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT1"].ToString());
-                        m.MAT_DISCOUNT2 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT2"].ToString());
-                        m.MAT_DISCOUNT3 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT3"].ToString());
+                        m.mat_discount1 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT1"].ToString());
+                        m.mat_discount2 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT2"].ToString());
+                        m.mat_discount3 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT3"].ToString());
                         m.MAT_DISCOUNT4 = Convert.ToDecimal(dt.Rows[0]["MAT_DISCOUNT4"].ToString());
                         m.MAT_DISCOUNT_NAME1 = Convert.ToString(dt.Rows[0]["MAT_DISCOUNT_NAME1"].ToString());
                         m.MAT_DISCOUNT_NAME2 = Convert.ToString(dt.Rows[0]["MAT_DISCOUNT_NAME2"].ToString());
@@ -245,7 +245,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
                         m.ATC_CODE = Convert.ToString(dt.Rows[0]["ATC_CODE"].ToString());
                         m.ATC_NAME_ENG = Convert.ToString(dt.Rows[0]["ATC_NAME_ENG"].ToString());
                         m.ATC_NAME_ARB = Convert.ToString(dt.Rows[0]["ATC_NAME_ARB"].ToString());
-                        m.PARENT_NAME = Convert.ToString(dt.Rows[0]["PARENT_NAME"].ToString());
+                        m.parent_name = Convert.ToString(dt.Rows[0]["PARENT_NAME"].ToString());
                         m.PARENT_SECOND_NAME = Convert.ToString(dt.Rows[0]["PARENT_SECOND_NAME"].ToString());
                         m.PARENT_NUMBER = Convert.ToString(dt.Rows[0]["PARENT_NUMBER"].ToString());
                         m.MAT_QTY_EACH_UNIT = Convert.ToInt32(dt.Rows[0]["MAT_QTY_EACH_UNIT"].ToString());
@@ -268,7 +268,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
         public static DataTable Material_All_Get(string cond)
         {
             string price = "MAT_PRICE1";
-            if (DAL.DAL_GENERAL.current_settings._Def_Sales_Price == 1) { price = "MAT_PRICE4"; } string sql = "SELECT *, " + price + " AS PRICE FROM VIEW_MEDICENE WHERE 1=1" + " " + cond + " ORDER BY MAT_NAME "; return AL_OTHER.AL_OTHER_GENERAL.Get_DataTable(sql);
+            if (DAL.DAL_GENERAL.current_settings._Def_Sales_Price == 1) { price = "MAT_PRICE4"; } string sql = "SELECT *, " + price + " AS PRICE FROM VIEW_MEDICENE WHERE 1=1" + " " + cond + " ORDER BY MAT_NAME "; return DAL.DAL_GENERAL.select(sql);
         }
         public static DataView Filter(string search, DataTable dt)
         {
@@ -331,14 +331,14 @@ SELECT        mat_puch.STORE_ID_FK, mat_puch.MAT_ID_FK, SUM(mat_puch.MAT_QTY_SMA
                 mat_puch ON stores.STR_ID_PK = mat_puch.STORE_ID_PK
 				WHERE  stores.STR_ID_PK_LINK_STORE=" + str_id_pk + @" and MAT_ID_FK=" + med_id + @" group by mat_puch.STORE_ID_FK, mat_puch.MAT_ID_FK  
 UNION ALL
-SELECT        mat_sale.STORE_ID_FK ,  mat_sale.MAT_ID_FK , SUM(MAT_QTY_SMALL_RETURN) AS BALANCE FROM mat_sale where mat_sale.RETURNED=true and STORE_ID_FK=" + str_id_pk + @" and MAT_ID_FK=" + med_id;
-            DataTable dt = AL_OTHER.AL_OTHER_GENERAL.Get_DataTable(sql);
+SELECT        mat_sale.STORE_ID_FK ,  mat_sale.MAT_ID_FK , SUM(MAT_QTY_SMALL_RETURN) AS BALANCE FROM mat_sale where mat_sale.RETURNED=true and STORE_ID_FK=" + str_id_pk + @" and MAT_ID_FK=" + med_id + " group by mat_sale.STORE_ID_FK, mat_sale.MAT_ID_FK";
+            DataTable dt = DAL.DAL_GENERAL.select(sql);
             decimal qty = 0; foreach (DataRow dr in dt.Rows) { qty = qty + Convert.ToDecimal(dr["BALANCE"]); } return qty;
         }//END of Material_Balance_In_STORE
 
         public static decimal Material_Balance_NOW(int med_id,int bil_id)
         {
-            DataTable dt = AL_OTHER.AL_OTHER_GENERAL.Get_DataTable("SELECT IFNULL(SUM(QTY),0) as BALANCE FROM (Select MAT_ID_FK, BILL_ID_FK, IFNULL(MAT_QTY_SMALL,0) AS QTY from mat_puch UNION ALL SELECT MAT_ID_FK, BILL_ID_FK, (IFNULL(MAT_QTY_SMALL,0) + IFNULL(MAT_QTY_SMALL_RETURN,0)) * (-1) AS QTY from mat_sale) AS T where   MAT_ID_FK=" + med_id + " and  BILL_ID_FK <=" + bil_id);
+            DataTable dt = DAL.DAL_GENERAL.select("SELECT IFNULL(SUM(QTY),0) as BALANCE FROM (Select MAT_ID_FK, BILL_ID_FK, IFNULL(MAT_QTY_SMALL,0) AS QTY from mat_puch UNION ALL SELECT MAT_ID_FK, BILL_ID_FK, (IFNULL(MAT_QTY_SMALL,0) + IFNULL(MAT_QTY_SMALL_RETURN,0)) * (-1) AS QTY from mat_sale) AS T where   MAT_ID_FK=" + med_id + " and  BILL_ID_FK <=" + bil_id);
             if (dt.Rows[0][0] != DBNull.Value) { return Convert.ToDecimal(dt.Rows[0][0]); }
             return 0;
         }
@@ -359,6 +359,7 @@ UNION ALL
 SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM            mat_trans INNER JOIN
                          store_trans ON mat_trans.BILL_ID_FK = store_trans.BILL_ID_PK where BILL_FLAG >= 2 AND BILL_FLAG<255 and mat_trans.MAT_ID_FK=" + med_id + " ";
             if (STR_IDS.Length > 0) { sql = sql + " and store_trans.STORE_TO in(" + STR_IDS + ")"; }
+            sql = sql + " group by mat_trans.MAT_ID_FK";
 
             DataTable dt = AL_OTHER_REPORTS.AL_OTHER_REPORTS_GENERAL.MATERIAL_BALANCE_AT_DATE_FROM_STORE(sql, TO_DATE);
             decimal qty = 0; foreach (DataRow dr in dt.Rows) { qty = qty + Convert.ToDecimal(dr["BALANCE"]); } return qty;
@@ -381,6 +382,7 @@ UNION ALL
 SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM            mat_trans INNER JOIN
                          store_trans ON mat_trans.BILL_ID_FK = store_trans.BILL_ID_PK where BILL_FLAG >= 2 AND BILL_FLAG<255 and mat_trans.MAT_ID_FK=" + med_id + " ";
             if (STR_IDS.Length > 0) { sql = sql + " and store_trans.STORE_TO in(" + STR_IDS + ")"; }
+            sql = sql + " group by mat_trans.MAT_ID_FK";
 
             DataTable dt = Get_DataTable(sql, TO_DATE);
             decimal qty = 0; foreach (DataRow dr in dt.Rows) { qty = qty + Convert.ToDecimal(dr["BALANCE"]); } return qty;
@@ -433,7 +435,7 @@ SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM 
                         field_price = "MAT_PRICE4";
 
                     string origial_sql = "Select " + field_price + ", MAT_ID_PK from material where mat_id_pk in (" + mat_ids + ")";
-                    DataTable dt_origional = AL_OTHER.AL_OTHER_GENERAL.Get_DataTable(origial_sql);
+                    DataTable dt_origional = DAL.DAL_GENERAL.select(origial_sql);
                     //Replace ColumnName with Price Val
                     equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE1 + "}", "^^!1!^^");
                     equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE2 + "}", "^^!2!^^");
@@ -525,5 +527,34 @@ SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM 
             return flag;
         }//End Material_Price_Update()
         #endregion
+
+        public static DataTable Medicin_All_Get(string cond)
+        {
+            return DAL.DAL_GENERAL.select("SELECT * FROM VIEW_MEDICENE WHERE 1=1 " + cond + " ORDER BY MAT_NAME");
+        }
+        public static DataTable Medicin_All_Ingradent(string cond)
+        {
+            return DAL.DAL_GENERAL.select("SELECT * FROM mat_ingradent WHERE 1=1 " + cond);
+        }
+        /// <summary>
+        /// Runs sql with to_date bound to @_Date_From.
+        /// </summary>
+        public static DataTable Get_DataTable(string sql, DateTime to_date)
+        {
+            return DAL.DAL_GENERAL.select(sql, to_date);
+        }
+        /// <summary>
+        /// The four sale prices of the item for a bill: in the bill's currency (divided by its
+        /// price when the item is priced in another currency), per piece for unit 2.
+        /// </summary>
+        public static decimal?[] MATERIAL_Prices_Get(MATERIAL mat, int unit, int bill_cur_id, decimal bill_cur_price, int acc_id)
+        {
+            decimal?[] prices = { mat.mat_price1, mat.mat_price2, mat.mat_price3, mat.mat_price4 };
+            decimal factor = 1;
+            if (mat.MAT_CURRENCY.HasValue && mat.MAT_CURRENCY != bill_cur_id && bill_cur_price != 0) factor = 1 / bill_cur_price;
+            if (unit == 2 && mat.MAT_QTY_EACH_UNIT > 0) factor = factor / mat.MAT_QTY_EACH_UNIT;
+            for (int i = 0; i < prices.Length; i++) prices[i] = prices[i] * factor;
+            return prices;
+        }
     }
 }

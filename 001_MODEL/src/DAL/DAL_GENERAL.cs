@@ -1347,5 +1347,36 @@ namespace DAL
         {
             return select("SELECT * FROM ACCOUNT_TEMPLATES");
         }
+        /// <summary>
+        /// Edits of items are disabled while this copy is not licensed (1).
+        /// </summary>
+        public static int DISABLE_EDIT_FOR_LICENCE = 1;
+        /// <summary>
+        /// The price names a price formula may hold in braces ({PRICE1}).
+        /// </summary>
+        public const string PRICE1 = "PRICE1", PRICE2 = "PRICE2", PRICE3 = "PRICE3", PRICE4 = "PRICE4";
+        public static int price_scale = 0;
+        public static bool multi_stores_read = false;
+        public static decimal multy_source_stores = 0;
+        public static int store_id = 1;
+        public static int med_date = 0;
+        public static int price_sales_type = 0;
+        public static int get_price_scale() { return price_scale; }
+        public static bool get_multi_stores_read() { return multi_stores_read; }
+        public static decimal get_MultySourceStores() { return multy_source_stores; }
+        public static int get_store_id() { return store_id; }
+        public static int get_med_date() { return med_date; }
+        public static int get_price_sales_type() { return price_sales_type; }
+        public static bool Delete_Row(string table, string column, string value)
+        {
+            using (SqlConnection conn = new SqlConnection(str_connection_string))
+            {
+                SqlCommand cmd = new SqlCommand("DELETE FROM " + table + " WHERE " + column + " = @value", conn);
+                cmd.Parameters.AddWithValue("@value", value);
+                conn.Open();
+                cmd.ExecuteNonQuery();
+            }
+            return true;
+        }
     }
 }

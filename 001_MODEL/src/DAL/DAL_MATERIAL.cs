@@ -3,6 +3,8 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
+using DAL_MySqlTo_SqlServer = DAL_MYSQL.DAL_MATERIAL;
+using DAL_SqlServer = DAL_SQL.DAL_MATERIAL;
 
 namespace DAL
 {
@@ -32,7 +34,7 @@ namespace DAL
             // Only rows with MAT_DELETE_YN=0 take part, so children of a deleted row are never
             // reached and are left out.
             string mat_select = "select * from MATERIAL where MAT_DELETE_YN=0";
-            DataTable folders =new BLL.BLL_QUERY().SELECT(mat_select);
+            DataTable folders =DAL_GENERAL.select(mat_select);
             // The top-level parent id is 0 and the prefix starts empty, so top-level names with
             // show_number begin with "-".
             PopulateTreeView(0, folders, show_number, "");
@@ -50,23 +52,23 @@ namespace DAL
             {
                 // Rows are compared by PARENT_ID on each pass, so the table never has to be
                 // sorted.
-                if (DAL_GENERAL.short_to_int(folder["PARENT_ID"]) == parentID)
+                if (DAL_GENERAL.To_Int(folder["PARENT_ID"]) == parentID)
                 {
                     
                     DataRow childNode = DT_CATAGORY.NewRow();
-                    childNode["MAT_ID_PK"] = DAL_GENERAL.INT_ToString(folder["MAT_ID_PK"]);
+                    childNode["MAT_ID_PK"] = DAL_GENERAL.To_String(folder["MAT_ID_PK"]);
                     // With show_number the name is only the direct parent's SHOWN_NAME joined to
                     // this row's, not the full path. For example, parent "01" and child "03" give
                     // "01-03".
                     if( show_number)
-                    childNode["SHOWN_NAME"] = (parent_name + "-" + DAL_GENERAL.INT_ToString(folder["SHOWN_NAME"])).TrimEnd();
+                    childNode["SHOWN_NAME"] = (parent_name + "-" + DAL_GENERAL.To_String(folder["SHOWN_NAME"])).TrimEnd();
                     else
-                    childNode["SHOWN_NAME"] = string.Format("{0}-{1}-{2}", DAL_GENERAL.INT_ToString(folder["MAT_NAME"]), parent_name, DAL_GENERAL.INT_ToString(folder["SHOWN_NAME"]));
+                    childNode["SHOWN_NAME"] = string.Format("{0}-{1}-{2}", DAL_GENERAL.To_String(folder["MAT_NAME"]), parent_name, DAL_GENERAL.To_String(folder["SHOWN_NAME"]));
                     childNode["MAT_NAME"] = folder["MAT_NAME"];
                     this.DT_CATAGORY.Rows.Add(childNode);
                     // The row's own SHOWN_NAME is passed as the child's prefix, not the combined
                     // string, so the path never grows past one level.
-                    this.PopulateTreeView( DAL_GENERAL.short_to_int(folder["MAT_ID_PK"]), folders,   show_number, DAL_GENERAL.INT_ToString(folder["SHOWN_NAME"]));
+                    this.PopulateTreeView( DAL_GENERAL.To_Int(folder["MAT_ID_PK"]), folders,   show_number, DAL_GENERAL.To_String(folder["SHOWN_NAME"]));
                 }
             }
         }

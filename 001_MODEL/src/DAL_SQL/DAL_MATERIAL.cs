@@ -42,7 +42,7 @@ namespace DAL_SQL
                 else
                 {
                     CmdStr = "SELECT   /* here I delete not needed characters */ isnull(MAX(LEN(convert(numeric(10, 0), Right(MAT_NUMBER, LEN(MAT_NUMBER) - ISNULL(LEN(MAT_CODE), 0))))), 1) AS MAX_LEN  FROM ICM_MATERIAL WHERE PARENT_ID = " + parent_id;
-                    return DAL.DAL_GENERAL.get_DT(CmdStr).Rows[0][0].ToString() + "001";
+                    return DAL.DAL_GENERAL.select(CmdStr).Rows[0][0].ToString() + "001";
                 }
 
             }
@@ -80,7 +80,7 @@ namespace DAL_SQL
 
                 cmd.Parameters.AddWithValue("@BARCODE", M.MAT_BARCODE.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MATERAL_TYPE_ID_FK", M.MATERAL_TYPE_ID_FK);
-                cmd.Parameters.AddWithValue("@MAT_NUMBER", M.MAT_NUMBER.TrimStart().TrimEnd());
+                cmd.Parameters.AddWithValue("@MAT_NUMBER", M.mat_number.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MAT_LOC", M.MAT_LOC.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MAT_NAME_1", M.MAT_NAME_1);
                 cmd.Parameters.AddWithValue("@MAT_NAME_2", M.MAT_NAME_2.TrimStart().TrimEnd());
@@ -103,7 +103,7 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue("@MAT_BIL_TAX_GRP", M.MAT_BIL_TAX_GRP);
                 cmd.Parameters.AddWithValue("@MAT_ACTIVE", M.MAT_ACTIVE.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MAT_ACTIVE_IN_ACC", M.MAT_ACTIVE_IN_ACC.TrimStart().TrimEnd());
-                cmd.Parameters.AddWithValue("@MAT_NOTE", M.MAT_NOTE);
+                cmd.Parameters.AddWithValue("@MAT_NOTE", M.mat_note);
                 cmd.Parameters.AddWithValue("@MAT_GEN_USER_ID_FK", M.MAT_GEN_USER_ID_FK);
                 cmd.Parameters.AddWithValue("@MAT_GEN_DATE", M.MAT_GEN_DATE);
                 cmd.Parameters.AddWithValue("@MAT_GEN_TIME", M.MAT_GEN_TIME);
@@ -111,11 +111,11 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue("@MAT_LAST_EDIT_DATE", M.MAT_LAST_EDIT_DATE);
                 cmd.Parameters.AddWithValue("@MAT_LAST_EDIT_TIME", M.MAT_LAST_EDIT_TIME);
                 cmd.Parameters.AddWithValue("@MAT_AUTO_ID", M.MAT_GROUP_CODE.TrimStart().TrimEnd());
-                cmd.Parameters.AddWithValue("@PARENT_ID", M.PARENT_ID);
+                cmd.Parameters.AddWithValue("@PARENT_ID", M.parent_id);
                 cmd.Parameters.AddWithValue("@MAT_IS_GROUP", M.MAT_IS_GROUP);
                 cmd.Parameters.AddWithValue("@MAT_NO_STORE", M.MAT_NO_STORE);
 
-                cmd.Parameters.AddWithValue("@MAT_CODE", M.MAT_CODE.TrimStart().TrimEnd());
+                cmd.Parameters.AddWithValue("@MAT_CODE", M.mat_code.TrimStart().TrimEnd());
                 SqlParameter Mat_Cost = cmd.Parameters.AddWithValue("@MAT_COST", M.MAT_COST);
 
                 cmd.Parameters.AddWithValue("@MAT_COST_PRICE", M.MAT_COST_PRICE);
@@ -350,7 +350,7 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue("@MAT_ID_PK", M.MAT_ID_PK);
                 cmd.Parameters.AddWithValue("@BARCODE", M.MAT_BARCODE.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MATERAL_TYPE_ID_FK", M.MATERAL_TYPE_ID_FK);
-                cmd.Parameters.AddWithValue("@MAT_NUMBER", M.MAT_NUMBER.TrimStart().TrimEnd());
+                cmd.Parameters.AddWithValue("@MAT_NUMBER", M.mat_number.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MAT_LOC", M.MAT_LOC.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MAT_NAME_1", M.MAT_NAME_1);
                 cmd.Parameters.AddWithValue("@MAT_NAME_2", M.MAT_NAME_2.TrimStart().TrimEnd());
@@ -380,7 +380,7 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue("@MAT_BIL_TAX_GRP", M.MAT_BIL_TAX_GRP);
                 cmd.Parameters.AddWithValue("@MAT_ACTIVE", M.MAT_ACTIVE.TrimStart().TrimEnd());
                 cmd.Parameters.AddWithValue("@MAT_ACTIVE_IN_ACC", M.MAT_ACTIVE_IN_ACC.TrimStart().TrimEnd());
-                cmd.Parameters.AddWithValue("@MAT_NOTE", M.MAT_NOTE);
+                cmd.Parameters.AddWithValue("@MAT_NOTE", M.mat_note);
                 cmd.Parameters.AddWithValue("@MAT_GEN_USER_ID_FK", M.MAT_GEN_USER_ID_FK);
                 cmd.Parameters.AddWithValue("@MAT_GEN_DATE", M.MAT_GEN_DATE);
                 cmd.Parameters.AddWithValue("@MAT_GEN_TIME", M.MAT_GEN_TIME);
@@ -388,10 +388,10 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue("@MAT_LAST_EDIT_DATE", M.MAT_LAST_EDIT_DATE);
                 cmd.Parameters.AddWithValue("@MAT_LAST_EDIT_TIME", M.MAT_LAST_EDIT_TIME);
                 cmd.Parameters.AddWithValue("@MAT_AUTO_ID", M.MAT_GROUP_CODE.TrimStart().TrimEnd());
-                cmd.Parameters.AddWithValue("@PARENT_ID", M.PARENT_ID);
+                cmd.Parameters.AddWithValue("@PARENT_ID", M.parent_id);
                 cmd.Parameters.AddWithValue("@MAT_IS_GROUP", M.MAT_IS_GROUP);
                 cmd.Parameters.AddWithValue("@MAT_NO_STORE", M.MAT_NO_STORE);
-                cmd.Parameters.AddWithValue("@MAT_CODE", M.MAT_CODE.TrimStart().TrimEnd());
+                cmd.Parameters.AddWithValue("@MAT_CODE", M.mat_code.TrimStart().TrimEnd());
                 SqlParameter Mat_Cost = cmd.Parameters.AddWithValue("@MAT_COST", M.MAT_COST);
 
                 cmd.Parameters.AddWithValue("@MAT_COST_PRICE", M.MAT_COST_PRICE);
@@ -602,14 +602,14 @@ namespace DAL_SQL
                     M.MAT_ID_PK = int.Parse(dt.Rows[0]["mat_id_pk"].ToString());
                     M.MATERAL_TYPE_ID_FK = int.Parse(dt.Rows[0]["materal_type_id_fk"].ToString());
                     M.MAT_BARCODE = dt.Rows[0]["barcode"].ToString();
-                    M.MAT_NUMBER = dt.Rows[0]["mat_number"].ToString();
+                    M.mat_number = dt.Rows[0]["mat_number"].ToString();
                     M.MAT_LOC = dt.Rows[0]["mat_loc"].ToString();
                     M.MAT_NAME_1 = dt.Rows[0]["mat_name_1"].ToString();
                     M.MAT_NAME_2 = dt.Rows[0]["mat_name_2"].ToString();
                     M.MAT_ACTIVE = dt.Rows[0]["mat_active"].ToString();
                     M.MAT_ACTIVE_IN_ACC = dt.Rows[0]["mat_active_in_acc"].ToString();
-                    M.MAT_NOTE = dt.Rows[0]["mat_note"].ToString();
-                    M.MAT_CODE = dt.Rows[0]["mat_code"].ToString();
+                    M.mat_note = dt.Rows[0]["mat_note"].ToString();
+                    M.mat_code = dt.Rows[0]["mat_code"].ToString();
                     M.MAT_COST = decimal.Parse(dt.Rows[0]["mat_cost"].ToString());
                     M.MAT_SERIAL = dt.Rows[0]["mat_serial"].ToString();
                     M.MAT_CHILD_FLAG = int.Parse(dt.Rows[0]["mat_child_flag"].ToString());
@@ -623,7 +623,7 @@ namespace DAL_SQL
                     else M.PKG_ID = null;
 
                     M.MATERAL_TYPE_ID_FK = int.Parse(dt.Rows[0]["materal_type_id_fk"].ToString());
-                    M.PARENT_ID = int.Parse(dt.Rows[0]["parent_id"].ToString());
+                    M.parent_id = int.Parse(dt.Rows[0]["parent_id"].ToString());
                     M.MAT_IS_GROUP = int.Parse(dt.Rows[0]["mat_is_group"].ToString());
                     M.MAT_NO_STORE = int.Parse(dt.Rows[0]["mat_no_store"].ToString());
                     M.MAT_GEN_USER_ID_FK = int.Parse(dt.Rows[0]["mat_gen_user_id_fk"].ToString());
@@ -731,13 +731,13 @@ namespace DAL_SQL
                 where = " where STR_ID_FK =" + DAL.DAL_GENERAL.get_store_id() + " group by mat_id_fk";
             }
 
-            DataTable dt1 = DAL.DAL_GENERAL.get_DT(CmdStr1);
+            DataTable dt1 = DAL.DAL_GENERAL.select(CmdStr1);
             string CmdStr2 = " SELECT mat_id_pk  from ICM_BILL_DET where BIL_ID_FK in (select bil_id_pk from ICM_BILL where bil_date <= dateadd(day," + DAL.DAL_GENERAL.get_med_date() + ",getdate()) )  group by mat_id_pk order by count(*) desc   ";
-            DataTable dt2 = DAL.DAL_GENERAL.get_DT(CmdStr2);
+            DataTable dt2 = DAL.DAL_GENERAL.select(CmdStr2);
 
             string CmdStr4 = "select mat_id_pk,mat_number ,barcode, case materal_type_id_fk  when 1 then convert(nvarchar,mat_child_flag)+'  ( '+mat_name_1 +' ) '   else mat_name_1  end as mat_name_1,mat_bil_price, qt_balance, mat_last_edit_date from icm_material left outer join " +
                 " (select sum(QTY*type) as qt_balance,mat_id_fk from ICM_STORE_BALANCE " + where + " ) t on t.mat_id_fk = icm_material.mat_id_pk where mat_is_group=0";
-            DataTable dt4 = DAL.DAL_GENERAL.get_DT(CmdStr4);
+            DataTable dt4 = DAL.DAL_GENERAL.select(CmdStr4);
 
             foreach (DataRow row in dt1.Rows)
             {
@@ -773,7 +773,7 @@ namespace DAL_SQL
                 BIL_CATEGORY_NAME1 = "mat_name_1";
 
             string CmdStr = "SELECT       materal_type_id_fk,max( " + BIL_CATEGORY_NAME1 + " ) as mat_name_1 ,max( mat_id_pk ) as mat_id_pk   FROM icm_material  left outer join (SELECT icm_material.mat_id_pk   FROM icm_material inner join ICM_STORE_BALANCE      on icm_material.mat_id_pk = ICM_STORE_BALANCE.MAT_ID_FK " + cond + " ) t on t.mat_id_pk = icm_material.mat_id_pk    WHERE (MAT_NO_STORE = 0  or t.mat_id_pk is not null) and mat_is_group =0     group by materal_type_id_fk";
-            return DAL.DAL_GENERAL.get_DT(CmdStr);
+            return DAL.DAL_GENERAL.select(CmdStr);
         }
 
         public static System.Data.DataView Filter(string search, DataTable dt)
@@ -820,7 +820,7 @@ namespace DAL_SQL
                                                         " where sys_container.typ_id = 7 and ID_FK in (SELECT mat_id_pk FROM ICM_MATERIAL WHERE BARCODE='" + barcode + "' )" +
                                                         " ) b where b.row_num = 1)CON on CON.ID_FK = ICM_MATERIAL.mat_id_pk" +
                                 " WHERE BARCODE='" + barcode + "' ";
-            dt = DAL.DAL_GENERAL.get_DT(CmdStr);
+            dt = DAL.DAL_GENERAL.select(CmdStr);
             return dt;
         }
 
@@ -828,7 +828,7 @@ namespace DAL_SQL
         {
             string barcode = MAT_BARCODE == null ? null : MAT_BARCODE.Replace("'", "''");
             string CmdStr = "SELECT * FROM ICM_MATERIAL WHERE BARCODE='" + barcode + "' ";
-            return DAL.DAL_GENERAL.get_DT(CmdStr);
+            return DAL.DAL_GENERAL.select(CmdStr);
 
         }
 
@@ -836,7 +836,7 @@ namespace DAL_SQL
         {
             string name = MAT_NAME == null ? null : MAT_NAME.Replace("'", "''");
             string CmdStr = "SELECT MAT_NAME_1 FROM ICM_MATERIAL WHERE PARENT_ID=" + PARENT_ID + " and  MAT_NAME_1='" + name + "' and  MAT_ID_PK<>" + MAT_ID_PK;
-            if (DAL.DAL_GENERAL.get_DT(CmdStr).Rows.Count > 0)
+            if (DAL.DAL_GENERAL.select(CmdStr).Rows.Count > 0)
                 return true;
             else
                 return false;
@@ -846,7 +846,7 @@ namespace DAL_SQL
         {
             string number = MAT_NUMBER == null ? null : MAT_NUMBER.Replace("'", "''");
             string CmdStr = "SELECT MAT_NUMBER FROM ICM_MATERIAL WHERE MAT_NUMBER='" + number + "' and  mat_id_pk<>" + mat_id_pk;
-            if (DAL.DAL_GENERAL.get_DT(CmdStr).Rows.Count > 0)
+            if (DAL.DAL_GENERAL.select(CmdStr).Rows.Count > 0)
                 return true;
             else
                 return false;
@@ -874,7 +874,7 @@ namespace DAL_SQL
                         " select sum(qty*type) as end_qty" +
                         " from ICM_STORE_BALANCE" +
                         " where str_id_fk=" + str_id_pk + " and mat_id_fk=" + med_id;
-            DataTable dt = DAL.DAL_GENERAL.get_DT(CmdStr);
+            DataTable dt = DAL.DAL_GENERAL.select(CmdStr);
             decimal sum = 0;
             foreach (DataRow row in dt.Rows)
             {
@@ -885,7 +885,7 @@ namespace DAL_SQL
 
         public static decimal Material_Balance_NOW(int med_id, int bil_id)
         {
-            DataTable dt = DAL.DAL_GENERAL.get_DT("select sum(qty*type) as balance_qty from ICM_STORE_BALANCE where mat_id_fk=" + med_id + " and bil_id_fk_current < " + bil_id);
+            DataTable dt = DAL.DAL_GENERAL.select("select sum(qty*type) as balance_qty from ICM_STORE_BALANCE where mat_id_fk=" + med_id + " and bil_id_fk_current < " + bil_id);
             if (dt.Rows[0][0] != System.DBNull.Value)
                 return decimal.Parse(dt.Rows[0][0].ToString());
             else
@@ -1014,7 +1014,7 @@ namespace DAL_SQL
 
                 string CmdStr5 = "Select * from ICM_MATERIAL where mat_id_pk in  ( "
                     + mat_ids + " )  and materal_type_id_fk=0";
-                DataTable dt5 = DAL.DAL_GENERAL.get_DT(CmdStr5);
+                DataTable dt5 = DAL.DAL_GENERAL.select(CmdStr5);
 
                 // preparing equal string
                 equal = equal.Replace("old", column);
@@ -1134,5 +1134,31 @@ namespace DAL_SQL
             return flag;
         }
         #endregion 
+
+        public static DataTable Material_Link_Get(int mat_id)
+        {
+            DataTable dt = new DataTable();
+            using (SqlConnection connection = new SqlConnection(DAL.DAL_GENERAL.str_connection_string))
+            {
+                SqlDataAdapter da = new SqlDataAdapter("select * from icm_material_link where parent_material_id_fk = @mat_id", connection);
+                da.SelectCommand.Parameters.AddWithValue("@mat_id", mat_id);
+                da.Fill(dt);
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// The four sale prices of the item for a bill: in the bill's currency (divided by its
+        /// price when the item is priced in another currency), per piece for unit 2.
+        /// </summary>
+        public static decimal?[] MATERIAL_Prices_Get(MATERIAL mat, int unit, int bill_cur_id, decimal bill_cur_price, int acc_id)
+        {
+            decimal?[] prices = { mat.mat_price1, mat.mat_price2, mat.mat_price3, mat.mat_price4 };
+            decimal factor = 1;
+            if (mat.MAT_CURRENCY.HasValue && mat.MAT_CURRENCY != bill_cur_id && bill_cur_price != 0) factor = 1 / bill_cur_price;
+            if (unit == 2 && mat.MAT_QTY_EACH_UNIT > 0) factor = factor / mat.MAT_QTY_EACH_UNIT;
+            for (int i = 0; i < prices.Length; i++) prices[i] = prices[i] * factor;
+            return prices;
+        }
     }
 }

@@ -290,5 +290,6 @@ namespace MODEL
         public int gr_a9sam { get; set; }
         public int index_to_modify { get; set; }
         public int DECIMAL_PLACES { get; set; }
+        public int _Def_Sales_Price { get; set; }
     }
 }
