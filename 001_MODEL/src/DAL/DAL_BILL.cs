@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Drawing.Imaging;
+using DAL_BILL_ACCDB = DAL_SQL.DAL_BILL;
+using DAL_BILL_MYSQL = DAL_MYSQL.DAL_BILL;
 namespace DAL
 {
     public class DAL_BILL
@@ -12,11 +14,11 @@ namespace DAL
         }
 
         /// <summary>
-        /// Front for bill operations. It follows the same "accdb"-or-MySQL rule as DAL_ACCOUNT.
+        /// Front for bill operations. It follows the same connection_type rule as DAL_ACCOUNT.
         /// </summary>
         public static int Bill_New_NO(int form_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.Bill_New_NO(form_id);
             else
                 return DAL_BILL_MYSQL.Bill_New_NO(form_id);
@@ -28,7 +30,7 @@ namespace DAL
         /// </summary>
         public static DataTable Build_Bill_Debit(MODEL.BILL bill)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.Build_Bill_Debit(bill);
             else
                 return DAL_BILL_MYSQL.Build_Bill_Debit(bill);
@@ -36,7 +38,7 @@ namespace DAL
 
         public static DataTable Build_Bill_Debit2(MODEL.BILL bill)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.Build_Bill_Debit2(bill);
             else
                 return DAL_BILL_MYSQL.Build_Bill_Debit2(bill);
@@ -52,7 +54,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.BILL_ADD(bill);
             else
                 return DAL_BILL_MYSQL.BILL_ADD(bill);
@@ -67,7 +69,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.BILL_UPDATE(bill, notes);
             else
                 return DAL_BILL_MYSQL.BILL_UPDATE(bill, notes);
@@ -83,7 +85,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.BILL_DELETE(bill, notes);
             else
                 return DAL_BILL_MYSQL.BILL_DELETE(bill, notes);
@@ -91,7 +93,7 @@ namespace DAL
 
         public static MODEL.BILL BILL_GET_BY_ID(int BIL_ID)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.BILL_GET_BY_ID(BIL_ID);
             else
                 return DAL_BILL_MYSQL.BILL_GET_BY_ID(BIL_ID);
@@ -99,7 +101,7 @@ namespace DAL
 
         public static DataTable BILLS_BETWEEN_DATE_GET(string condition, DateTime dt1, DateTime dt2)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.BILLS_BETWEEN_DATE_GET(condition, dt1, dt2);
             else
                 return DAL_BILL_MYSQL.BILLS_BETWEEN_DATE_GET(condition, dt1, dt2);
@@ -108,7 +110,7 @@ namespace DAL
 
         public static DataTable Bills_Get(string cond, DateTime parm1, DateTime parm2)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.Bills_Get(cond, parm1, parm2);
             else
                 return DAL_BILL_MYSQL.Bills_Get(cond, parm1, parm2);
@@ -119,7 +121,7 @@ namespace DAL
         /// </summary>
         public static MODEL.BILL DELETE_BILL_GET_BY_ID(int op_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_BILL_ACCDB.DELETE_BILL_GET_BY_ID(op_id);
             else
                 return DAL_BILL_MYSQL.DELETE_BILL_GET_BY_ID(op_id);

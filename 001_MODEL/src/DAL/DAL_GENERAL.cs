@@ -1378,5 +1378,67 @@ namespace DAL
             }
             return true;
         }
+        /// <summary>
+        /// Bill writes are refused while these are 0: this copy is not a licensed build.
+        /// </summary>
+        public static int Compiled_by_source_code = 0;
+        public static int in_frim = 0;
+        /// <summary>
+        /// Whether a bill's serials are kept per computer (bill_serial_no_per_computer).
+        /// </summary>
+        public static bool Check_Use_Per_Computer = false;
+        /// <summary>
+        /// The column of a bill's serial table that its lines show, and the one shown instead when
+        /// the first is MAT_DESC.
+        /// </summary>
+        public static string DISPLAY_MEMBER_SERIAL = "";
+        public static string DISPLAY_MEMBER_SERIAL2 = "MAT_DESC";
+        public static int current_shift_id = 0;
+        /// <summary>
+        /// A new log entry of the signed-in user on this computer.
+        /// </summary>
+        public static LOGS Log_Record()
+        {
+            return new LOGS { user_id = Entered_user.usr_id.ToString(), user_machine_id = pc_name, LOG_DATE = DateTime.Now };
+        }
+        public static DateTime Get_Date_Time()
+        {
+            return DateTime.Now;
+        }
+        public static DateTime Get_Date_Time_YEAR_MONTH_DAY()
+        {
+            return DateTime.Today;
+        }
+        /// <summary>
+        /// The journal lines of a bill, as DEBITS_TABLE holds them: the bill's account owes its net
+        /// (total less discount plus tax), the form's sales account takes the total (in one line, or
+        /// in one line an item when per_item), its discount account the discount and its extra
+        /// account the tax. A purchase bill (PUR) turns every side over. The _ORG amounts are in
+        /// the bill's currency, the others times its CUR_FACTOR (CUR_PRICE, 1 when unset).
+        /// </summary>
+        public static DataTable Bill_Journal(BILL bill, bool per_item)
+        {
+            DataTable dt = new DataTable();
+            foreach (string col in new[] { "ACC_ID", "DEB_DEBIT", "DEB_CREDIT", "CUR_FACTOR", "DEB_DEBIT_ORG", "DEB_CREDIT_ORG", "PER_TYPE_ID" })
+                dt.Columns.Add(col, col == "ACC_ID" || col == "PER_TYPE_ID" ? typeof(int) : typeof(decimal));
+            SETTING_FORM form = bill.setting_form ?? new SETTING_FORM();
+            decimal factor = bill.CUR_PRICE == 0 ? 1 : bill.CUR_PRICE;
+            void Line(int acc_id, decimal amount, bool debit)
+            {
+                if (amount == 0) return;
+                if (bill.BIL_TYPE == "PUR") debit = !debit;
+                decimal d = debit ? amount : 0, c = debit ? 0 : amount;
+                dt.Rows.Add(acc_id, d * factor, c * factor, factor, d, c, 0);
+            }
+            Line(bill.ACC_ID, bill.BIL_TOTAL - bill.BIL_DISCOUNT + bill.BIL_TAX_VALUE, true);
+            if (per_item)
+                foreach (DataRow item in bill.BASKET_TABLE.Rows)
+                    Line(form.acc_id_bill, Convert.ToDecimal(item["MAT_QUANTITY_REAL"]) * Convert.ToDecimal(item["MAT_PRICE_SOLD"]), false);
+            else
+                Line(form.acc_id_bill, bill.BIL_TOTAL, false);
+            Line(form.acc_id_discount, bill.BIL_DISCOUNT, true);
+            Line(form.acc_id_extra, bill.BIL_TAX_VALUE, false);
+            return dt;
+        }
     }
 }

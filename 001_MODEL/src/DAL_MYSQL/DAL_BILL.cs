@@ -22,7 +22,7 @@ namespace DAL_MYSQL
             con.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
             cmd.Connection = con;
             cmd.CommandType = CommandType.Text;
-            cmd.CommandText = "select Max(BIL_No) From TBL_Bill where Form_id =" + form_id;
+            cmd.CommandText = "select IFNULL(Max(BIL_No),0) From TBL_Bill where Form_id =" + form_id;
             try
             {
                 con.Open();
@@ -63,7 +63,10 @@ namespace DAL_MYSQL
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@BIL_NO", bill.BIL_NUMBER);
                     cmd.Parameters.AddWithValue("@bil_payment_mod", bill.BIL_PAY_CACH_OR_BON);
-                    cmd.Parameters.AddWithValue("@BIL_TYPE", bill.BIL_TYPE);
+                    cmd.Parameters.AddWithValue("@bil_type_ID", bill.BIL_TYPE);
+                    cmd.Parameters.AddWithValue("@BIL_DESC", bill.BIL_DESC);
+                    cmd.Parameters.AddWithValue("@BIL_DATE", bill.BIL_DATE);
+                    cmd.Parameters.AddWithValue("@Form_id", bill.FORM_ID);
                     cmd.Parameters.AddWithValue("@BIL_PAC_ID", bill.BIL_PAC_ID);
                     cmd.Parameters.AddWithValue("@BIL_TOTAL", bill.BIL_TOTAL);
                     cmd.Parameters.AddWithValue("@BIL_DISCOUNT_PER", bill.BIL_DISCOUNT_PER);
@@ -71,7 +74,7 @@ namespace DAL_MYSQL
                     cmd.Parameters.AddWithValue("@BIL_BALANCE", bill.BIL_BALANCE);
                     cmd.Parameters.AddWithValue("@BIL_LAST_BALANCE", bill.BIL_LAST_BALANCE);
                     cmd.Parameters.AddWithValue("@BIL_TAX_PER", Math.Round(bill.BIL_TAX_PER, 2));
-                    cmd.Parameters.AddWithValue("@BIL_NOTES", bill.BIL_ENTERED_USER_NAME);
+                    cmd.Parameters.AddWithValue("@BIL_ENTERED_USER_NAME", bill.BIL_ENTERED_USER_NAME);
                     if (bill.BIL_MEM_EMP_ID == null) cmd.Parameters.AddWithValue("@BIL_MEM_EMP_ID", DBNull.Value); else cmd.Parameters.AddWithValue("@BIL_MEM_EMP_ID", bill.BIL_MEM_EMP_ID);
                     if (bill.BIL_MEM_CUST_ID == null) cmd.Parameters.AddWithValue("@BIL_MEM_CUST_ID", DBNull.Value); else cmd.Parameters.AddWithValue("@BIL_MEM_CUST_ID", bill.BIL_MEM_CUST_ID);
 
@@ -133,7 +136,7 @@ namespace DAL_MYSQL
                     cmd.Parameters.AddWithValue("@BIL_IS_USED_POINTS", bill.BIL_IS_USED_POINTS);
                     cmd.Parameters.AddWithValue("@BIL_USED_POINTS", bill.BIL_USED_POINTS);
                     cmd.Parameters.AddWithValue("@bil_shift_id", DAL.DAL_GENERAL.current_shift_id);
-                    cmd.Parameters.AddWithValue("@bil_entered_user", DAL.DAL_GENERAL.Entered_user);
+                    cmd.Parameters.AddWithValue("@bil_entered_user", DAL.DAL_GENERAL.Entered_user.usr_id);
 
                     cmd.ExecuteNonQuery();
                     bill_id = (int)cmd.LastInsertedId;
@@ -177,7 +180,7 @@ namespace DAL_MYSQL
                         else if (bill.BIL_TYPE == "AAT") lOGS.LOG_SCREEN_NAME = "تحويل";
                         else if (bill.BIL_TYPE == "POT") lOGS.LOG_SCREEN_NAME = "شحن كارت";
                         lOGS.LOG_OPERATION_NAME = "انشاء";
-                        lOGS.LOG_NOTE = "";
+                        lOGS.LOG_NOTES = "";
                         lOGS.LOG_OPERATION_ID = bill_id;
                         lOGS.LOG_USER_SEND = "بائع";
                         lOGS.LOG_Save();
@@ -216,7 +219,7 @@ namespace DAL_MYSQL
                 MySqlTransaction transaction = con.BeginTransaction();
                 try
                 {
-                    string sql_bil_history_backup = "insert into bill_edit_log(BEL_ENTERED_USER,BEL_NOTES,BIL_ID)values(" + DAL.DAL_GENERAL.Entered_user + ",@BEL_NOTES," + bill.BIL_ID + ");";
+                    string sql_bil_history_backup = "insert into bill_edit_log(BEL_ENTERED_USER,BEL_NOTES,BIL_ID)values(" + DAL.DAL_GENERAL.Entered_user.usr_id + ",@BEL_NOTES," + bill.BIL_ID + ");";
 
 
                     MySqlCommand cmd4 = new MySqlCommand(sql_bil_history_backup, con, transaction);
@@ -248,7 +251,8 @@ namespace DAL_MYSQL
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@BIL_NO", bill.BIL_NUMBER);
                     cmd.Parameters.AddWithValue("@bil_payment_mod", bill.BIL_PAY_CACH_OR_BON);
-                    cmd.Parameters.AddWithValue("@BIL_TYPE", bill.BIL_TYPE);
+                    cmd.Parameters.AddWithValue("@bil_type_ID", bill.BIL_TYPE);
+                    cmd.Parameters.AddWithValue("@BIL_DESC", bill.BIL_DESC);
                     cmd.Parameters.AddWithValue("@BIL_TOTAL", bill.BIL_TOTAL);
                     cmd.Parameters.AddWithValue("@BIL_DISCOUNT_PER", bill.BIL_DISCOUNT_PER);
                     cmd.Parameters.AddWithValue("@BIL_DISCOUNT", bill.BIL_DISCOUNT);
@@ -383,7 +387,7 @@ namespace DAL_MYSQL
                         else if (bill.BIL_TYPE == "AAT") lOGS.LOG_SCREEN_NAME = "تحويل";
                         else if (bill.BIL_TYPE == "POT") lOGS.LOG_SCREEN_NAME = "شحن كارت";
                         lOGS.LOG_OPERATION_NAME = "تعديل";
-                        lOGS.LOG_NOTE = notes;
+                        lOGS.LOG_NOTES = notes;
                         lOGS.LOG_OPERATION_ID = bill.BIL_ID;
                         lOGS.LOG_USER_SEND = "بائع";
                         lOGS.LOG_Save();
@@ -427,7 +431,7 @@ namespace DAL_MYSQL
                 try
                 {
                     string sql_bil_history_backup = "insert into bill_edit_log(BEL_ENTERED_USER,BEL_NOTES,BIL_ID)values(" +
-                        DAL.DAL_GENERAL.Entered_user + ",@BEL_NOTES," + bill.BIL_ID + ");";
+                        DAL.DAL_GENERAL.Entered_user.usr_id + ",@BEL_NOTES," + bill.BIL_ID + ");";
 
 
                     MySqlCommand cmd4 = new MySqlCommand(sql_bil_history_backup, con, transaction);
@@ -496,7 +500,7 @@ namespace DAL_MYSQL
                         else if (bill.BIL_TYPE == "AAT") lOGS.LOG_SCREEN_NAME = "تحويل";
                         else if (bill.BIL_TYPE == "POT") lOGS.LOG_SCREEN_NAME = "شحن كارت";
                         lOGS.LOG_OPERATION_NAME = "حذف";
-                        lOGS.LOG_NOTE = notes;
+                        lOGS.LOG_NOTES = notes;
                         lOGS.LOG_OPERATION_ID = bill.BIL_ID;
 
                         lOGS.LOG_Save();
@@ -598,8 +602,8 @@ namespace DAL_MYSQL
                 string slect = "select * from tbl_bill_items where Bil_id =" + BIL_ID + " and BIL_ITEM_IS_SERVICE =-1 Order by BIL_ITEM_ID";// 'ترتيب المواد حسب اضافة العناصر
                 string basket_select_2 = "select * from tbl_bill_items where Bil_id =" + BIL_ID + " and BIL_ITEM_IS_SERVICE =0 Order By MAT_CODE";
 
-                if (DAL.DAL_GENERAL.current_settings == 0) slect = "select * from tbl_bill_items where Bil_id =" + BIL_ID;
-                if (DAL.DAL_GENERAL.current_settings == 1)
+                if (DAL.DAL_GENERAL.current_settings.material_name_type == 0) slect = "select * from tbl_bill_items where Bil_id =" + BIL_ID;
+                if (DAL.DAL_GENERAL.current_settings.material_name_type == 1)
                 {
                     slect = "select * from view_bill_item_normal_mode where Bil_id =" + BIL_ID + " and MAT_IS_SERVICE =-1  Order By MAT_INSERT_DATE_TIME";
                     basket_select_2 = "select * from view_bill_item_normal_mode where Bil_id =" + BIL_ID + " and MAT_IS_SERVICE =0 Order By MAT_CODE";
@@ -611,11 +615,11 @@ namespace DAL_MYSQL
                 }
 
 
-                b.BASKET_TABLE = DAL.DAL_GENERAL.Get_DataTable(slect);
+                b.BASKET_TABLE = DAL.DAL_GENERAL.select(slect);
 
                 // get bill material by barocde
 
-                DataTable BARCODE_DT = DAL.DAL_GENERAL.Get_DataTable(basket_select_2);
+                DataTable BARCODE_DT = DAL.DAL_GENERAL.select(basket_select_2);
                 foreach (DataRow R in b.BASKET_TABLE.Rows)
                 {
 
@@ -708,7 +712,7 @@ namespace DAL_MYSQL
 
         public static DataTable Bills_Get(string cond, DateTime parm1, DateTime parm2)
         {
-            return DAL.DAL_GENERAL.GetNewTableFill(@" 
+            return DAL.DAL_GENERAL.select(@" 
             select *, 
             (select group_concat(EMP_NAME) from TBL_EMPLOYEES where FIND_IN_SET (EMP_ID, 
             IF(LOCATE(';', BIL_SERVICE_EMP) > 0, REPLACE(BIL_SERVICE_EMP, ';', ','), BIL_SERVICE_EMP))) as emp_name
@@ -762,7 +766,7 @@ namespace DAL_MYSQL
 
                 string basket_select = "select * from tbl_bill_items_log where Bil_id =" + op_id + " and BIL_ITEM_IS_SERVICE =0 Order By MAT_CODE";
 
-                if (DAL.DAL_GENERAL.current_settings == 1)
+                if (DAL.DAL_GENERAL.current_settings.material_name_type == 1)
                 {
                     basket_select = "select * from view_bill_item_normal_mode_log where Bil_id =" + op_id + " and MAT_IS_SERVICE =0 Order By MAT_CODE";
                 }
@@ -770,7 +774,7 @@ namespace DAL_MYSQL
                 {
                     basket_select = "select* from view_bill_item_general_mode_log where Bil_id = " + op_id + " and MAT_IS_SERVICE =0 Order By MAT_CODE";
                 }
-                b.BASKET_TABLE = DAL.DAL_GENERAL.Get_DataTable(basket_select);
+                b.BASKET_TABLE = DAL.DAL_GENERAL.select(basket_select);
             }
             catch (MySqlException e)
             {
@@ -823,7 +827,7 @@ namespace DAL_MYSQL
             cmd.Parameters.AddWithValue("@BIL_PAC_ID", bill.BIL_PAC_ID);
 
             cmd.Parameters.AddWithValue("@bil_shift_id", DAL.DAL_GENERAL.current_shift_id);
-            cmd.Parameters.AddWithValue("@bil_entered_user", DAL.DAL_GENERAL.Entered_user);
+            cmd.Parameters.AddWithValue("@bil_entered_user", DAL.DAL_GENERAL.Entered_user.usr_id);
             cmd.Parameters.AddWithValue("@BIL_ENTERED_USER_NAME", bill.BIL_ENTERED_USER_NAME);
             cmd.Parameters.AddWithValue("@BIL_DEBTS_TRIED", 0);
             cmd.ExecuteNonQuery();
@@ -1016,5 +1020,14 @@ namespace DAL_MYSQL
             return return_value;
         }
 
+
+        public static DataTable Build_Bill_Debit(MODEL.BILL bill)
+        {
+            return DAL.DAL_GENERAL.Bill_Journal(bill, false);
+        }
+        public static DataTable Build_Bill_Debit2(MODEL.BILL bill)
+        {
+            return DAL.DAL_GENERAL.Bill_Journal(bill, true);
+        }
     }
 }

@@ -210,7 +210,7 @@ namespace DAL_SQL
                                 cmdDetails_commission_or_discount.Parameters.AddWithValue("@COM_SIGN_DATE", dt_imei.Rows[i]["BIL_DATE"]);
                                 cmdDetails_commission_or_discount.Parameters.AddWithValue("@MAT_ID", dt_imei.Rows[i]["MAT_ID"]);
                                 cmdDetails_commission_or_discount.Parameters.AddWithValue("@COM_SIGN_INFO", bill.GetBillTypeLang(bill.BIL_BILL_TYPE));
-                                if (DAL_GENERAL.current_settings == 0)
+                                if (DAL_GENERAL.current_settings.material_name_type == 0)
                                 {
                                     cmdDetails_commission_or_discount.Parameters.AddWithValue("@COM_SIGN_SAL_TYPE", "عمولة/مسموح به");
                                 }
@@ -258,7 +258,7 @@ namespace DAL_SQL
                                     cmdDetails_commission_or_discount.Parameters.AddWithValue("@MAT_ID", dt_imei.Rows[i]["MAT_ID"]);
                                     cmdDetails_commission_or_discount.Parameters.AddWithValue("@COM_SIGN_INFO", bill.GetBillTypeLang(bill.BIL_BILL_TYPE));
                                     cmdDetails_commission_or_discount.Parameters.AddWithValue("@MAT_IMEI_ID", Convert.ToInt32(dt_imei_id[j]));
-                                    if (DAL_GENERAL.current_settings == 0)
+                                    if (DAL_GENERAL.current_settings.material_name_type == 0)
                                     {
                                         cmdDetails_commission_or_discount.Parameters.AddWithValue("@COM_SIGN_SAL_TYPE", "عمولة/مسموح به");
                                     }
@@ -491,7 +491,7 @@ namespace DAL_SQL
                 string strINSERT_DELETED_BILL = @"INSERT INTO DELETED_BILL (USER_ID,DELETED_DATE,DELETED_DESC,BIL_ID) VALUES (@USER_ID,GETDATE(),@DELETED_DESC,@BIL_ID)";
 
                 SqlCommand cmdINSERT_DELETED_BILL = new SqlCommand(strINSERT_DELETED_BILL, connection, transaction);
-                cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@USER_ID", DAL_GENERAL.Entered_user);
+                cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@USER_ID", DAL_GENERAL.Entered_user.usr_id);
                 cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@DELETED_DESC", notes ?? string.Empty);
                 cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@BIL_ID", bill.BIL_ID);
                 cmdINSERT_DELETED_BILL.ExecuteScalar();
@@ -553,7 +553,7 @@ namespace DAL_SQL
                     parm = cmdBackup.Parameters.AddWithValue("@BIL_FOR_SALONS", bill.BIL_FOR_SALONS);
                     parm = cmdBackup.Parameters.AddWithValue("@STO_ID", bill.STO_ID);
 
-                    parm = cmdBackup.Parameters.AddWithValue("@BIL_BACKUP_USER_ID", DAL_GENERAL.Entered_user);
+                    parm = cmdBackup.Parameters.AddWithValue("@BIL_BACKUP_USER_ID", DAL_GENERAL.Entered_user.usr_id);
                     parm = cmdBackup.Parameters.AddWithValue("@BIL_BACKUP_DATE", DAL_GENERAL.Get_Date_Time());
                     int add_resultBackup = Convert.ToInt32(cmdBackup.ExecuteScalar());
 
@@ -817,7 +817,7 @@ namespace DAL_SQL
                 string strINSERT_DELETED_BILL = @"INSERT INTO DELETED_BILL (USER_ID,DELETED_DATE,DELETED_DESC,BIL_ID) VALUES (@USER_ID,GETDATE(),@DELETED_DESC,@BIL_ID)";
 
                 SqlCommand cmdINSERT_DELETED_BILL = new SqlCommand(strINSERT_DELETED_BILL, connection, transaction);
-                cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@USER_ID", DAL_GENERAL.Entered_user);
+                cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@USER_ID", DAL_GENERAL.Entered_user.usr_id);
                 cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@DELETED_DESC", notes ?? string.Empty);
                 cmdINSERT_DELETED_BILL.Parameters.AddWithValue("@BIL_ID", bill.BIL_ID);
                 cmdINSERT_DELETED_BILL.ExecuteScalar();
@@ -1021,11 +1021,11 @@ namespace DAL_SQL
 
                 string tableBilsDeTails = @"BIL_DETAILS";
                      string tableBilDeTails = @"BIL_DETAILS";
-                     if (DAL_GENERAL.current_settings == 0)
+                     if (DAL_GENERAL.current_settings.material_name_type == 0)
                      {
                          tableBilsDeTails = @"BIL_DETAILS";
                      }
-                     if (DAL_GENERAL.current_settings == 1)
+                     if (DAL_GENERAL.current_settings.material_name_type == 1)
                      {
                          tableBilsDeTails = @"BIL_DETAILS";
                          tableBilDeTails = @"BIL_DETAILS";
@@ -1035,12 +1035,12 @@ namespace DAL_SQL
                          + tableBilsDeTails + " inner join " + tableBilDeTails +
                          " on BIL_DETAILS.MAT_ID =" + tableBilDeTails + ".MAT_ID and BIL_DETAILS.STO_ID=" + tableBilDeTails + ".STO_ID where BIL_ID=" + BIL_ID + "";
             
-                    bill.BILL_DETAILS = DAL_GENERAL.Get_Dt(strSelectDeTails);
+                    bill.BILL_DETAILS = DAL_GENERAL.select(strSelectDeTails);
 
                     foreach (DataRow dr in bill.BILL_DETAILS.Rows)
                     {
                         string  sqlMat = string.Format(@"SELECT  [MAT_BAR_CODE] From [MAT] Where MAT_ID ={0} ",Convert.ToInt32(dr["MAT_ID"]));
-                        DataTable dtMat = DAL_GENERAL.Get_Dt(sqlMat);
+                        DataTable dtMat = DAL_GENERAL.select(sqlMat);
                         dr["MAT_BAR_CODE"] = dtMat.Rows[0]["MAT_BAR_CODE"].ToString();
                     }
               
@@ -1137,7 +1137,7 @@ namespace DAL_SQL
 
                 string tableBilsDeTails = @"BIL_DETAILS";
                 string tableBilDeTails = @"BIL_DETAILS";
-                if (DAL_GENERAL.current_settings == 1)
+                if (DAL_GENERAL.current_settings.material_name_type == 1)
                 {
                     tableBilsDeTails = @"BIL_DETAILS";
                     tableBilDeTails = @"BIL_DETAILS";
@@ -1147,7 +1147,7 @@ namespace DAL_SQL
                  + tableBilsDeTails + " inner join " + tableBilDeTails +
                  " on BIL_DETAILS.MAT_ID =" + tableBilDeTails + ".MAT_ID and BIL_DETAILS.STO_ID=" + tableBilDeTails + ".STO_ID where BIL_ID=" + op_id + "";
 
-                bill.BILL_DETAILS = DAL_GENERAL.Get_Dt(strSelectDeTails);
+                bill.BILL_DETAILS = DAL_GENERAL.select(strSelectDeTails);
 
             }
             catch (SqlException ex)
@@ -1447,5 +1447,33 @@ namespace DAL_SQL
 
         }
       
+
+        public static DataTable Build_Bill_Debit(MODEL.BILL bill)
+        {
+            return DAL.DAL_GENERAL.Bill_Journal(bill, false);
+        }
+        public static DataTable Build_Bill_Debit2(MODEL.BILL bill)
+        {
+            return DAL.DAL_GENERAL.Bill_Journal(bill, true);
+        }
+
+        /// <summary>
+        /// The serials (IMEI) of the items whose ids mat_ids lists, comma-separated.
+        /// </summary>
+        public static DataTable Get_MAT_IMEI(string mat_ids)
+        {
+            DataTable dt = new DataTable();
+            string[] ids = (mat_ids ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            if (ids.Length == 0) return dt;
+            using (SqlConnection connection = new SqlConnection(DAL_GENERAL.str_connection_string))
+            {
+                SqlDataAdapter adapter = new SqlDataAdapter("SELECT MAT_IMEI_ID FROM STR_MAT_IMEI WHERE MAT_ID IN (" +
+                    string.Join(",", ids.Select((id, i) => "@MAT_ID" + i)) + ")", connection);
+                for (int i = 0; i < ids.Length; i++)
+                    adapter.SelectCommand.Parameters.AddWithValue("@MAT_ID" + i, Convert.ToInt32(ids[i].Trim()));
+                adapter.Fill(dt);
+            }
+            return dt;
+        }
     }
 }

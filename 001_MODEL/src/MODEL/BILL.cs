@@ -74,5 +74,120 @@ namespace MODEL
         {
             return this.MemberwiseClone();
         }
+        public decimal BIL_CACH_DISCOUNT { get; set; }
+        public int BIL_CACH_REF { get; set; }
+        public int BIL_CACH_REF_DEBIT { get; set; }
+        public int BIL_ACC_CACH_REF_DEBIT { get; set; }
+        public int BIL_ACC_QUEUE_NUM { get; set; }
+        public decimal? BIL_EARNINGS { get; set; }
+        public DateTime BIL_DATE_WORK { get; set; }
+        public int? BIL_WARE_HOUSE_FROM { get; set; }
+        public int BIL_WARE_HOUSE_TO { get; set; }
+        public int BIL_IS_USED_POINTS { get; set; }
+        public decimal BIL_USED_POINTS { get; set; }
+        public DataTable BASKET_TABLE { get; set; }
+        public string BIL_TYPE { get; set; }
+        public int BIL_PAY_CACH_OR_BON { get; set; }
+        public decimal BIL_DISCOUNT_PER { get; set; }
+        public decimal BIL_BALANCE { get; set; }
+        public decimal BIL_LAST_BALANCE { get; set; }
+        public decimal BIL_TAX_PER { get; set; }
+        public decimal BIL_TAX_VALUE { get; set; }
+        public string BIL_ENTERED_USER_NAME { get; set; }
+        public int? BIL_MEM_EMP_ID { get; set; }
+        public int? BIL_MEM_CUST_ID { get; set; }
+        public int FORM_ID { get; set; }
+        public decimal BIL_BON_DISCOUNT { get; set; }
+        public int BIL_BON_REF { get; set; }
+        public int BIL_BON_REF_DEBIT { get; set; }
+        public int BIL_SLE_REF { get; set; }
+        public decimal BIL_CHEQ_DISCOUNT { get; set; }
+        public int BIL_CHEQUE_REF { get; set; }
+        public int BIL_CHEQUE_REF_DEBIT { get; set; }
+        public int BIL_CHEQUE_REF_CUR_ID { get; set; }
+        public decimal BIL_CHEQUE_REF_CUR_FACTOR { get; set; }
+        public int BIL_SHIFT_ID { get; set; }
+        public int BIL_ENTERED_USER { get; set; }
+        public string BIL_PAC_ID { get; set; }
+        public int BIL_COMPLETE_STATUES_ID { get; set; }
+        public decimal BIL_PAYTYPE { get; set; }
+        public DateTime BIL_COMPLETE_STATUES_IDDateTime_update { get; set; }
+        public string BIL_DESC { get; set; }
+        public decimal BIL_PAYED_BALANCE { get; set; }
+        public decimal BIL_BANK_DISCOUNT { get; set; }
+        public decimal BIL_ADD_SLE_DISCOUNT { get; set; }
+        public int BIL_SLE_REF_DEBIT { get; set; }
+        public DataTable DEBITS_TABLE { get; set; }
+        public int CURRENCY_ID { get; set; }
+        public int BIL_BANK_REF_ID { get; set; }
+        public decimal EXP_TYP_PERC_DISCOUNT_PLACE { get; set; }
+        public int BILL_DISCOUNT_PLACE { get; set; }
+        public int STO_ID { get; set; }
+        public int GROUPS_ID { get; set; }
+        public DataTable BILL_DETAILS { get; set; }
+        public int PAY_TYP_ID { get; set; }
+        public int EXP_TYP_ID { get; set; }
+        public int COM_ID { get; set; }
+        public int SAL_TYP_ID { get; set; }
+        public long BIL_NO { get; set; }
+        public string BIL_DAYS { get; set; }
+        public string BIL_MAT_IDS { get; set; }
+        public decimal BIL_PAID { get; set; }
+        public decimal BIL_USER_PAID { get; set; }
+        public DateTime? BIL_PAY_DATE { get; set; }
+        public int BIL_REMAIN_DATE { get; set; }
+        public int BIL_DATE_REMAINING { get; set; }
+        public int BIL_PRINT_TYPE_MASTER_DETAILS { get; set; }
+        public int DEB_NO { get; set; }
+        public int STO_ID_STORED { get; set; }
+        public string IDA { get; set; }
+        public int BIL_BILL_TYPE { get; set; }
+        public int BIL_IN_OUT { get; set; }
+        public string Cheque_No { get; set; }
+        public int ACC_ID_Safe { get; set; }
+        public int BIL_FOR_SALONS { get; set; }
+        public int STA_ID { get; set; }
+        public int ParentID { get; set; }
+        public decimal BILL_VAT_PERC { get; set; }
+        public decimal BILL_GAIN_PERC { get; set; }
+        public decimal EXP_TYP_PERC_DISCOUNT { get; set; }
+        public int BILL_DISCOUNT_COMMISSION_TYPE { get; set; }
+        public decimal EXP_TYP_PERC_COMMISSION { get; set; }
+        public int BILL_EXP_TYP_PERC_COMMISSION_TYPE { get; set; }
+        public BILL_GROUP GROUP { get; set; } = new BILL_GROUP();
+        /// <summary>
+        /// The bill's lines carry the serials (MAT_IMEI) of what it sells.
+        /// </summary>
+        public DataTable Get_IMEIE_MAT_IN_SELL() { return BILL_DETAILS; }
+        public DataTable Get_IMEIE_MAT_IN_COMSIGN_SELL() { return BILL_DETAILS; }
+        public DataTable Get_IMEIE_MAT_IN_CONT_SELL() { return BILL_DETAILS; }
+        /// <summary>
+        /// The cost of the bill's lines (BILS_MAT_COST times BILS_MAT_COUNT), and of one piece.
+        /// </summary>
+        public decimal Get_BILS_MAT_COST_IN()
+        {
+            decimal cost = 0;
+            foreach (DataRow row in BILL_DETAILS.Rows)
+                cost += Convert.ToDecimal(row["BILS_MAT_COST"]) * Convert.ToDecimal(row["BILS_MAT_COUNT"]);
+            return cost;
+        }
+        public decimal Get_BILS_MAT_COST_OUT()
+        {
+            decimal count = 0;
+            foreach (DataRow row in BILL_DETAILS.Rows)
+                count += Convert.ToDecimal(row["BILS_MAT_COUNT"]);
+            return count == 0 ? 0 : Get_BILS_MAT_COST_IN() / count;
+        }
+        public string GetBillTypeLang(int bill_type)
+        {
+            return bill_type == 1 ? "Sales" : bill_type == 2 ? "Purchases" : bill_type.ToString();
+        }
+        /// <summary>
+        /// A bill goes in (0) or out (1) of the stores by its sale type: sales (1) go out.
+        /// </summary>
+        public void BIL_FORM_IN_OUT(int sal_typ_id)
+        {
+            BIL_IN_OUT = sal_typ_id == 1 ? 1 : 0;
+        }
     }
 }

@@ -27,5 +27,19 @@ namespace MODEL
         public string OPR { get; set; }
         public int TABCODE { get; set; }
         public string TABNAME { get; set; }
+        public string LOG_SCREEN_NAME { get; set; }
+        public string LOG_OPERATION_NAME { get; set; }
+        public int LOG_OPERATION_ID { get; set; }
+        public string LOG_USER_SEND { get; set; }
+        /// <summary>
+        /// Saves the entry through DAL_LOGS.LOG_ADD: the screen as its kind, and the operation, the
+        /// id it acted on and the note as its description.
+        /// </summary>
+        public void LOG_Save()
+        {
+            kind = LOG_SCREEN_NAME;
+            description = (LOG_OPERATION_NAME + " " + LOG_OPERATION_ID + " " + LOG_NOTES).Trim();
+            DAL.DAL_LOGS.LOG_ADD(this);
+        }
     }
 }
