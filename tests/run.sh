@@ -26,6 +26,11 @@ GRANT ALL ON app_db.* TO 'backend'@'localhost';
 GRANT ALL ON app_db.* TO 'backend'@'127.0.0.1';
 GRANT ALL ON config.* TO 'backend'@'localhost';
 GRANT ALL ON config.* TO 'backend'@'127.0.0.1';
+-- The debit back end reads the linked server as the user its code names.
+CREATE USER IF NOT EXISTS '<db_user>'@'localhost' IDENTIFIED BY '<db_password>';
+CREATE USER IF NOT EXISTS '<db_user>'@'127.0.0.1' IDENTIFIED BY '<db_password>';
+GRANT SELECT ON backend.* TO '<db_user>'@'localhost';
+GRANT SELECT ON backend.* TO '<db_user>'@'127.0.0.1';
 SET GLOBAL log_bin_trust_function_creators = 1;
 SQL
 for f in 001_MODEL/db/mysql/*.sql; do mysql -uroot backend < "$f"; done

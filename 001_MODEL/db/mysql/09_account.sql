@@ -19,7 +19,9 @@ CREATE TABLE ACCOUNT (
   ACC_CODE VARCHAR(50),
   ACC_TYPE TINYINT NOT NULL DEFAULT 0,
   ACC_CAT TINYINT NOT NULL DEFAULT 0,
-  ENT_ACC_CODE VARCHAR(100)
+  ENT_ACC_CODE VARCHAR(100),
+  -- The debit back end reads an account's number, English name and currency under these names.
+  acc_no INT, acc_name_E VARCHAR(100), cur_id INT
 );
 
 DROP TABLE IF EXISTS ACC_CUR;

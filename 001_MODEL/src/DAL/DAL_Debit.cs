@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using MySql.Data.MySqlClient;
+using DAL_Debit_ACCDB = DAL_SQL.DAL_Debit;
+using DAL_Debit_MYSQL = DAL_MYSQL.DAL_Debit;
 namespace DAL
 {
     public class DAL_Debit
@@ -10,12 +12,12 @@ namespace DAL
         }
 
         /// <summary>
-        /// Front for debit, voucher, definition and trip operations. It mostly follows the
-        /// "accdb"-or-MySQL rule.
+        /// Front for debit, voucher, definition and trip operations: connection_type 0 selects SQL
+        /// Server, any other value MySQL.
         /// </summary>
         public static int Debit_New_NO()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_New_NO();
             else
                 return DAL_Debit_MYSQL.Debit_New_NO();
@@ -23,7 +25,7 @@ namespace DAL
 
         public static int Voucher_New_NO(int ty)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Voucher_New_NO(ty);
             else
                 return DAL_Debit_MYSQL.Voucher_New_NO(ty);
@@ -31,19 +33,18 @@ namespace DAL
 
         public static int Debit_Def_New_NO()
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Def_New_NO();
             else
                 return DAL_Debit_MYSQL.Debit_Def_New_NO();
         }
 
-        /// <summary>
-        /// Always calls the MySQL Voucher_New_NO, whatever connection_type is set to. With an
-        /// "accdb" connection this still goes to the MySQL class.
-        /// </summary>
         public static int Trip_New_NO(int ty)
         {
-            return DAL_Debit_MYSQL.Voucher_New_NO(ty);
+            if (DAL_GENERAL.connection_type == 0)
+                return DAL_Debit_ACCDB.Trip_New_NO(ty);
+            else
+                return DAL_Debit_MYSQL.Trip_New_NO(ty);
         }
 
 
@@ -57,7 +58,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Add(deb);
             else
                 return DAL_Debit_MYSQL.Debit_Add(deb);
@@ -69,7 +70,7 @@ namespace DAL
         /// </summary>
         public static bool? Debit_Update(MODEL.Debit deb, string notes)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Update(deb, notes);
             else
                 return DAL_Debit_MYSQL.Debit_Update(deb, notes);
@@ -82,7 +83,7 @@ namespace DAL
         /// </summary>
         public static bool Debit_Update_Identical(int deb_id, bool identical)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Update_Identical(deb_id, identical);
             else
                 return DAL_Debit_MYSQL.Debit_Update_Identical(deb_id, identical);
@@ -98,7 +99,7 @@ namespace DAL
             if (MODEL.A5.a100("20e3cb3b6fb7d00afb92503c57f1b1d4b15b9eb9e6f44f0a2782995d>>332fddad728634846a296c0db8c9bc04", "9e8967d127ab51e5a1ef273a70fd044b491e6499725b2203c064b667>>49225e5d7d1c684627fb2b05bdef0e6f") != 0)
                 return null;
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Delete(deb_id, notes);
             else
                 return DAL_Debit_MYSQL.Debit_Delete(deb_id, notes);
@@ -106,7 +107,7 @@ namespace DAL
 
         public static MODEL.Debit Debit_Get(int deb_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Get(deb_id);
             else
                 return DAL_Debit_MYSQL.Debit_Get(deb_id);
@@ -117,7 +118,7 @@ namespace DAL
         /// </summary>
         public static MODEL.Debit Delete_Debit_Get(int op_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Delete_Debit_Get(op_id);
             else
                 return DAL_Debit_MYSQL.Delete_Debit_Get(op_id);
@@ -125,7 +126,7 @@ namespace DAL
 
         public static DataTable Debit_Daily(string cond, int acc_id, DateTime start_date, DateTime end_date)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Daily(cond, acc_id, start_date, end_date);
             else
                 return DAL_Debit_MYSQL.Debit_Daily(cond, acc_id, start_date, end_date);
@@ -133,7 +134,7 @@ namespace DAL
 
         public static DataTable Debit_Box_Get(DateTime day_date, int acc_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Box_Get(day_date, acc_id);
             else
                 return DAL_Debit_MYSQL.Debit_Box_Get(day_date, acc_id);
@@ -148,7 +149,7 @@ namespace DAL
         /// </summary>
         public static decimal Factory_balance_Date_get(int fid, int cur_id, DateTime d)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Factory_balance_Date_get(fid, cur_id, d);
             else
                 return DAL_Debit_MYSQL.Factory_balance_Date_get(fid, cur_id, d);
@@ -157,7 +158,7 @@ namespace DAL
 
         public static decimal Factory_balance_Date_link_get(int fid, int cur_id, DateTime d)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Factory_balance_Date_link_get(fid, cur_id, d);
             else
                 return DAL_Debit_MYSQL.Factory_balance_Date_link_get(fid, cur_id, d);
@@ -171,7 +172,7 @@ namespace DAL
             if (MODEL.A5.a100("bbfde221f48eb7784122697a8f2ec55155b7e4f96bcf56b1b472ab05bcaf59f4G(MODEL.BILL bill)", "2552a501d2f5ab4cd2c8a4c60eaa5ae3F(MODEL.BILL bill)") != 0)
                 return null;
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Def_Add(def);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Add(def);
@@ -186,7 +187,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Def_Update(def);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Update(def);
@@ -201,7 +202,7 @@ namespace DAL
                 return null;
 
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Def_Delete(def_id);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Delete(def_id);
@@ -209,7 +210,7 @@ namespace DAL
 
         public static MODEL.DEBIT_DEF Debit_Def_Get(int def_id)
         {
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Debit_Def_Get(def_id);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Get(def_id);
@@ -224,7 +225,7 @@ namespace DAL
             if (MODEL.A5.a100("d9a19e7f29bd265c9426e21724fc9d9acfc3b5bac71d9715567b38f42fa4e8cbG(MODEL.BILL bill)", "417458142d357e5cf353ac8648a30626F(MODEL.BILL bill)") != 0)
                 return null;
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Trip_Add(trp);
             else
                 return DAL_Debit_MYSQL.Trip_Add(trp);
@@ -236,7 +237,7 @@ namespace DAL
             if (MODEL.A5.a100("3d26385c1434f9a4df0c025837ba6caf905c89d2790281f1261c57d21e1c831aG(MODEL.BILL bill)", "71cd6830e49592c29435d2e6a0d6d528F(MODEL.BILL bill)") != 0)
                 return null;
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Trip_Update(trp);
             else
                 return DAL_Debit_MYSQL.Trip_Update(trp);
@@ -250,10 +251,10 @@ namespace DAL
             if (MODEL.A5.a100("e7e70b38609ae26f6668c283eaa2692b9a23177cc4ec843f4663a0e46542ccb0G(MODEL.BILL bill)", "1780f33c69bc54b21306a31bb59fa9f9F(MODEL.BILL bill)") != 0)
                 return null;
             #endregion
-            if (DAL_GENERAL.connection_type == "accdb")
+            if (DAL_GENERAL.connection_type == 0)
                 return DAL_Debit_ACCDB.Trip_Get(trp_id);
             else
-                return DAL_Debit_MYSQL.Trip_Get(trp_id);
+                return DAL_Debit_MYSQL.TRIP_Get(trp_id);
         }
     }
 }

@@ -1440,5 +1440,49 @@ namespace DAL
             Line(form.acc_id_extra, bill.BIL_TAX_VALUE, false);
             return dt;
         }
+        /// <summary>
+        /// Debit writes are refused while Test_Update is 1 (MySQL) or logs_flag is 0 (SQL Server):
+        /// this copy is not a licensed build.
+        /// </summary>
+        public static int Test_Update = 1;
+        public static int logs_flag = 0;
+        /// <summary>
+        /// The kinds (deb_type) of a voucher, the sides of a voucher line, and the kind of trip
+        /// that is a receipt.
+        /// </summary>
+        public const int st_Journal_Voucher = 1, st_Debit_Voucher = 2, st_Receipt_Voucher = 3, st_Payment_Voucher = 4;
+        public const int st_Debit = 1, st_Credit = 2;
+        public const int st_trip_receipt = 1;
+        /// <summary>
+        /// The actions, tables and files a log entry names.
+        /// </summary>
+        public const string st_log_act_new = "new", st_log_act_update = "update", st_log_act_delete = "delete";
+        public const string st_log_tb_Debit = "debit", st_log_tb_Debit_Def = "debit_def", st_log_tb_Trip = "trip";
+        public static class st_logfiles
+        {
+            public const string Debit = "debits", Trip = "trips";
+        }
+        /// <summary>
+        /// An account id that stands for every account.
+        /// </summary>
+        public const int Int_All = 0;
+        /// <summary>
+        /// This computer's address, written with its log entries, and the company's own account,
+        /// which trips are booked to; the program sets both at sign-in.
+        /// </summary>
+        public static string MyIP = "";
+        public static int company_account_id = 0;
+        public static int Get_Company_Account()
+        {
+            return company_account_id;
+        }
+        /// <summary>
+        /// The two comparisons of a balance in a currency: lines in currency line_cur_id, or
+        /// vouchers in currency deb_cur_id.
+        /// </summary>
+        public static string[] get_synamics_st(int line_cur_id, int deb_cur_id)
+        {
+            return new string[] { "debit_details.deb_cur_id", line_cur_id.ToString(), "debit.deb_cur_id", deb_cur_id.ToString() };
+        }
     }
 }

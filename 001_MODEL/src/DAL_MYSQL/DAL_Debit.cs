@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Data;
 
 using MySql.Data.MySqlClient;
+using MyLogs = DAL_MYSQL.DAL_LOGS;
+using DAL_LOG = DAL_MYSQL.DAL_LOGS;
 
 
 namespace DAL_MYSQL
@@ -221,7 +223,7 @@ namespace DAL_MYSQL
                     cmd1.Parameters.AddWithValue("@deb_ACC_det_ID", dr["det_ACC_ID"]);
                     if (dr["det_cost_center_ID"] != DBNull.Value)
                     { cmd1.Parameters.AddWithValue("@deb_cost_center_ID", dr["det_cost_center_ID"]); }
-                    else { cmd1.Parameters.AddWithValue("@deb_cost_center_ID", ""); }
+                    else { cmd1.Parameters.AddWithValue("@deb_cost_center_ID", DBNull.Value); }
 
                     cmd1.Parameters.AddWithValue("@deb_detail_note", dr["det_detail_note"]);
                     cmd1.Parameters.AddWithValue("@deb_deb", dr["det_deb"]);
@@ -329,7 +331,7 @@ namespace DAL_MYSQL
                 cmd.Parameters.AddWithValue("@deb_is_Identical", 0);
 
                 cmd.Parameters.AddWithValue("@deb_chdev_ID", deb.deb_chdev_ID);
-                cmd.Parameters.AddWithValue("@deb_edit_user", DAL.DAL_GENERAL.Entered_user);
+                cmd.Parameters.AddWithValue("@deb_edit_user", DAL.DAL_GENERAL.Entered_user.usr_id);
 
 
                 int res = cmd.ExecuteNonQuery();
@@ -363,7 +365,7 @@ namespace DAL_MYSQL
                     cmd.Parameters.AddWithValue("@deb_ACC_ID", deb.deb_ACC_ID);
                     cmd.Parameters.AddWithValue("@deb_cur_id", deb.deb_cur_id);
                     cmd.Parameters.AddWithValue("@deb_cur_price", deb.deb_cur_price);
-                    cmd.Parameters.AddWithValue("@deb_edit_user", DAL.DAL_GENERAL.Entered_user);
+                    cmd.Parameters.AddWithValue("@deb_edit_user", DAL.DAL_GENERAL.Entered_user.usr_id);
                     cmd.Parameters.AddWithValue("@deb_total_amount", deb.deb_total_amount);
                     cmd.Parameters.AddWithValue("@deb_cash_amount", deb.deb_cash_amount);
                     cmd.Parameters.AddWithValue("@deb_ch_due_date", deb.deb_ch_due_date);
@@ -438,9 +440,9 @@ namespace DAL_MYSQL
 
 
                 // update logs
-                MODEL.LOGS logs = DAL_LOG.General_fill_vouchers(DAL.DAL_GENERAL.st_log_act_update, DAL.DAL_GENERAL.st_log_tb_Debit, "",
+                MODEL.LOGS logs = DAL_LOG.Fill_LOGS(DAL.DAL_GENERAL.st_log_act_update, DAL.DAL_GENERAL.st_log_tb_Debit, "",
                      deb.deb_id, DAL.DAL_GENERAL.st_logfiles.Debit, DAL.DAL_GENERAL.MyIP);
-                logs.log_notes = notes;
+                logs.LOG_NOTES = notes;
                 logs.log_no = deb.deb_VOUCHER_NO;
                bool res_log = MyLogs.Entry_External_LOG(logs);
 
@@ -551,11 +553,11 @@ namespace DAL_MYSQL
 
 
                 // update logs
-                MODEL.LOGS logs = DAL_LOG.General_fill_vouchers(DAL.DAL_GENERAL.st_log_act_delete, DAL.DAL_GENERAL.st_log_tb_Debit,
+                MODEL.LOGS logs = DAL_LOG.Fill_LOGS(DAL.DAL_GENERAL.st_log_act_delete, DAL.DAL_GENERAL.st_log_tb_Debit,
                     DAL_LOG.Vou_name(deb.deb_type), deb.deb_id, DAL.DAL_GENERAL.st_logfiles.Debit, DAL.DAL_GENERAL.MyIP);
 
                 logs.log_no = deb.deb_VOUCHER_NO;
-                logs.log_notes = notes;
+                logs.LOG_NOTES = notes;
                bool res_log = MyLogs.Entry_External_LOG(logs);
 
             }
@@ -634,7 +636,7 @@ namespace DAL_MYSQL
 
                 // fill details
                 DataTable dt_details = new DataTable();
-                dt_details = DAL.DAL_GENERAL.LoadSQLTable("SELECT debit_details.deb_id , debit_details.deb_ACC_det_ID AS acc_id , account.acc_name , account.acc_no ," +
+                dt_details = DAL.DAL_GENERAL.select("SELECT debit_details.deb_id , debit_details.deb_ACC_det_ID AS acc_id , account.acc_name , account.acc_no ," +
                     " debit_details.deb_cost_center_ID , debit_details.deb_deb AS det_deb , debit_details.deb_cred AS det_cred ," +
                     " debit_details.deb_cur_id AS cur_id , debit_details.deb_detail_note AS det_detail_note , debit_details.deb_cur_price AS cur_price" +
                     " FROM debit_details INNER JOIN account ON debit_details.deb_ACC_det_ID = account.acc_id" +
@@ -645,10 +647,10 @@ namespace DAL_MYSQL
 
                     deb.deb_details = dt_details.Select("acc_id <> " + deb.deb_ACC_ID.ToString()).CopyToDataTable();
                     DataRow dr_acc = deb.deb_details.NewRow();
-                    MODEL.ACCOUNT acc = DAL_Account.Account_Get(deb.deb_ACC_ID.GetValueOrDefault());
-                    dr_acc["acc_id"] = acc.acc_id;
+                    MODEL.ACCOUNT acc = DAL_ACCOUNT.GET(deb.deb_ACC_ID.GetValueOrDefault());
+                    dr_acc["acc_id"] = acc.ACC_ID;
                     dr_acc["deb_id"] = deb.deb_id;
-                    dr_acc["acc_name"] = acc.acc_name;
+                    dr_acc["acc_name"] = acc.ACC_NAME;
                     dr_acc["acc_no"] = acc.acc_no;
                     dr_acc["deb_cost_center_ID"] = 0;
                     dr_acc["det_deb"] = deb.deb_cash_amount;
@@ -664,9 +666,9 @@ namespace DAL_MYSQL
 
                     deb.deb_details = dt_details.Select("acc_id <> " + deb.deb_ACC_ID.ToString()).CopyToDataTable();
                     DataRow dr_acc = deb.deb_details.NewRow();
-                    MODEL.ACCOUNT acc = DAL_Account.Account_Get(deb.deb_ACC_ID.GetValueOrDefault());
-                    dr_acc["acc_id"] = acc.acc_id;
-                    dr_acc["acc_name"] = acc.acc_name;
+                    MODEL.ACCOUNT acc = DAL_ACCOUNT.GET(deb.deb_ACC_ID.GetValueOrDefault());
+                    dr_acc["acc_id"] = acc.ACC_ID;
+                    dr_acc["acc_name"] = acc.ACC_NAME;
                     dr_acc["acc_no"] = acc.acc_no;
                     dr_acc["deb_cost_center_ID"] = 0;
                     dr_acc["det_deb"] = 0;
@@ -758,7 +760,7 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
 
                 // fill details
                  DataTable dt_details = new DataTable();
-                dt_details = DAL.DAL_GENERAL.LoadSQLTable("SELECT debit_details_del.del_deb_id AS deb_id , debit_details_del.del_det_acc_account_ID AS acc_id , account.acc_name , account.acc_no ,"+
+                dt_details = DAL.DAL_GENERAL.select("SELECT debit_details_del.del_deb_id AS deb_id , debit_details_del.del_det_acc_account_ID AS acc_id , account.acc_name , account.acc_no ,"+
                     " debit_details_del.det_cost_center_ID AS deb_cost_center_ID , debit_details_del.det_deb , debit_details_del.det_cred ," +
                     " debit_details_del.det_cur_id AS cur_id , debit_details_del.det_detail_note , debit_details_del.det_cur_price AS cur_price" +
                     " FROM debit_details_del INNER JOIN account ON debit_details_del.del_det_acc_account_ID = account.acc_id" +
@@ -769,10 +771,10 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
 
                     deb.deb_details = dt_details.Select("acc_id <> " + deb.deb_ACC_ID.ToString()).CopyToDataTable();
                     DataRow dr_acc = deb.deb_details.NewRow();
-                    MODEL.ACCOUNT acc = DAL_Account.Account_Get(deb.deb_ACC_ID.GetValueOrDefault());
-                    dr_acc["acc_id"] = acc.acc_id;
+                    MODEL.ACCOUNT acc = DAL_ACCOUNT.GET(deb.deb_ACC_ID.GetValueOrDefault());
+                    dr_acc["acc_id"] = acc.ACC_ID;
                     dr_acc["deb_id"] = deb.deb_id;
-                    dr_acc["acc_name"] = acc.acc_name;
+                    dr_acc["acc_name"] = acc.ACC_NAME;
                     dr_acc["acc_no"] = acc.acc_no;
                     dr_acc["deb_cost_center_ID"] = 0;
                     dr_acc["det_deb"] = deb.deb_cash_amount;
@@ -788,9 +790,9 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
 
                     deb.deb_details = dt_details.Select("acc_id <> " + deb.deb_ACC_ID.ToString()).CopyToDataTable();
                     DataRow dr_acc = deb.deb_details.NewRow();
-                    MODEL.ACCOUNT acc = DAL_Account.Account_Get(deb.deb_ACC_ID.GetValueOrDefault());
-                    dr_acc["acc_id"] = acc.acc_id;
-                    dr_acc["acc_name"] = acc.acc_name;
+                    MODEL.ACCOUNT acc = DAL_ACCOUNT.GET(deb.deb_ACC_ID.GetValueOrDefault());
+                    dr_acc["acc_id"] = acc.ACC_ID;
+                    dr_acc["acc_name"] = acc.ACC_NAME;
                     dr_acc["acc_no"] = acc.acc_no;
                     dr_acc["deb_cost_center_ID"] = 0;
                     dr_acc["det_deb"] = 0;
@@ -1007,7 +1009,7 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
             MySqlCommand cmd = new MySqlCommand();
 
             MySqlConnection con = new MySqlConnection();
-            string link_server = DAL.DAL_GENERAL.Read_Setting("link_server");
+            string link_server = DAL.DAL_GENERAL.local_Setting_get("link_server");
             if (link_server == "localhost")
             {
                 con.ConnectionString = "server=" + link_server + ";database=" + DAL.DAL_GENERAL.current_settings.db_name +

@@ -108,5 +108,45 @@ namespace DAL_MYSQL
             }
             return ret;
         }
+        /// <summary>
+        /// A log entry of this user and computer (ip) of an action on a row of a table.
+        /// </summary>
+        public static MODEL.LOGS Fill_LOGS(string action, string table, string note, int id, string file, string ip)
+        {
+            MODEL.LOGS log = DAL.DAL_GENERAL.Log_Record();
+            log.LOG_ACTION = action;
+            log.ITEM_KIND = table;
+            log.ITEM_ID = id;
+            log.LOG_NOTES = note;
+            log.LOG_KIND = file;
+            log.station_cd = ip;
+            return log;
+        }
+        /// <summary>
+        /// Saves the entry: its table as its kind, its action, row, number and notes as its
+        /// description.
+        /// </summary>
+        public static bool Entry_External_LOG(MODEL.LOGS log)
+        {
+            log.kind = log.ITEM_KIND;
+            log.description = (log.LOG_ACTION + " " + log.ITEM_ID + " " + log.log_no + " " + log.LOG_NOTES).Trim();
+            LOG_ADD(log);
+            return true;
+        }
+        public static bool Entry_External_LOG(string action, string table, string note, int id, string file, string ip)
+        {
+            return Entry_External_LOG(Fill_LOGS(action, table, note, id, file, ip));
+        }
+        public static string Vou_name(int deb_type)
+        {
+            switch (deb_type)
+            {
+                case DAL.DAL_GENERAL.st_Journal_Voucher: return "Journal voucher";
+                case DAL.DAL_GENERAL.st_Debit_Voucher: return "Debit voucher";
+                case DAL.DAL_GENERAL.st_Receipt_Voucher: return "Receipt voucher";
+                case DAL.DAL_GENERAL.st_Payment_Voucher: return "Payment voucher";
+                default: return "";
+            }
+        }
     }
 }

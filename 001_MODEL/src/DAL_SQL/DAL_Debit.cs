@@ -898,12 +898,12 @@ left join factory ff1 on ff1.fac_id = deb.deb_AccountId left join factory ff2 on
                         m.DetailsTable = dat.Select("deb_buy=" + m.ToAccId.ToString()).CopyToDataTable();
 
                         DataRow dr2 = m.DetailsTable.NewRow();
-                        ACCOUNT tar = AF.ACC.Get_Account(m.ToAccId.GetValueOrDefault());
+                        ACCOUNT tar = DAL_ACCOUNT.GET(m.ToAccId.GetValueOrDefault());
 
-                        dr2["fac_id"] = tar.ACC_number;
+                        dr2["fac_id"] = tar.ACC_NUMBER;
 
                         dr2["deb_voucher_no"] = m.No;
-                        dr2["fac_name"] = tar.ACC_name;
+                        dr2["fac_name"] = tar.ACC_NAME;
 
                         dr2["fac_type"] = tar.ACC_parent_number;
 
@@ -925,13 +925,13 @@ left join factory ff1 on ff1.fac_id = deb.deb_AccountId left join factory ff2 on
                         m.DetailsTable = dat.Select("deb_buy=" + m.ToAccId.ToString()).CopyToDataTable();
 
                         DataRow dr2 = m.DetailsTable.NewRow();
-                        ACCOUNT tar = AF.ACC.Get_Account(m.ToAccId.GetValueOrDefault());
+                        ACCOUNT tar = DAL_ACCOUNT.GET(m.ToAccId.GetValueOrDefault());
 
-                        dr2["fac_id"] = tar.ACC_number;
+                        dr2["fac_id"] = tar.ACC_NUMBER;
 
                         dr2["deb_value"] = 0;
                         dr2["deb_factor"] = m.Cost;
-                        dr2["fac_name"] = tar.ACC_name;
+                        dr2["fac_name"] = tar.ACC_NAME;
                         dr2["deb_buy"] = 0;
 
                         dr2["fac_type"] = tar.ACC_parent_number;
@@ -1030,12 +1030,12 @@ FROM         DELETE_DEBIT deb
                         m.DetailsTable = dat.Select("deb_buy=" + m.ToAccId.ToString()).CopyToDataTable();
 
                         DataRow dr2 = m.DetailsTable.NewRow();
-                        ACCOUNT tar = AF.ACC.Get_Account(m.ToAccId.GetValueOrDefault());
+                        ACCOUNT tar = DAL_ACCOUNT.GET(m.ToAccId.GetValueOrDefault());
 
-                        dr2["fac_id"] = tar.ACC_number;
+                        dr2["fac_id"] = tar.ACC_NUMBER;
 
                         dr2["deb_voucher_no"] = m.No;
-                        dr2["fac_name"] = tar.ACC_name;
+                        dr2["fac_name"] = tar.ACC_NAME;
 
                         dr2["fac_type"] = tar.ACC_parent_number;
 
@@ -1054,13 +1054,13 @@ FROM         DELETE_DEBIT deb
                         m.DetailsTable = dat.Select("deb_buy=" + m.ToAccId.ToString()).CopyToDataTable();
 
                         DataRow dr2 = m.DetailsTable.NewRow();
-                        ACCOUNT tar = AF.ACC.Get_Account(m.ToAccId.GetValueOrDefault());
+                        ACCOUNT tar = DAL_ACCOUNT.GET(m.ToAccId.GetValueOrDefault());
 
-                        dr2["fac_id"] = tar.ACC_number;
+                        dr2["fac_id"] = tar.ACC_NUMBER;
 
                         dr2["deb_value"] = 0;
                         dr2["deb_factor"] = m.Cost;
-                        dr2["fac_name"] = tar.ACC_name;
+                        dr2["fac_name"] = tar.ACC_NAME;
                         dr2["deb_buy"] = 0;
 
                         dr2["fac_type"] = tar.ACC_parent_number;
@@ -1751,6 +1751,113 @@ WHERE  def_id= " + Convert.ToString (def_id);
 
             return m;
 
+        }
+
+         public static int Trip_New_NO(int ty)
+        {
+            SqlConnection cnn = new SqlConnection();
+            cnn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
+            SqlCommand cmd = new SqlCommand("SELECT ISNULL(MAX(TRP_ID), 0) + 1 FROM TRIP WHERE TRP_TYPE = @TRP_TYPE", cnn);
+            cmd.Parameters.AddWithValue("@TRP_TYPE", ty);
+            try
+            {
+                cnn.Open();
+                return Convert.ToInt32(cmd.ExecuteScalar());
+            }
+            finally { cnn.Close(); }
+        }
+
+         public static int? Trip_Add(TRIP trp)
+        {
+               if (DAL.DAL_GENERAL.logs_flag == 0)
+              	return null;
+            SqlConnection cnn = new SqlConnection();
+            cnn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
+            SqlCommand cmd = new SqlCommand(@"INSERT INTO TRIP (TRP_ID, TRP_TYPE, TRP_NUMBER, TRP_DATE, CUR_ID, CUR_PRICE, TRP_NOTE, TRP_AMOUNT,
+                TRP_AMOUNT_DRIVER, TRP_AMOUNT_WINER, ACC_ID_CAR, ACC_ID_CLIENT, ACC_ID_DRIVER, ACC_ID_WINER, BIL_NO)
+                VALUES (@TRP_ID, @TRP_TYPE, @TRP_NUMBER, @TRP_DATE, @CUR_ID, @CUR_PRICE, @TRP_NOTE, @TRP_AMOUNT, @TRP_AMOUNT_DRIVER,
+                @TRP_AMOUNT_WINER, @ACC_ID_CAR, @ACC_ID_CLIENT, @ACC_ID_DRIVER, @ACC_ID_WINER, @BIL_NO)", cnn);
+            Trip_Parameters(cmd, trp);
+            try
+            {
+                cnn.Open();
+                cmd.ExecuteNonQuery();
+                return trp.TRP_ID;
+            }
+            finally { cnn.Close(); }
+        }
+
+         public static bool? Trip_Update(TRIP trp)
+        {
+               if (DAL.DAL_GENERAL.logs_flag == 0)
+              	return null;
+            SqlConnection cnn = new SqlConnection();
+            cnn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
+            SqlCommand cmd = new SqlCommand(@"UPDATE TRIP SET TRP_TYPE=@TRP_TYPE, TRP_NUMBER=@TRP_NUMBER, TRP_DATE=@TRP_DATE, CUR_ID=@CUR_ID,
+                CUR_PRICE=@CUR_PRICE, TRP_NOTE=@TRP_NOTE, TRP_AMOUNT=@TRP_AMOUNT, TRP_AMOUNT_DRIVER=@TRP_AMOUNT_DRIVER,
+                TRP_AMOUNT_WINER=@TRP_AMOUNT_WINER, ACC_ID_CAR=@ACC_ID_CAR, ACC_ID_CLIENT=@ACC_ID_CLIENT, ACC_ID_DRIVER=@ACC_ID_DRIVER,
+                ACC_ID_WINER=@ACC_ID_WINER, BIL_NO=@BIL_NO WHERE TRP_ID=@TRP_ID", cnn);
+            Trip_Parameters(cmd, trp);
+            try
+            {
+                cnn.Open();
+                return cmd.ExecuteNonQuery() > 0;
+            }
+            finally { cnn.Close(); }
+        }
+
+         static void Trip_Parameters(SqlCommand cmd, TRIP trp)
+        {
+            cmd.Parameters.AddWithValue("@TRP_ID", trp.TRP_ID);
+            cmd.Parameters.AddWithValue("@TRP_TYPE", trp.TRP_TYPE);
+            cmd.Parameters.AddWithValue("@TRP_NUMBER", trp.TRP_NUMBER);
+            cmd.Parameters.AddWithValue("@TRP_DATE", trp.TRP_DATE);
+            cmd.Parameters.AddWithValue("@CUR_ID", trp.CUR_ID);
+            cmd.Parameters.AddWithValue("@CUR_PRICE", trp.CUR_PRICE);
+            cmd.Parameters.AddWithValue("@TRP_NOTE", (object)trp.TRP_NOTE ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@TRP_AMOUNT", trp.TRP_AMOUNT);
+            cmd.Parameters.AddWithValue("@TRP_AMOUNT_DRIVER", trp.TRP_AMOUNT_DRIVER);
+            cmd.Parameters.AddWithValue("@TRP_AMOUNT_WINER", trp.TRP_AMOUNT_WINER);
+            cmd.Parameters.AddWithValue("@ACC_ID_CAR", trp.ACC_ID_CAR);
+            cmd.Parameters.AddWithValue("@ACC_ID_CLIENT", trp.ACC_ID_CLIENT);
+            cmd.Parameters.AddWithValue("@ACC_ID_DRIVER", trp.ACC_ID_DRIVER);
+            cmd.Parameters.AddWithValue("@ACC_ID_WINER", trp.ACC_ID_WINER);
+            cmd.Parameters.AddWithValue("@BIL_NO", trp.BIL_NO);
+        }
+
+         public static TRIP Trip_Get(int trp_id)
+        {
+            DataTable dataM = new DataTable();
+            TRIP m = new TRIP();
+            SqlConnection cnn = new SqlConnection();
+            cnn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
+            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM TRIP WHERE TRP_ID = @TRP_ID", cnn);
+            da.SelectCommand.Parameters.AddWithValue("@TRP_ID", trp_id);
+            try
+            {
+                cnn.Open();
+                da.Fill(dataM);
+            }
+            finally { cnn.Close(); }
+            if (dataM.Rows.Count == 0)
+                return m;
+            DataRow r = dataM.Rows[0];
+            m.TRP_ID = Convert.ToInt32(r["TRP_ID"]);
+            m.TRP_TYPE = Convert.ToInt32(r["TRP_TYPE"]);
+            m.TRP_NUMBER = Convert.ToInt32(r["TRP_NUMBER"]);
+            m.TRP_DATE = Convert.ToDateTime(r["TRP_DATE"]);
+            m.CUR_ID = Convert.ToInt32(r["CUR_ID"]);
+            m.CUR_PRICE = Convert.ToDecimal(r["CUR_PRICE"]);
+            m.TRP_NOTE = Convert.ToString(r["TRP_NOTE"]);
+            m.TRP_AMOUNT = Convert.ToDecimal(r["TRP_AMOUNT"]);
+            m.TRP_AMOUNT_DRIVER = Convert.ToDecimal(r["TRP_AMOUNT_DRIVER"]);
+            m.TRP_AMOUNT_WINER = Convert.ToDecimal(r["TRP_AMOUNT_WINER"]);
+            m.ACC_ID_CAR = Convert.ToInt32(r["ACC_ID_CAR"]);
+            m.ACC_ID_CLIENT = Convert.ToInt32(r["ACC_ID_CLIENT"]);
+            m.ACC_ID_DRIVER = Convert.ToInt32(r["ACC_ID_DRIVER"]);
+            m.ACC_ID_WINER = Convert.ToInt32(r["ACC_ID_WINER"]);
+            m.BIL_NO = Convert.ToInt32(r["BIL_NO"]);
+            return m;
         }
     }
 }

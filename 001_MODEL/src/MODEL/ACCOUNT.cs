@@ -67,5 +67,7 @@ namespace MODEL
         public DataTable PARENT_ACCOUNT_CONSTRAINT { get; set; }
         public DataTable SET_NUMBER_N { get; set; }
         public DataTable SET_NUMBER_C { get; set; }
+        public int acc_no { get; set; }
+        public int ACC_parent_number { get; set; }
     }
 }

@@ -37,5 +37,43 @@ namespace MODEL
         /// From AccountId
         /// </summary>
         public int? acc_id2 { get; set; }
+        public int deb_type { get; set; }
+        public int? deb_ACC_ID { get; set; }
+        public int deb_cur_id { get; set; }
+        public decimal deb_cur_price { get; set; }
+        public int? deb_cost_center_ID { get; set; }
+        public string deb_notes { get; set; }
+        public int? deb_par_1 { get; set; }
+        public int? deb_par_2 { get; set; }
+        public int? deb_ACC_ID_FROM { get; set; }
+        public string deb_ch_no { get; set; }
+        public string deb_ch_det_no { get; set; }
+        public DateTime? deb_ch_due_date { get; set; }
+        public int deb_VOUCHER_NO { get; set; }
+        public decimal deb_cash_amount { get; set; }
+        public decimal deb_total_amount { get; set; }
+        public bool deb_is_Identical { get; set; }
+        public int? deb_chdev_ID { get; set; }
+        public DataTable deb_details { get; set; }
+        public int deb_edit_user { get; set; }
+        public int deb_at_start { get; set; }
+        public int Id { get; set; }
+        public int No { get; set; }
+        public int? Code { get; set; }
+        public decimal Date { get; set; }
+        public int TypeId { get; set; }
+        public int FromAccId { get; set; }
+        public int? ToAccId { get; set; }
+        public int? ToDailyAccId { get; set; }
+        public decimal Tot { get; set; }
+        public decimal? Cost { get; set; }
+        public int Adjust { get; set; }
+        public string Statement { get; set; }
+        public string Notes { get; set; }
+        public int? JobId { get; set; }
+        public int? BillId { get; set; }
+        public int Buy { get; set; }
+        public bool HasDetails { get; set; }
+        public DataTable DetailsTable { get; set; }
     }
 }

@@ -41,5 +41,23 @@ namespace MODEL
             description = (LOG_OPERATION_NAME + " " + LOG_OPERATION_ID + " " + LOG_NOTES).Trim();
             DAL.DAL_LOGS.LOG_ADD(this);
         }
+        public int log_no { get; set; }
+        public int F_Code { get; set; }
+        public int T_Code { get; set; }
+        public int Id { get; set; }
+        public string Notes { get; set; }
+        public string ModifiedNotes { get; set; }
+        /// <summary>
+        /// Saves the entry through DAL_LOGS.LOG_ADD as the SQL Server log holds it: the factory
+        /// code as its module, the transaction code as its table, the change as its operation.
+        /// </summary>
+        public void Write()
+        {
+            MODULE = F_Code.ToString();
+            TABCODE = T_Code;
+            OPR = ModifiedNotes;
+            TABNAME = (Id + " " + Notes).Trim();
+            DAL.DAL_LOGS.LOG_ADD(this);
+        }
     }
 }

@@ -291,5 +291,6 @@ namespace MODEL
         public int index_to_modify { get; set; }
         public int DECIMAL_PLACES { get; set; }
         public int _Def_Sales_Price { get; set; }
+        public string db_name { get; set; }
     }
 }
