@@ -2,6 +2,8 @@ using MODEL;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
+using DAL_MySqlTo_SqlServer = DAL_MYSQL.DAL_MANFACT;
+using DAL_SqlServer = DAL_SQL.DAL_MANFACT;
 
 namespace DAL
 {

@@ -315,8 +315,8 @@ namespace DAL_MYSQL
 
         /// <summary>
         /// Deletes the header and every detail table for bill.ID_MAN inside one transaction, so a
-        /// failure part way through leaves all rows in place. kq is only ever set to false, so the
-        /// method returns false on both success and failure. The notes argument is not read.
+        /// failure part way through leaves all rows in place. Returns true only after the commit.
+        /// The notes argument is not read.
         /// </summary>
         public static bool? PATERN_DELETE(MANFACT bill, String notes)
         {
@@ -359,6 +359,7 @@ namespace DAL_MYSQL
                 cmdddd.ExecuteNonQuery();
 
                 trans.Commit();
+                kq = true;
             }
             catch (MySqlException MySqlException)
             {
@@ -426,7 +427,7 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                  */
 
                 String tbl = "t_customer";
-                if (DAL_GENERAL.current_settings == 1)
+                if (DAL_GENERAL.current_settings.material_name_type == 1)
                     tbl = "kh_quoctesss";
 
                 string ss = @"SELECT `ID_MAN_P`, `ID_MAN`, `t_manfactory_product`.`ID_ORDER`,`t_manfactory_product`.`PRODUCT_ID` AS ID_ORD_P, `t_manfactory_product`.`PRODUCT_NO` AS ORDER_NO, `t_manfactory_product`.`PRODUCT_NAME` AS ORD_NAME, `t_manfactory_product`.`UNITS` AS ORD_UNITS, `t_manfactory_product`.`QTY` AS ORD_QTY, `t_manfactory_product`.`UNIT_PRICE` AS ORD_UNIT_PRICE, `t_manfactory_product`.`AMOUNT_LINE`  , `t_order`.`DATE_ORD` 
@@ -434,14 +435,14 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
 						FROM `t_manfactory_product`,`t_order`
 							
 						 WHERE `t_manfactory_product`.`ID_ORDER` = `t_order`.`ID_ORD` AND ID_MAN = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]);
-                DataTable temp = DAL_GENERAL.GetDataTable(ss);
+                DataTable temp = DAL_GENERAL.select(ss);
                 // The detail tables are returned with their raw column names, which differ from
                 // the aliases (ID_ORD_P, ORD_QTY and so on) that the save methods read.
                 // DT_MATERIAL is not loaded here.
-                Obj_m.DT_ORDER = DAL_GENERAL.GetDataTable(@"SELECT * FROM `t_manfactory_product` WHERE `ID_MAN` = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]));
+                Obj_m.DT_ORDER = DAL_GENERAL.select(@"SELECT * FROM `t_manfactory_product` WHERE `ID_MAN` = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]));
 
-                Obj_m.DT_INSTANC = DAL_GENERAL.GetDataTable(@"SELECT * FROM `t_manfactory_instance` WHERE `ID_MAN` = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]));
-                Obj_m.DT_SERIAL = DAL_GENERAL.GetDataTable(@"SELECT * FROM `t_manfactory_serial` WHERE `ID_MAN` = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]));
+                Obj_m.DT_INSTANC = DAL_GENERAL.select(@"SELECT * FROM `t_manfactory_instance` WHERE `ID_MAN` = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]));
+                Obj_m.DT_SERIAL = DAL_GENERAL.select(@"SELECT * FROM `t_manfactory_serial` WHERE `ID_MAN` = " + Convert.ToInt32(bill.Rows[0]["ID_MAN"]));
                 
             }
             catch (MySqlException MySqlException)
@@ -509,14 +510,8 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                 cmd.CommandType = CommandType.Text;
 
                 cmd.Parameters.AddWithValue("ID_MA", bill.ID_MA);
-                // The BIL_NO column is filled from bill.ID_MAN, and the ID_MAN column from
-                // bill.CANCEL_INVOICE_NO. A null CANCEL_INVOICE_NO is written as NULL to both
-                // columns.
-                cmd.Parameters.AddWithValue("BIL_NO", bill.ID_MAN);
-                if (bill.CANCEL_INVOICE_NO == null)
-                    cmd.Parameters.AddWithValue("ID_MAN", DBNull.Value);
-                else
-                    cmd.Parameters.AddWithValue("ID_MAN", bill.CANCEL_INVOICE_NO);
+                cmd.Parameters.AddWithValue("BIL_NO", bill.BIL_NUMBER);
+                cmd.Parameters.AddWithValue("ID_MAN", bill.ID_MAN);
                 if (bill.CANCEL_INVOICE_NO == null)
                     cmd.Parameters.AddWithValue("CANCEL_INVOICE_NO", DBNull.Value);
                 else
@@ -834,10 +829,8 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                 cmd.CommandType = CommandType.Text;
                 cmd.Parameters.AddWithValue("ID_BILL", bill.ID_BILL);
                 cmd.Parameters.AddWithValue("ID_MA", bill.ID_MA);
-                cmd.Parameters.AddWithValue("BIL_NO", bill.ID_MAN);
-                // Unlike BILL_ADD, a null CANCEL_INVOICE_NO is passed to @ID_MAN as is, without
-                // being turned into DBNull.Value.
-                cmd.Parameters.AddWithValue("ID_MAN", bill.CANCEL_INVOICE_NO);
+                cmd.Parameters.AddWithValue("BIL_NO", bill.BIL_NUMBER);
+                cmd.Parameters.AddWithValue("ID_MAN", bill.ID_MAN);
                 cmd.Parameters.AddWithValue("BIL_PASSWORD", bill.BIL_PASSWORD);
                 cmd.Parameters.AddWithValue("BIL_PAY_METHOD", bill.BIL_PAY_METHOD);
                 cmd.Parameters.AddWithValue("PAY_MONEY", bill.PAY_MONEY);
@@ -968,8 +961,8 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
 
         /// <summary>
         /// Deletes the bill and its input, product, instance, serial and material rows in one
-        /// transaction. No t_stocke or t_move row is removed. kq is never set to true, so the
-        /// return value is false on success as well. The notes argument is not read.
+        /// transaction. No t_stocke or t_move row is removed. Returns true only after the commit.
+        /// The notes argument is not read.
         /// </summary>
         public static bool BILL_DELETE(MANFACT bill, String notes)
         {
@@ -1029,6 +1022,7 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
 
 
                 trans.Commit();
+                kq = true;
             }
             catch (MySqlException MySqlException)
             {
@@ -1095,18 +1089,18 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                  */
 
                 String tbl = "t_customer";
-                if (DAL_GENERAL.current_settings == 1)
+                if (DAL_GENERAL.current_settings.material_name_type == 1)
                     tbl = "kh_quoctesss";
 
                 string ss = @"SELECT `ID_BILL_P`, `ID_BILL`, `t_bill_product`.`ID_ORDER`, `t_bill_product`.`PRODUCT_ID` AS ID_ORD_P, `t_bill_product`.`PRODUCT_NO` AS ORDER_NO, `t_bill_product`.`PRODUCT_NAME` AS ORD_NAME, `t_bill_product`.`UNITS` AS ORD_UNITS, `t_bill_product`.`QTY` AS ORD_QTY, `t_bill_product`.`UNIT_PRICE` AS ORD_UNIT_PRICE, `t_bill_product`.`AMOUNT_LINE`, `t_order`.`DATE_ORD` 
 
 						FROM `t_bill_product`,`t_order`												
 						 WHERE `t_bill_product`.`ID_ORDER` = `t_order`.`ID_ORD` AND ID_BILL = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]);
-                DataTable temp = DAL_GENERAL.GetDataTable(ss);
-                Obj_m.DT_ORDER = DAL_GENERAL.GetDataTable(@"SELECT * FROM `t_bill_product` WHERE `ID_BILL` = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]));
+                DataTable temp = DAL_GENERAL.select(ss);
+                Obj_m.DT_ORDER = DAL_GENERAL.select(@"SELECT * FROM `t_bill_product` WHERE `ID_BILL` = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]));
 
-                Obj_m.DT_INSTANC = DAL_GENERAL.GetDataTable(@"SELECT * FROM `t_bill_instance` WHERE `ID_BILL` = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]));
-                Obj_m.DT_SERIAL = DAL_GENERAL.GetDataTable(@"SELECT * FROM `t_bill_serial` WHERE `ID_BILL` = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]));
+                Obj_m.DT_INSTANC = DAL_GENERAL.select(@"SELECT * FROM `t_bill_instance` WHERE `ID_BILL` = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]));
+                Obj_m.DT_SERIAL = DAL_GENERAL.select(@"SELECT * FROM `t_bill_serial` WHERE `ID_BILL` = " + Convert.ToInt32(bill.Rows[0]["ID_BILL"]));
                 /*
                  * DETAIL BILL END!!
                  */

@@ -447,14 +447,14 @@ namespace DAL_SQL
                    BIL_ID.ToString(),
                    ", case BID_MAT_SUB_ID when null then BID_MAT_ID else BID_MAT_SUB_ID  end as BID_MAT_ID "
                 };
-                bill.dtbDetails = DAL_ConnectDB.Query(string.Join("", arr));
+                bill.dtbDetails = DAL_GENERAL.select(string.Join("", arr));
 
 
                 ///Truy vấn Autofill text
-                bill.dtPatGrpList = DAL_ConnectDB.Query(string.Format("select PAT_ID  ,PG_NAME ,PG_VALUE  from MANPATERNGRP ivds where ivds.PAT_ID = {0}", BIL_ID.ToString()));
-                bill.dtbSUB = DAL_ConnectDB.Query(string.Format("select PAT_ID  ,PD_CL_ID ,PD_NAME ,PD_VALUE  from MANPATERNDEL ivds where ivds.PAT_ID = {0}", BIL_ID.ToString()));
+                bill.dtPatGrpList = DAL_GENERAL.select(string.Format("select PAT_ID  ,PG_NAME ,PG_VALUE  from MANPATERNGRP ivds where ivds.PAT_ID = {0}", BIL_ID.ToString()));
+                bill.dtbSUB = DAL_GENERAL.select(string.Format("select PAT_ID  ,PD_CL_ID ,PD_NAME ,PD_VALUE  from MANPATERNDEL ivds where ivds.PAT_ID = {0}", BIL_ID.ToString()));
                 //thêm thông tin header phần figure
-                bill.dtbFigure = DAL_ConnectDB.Query(string.Format("select * from MANPATH where MappingIndex = {0}", BIL_ID.ToString()));
+                bill.dtbFigure = DAL_GENERAL.select(string.Format("select * from MANPATH where MappingIndex = {0}", BIL_ID.ToString()));
             }
             catch (SqlException ex)
             {
@@ -715,7 +715,7 @@ namespace DAL_SQL
                 if (bill.INVOICE_BREAK_DOWN_BY == 1)///STYLE
                 {
                     DataTable dataTablesize = new DataTable();
-                    dataTablesize = DAL_ConnectDB.Query(string.Format("select * from MSAM where MAN_ID = {0}", BIL_ID));
+                    dataTablesize = DAL_GENERAL.select(string.Format("select * from MSAM where MAN_ID = {0}", BIL_ID));
                     ///sizerun///man_gender
                     foreach (DataRow dr in dataTablesize.Rows)
                     {
@@ -952,7 +952,7 @@ namespace DAL_SQL
                 DataTable dtbMWONO = new DataTable();
                 // This lookup runs through DAL_ConnectDB outside this transaction, so it sees only
                 // committed work orders.
-                dtbMWONO = DAL_ConnectDB.Query(string.Format("select WO_ID from MWO where MAN_ID = {0}", bill.PAT_ID));
+                dtbMWONO = DAL_GENERAL.select(string.Format("select WO_ID from MWO where MAN_ID = {0}", bill.PAT_ID));
                 // If several work orders match, the last one read wins. If none match, oubillid
                 // stays 0 and the update and deletes below target id 0.
                 int oubillid = 0;
@@ -1117,7 +1117,7 @@ namespace DAL_SQL
                 if (bill.INVOICE_BREAK_DOWN_BY == 1)///STYLE
                 {
                     DataTable dataTablesize = new DataTable();
-                    dataTablesize = DAL_ConnectDB.Query(string.Format("select * from MSAM where MAN_ID = {0}", bill.PAT_ID));
+                    dataTablesize = DAL_GENERAL.select(string.Format("select * from MSAM where MAN_ID = {0}", bill.PAT_ID));
                     ///sizerun///man_gender
                     foreach (DataRow dr in dataTablesize.Rows)
                     {
@@ -1423,7 +1423,7 @@ namespace DAL_SQL
                 /////outbill
 
                 DataTable dtbiggg = new DataTable();
-                dtbiggg = DAL_ConnectDB.Query(string.Format("select * from Wo_WOSM where MAN_ID = {0}", BIL_ID));
+                dtbiggg = DAL_GENERAL.select(string.Format("select * from Wo_WOSM where MAN_ID = {0}", BIL_ID));
                 ///do trên khong có MBill nen loi crash
                 if (dtbiggg.Rows.Count > 0)
                 {
@@ -1488,7 +1488,7 @@ namespace DAL_SQL
                     }
 
                     ///get data from mbill for so Set
-                    DataTable dtbMBill = DAL_ConnectDB.Query(string.Format("select * from WO_MBill_ORDER where WO_ID = {0}", BIL_ID));
+                    DataTable dtbMBill = DAL_GENERAL.select(string.Format("select * from WO_MBill_ORDER where WO_ID = {0}", BIL_ID));
                     // Master-bill rows are read by WO_ID using the bill id.
                     bill.dtbMBill = dtbMBill;
 
@@ -1514,15 +1514,15 @@ namespace DAL_SQL
                    BIL_ID.ToString(),
                    ", case BID_MAT_SUB_ID when null then BID_MAT_ID else BID_MAT_SUB_ID  end as BID_MAT_ID "
                 };
-                bill.dtbDetails = DAL_ConnectDB.Query(string.Join("", arr));
+                bill.dtbDetails = DAL_GENERAL.select(string.Join("", arr));
 
                 ///Truy vấn Autofill text
-                bill.dtbSUB = DAL_ConnectDB.Query(string.Format("select PAT_ID  ,PD_CL_ID ,PD_NAME ,PD_VALUE  from MPATD ivds where ivds.PAT_ID = {0}", BIL_ID.ToString()));
+                bill.dtbSUB = DAL_GENERAL.select(string.Format("select PAT_ID  ,PD_CL_ID ,PD_NAME ,PD_VALUE  from MPATD ivds where ivds.PAT_ID = {0}", BIL_ID.ToString()));
 
                 // The slot-link rows give the sale-order ids tied to this bill.
-                bill.dtbChecked = DAL_ConnectDB.Query(string.Format("select SO_ID  from MSO ivdt where ivdt.MAN_ID = {0}", BIL_ID));
+                bill.dtbChecked = DAL_GENERAL.select(string.Format("select SO_ID  from MSO ivdt where ivdt.MAN_ID = {0}", BIL_ID));
                 //thêm thông tin header phần figure
-                bill.dtbFigure = DAL_ConnectDB.Query(string.Format("select * from MSAMPH where MappingIndex = {0}", BIL_ID.ToString()));
+                bill.dtbFigure = DAL_GENERAL.select(string.Format("select * from MSAMPH where MappingIndex = {0}", BIL_ID.ToString()));
             }
             catch (SqlException ex)
             {

@@ -189,5 +189,37 @@ namespace MODEL
         {
             BIL_IN_OUT = sal_typ_id == 1 ? 1 : 0;
         }
+        public int ID_MA { get; set; }
+        public int ID_CUST { get; set; }
+        public int ID_NV { get; set; }
+        public int TYPE { get; set; }
+        public int PAY_MONEY { get; set; }
+        public string NOTES { get; set; }
+        public string CUST_NAME { get; set; }
+        public DateTime DATE_BILL { get; set; }
+        public DateTime DATE_USE { get; set; }
+        public string OBJ_SELLER { get; set; }
+        public string OBJ_BUYER { get; set; }
+        public string CANCEL_INVOICE_NO { get; set; }
+        public DateTime? CANCEL_INVOICE_DATE { get; set; }
+        public decimal BIL_TAX { get; set; }
+        public decimal ENT_MONEY_BEFORE_VAT { get; set; }
+        public decimal VAT { get; set; }
+        public decimal VAT_MONEY_ENT { get; set; }
+        public decimal ENT_FOREIGN_CURRENCY { get; set; }
+        public DataTable DT_MOVE { get; set; }
+        public DataTable DT_RMOVE { get; set; }
+        public int INVOICE_TYPE { get; set; }
+        public int INV_CUS_ID { get; set; }
+        public string INVBILL_N4 { get; set; }
+        public string INV_REF_N4 { get; set; }
+        public DateTime? INV_DATE { get; set; }
+        public decimal MARKUP { get; set; }
+        public string REMARKS { get; set; }
+        public int MASTER_ID { get; set; }
+        public string PAYMENT_VOUCHER_NO { get; set; }
+        public DateTime? PAYMENT_VOUCHER_DATE { get; set; }
+        public DataTable dtbDetails { get; set; }
+        public DataTable dtbMBill { get; set; }
     }
 }

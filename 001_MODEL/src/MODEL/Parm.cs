@@ -140,6 +140,12 @@ namespace MODEL
         public DateTime d_date { get; set; }
         public int Int01 { get; set; }
         public int Int02 { get; set; }
+        public int ID_FAC { get; set; }
+        public int ID_SUP { get; set; }
+        public DateTime DATEMIN { get; set; }
+        public DateTime DATEMAX { get; set; }
+        public int STYLE_ID { get; set; }
+        public int CUS_ID { get; set; }
     }
     /// <summary>
     /// Bundles the document id, print choices, form settings and report parameters for one print

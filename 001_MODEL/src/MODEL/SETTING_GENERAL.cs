@@ -292,5 +292,6 @@ namespace MODEL
         public int DECIMAL_PLACES { get; set; }
         public int _Def_Sales_Price { get; set; }
         public string db_name { get; set; }
+        public int CURRENT_ID { get; set; }
     }
 }
