@@ -1484,5 +1484,75 @@ namespace DAL
         {
             return new string[] { "debit_details.deb_cur_id", line_cur_id.ToString(), "debit.deb_cur_id", deb_cur_id.ToString() };
         }
+        /// <summary>
+        /// The restaurant's markers and results: -1 for no id or amount, a bill with no cash
+        /// customer (0), journal lines at rate 1, an invoice line (1) and a payment line (2), the
+        /// action-log types, and the error codes its fix (-2) and unfix (-3) return.
+        /// </summary>
+        public static int int_invalid = -1;
+        public static int int_empty = 0;
+        public static int int_first = 0;
+        public static decimal decimal_invalid = -1;
+        public static int int_Sql_IntgerateExsption = 1062;
+        public static int int_SQl_DelteCount = 0;
+        public static int int_action_log_type_pyment = 1;
+        public static int int_action_log_type_delete = 2;
+        public static int int_action_log_type_reverse = 3;
+        public static int V_CUSTOMER_CASH = 0;
+        public static int V_DEFAULT_RATED = 1;
+        public static int V_DEBIT_INVOICE_ADD = 1;
+        public static int V_DEBIT_CHECK_IN = 2;
+        public static int V_DEFAULT_ROUNDING = 2;
+        public static int V_ERROR_PAYMENT = -2;
+        public static int V_REVERSE_ERROR_ALREADY_REVERSED = -3;
+        public static string STR_NULL = "";
+        public static int world_currency = 1;
+        /// <summary>
+        /// Restaurant bills carry a code; the copies a fix writes do not.
+        /// </summary>
+        public static string RES_BILL_TYPE_ALL = "bill_code IS NOT NULL";
+        public static string str_bild_item_id = "bilde_item_id";
+        public static string str_bild_code = "bilde_code";
+        public static string str_bild_disc_amount = "bilde_disc_amount";
+        public static string str_bild_disc_percent = "bilde_disc_percent";
+        public static string str_bild_name = "bilde_name";
+        public static string str_bild_unit = "bilde_unit";
+        public static string str_bild_vat = "bilde_vat";
+        public static string str_bild_base_price = "bilde_base_price";
+        public static string str_bild_sale_price = "bilde_sale_price";
+        public static string str_bild_qty = "bilde_qty";
+        public static string str_bille_vat_include = "bilde_vat_included";
+        public static DataTable Get_setting()
+        {
+            return select("SELECT * FROM setting");
+        }
+        /// <summary>
+        /// A vat percent as a rate, and the smallest step a number with this many decimals shows.
+        /// </summary>
+        public static decimal Get_Vat(int vat)
+        {
+            return vat / 100m;
+        }
+        public static decimal PRECISION_1(int digits)
+        {
+            decimal step = 1;
+            for (int i = 0; i < digits; i++) step /= 10;
+            return step;
+        }
+        /// <summary>
+        /// A select over a range bound as ?in_M_ID and ?in_M_ID_END.
+        /// </summary>
+        public static DataTable mysql_select(string strQuery, DateTime from, DateTime to)
+        {
+            DataTable dt = new DataTable();
+            using (MySqlConnection conn = new MySqlConnection(str_connection_string))
+            {
+                MySqlCommand cmd = new MySqlCommand(strQuery, conn);
+                cmd.Parameters.AddWithValue("?in_M_ID", from);
+                cmd.Parameters.AddWithValue("?in_M_ID_END", to);
+                new MySqlDataAdapter(cmd).Fill(dt);
+            }
+            return dt;
+        }
     }
 }

@@ -1,4 +1,3 @@
-using AL;
 using MODEL;
 using MySql.Data.MySqlClient;
 using System;
@@ -17,7 +16,7 @@ namespace DAL
 
             conn.ConnectionString = DAL_GENERAL.str_connection_string;
             cmd.Connection = conn;
-            cmd.CommandType = CommandType.StoredProcedure;
+            cmd.CommandType = CommandType.Text;
             string strMySQL = " SELECT bill_seq()";
             cmd.CommandText = strMySQL;
             try
@@ -200,19 +199,19 @@ namespace DAL
                 cmd.Parameters.Add("@pBIL_CODE", MySqlDbType.Int32).Value = bill.BIL_CODE;
                 cmd.Parameters.Add("@pBIL_DATE_REVERSE", MySqlDbType.DateTime).Value = bill.BIL_DATE_REVERSE;
                 if (bill.BIL_CUSTOMER_ID == DAL_GENERAL.int_invalid)
-                    cmd.Parameters.Add("@pCustomer_id ", MySqlDbType.Int32).Value = System.DBNull.Value;
+                    cmd.Parameters.Add("@pCustomer_id", MySqlDbType.Int32).Value = System.DBNull.Value;
                 else
-                    cmd.Parameters.Add("@pCustomer_id ", MySqlDbType.Int32).Value = bill.BIL_CUSTOMER_ID;
+                    cmd.Parameters.Add("@pCustomer_id", MySqlDbType.Int32).Value = bill.BIL_CUSTOMER_ID;
 
                 if (bill.BIL_EMPLOYEE_ID == DAL_GENERAL.int_invalid)
-                    cmd.Parameters.Add("@pEmployee_id ", MySqlDbType.Int32).Value = System.DBNull.Value;
+                    cmd.Parameters.Add("@pEmployee_id", MySqlDbType.Int32).Value = System.DBNull.Value;
                 else
-                    cmd.Parameters.Add("@pEmployee_id ", MySqlDbType.Int32).Value = bill.BIL_EMPLOYEE_ID;
+                    cmd.Parameters.Add("@pEmployee_id", MySqlDbType.Int32).Value = bill.BIL_EMPLOYEE_ID;
                 cmd.Parameters.Add("@pBill_Datetime", MySqlDbType.DateTime).Value = bill.BIL_INSERT_DATETIME;
                 cmd.Parameters.Add("@pInsert_User", MySqlDbType.Int32).Value = DAL_GENERAL.Entered_user.Get_U_id();
                 int rslta = cmd.ExecuteNonQuery();
 
-                intError = (int)cmd.LastInsertedId;
+                intError = Convert.ToInt32(new MySqlCommand("SELECT LAST_INSERT_ID()", conn, MTRANS).ExecuteScalar());
 
 
                 string[] str = new string[] {"Update bill Set "
@@ -273,14 +272,14 @@ namespace DAL
                 cmd.Parameters.Add("@pBIL_CODE", MySqlDbType.Int32).Value = bill.BIL_CODE;
                 cmd.Parameters.Add("@pBIL_DATE_REVERSE", MySqlDbType.DateTime).Value = bill.BIL_DATE_REVERSE;
                 if (bill.BIL_CUSTOMER_ID == DAL_GENERAL.int_invalid)
-                    cmd.Parameters.Add("@pCustomer_id ", MySqlDbType.Int32).Value = System.DBNull.Value;
+                    cmd.Parameters.Add("@pCustomer_id", MySqlDbType.Int32).Value = System.DBNull.Value;
                 else
-                    cmd.Parameters.Add("@pCustomer_id ", MySqlDbType.Int32).Value = bill.BIL_CUSTOMER_ID;
+                    cmd.Parameters.Add("@pCustomer_id", MySqlDbType.Int32).Value = bill.BIL_CUSTOMER_ID;
                 //employee
                 if (bill.BIL_EMPLOYEE_ID == DAL_GENERAL.int_invalid)
-                    cmd.Parameters.Add("@pEmployee_id ", MySqlDbType.Int32).Value = System.DBNull.Value;
+                    cmd.Parameters.Add("@pEmployee_id", MySqlDbType.Int32).Value = System.DBNull.Value;
                 else
-                    cmd.Parameters.Add("@pEmployee_id ", MySqlDbType.Int32).Value = bill.BIL_EMPLOYEE_ID;
+                    cmd.Parameters.Add("@pEmployee_id", MySqlDbType.Int32).Value = bill.BIL_EMPLOYEE_ID;
 
                 intError = cmd.ExecuteNonQuery(); //execute command
                 if (intError > DAL_GENERAL.int_SQl_DelteCount)
@@ -295,7 +294,7 @@ namespace DAL
 
                     strQuery = "SP_ADD_BILL_DETAIL";
 
-                    foreach (DataRow row in bill.BIL_DETAILS.Rows)
+                    foreach (DataRow row in bill.BILL_DETAILS.Rows)
                     {
 
                         MySqlCommand cmd3 = new MySqlCommand(strQuery, conn, MTRANS);
@@ -489,9 +488,9 @@ namespace DAL
                 cmd.Parameters.Add("@pBIL_TEXT", MySqlDbType.VarChar).Value = bill.BIL_TEXT;
                 cmd.Parameters.Add("@pBIL_BILL_PAIED", MySqlDbType.Double).Value = bill.BIL_BILL_PAIED;
                 if (bill.V_CUSOMER == DAL_GENERAL.int_invalid)
-                    cmd.Parameters.Add("@p_customer_id ", MySqlDbType.VarChar).Value = System.DBNull.Value;
+                    cmd.Parameters.Add("@p_customer_id", MySqlDbType.VarChar).Value = System.DBNull.Value;
                 else
-                    cmd.Parameters.Add("@p_customer_id ", MySqlDbType.Int32).Value = bill.V_CUSOMER;
+                    cmd.Parameters.Add("@p_customer_id", MySqlDbType.Int32).Value = bill.V_CUSOMER;
                 int intFixed = cmd.ExecuteNonQuery(); //execute command           
 
                 if (intFixed > DAL_GENERAL.int_SQl_DelteCount)
@@ -519,12 +518,12 @@ namespace DAL
                     cmd2.Parameters.Add("@pBIL_BILL_DISCOUNT_P", MySqlDbType.Double).Value = bill.BIL_BILL_DISCOUNT_P;
                     cmd2.Parameters.Add("@pBIL_CASH_CUSTOMER_ID", MySqlDbType.Int32).Value = DAL_GENERAL.setting_resturant.V_CUSTOMER_CASH;
                     cmd2.ExecuteNonQuery(); //execute command
-                    intError = (int)cmd2.LastInsertedId;
+                    intError = Convert.ToInt32(new MySqlCommand("SELECT LAST_INSERT_ID()", conn, MTRANS).ExecuteScalar());
 
                     // bill details
                     decimal factor = decimal.One;
                     strQuery = "SP_ADD_BILL_DETAIL";
-                    foreach (DataRow row1 in bill.BIL_DETAILS.Rows)
+                    foreach (DataRow row1 in bill.BILL_DETAILS.Rows)
                     {
                         MySqlCommand cmd3 = new MySqlCommand(strQuery, conn, MTRANS);
                         cmd3.CommandType = CommandType.StoredProcedure;
@@ -567,7 +566,7 @@ namespace DAL
                     cmd4.Parameters.Add("@PEBEB_NOTES", MySqlDbType.VarChar).Value = "BILL " + bill.BIL_CODE.ToString();
                     cmd4.Parameters.Add("@pBILD_BILL_ID", MySqlDbType.Int32).Value = intError;
                     cmd4.ExecuteNonQuery(); //execute command
-                    int debit_id = (int)cmd4.LastInsertedId;
+                    int debit_id = Convert.ToInt32(new MySqlCommand("SELECT LAST_INSERT_ID()", conn, MTRANS).ExecuteScalar());
 
                     // debit details
                     strQuery = "SP_ADD_DEBIT_DETAIL";
@@ -720,7 +719,7 @@ namespace DAL
             bill.Set_ID(BIL_ID);
 
             conn.ConnectionString = DAL_GENERAL.str_connection_string;
-            string strMySQL = "SELECT * FROM [Bill] where bill_code =  @bill_id";
+            string strMySQL = "SELECT * FROM Bill where bill_code =  @bill_id";
             try
             {
                 conn.Open();
@@ -760,9 +759,9 @@ namespace DAL
                     else
                         bill.V_CUSOMER = (int)dt.Rows[DAL_GENERAL.int_empty]["bill_agent_id"];
                     if (dt.Rows[DAL_GENERAL.int_empty]["Type"] == System.DBNull.Value)
-                        bill.BIL_TYPE = DAL_GENERAL.int_invalid;
+                        bill.BIL_TYPE = DAL_GENERAL.int_invalid.ToString();
                     else
-                        bill.BIL_TYPE = (int)dt.Rows[DAL_GENERAL.int_empty]["Type"];
+                        bill.BIL_TYPE = dt.Rows[DAL_GENERAL.int_empty]["Type"].ToString();
                     bill.BIL_COMISION = dt.Rows[DAL_GENERAL.int_empty]["bill_commission"].ToString();
 
                 }
@@ -772,8 +771,8 @@ namespace DAL
                     bill.V_CUSOMER = DAL_GENERAL.int_invalid;
                 }
 
-                string strMySQLDetail = "SELECT * FROM [Bill_detail] where bilde_bill_id =  " + BIL_ID.ToString();
-               bill.BIL_DETAILS = DAL_ITEMS.GET_ITEM_USING_SQL_STR(strMySQLDetail);
+                string strMySQLDetail = "SELECT * FROM Bill_detail where bilde_bill_id =  " + BIL_ID.ToString();
+               bill.BILL_DETAILS = DAL_GENERAL.select(strMySQLDetail);
        
             }
             catch (MySqlException MyExcep)

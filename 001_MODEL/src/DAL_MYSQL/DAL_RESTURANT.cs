@@ -21,7 +21,7 @@ namespace DAL_MYSQL
             MySqlConnection conn = new MySqlConnection();
             conn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
             com.Connection = conn;
-            com.CommandType = CommandType.StoredProcedure;
+            com.CommandType = CommandType.Text;
             string sp_name = @"call get_master_by_id(0);";
             com.CommandText = sp_name;            
             try
@@ -127,14 +127,12 @@ namespace DAL_MYSQL
                 dt_journal_debit.Rows.Add(dr_fee_acc);
             }
 
-            // The condition tests HEALTH_AMOUNT, but the first row of the pair carries HEALTH_USD,
-            // so the two rows can hold different amounts. Both rows go to the health department
-            // from the settings.
+            // Both rows go to the health department from the settings.
             if (bill.HEALTH_AMOUNT > 0)
             {
 
                 DataRow dr_health = dt_journal_debit.NewRow();
-                dr_health[col_ACCOUNT_ID] = bill.HEALTH_USD;
+                dr_health[col_ACCOUNT_ID] = bill.HEALTH_AMOUNT;
                 dr_health[col_DEBIT_AMOUNT] = 0.0m;
                 dr_health[col_DEPARTMENT_ID] = DAL.DAL_GENERAL.setting_resturant.HEALTH_DEPARTMENT_ID;
                 dr_health[col_CURRENCY_ID] = 1;
@@ -248,27 +246,26 @@ namespace DAL_MYSQL
             MySqlTransaction trans = conn.BeginTransaction();
             try
             {
-                string sp_name = @"call BILL_ADD(?);";
+                string sp_name = "BILL_ADD";
                 MySqlCommand com = new MySqlCommand(sp_name, conn, trans);
                 com.CommandType = CommandType.StoredProcedure;
 
-                com.Parameters.Add("?inout_BIL_NO", bill.BIL_NO);
-                com.Parameters.Add("?in_BIL_DATE_TIME", bill.BIL_DATE_TIME);
+                com.Parameters.AddWithValue("?inout_BIL_NO", bill.BIL_NO);
+                com.Parameters.AddWithValue("?in_BIL_DATE_TIME", bill.BIL_DATE_TIME);
                 // A null table number and a table id of 0 are both stored as SQL NULL.
-                if (bill.BIL_TABLE_NO == null) com.Parameters.Add("?in_BIL_TABLE_NO", DBNull.Value); else com.Parameters.Add("?in_BIL_TABLE_NO", bill.BIL_TABLE_NO);
-                if (bill.BIL_TABLE_ID == 0) com.Parameters.Add("?in_BIL_TABLE_ID", DBNull.Value); else com.Parameters.Add("?in_BIL_TABLE_ID", bill.BIL_TABLE_ID);
-                com.Parameters.Add("?in_CURRENCY_ID", bill.CURRENCY_ID);
-                com.Parameters.Add("?in_RATE", bill.RATE);
-                com.Parameters.Add("?in_ENTERED_BY_USER", DAL.DAL_GENERAL.Entered_user);
-                com.ExecuteNonQuery();
+                if (bill.BIL_TABLE_NO == null) com.Parameters.AddWithValue("?in_BIL_TABLE_NO", DBNull.Value); else com.Parameters.AddWithValue("?in_BIL_TABLE_NO", bill.BIL_TABLE_NO);
+                if (bill.BIL_TABLE_ID == 0) com.Parameters.AddWithValue("?in_BIL_TABLE_ID", DBNull.Value); else com.Parameters.AddWithValue("?in_BIL_TABLE_ID", bill.BIL_TABLE_ID);
+                com.Parameters.AddWithValue("?in_CURRENCY_ID", bill.CURRENCY_ID);
+                com.Parameters.AddWithValue("?in_RATE", bill.RATE);
+                com.Parameters.AddWithValue("?in_ENTERED_BY_USER", DAL.DAL_GENERAL.Entered_user.usr_id);
                 retVal = Convert.ToInt32(com.ExecuteScalar());
                 // The log call is built as text. Only the computer and user are bound as
                 // parameters; the record number is concatenated in.
                 String sp_name_user = @"call user_activity_ADD(" + '"' + "CASHIER" + '"' + ",?in_COMPUTER,0," + '"' + "BILL" + '"' + ",?in_USER_ID,curdate()," + '"' + "BILL ID " + '"' + "," + retVal + "," + '"' + "A" + '"' + ");";
                 MySqlCommand com_user = new MySqlCommand(sp_name_user, conn, trans);
                 com_user.CommandType = CommandType.Text;
-                com_user.Parameters.Add("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
-                com_user.Parameters.Add("?in_USER_ID", DAL.DAL_GENERAL.Entered_user);
+                com_user.Parameters.AddWithValue("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
+                com_user.Parameters.AddWithValue("?in_USER_ID", DAL.DAL_GENERAL.Entered_user.usr_id);
                 Int32 r_user = com_user.ExecuteNonQuery();
                 trans.Commit();
             }
@@ -301,13 +298,13 @@ namespace DAL_MYSQL
             try
             {
                 //add Master
-                string sp_name = @"call BILL_UPDATE(?);";
+                string sp_name = "BILL_UPDATE";
                 MySqlCommand com = new MySqlCommand(sp_name, conn, trans);
                 com.CommandType = CommandType.StoredProcedure;
-                com.Parameters.Add("?in_ID", bill.ID);
-                com.Parameters.Add("?in_BIL_ID", bill.BIL_ID);
-                com.Parameters.Add("?in_BIL_DATE_TIME", bill.BIL_DATE_TIME);
-                if (bill.CUSTOMER_ID == 0) com.Parameters.Add("?in_CUSTOMER_ID", DBNull.Value); else com.Parameters.Add("?in_CUSTOMER_ID", bill.CUSTOMER_ID);
+                com.Parameters.AddWithValue("?in_ID", bill.BIL_ID);
+                com.Parameters.AddWithValue("?in_BIL_ID", bill.BIL_ID);
+                com.Parameters.AddWithValue("?in_BIL_DATE_TIME", bill.BIL_DATE_TIME);
+                if (bill.CUSTOMER_ID == 0) com.Parameters.AddWithValue("?in_CUSTOMER_ID", DBNull.Value); else com.Parameters.AddWithValue("?in_CUSTOMER_ID", bill.CUSTOMER_ID);
 
                 retVal = com.ExecuteNonQuery();
                 // Lines are touched only if the header update hit a row. When no row matched, the
@@ -331,18 +328,18 @@ namespace DAL_MYSQL
                         MySqlCommand myCommand = new MySqlCommand(sql_bil_detaile, conn, trans);
 
                         myCommand.CommandType = CommandType.Text;
-                        myCommand.Parameters.Add("?in_BIL_ID", bill.BIL_ID);
-                        myCommand.Parameters.Add("?in_ITM_ID", item["ITM_ID"]);
-                        myCommand.Parameters.Add("?in_ITS_ID", item["ITS_ID"]);
-                        myCommand.Parameters.Add("?in_BID_WH_ID", item["BID_WH_ID"]);
-                        myCommand.Parameters.Add("?in_BID_EXTRA_ID", item["BID_EXTRA_ID"]);
-                        myCommand.Parameters.Add("?in_BID_ITEM_PRICE", item["BID_ITEM_PRICE"]);
+                        myCommand.Parameters.AddWithValue("?in_BIL_ID", bill.BIL_ID);
+                        myCommand.Parameters.AddWithValue("?in_ITM_ID", item["ITM_ID"]);
+                        myCommand.Parameters.AddWithValue("?in_ITS_ID", item["ITS_ID"]);
+                        myCommand.Parameters.AddWithValue("?in_BID_WH_ID", item["BID_WH_ID"]);
+                        myCommand.Parameters.AddWithValue("?in_BID_EXTRA_ID", item["BID_EXTRA_ID"]);
+                        myCommand.Parameters.AddWithValue("?in_BID_ITEM_PRICE", item["BID_ITEM_PRICE"]);
                         // The expiry date is always sent as null, whatever the line row holds.
-                        myCommand.Parameters.Add("?in_BID_EXP_DATE", null);
-                        myCommand.Parameters.Add("?in_BID_ITEM_UNIT", item["BID_ITEM_UNIT"]);
+                        myCommand.Parameters.AddWithValue("?in_BID_EXP_DATE", null);
+                        myCommand.Parameters.AddWithValue("?in_BID_ITEM_UNIT", item["BID_ITEM_UNIT"]);
 
-                        myCommand.Parameters.Add("?in_BID_DISC", item["BID_DISC"]);
-                        myCommand.Parameters.Add("?in_BID_ITEM_QTY", item["BID_ITEM_QTY"]);
+                        myCommand.Parameters.AddWithValue("?in_BID_DISC", item["BID_DISC"]);
+                        myCommand.Parameters.AddWithValue("?in_BID_ITEM_QTY", item["BID_ITEM_QTY"]);
                         int r = myCommand.ExecuteNonQuery();
                     }
 
@@ -386,8 +383,8 @@ namespace DAL_MYSQL
                 String sp_name_user = @"call user_activity_ADD(" + '"' + "CASHIER" + '"' + ",?in_COMPUTER,0," + '"' + "PAYEMENT" + '"' + ",?in_USER_ID,curdate()," + '"' + "BILL ID " + '"' + "," + bill.BIL_ID + "," + '"' + "U" + '"' + ");";
                 MySqlCommand com_user = new MySqlCommand(sp_name_user, conn, trans);
                 com_user.CommandType = CommandType.Text;
-                com_user.Parameters.Add("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
-                com_user.Parameters.Add("?in_USER_ID", DAL.DAL_GENERAL.Entered_user);
+                com_user.Parameters.AddWithValue("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
+                com_user.Parameters.AddWithValue("?in_USER_ID", DAL.DAL_GENERAL.Entered_user.usr_id);
                 Int32 r_user = com_user.ExecuteNonQuery();
                 trans.Commit();
             }
@@ -428,9 +425,9 @@ namespace DAL_MYSQL
                 String sp_name_user = @"call user_activity_ADD(" + '"' + "CASHIER" + '"' + ",?in_COMPUTER,0," + '"' + "BILL DELETE" + '"' + ",?in_USER_ID,curdate()," + '"' + "BILL ID " + '"' + "," + bill.BIL_ID + ",?in_NOTES);";
                 MySqlCommand com_user = new MySqlCommand(sp_name_user, conn, trans);
                 com_user.CommandType = CommandType.Text;
-                com_user.Parameters.Add("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
-                com_user.Parameters.Add("?in_USER_ID", DAL.DAL_GENERAL.Entered_user);
-                com_user.Parameters.Add("?in_NOTES", log_notes);
+                com_user.Parameters.AddWithValue("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
+                com_user.Parameters.AddWithValue("?in_USER_ID", DAL.DAL_GENERAL.Entered_user.usr_id);
+                com_user.Parameters.AddWithValue("?in_NOTES", log_notes);
                 Int32 r_user = com_user.ExecuteNonQuery();
                 trans.Commit();
             }
@@ -466,63 +463,62 @@ namespace DAL_MYSQL
 
             try
             {
-                string sp_name_tabel_fix = @"call BILL_Fix(?);";
+                string sp_name_tabel_fix = "BILL_Fix";
                 MySqlCommand com_table_fix = new MySqlCommand(sp_name_tabel_fix, conn, trans);
                 com_table_fix.CommandType = CommandType.StoredProcedure;
-                com_table_fix.Parameters.Add("?inout_BILL_ID", bill.BIL_ID);
-                com_table_fix.Parameters.Add("?in_BIL_TOTAL_BEFORE_DISC_USD", bill.BIL_TOTAL_BEFORE_DISC_USD);
-                com_table_fix.Parameters.Add("?in_BIL_TOTAL_AFTER_DISC_USD", bill.BIL_TOTAL_AFTER_DISC_USD);
-                com_table_fix.Parameters.Add("?in_DISCOUNT_PERCENTAGE_ON_TOTAL", bill.DISCOUNT_PERCENTAGE_ON_TOTAL);
-                com_table_fix.Parameters.Add("?in_DISCOUNT_AMOUNT_USD", bill.DISCOUNT_AMOUNT_USD);
-                com_table_fix.Parameters.Add("?in_FEE_AMOUNT", bill.FEE_AMOUNT);
+                com_table_fix.Parameters.AddWithValue("?inout_BILL_ID", bill.BIL_ID);
+                com_table_fix.Parameters.AddWithValue("?in_BIL_TOTAL_BEFORE_DISC_USD", bill.BIL_TOTAL_BEFORE_DISC_USD);
+                com_table_fix.Parameters.AddWithValue("?in_BIL_TOTAL_AFTER_DISC_USD", bill.BIL_TOTAL_AFTER_DISC_USD);
+                com_table_fix.Parameters.AddWithValue("?in_DISCOUNT_PERCENTAGE_ON_TOTAL", bill.DISCOUNT_PERCENTAGE_ON_TOTAL);
+                com_table_fix.Parameters.AddWithValue("?in_DISCOUNT_AMOUNT_USD", bill.DISCOUNT_AMOUNT_USD);
+                com_table_fix.Parameters.AddWithValue("?in_FEE_AMOUNT", bill.FEE_AMOUNT);
                 if (bill.CUSTOMER_ID == 0)
                 {
-                    com_table_fix.Parameters.Add("?in_CUSTOMER_ID", DBNull.Value);
+                    com_table_fix.Parameters.AddWithValue("?in_CUSTOMER_ID", DBNull.Value);
                 }
                 else
                 {
-                    com_table_fix.Parameters.Add("?in_CUSTOMER_ID", bill.CUSTOMER_ID);
+                    com_table_fix.Parameters.AddWithValue("?in_CUSTOMER_ID", bill.CUSTOMER_ID);
                 }
                 // Cashier and journal posting happen only if the fix procedure changed at least
                 // one row.
                 Int32 r_fix = com_table_fix.ExecuteNonQuery();
                 if (r_fix > 0)
                 {
-                    string sp_name_cashier = @"call post_all_cashier_ADD_ALL(?);";
+                    string sp_name_cashier = "post_all_cashier_ADD_ALL";
                     MySqlCommand com_cashier = new MySqlCommand(sp_name_cashier, conn, trans);
                     com_cashier.CommandType = CommandType.StoredProcedure;
-                    com_cashier.Parameters.Add("?in_BIL_ID", bill.BIL_TABLE_ID);
+                    com_cashier.Parameters.AddWithValue("?in_BIL_ID", bill.BIL_TABLE_ID);
 
-                    com_cashier.Parameters.Add("?in_BIL_NO", bill.BIL_NO);
-                    com_cashier.Parameters.Add("?in_BIL_DATE_TIME", DateTime.Now);
+                    com_cashier.Parameters.AddWithValue("?in_BIL_NO", bill.BIL_NO);
+                    com_cashier.Parameters.AddWithValue("?in_BIL_DATE_TIME", DateTime.Now);
                     // A customer id of 0 is replaced by the default customer from the settings.
                     // This also changes the caller's bill object.
                     if (bill.CUSTOMER_ID == 0) bill.CUSTOMER_ID = DAL.DAL_GENERAL.setting_resturant.DEFAULT_CUSTOMER_ID;
-                    com_cashier.Parameters.Add("?in_CUSTOMER_ID", bill.CUSTOMER_ID);
-                    if (bill.BIL_TABLE_ID == 0) com_cashier.Parameters.Add("?in_BIL_TABLE_ID", DBNull.Value); else com_cashier.Parameters.Add("?in_BIL_TABLE_ID", bill.BIL_TABLE_ID);
-                    com_cashier.Parameters.Add("?in_BIL_TABLE_NO", bill.BIL_NO);
-                    com_cashier.Parameters.Add("?in_BIL_TOTAL_BEFORE_DISC_USD", bill.BIL_TOTAL_BEFORE_DISC_USD);
-                    com_cashier.Parameters.Add("?in_BIL_TOTAL_AFTER_DISC_USD", bill.BIL_TOTAL_AFTER_DISC_USD);
-                    com_cashier.Parameters.Add("?in_DISCOUNT_PERCENTAGE_ON_TOTAL", bill.DISCOUNT_PERCENTAGE_ON_TOTAL);
-                    com_cashier.Parameters.Add("?in_DISCOUNT_AMOUNT_USD", bill.DISCOUNT_AMOUNT_USD);
-                    com_cashier.Parameters.Add("?in_HEALTH_AMOUNT_USD", bill.HEALTH_AMOUNT);
-                    com_cashier.Parameters.Add("?in_FEE_AMOUNT", bill.FEE_AMOUNT);
-                    com_cashier.Parameters.Add("?in_CURRENCY_ID", bill.CURRENCY_ID);
-                    com_cashier.Parameters.Add("?in_RATE", bill.RATE);
-                    com_cashier.Parameters.Add("?in_CASHING_ACCOUNT_ID", bill.CASHING_ACCOUNT_ID);
-                    com_cashier.Parameters.Add("?in_GRAND_TOTAL_IN_USD", bill.GRAND_TOTAL_IN_USD);
+                    com_cashier.Parameters.AddWithValue("?in_CUSTOMER_ID", bill.CUSTOMER_ID);
+                    if (bill.BIL_TABLE_ID == 0) com_cashier.Parameters.AddWithValue("?in_BIL_TABLE_ID", DBNull.Value); else com_cashier.Parameters.AddWithValue("?in_BIL_TABLE_ID", bill.BIL_TABLE_ID);
+                    com_cashier.Parameters.AddWithValue("?in_BIL_TABLE_NO", bill.BIL_NO);
+                    com_cashier.Parameters.AddWithValue("?in_BIL_TOTAL_BEFORE_DISC_USD", bill.BIL_TOTAL_BEFORE_DISC_USD);
+                    com_cashier.Parameters.AddWithValue("?in_BIL_TOTAL_AFTER_DISC_USD", bill.BIL_TOTAL_AFTER_DISC_USD);
+                    com_cashier.Parameters.AddWithValue("?in_DISCOUNT_PERCENTAGE_ON_TOTAL", bill.DISCOUNT_PERCENTAGE_ON_TOTAL);
+                    com_cashier.Parameters.AddWithValue("?in_DISCOUNT_AMOUNT_USD", bill.DISCOUNT_AMOUNT_USD);
+                    com_cashier.Parameters.AddWithValue("?in_HEALTH_AMOUNT_USD", bill.HEALTH_AMOUNT);
+                    com_cashier.Parameters.AddWithValue("?in_FEE_AMOUNT", bill.FEE_AMOUNT);
+                    com_cashier.Parameters.AddWithValue("?in_CURRENCY_ID", bill.CURRENCY_ID);
+                    com_cashier.Parameters.AddWithValue("?in_RATE", bill.RATE);
+                    com_cashier.Parameters.AddWithValue("?in_CASHING_ACCOUNT_ID", bill.CASHING_ACCOUNT_ID);
+                    com_cashier.Parameters.AddWithValue("?in_GRAND_TOTAL_IN_USD", bill.GRAND_TOTAL_USD);
                     // The cashier record is always posted as paid, with all paid and remaining
                     // amounts set to 0.
-                    com_cashier.Parameters.Add("?in_PAID_STATUS", true);
-                    com_cashier.Parameters.Add("?in_PAID_TYPE", 0);
-                    com_cashier.Parameters.Add("?in_PAID_AMOUNT_USD", 0);
-                    com_cashier.Parameters.Add("?in_PAID_AMOUNT_RIEL", 0);
-                    com_cashier.Parameters.Add("?in_PAID_AMOUNT_CARD", 0);
-                    com_cashier.Parameters.Add("?in_REMAIN_AMOUNT_USD", 0);
-                    com_cashier.Parameters.Add("?in_ENTERED_BY_USER", DAL.DAL_GENERAL.Entered_user);
-                    com_cashier.Parameters.Add("?in_ENTERED_DATE", DateTime.Now);
-                    com_cashier.Parameters.Add("?in_DEPARTMENT_ID", DAL.DAL_GENERAL.setting_resturant.DEPARTMENT_ID);
-                    com_cashier.ExecuteNonQuery();
+                    com_cashier.Parameters.AddWithValue("?in_PAID_STATUS", true);
+                    com_cashier.Parameters.AddWithValue("?in_PAID_TYPE", 0);
+                    com_cashier.Parameters.AddWithValue("?in_PAID_AMOUNT_USD", 0);
+                    com_cashier.Parameters.AddWithValue("?in_PAID_AMOUNT_RIEL", 0);
+                    com_cashier.Parameters.AddWithValue("?in_PAID_AMOUNT_CARD", 0);
+                    com_cashier.Parameters.AddWithValue("?in_REMAIN_AMOUNT_USD", 0);
+                    com_cashier.Parameters.AddWithValue("?in_ENTERED_BY_USER", DAL.DAL_GENERAL.Entered_user.usr_id);
+                    com_cashier.Parameters.AddWithValue("?in_ENTERED_DATE", DateTime.Now);
+                    com_cashier.Parameters.AddWithValue("?in_DEPARTMENT_ID", DAL.DAL_GENERAL.setting_resturant.DEPARTMENT_ID);
                     retVal = (Int32)com_cashier.ExecuteScalar();
                     // The rate is fixed at 1, so the currency quantity and the tax amounts below
                     // equal their USD values. For example, a quantity of 3 gives a currency
@@ -533,29 +529,29 @@ namespace DAL_MYSQL
 
                     foreach (DataRow item in bill_detaile.Rows)
                     {
-                        string sp_name_pos_detaile = @"call post_all_cashier_detaile_ADD_ALL(?);";
+                        string sp_name_pos_detaile = "post_all_cashier_detaile_ADD_ALL";
                         MySqlCommand com_table_detaile = new MySqlCommand(sp_name_pos_detaile, conn, trans);
                         com_table_detaile.CommandType = CommandType.StoredProcedure;
-                        com_table_detaile.Parameters.Add("?in_CS_ID", retVal);
-                        com_table_detaile.Parameters.Add("?in_BID_BILL_NO", bill.BIL_NO);
-                        com_table_detaile.Parameters.Add("?in_BID_ITEM_PRICE", item["BID_ITEM_PRICE"]);
-                        com_table_detaile.Parameters.Add("?in_BID_ITEM_QTY", item["BID_ITEM_QTY"]);
-                        com_table_detaile.Parameters.Add("?in_BID_ITEM_UNIT", 0);
-                        com_table_detaile.Parameters.Add("?in_BID_DISC", item["BID_DISC"]);
-                        com_table_detaile.Parameters.Add("?in_BID_DATE_TIME", bill.BIL_DATE_TIME);
-                        com_table_detaile.Parameters.Add("?in_ITM_ID", item["ITM_ID"]);
-                        com_table_detaile.Parameters.Add("?in_DEPARTMENT_ID", bill.DEPARTMENT_ID);
-                        com_table_detaile.Parameters.Add("?in_SOLD_BALANCE_DATE", DateTime.Now);
-                        com_table_detaile.Parameters.Add("?in_BIL_ID", bill.BIL_ID);
-                        com_table_detaile.Parameters.Add("?in_BID_COST", 0);
-                        com_table_detaile.Parameters.Add("?in_BID_COST_CURRENCY", 0);
-                        com_table_detaile.Parameters.Add("?in_BIL_EXPIRE_DATE", DateTime.Now);
-                        com_table_detaile.Parameters.Add("?in_WH_ID", item["WH_ID"]);
-                        com_table_detaile.Parameters.Add("?in_BID_EXTRA_ID", DAL.DAL_GENERAL.setting_resturant.Extra_Account_ID);
-                        com_table_detaile.Parameters.Add("?in_BID_ITEM_QTY_CURRENCY", Convert.ToDecimal(item["BID_ITEM_QTY"]) * rate);
-                        com_table_detaile.Parameters.Add("?in_BID_TAX_AMOUNT_USD", Convert.ToDecimal(item["BID_TAX_AMOUNT_USD"]) * rate);
-                        com_table_detaile.Parameters.Add("?in_BID_TAX_AMOUNT_CURRENCY", Convert.ToDecimal(item["BID_TAX_AMOUNT_USD"]) * rate);
-                        com_table_detaile.Parameters.Add("?in_BID_EXTRA_QTY", 0);
+                        com_table_detaile.Parameters.AddWithValue("?in_CS_ID", retVal);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_BILL_NO", bill.BIL_NO);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_ITEM_PRICE", item["BID_ITEM_PRICE"]);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_ITEM_QTY", item["BID_ITEM_QTY"]);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_ITEM_UNIT", 0);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_DISC", item["BID_DISC"]);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_DATE_TIME", bill.BIL_DATE_TIME);
+                        com_table_detaile.Parameters.AddWithValue("?in_ITM_ID", item["ITM_ID"]);
+                        com_table_detaile.Parameters.AddWithValue("?in_DEPARTMENT_ID", bill.DEPARTMENT_ID);
+                        com_table_detaile.Parameters.AddWithValue("?in_SOLD_BALANCE_DATE", DateTime.Now);
+                        com_table_detaile.Parameters.AddWithValue("?in_BIL_ID", bill.BIL_ID);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_COST", 0);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_COST_CURRENCY", 0);
+                        com_table_detaile.Parameters.AddWithValue("?in_BIL_EXPIRE_DATE", DateTime.Now);
+                        com_table_detaile.Parameters.AddWithValue("?in_WH_ID", item["WH_ID"]);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_EXTRA_ID", DAL.DAL_GENERAL.setting_resturant.Extra_Account_ID);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_ITEM_QTY_CURRENCY", Convert.ToDecimal(item["BID_ITEM_QTY"]) * rate);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_TAX_AMOUNT_USD", Convert.ToDecimal(item["BID_TAX_AMOUNT_USD"]) * rate);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_TAX_AMOUNT_CURRENCY", Convert.ToDecimal(item["BID_TAX_AMOUNT_USD"]) * rate);
+                        com_table_detaile.Parameters.AddWithValue("?in_BID_EXTRA_QTY", 0);
                         int r = com_table_detaile.ExecuteNonQuery();
 
 
@@ -567,10 +563,9 @@ namespace DAL_MYSQL
                     string sql_journal = @"call post_all_journal_ADD_ALL(0," + bill.BIL_ID + ",curdate(),null,?in_EXCHANGE_SOURCE,0)";
                     MySqlCommand sql_journal_com = new MySqlCommand(sql_journal, conn, trans);
                     sql_journal_com.CommandType = CommandType.Text;
-                    sql_journal_com.Parameters.Add("?in_EXCHANGE_SOURCE", bill.BIL_EXCHANGE_SOURCE);
+                    sql_journal_com.Parameters.AddWithValue("?in_EXCHANGE_SOURCE", bill.BIL_EXCHANGE_SOURCE);
 
                     //Insert into Master
-                    sql_journal_com.ExecuteNonQuery();
                     Int32 j_id = (Int32)sql_journal_com.ExecuteScalar();
 
                     DataTable dt_journal_debit= Build_Bill_Debit(bill);
@@ -583,15 +578,15 @@ namespace DAL_MYSQL
                         values(?in_J_ID,?in_ACC_ID,?in_DEBIT_AMOUNT,?in_DEPARTMENT_ID,?in_CURRENCY_ID,?in_RATE,?in_FCY_AMOUNT,?in_REF_DOC_NO,?in_POST_NAME);";
                         MySqlCommand com_journal_debit = new MySqlCommand(sql_journal_debit, conn, trans);
                         com_journal_debit.CommandType = CommandType.Text;
-                        com_journal_debit.Parameters.Add("?in_J_ID", j_id);
-                        com_journal_debit.Parameters.Add("?in_ACC_ID", item["ACCOUNT_ID"]);
-                        com_journal_debit.Parameters.Add("?in_DEBIT_AMOUNT", item["DEBIT_AMOUNT"]);
-                        com_journal_debit.Parameters.Add("?in_DEPARTMENT_ID", item["DEPARTMENT_ID"]);
-                        com_journal_debit.Parameters.Add("?in_CURRENCY_ID", item["CURRENCY_ID"]);
-                        com_journal_debit.Parameters.Add("?in_RATE", item["RATE"]);
-                        com_journal_debit.Parameters.Add("?in_FCY_AMOUNT", item["FCY_AMOUNT"]);
-                        com_journal_debit.Parameters.Add("?in_REF_DOC_NO", item["REF_DOC_NO"]);
-                        com_journal_debit.Parameters.Add("?in_POST_NAME", item["POST_NAME"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_J_ID", j_id);
+                        com_journal_debit.Parameters.AddWithValue("?in_ACC_ID", item["ACCOUNT_ID"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_DEBIT_AMOUNT", item["DEBIT_AMOUNT"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_DEPARTMENT_ID", item["DEPARTMENT_ID"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_CURRENCY_ID", item["CURRENCY_ID"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_RATE", item["RATE"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_FCY_AMOUNT", item["FCY_AMOUNT"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_REF_DOC_NO", item["REF_DOC_NO"]);
+                        com_journal_debit.Parameters.AddWithValue("?in_POST_NAME", item["POST_NAME"]);
                         com_journal_debit.ExecuteNonQuery();
 
                     }
@@ -604,8 +599,8 @@ namespace DAL_MYSQL
                     String sp_name_user = @"call user_activity_ADD(" + '"' + "CASHIER" + '"' + ",?in_COMPUTER,0," + '"' + "BILL ACTIVITY" + '"' + ",?in_USER_ID,curdate()," + '"' + "Bill ID" + '"' + "," + bill.BIL_ID + "," + '"' + "F" + '"' + ");";
                     MySqlCommand com_user = new MySqlCommand(sp_name_user, conn, trans);
                     com_user.CommandType = CommandType.Text;
-                    com_user.Parameters.Add("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
-                    com_user.Parameters.Add("?in_USER_ID", DAL.DAL_GENERAL.Entered_user);
+                    com_user.Parameters.AddWithValue("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
+                    com_user.Parameters.AddWithValue("?in_USER_ID", DAL.DAL_GENERAL.Entered_user.usr_id);
                     Int32 r_user = com_user.ExecuteNonQuery();
                 }
                 else
@@ -651,10 +646,10 @@ namespace DAL_MYSQL
 
             try
             {
-                string sp_name_tabel_fix = @"call BILL_UNFix(?);";
+                string sp_name_tabel_fix = "BILL_UNFix";
                 MySqlCommand com_table_fix = new MySqlCommand(sp_name_tabel_fix, conn, trans);
                 com_table_fix.CommandType = CommandType.StoredProcedure;
-                com_table_fix.Parameters.Add("?in_BILL_ID", bill.BIL_ID);
+                com_table_fix.Parameters.AddWithValue("?in_BILL_ID", bill.BIL_ID);
                 retVal = com_table_fix.ExecuteNonQuery();
 
                 if (retVal > 0)
@@ -688,9 +683,9 @@ namespace DAL_MYSQL
                     String sp_name_user = @"call user_activity_ADD(" + '"' + "CASHIER" + '"' + ",?in_COMPUTER,0," + '"' + "BILL ACTIVITY" + '"' + ",?in_USER_ID,curdate()," + '"' + "Bill UNFIX" + '"' + "," + bill.BIL_ID + ",?in_NOTES);";
                     MySqlCommand com_user = new MySqlCommand(sp_name_user, conn, trans);
                     com_user.CommandType = CommandType.Text;
-                    com_user.Parameters.Add("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
-                    com_user.Parameters.Add("?in_USER_ID", DAL.DAL_GENERAL.Entered_user);
-                    com_user.Parameters.Add("?in_NOTES", log_note);
+                    com_user.Parameters.AddWithValue("?in_COMPUTER", DAL.DAL_GENERAL.pc_name);
+                    com_user.Parameters.AddWithValue("?in_USER_ID", DAL.DAL_GENERAL.Entered_user.usr_id);
+                    com_user.Parameters.AddWithValue("?in_NOTES", log_note);
                     Int32 r_user = com_user.ExecuteNonQuery();
                 }
                 else
@@ -743,7 +738,7 @@ namespace DAL_MYSQL
                     // The direct (int) casts require these columns to come back as Int32; any
                     // other type throws InvalidCastException.
                     bill.BIL_ID = (int)mytable.Rows[0]["BIL_ID"];
-                    bill.BIL_NO = Convert.ToString(mytable.Rows[0]["BIL_NO"]);
+                    bill.BIL_NO = Convert.ToInt64(mytable.Rows[0]["BIL_NO"]);
                     bill.BIL_DATE_TIME = Convert.ToDateTime(mytable.Rows[0]["BIL_DATE_TIME"]);
                     bill.BIL_TOTAL_BEFORE_DISC_USD = Convert.ToDecimal(mytable.Rows[0]["BIL_TOTAL_BEFORE_DISC_USD"]);
                     bill.BIL_TOTAL_AFTER_DISC_USD = Convert.ToDecimal(mytable.Rows[0]["BIL_TOTAL_AFTER_DISC_USD"]);
@@ -775,7 +770,7 @@ namespace DAL_MYSQL
                 }
                 //Get Details
                 string mysql_det = @"select * from bill_detaile WHERE BIL_ID =" + BIL_ID+ ";";
-                bill.detaile = DAL.DAL_GENERAL.mysql_select(mysql_det);
+                bill.detaile = DAL.DAL_GENERAL.select(mysql_det);
 
 
             }
@@ -814,9 +809,9 @@ namespace DAL_MYSQL
                 com.CommandType= CommandType.Text;
                 // The day count comes from Parm.GetString and fills INTERVAL ?in_DAYS DAY. The two
                 // date parameters are not used by this first query.
-                com.Parameters.Add("?in_DAYS", Parm.GetString(p));
-                com.Parameters.Add("?in_M_ID", Parm.GetStartDate(p));
-                com.Parameters.Add("?in_M_ID_END", Parm.GetEndDate(p));
+                com.Parameters.AddWithValue("?in_DAYS", Parm.GetString(p));
+                com.Parameters.AddWithValue("?in_M_ID", Parm.GetStartDate(p));
+                com.Parameters.AddWithValue("?in_M_ID_END", Parm.GetEndDate(p));
                 conn.Open();
 
                 MySqlDataAdapter da = new MySqlDataAdapter(com);
@@ -866,8 +861,8 @@ namespace DAL_MYSQL
                 string mysql = @"select * from v_bill where v_bill.BIL_DATE_TIME BETWEEN ?in_M_ID AND ?in_M_ID_END ORDER BY bil_id;";
                 MySqlCommand com = new MySqlCommand(mysql, conn);
                 com.CommandType = CommandType.Text;
-                com.Parameters.Add("?in_M_ID", Parm.GetStartDate(p));
-                com.Parameters.Add("?in_M_ID_END", Parm.GetEndDate(p));
+                com.Parameters.AddWithValue("?in_M_ID", Parm.GetStartDate(p));
+                com.Parameters.AddWithValue("?in_M_ID_END", Parm.GetEndDate(p));
                 conn.Open();
 
                 MySqlDataAdapter da = new MySqlDataAdapter(com);
@@ -905,7 +900,7 @@ namespace DAL_MYSQL
         /// </summary>
         public static void Setting_Resturant_Get()
         {
-            DataRow myrow = DAL.DAL_GENERAL.mysql_select(@"select * from setting_resturant").Rows[0];
+            DataRow myrow = DAL.DAL_GENERAL.select(@"select * from setting_resturant").Rows[0];
             SETTING_RESTURANT setting = new SETTING_RESTURANT();
             setting.CURRENCY_ID = Convert.ToInt32(myrow["CURRENCY_ID"]);
             setting.DEPARTMENT_ID = Convert.ToInt32(myrow["DEPARTMENT_ID"]);

@@ -338,7 +338,7 @@ namespace DAL_SQL
                 if ((x > 0))
                 {
                     string str3;
-                    // All existing lines are deleted first and every row in Bil_Details is
+                    // All existing lines are deleted first and every row in BILL_DETAILS is
                     // reinserted, so the table must hold the full list, not only the changes.
                     str3 = "Delete from SRP_BILLDETAIL where BIL_NUMBER = " + bill.BIL_NUMBER.ToString();
                     SqlCommand d_cmdMySql;
@@ -346,7 +346,7 @@ namespace DAL_SQL
                     d_cmdMySql.CommandType = System.Data.CommandType.Text;
                     d_cmdMySql.ExecuteNonQuery();
                     System.Collections.IEnumerator myEnumerator;
-                    myEnumerator = bill.Bil_Details.Rows.GetEnumerator();
+                    myEnumerator = bill.BILL_DETAILS.Rows.GetEnumerator();
                     while (myEnumerator.MoveNext())
                     {
                         DataRow dr;
@@ -589,7 +589,7 @@ namespace DAL_SQL
                     decimal rate;
                     rate = decimal.One;
                     System.Collections.IEnumerator myEnumerator;
-                    myEnumerator = bill.Bil_Details.Rows.GetEnumerator();
+                    myEnumerator = bill.BILL_DETAILS.Rows.GetEnumerator();
                     while (myEnumerator.MoveNext())
                     {
                         DataRow dr;
@@ -678,7 +678,7 @@ namespace DAL_SQL
                         cmdPaymentDetail.Parameters.AddWithValue("@PAYMENT_ID", payment_id);
                         cmdPaymentDetail.Parameters.AddWithValue("@DEBIT", dr_debit["DEBIT"]);
                         cmdPaymentDetail.Parameters.AddWithValue("@CREDIT", dr_debit["CREDIT"]);
-                        cmdPaymentDetail.Parameters.AddWithValue("@CUR_ID", bill.BIL_CURRENCY_ID);
+                        cmdPaymentDetail.Parameters.AddWithValue("@CUR_ID", bill.CURRENCY_ID);
                         cmdPaymentDetail.Parameters.AddWithValue("@CUR_RATE", dr_debit["CUR_RATE"]);
                         cmdPaymentDetail.Parameters.AddWithValue("@SERVER_ID", dr_debit["BIL_ORDERTYPE"]);
                         cmdPaymentDetail.Parameters.AddWithValue("@ACC_ID", dr_debit["ACC_ID"]);
@@ -899,7 +899,7 @@ namespace DAL_SQL
                 // Detail lines are read by the passed BIL_ID value, not by the BIL_NUMBER read
                 // from the header, ordered by AUTO_ID so lines keep insert order.
                 sql = "Select * from SRP_BILLDETAIL where BIL_NUMBER = " + BIL_ID.ToString() + " Order By AUTO_ID";
-                bill.Bil_Details = DAL_GENERAL.getDataTable(sql);
+                bill.BILL_DETAILS = DAL_GENERAL.select(sql);
             }
             catch (SqlException ex)
             {
@@ -1062,7 +1062,7 @@ namespace DAL_SQL
         public static void Setting_Resturant_Get()
         {
             DataRow dr;
-            dr = DAL_GENERAL.getDataTable("Select * from SRP_Setting_Resturant").Rows[0];
+            dr = DAL_GENERAL.select("Select * from SRP_Setting_Resturant").Rows[0];
             SETTING_RESTURANT setting;
             setting = new SETTING_RESTURANT();
             setting.Setting_To_Payment1 = System.Convert.ToInt32(dr["Setting_To_Payment1"]);
@@ -1083,9 +1083,9 @@ namespace DAL_SQL
             setting.Expense4 = FUNCTION.convertFloat(dr["Expense4"]);
             setting.Expense5 = FUNCTION.convertFloat(dr["Expense5"]);
             setting.Setting_Printer_Name = System.Convert.ToString(dr["Setting_Printer_Name"]);
-            setting.Expenses_Table = DAL_GENERAL.getDataTable("Select * from SRP_Setting_Expenses");
-            setting.Payments_Table = DAL_GENERAL.getDataTable("Select * from SRP_Setting_Payments");
-            setting.Accounts_Table = DAL_GENERAL.getDataTable("Select * from SRP_Setting_Accounts");
+            setting.Expenses_Table = DAL_GENERAL.select("Select * from SRP_Setting_Expenses");
+            setting.Payments_Table = DAL_GENERAL.select("Select * from SRP_Setting_Payments");
+            setting.Accounts_Table = DAL_GENERAL.select("Select * from SRP_Setting_Accounts");
             DAL_GENERAL.setting_resturant = setting;
             return;
         }

@@ -221,5 +221,60 @@ namespace MODEL
         public DateTime? PAYMENT_VOUCHER_DATE { get; set; }
         public DataTable dtbDetails { get; set; }
         public DataTable dtbMBill { get; set; }
+        public int BIL_CODE { get; set; }
+        public DateTime BIL_DATE_REVERSE { get; set; }
+        public DateTime BIL_INSERT_DATETIME { get; set; }
+        public DateTime BIL_DATE_TIME { get; set; }
+        public int BIL_CUSTOMER_ID { get; set; }
+        public int BIL_EMPLOYEE_ID { get; set; }
+        public int V_CUSOMER { get; set; }
+        public decimal BIL_BILL_DUE { get; set; }
+        public decimal BIL_BILL_DISCOUNT { get; set; }
+        public decimal BIL_BILL_DISCOUNT_P { get; set; }
+        public decimal BIL_BILL_PAIED { get; set; }
+        public decimal BIL_CASH { get; set; }
+        public decimal BIL_BNAK_CARD { get; set; }
+        public decimal BIL_DEBIT { get; set; }
+        public decimal BIL_OUTSTANDING_BALANCE { get; set; }
+        public string BIL_TEXT { get; set; }
+        public string BIL_COMISION { get; set; }
+        public int Get_ID() { return BIL_ID; }
+        public void Set_ID(int id) { BIL_ID = id; }
+        /// <summary>
+        /// The tax on a line: its quantity times its price, at the vat percent.
+        /// </summary>
+        public decimal Get_bill_value_vat(decimal vat, decimal qty, decimal price) { return qty * price * vat / 100; }
+        public decimal BIL_TOTAL_BEFORE_DISC_USD { get; set; }
+        public decimal BIL_TOTAL_AFTER_DISC_USD { get; set; }
+        public decimal DISCOUNT_PERCENTAGE_ON_TOTAL { get; set; }
+        public decimal DISCOUNT_AMOUNT_USD { get; set; }
+        public decimal FEE_AMOUNT { get; set; }
+        public decimal HEALTH_AMOUNT { get; set; }
+        public decimal GRAND_TOTAL_USD { get; set; }
+        public decimal RATE { get; set; }
+        public int DEPARTMENT_ID { get; set; }
+        public int? BIL_TABLE_NO { get; set; }
+        public int BIL_TABLE_ID { get; set; }
+        public int CUSTOMER_ID { get; set; }
+        public int? CASHING_ACCOUNT_ID { get; set; }
+        public string BIL_EXCHANGE_SOURCE { get; set; }
+        public DataTable detaile { get; set; }
+        public decimal BIL_DELIVERY { get; set; }
+        public decimal BIL_DELIVERY_DISC { get; set; }
+        public decimal BIL_DISC { get; set; }
+        public decimal BIL_Off_Item { get; set; }
+        public decimal BIL_GROSS_Item { get; set; }
+        public decimal BIL_NET_COST { get; set; }
+        public int BIL_ORDERTYPE { get; set; }
+        public string PAY_ID { get; set; }
+        public int? TBL_NUMBER { get; set; }
+        public int? SERVER_ID { get; set; }
+        public string BIL_ID_Text { get; set; }
+        public int CurrencyType { get; set; }
+        public decimal TotalToPay { get; set; }
+        public int? BIL_FIX_NUMBER { get; set; }
+        public int? CUST_ID { get; set; }
+        public int? DRIVER_ID { get; set; }
+        public string BIL_NOTES { get; set; }
     }
 }

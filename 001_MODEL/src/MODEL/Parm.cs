@@ -140,6 +140,22 @@ namespace MODEL
         public DateTime d_date { get; set; }
         public int Int01 { get; set; }
         public int Int02 { get; set; }
+        public DateTime PM_FROM { get; set; }
+        public DateTime PM_TO { get; set; }
+        /// <summary>
+        /// SQL appended as written to the restaurant reports' WHERE clause, e.g. " and bill_user = 3".
+        /// </summary>
+        public string PM_EXTREA_FILTTERING { get; set; }
+        public DateTime DateFrom { get; set; }
+        public DateTime DateTo { get; set; }
+        public string Bill_Types { get; set; }
+        public string Branch_Codes { get; set; }
+        public static DateTime GetStartDate(Parm p) { return p.PM_FROM; }
+        public static DateTime GetEndDate(Parm p) { return p.PM_TO; }
+        /// <summary>
+        /// The number of days the range covers, as text.
+        /// </summary>
+        public static string GetString(Parm p) { return (p.PM_TO - p.PM_FROM).Days.ToString(); }
         public int ID_FAC { get; set; }
         public int ID_SUP { get; set; }
         public DateTime DATEMIN { get; set; }

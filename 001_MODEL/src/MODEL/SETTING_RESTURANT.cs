@@ -84,5 +84,80 @@ namespace MODEL
         public int gr_Railway_Company_ID { get; set; }
         public int gr_installed_app_code { get; set; }
         public int gr_a9sam { get; set; }
+        public int QTY_DIGITS { get; set; }
+        public int PRICE_DIGITS { get; set; }
+        public int AMOUNT_DIGITS { get; set; }
+        public int RATE_DIGITS { get; set; }
+        public decimal QTY_PRECISION { get; set; }
+        public decimal PRICE_PRECISION { get; set; }
+        public decimal AMOUNT_PERCISION { get; set; }
+        public decimal RATE_PERCISION { get; set; }
+        public int VAT { get; set; }
+        public decimal SETTING_VAT { get; set; }
+        public int SETTING_OPENNING_AC_ID { get; set; }
+        public int SETTING_CAST_CENTER_AC_TYPE { get; set; }
+        public int SETTING_CLOSING_AC_ID { get; set; }
+        public int SETTING_PR_AC_ID { get; set; }
+        public int SETTING_SALES_AC { get; set; }
+        public int SETTING_PURCH_RETURN_AC { get; set; }
+        public int SETTING_SALES_RETURN_AC { get; set; }
+        public int SETTING_PURCH_AC { get; set; }
+        public int SETTING_INDISCOUNT_AC { get; set; }
+        public int SETTING_OUT_DISC { get; set; }
+        public int SETTING_MAIN_CURRENCY_ID { get; set; }
+        public int SETTING_ALL_CURRENCY_ID { get; set; }
+        public int SETTING_TYPE_ID_OUT { get; set; }
+        public int SETTING_TYPE_ID_IN { get; set; }
+        public int SalesCash_AccountId { get; set; }
+        public int SalesBankCard_AccountId { get; set; }
+        public int SalesDebit_CurrencyId { get; set; }
+        public int V_CUSTOMER_CASH { get; set; }
+        public int CURRENCY_ID { get; set; }
+        public int CURRENCY_ID_BAK { get; set; }
+        public int DEPARTMENT_ID { get; set; }
+        public int HEALTH_DEPARTMENT_ID { get; set; }
+        public int HEALTH_ACCOUNT_ID { get; set; }
+        public int DEFAULT_CUSTOMER_ID { get; set; }
+        public int DEFAULT_WAREHOUSE_ID { get; set; }
+        public int DEFAULT_HUMMER_ID { get; set; }
+        public int Default_Account_ID { get; set; }
+        public int Extra_Account_ID { get; set; }
+        public int Extra_Account_QTY { get; set; }
+        public int Fees_Account_ID { get; set; }
+        /// <summary>
+        /// Rows of ITEM_ACC_ID, PERCENTAGE_OF_TOTAL and DEPARTMENT_ID.
+        /// </summary>
+        public DataTable ITEM_SELLING { get; set; }
+        public byte[] Img_Logo { get; set; }
+        public string Company_Name { get; set; }
+        public string Company_Address { get; set; }
+        public string Company_Phone { get; set; }
+        public string Company_Favebook { get; set; }
+        public string Company_Logo_Edit { get; set; }
+        public int Setting_To_Payment1 { get; set; }
+        public int Setting_To_Payment2 { get; set; }
+        public int Setting_To_Payment3 { get; set; }
+        public int setting_resturant_log_age { get; set; }
+        public int setting_to_sale { get; set; }
+        public int setting_to_offer { get; set; }
+        public int setting_to_offer_flag { get; set; }
+        public int Setting_Sort_Item_Flag { get; set; }
+        public int setting_to_inventory { get; set; }
+        public int setting_to_delivery { get; set; }
+        public int setting_to_innotes { get; set; }
+        public int setting_to_TblNumber { get; set; }
+        public double Expense1 { get; set; }
+        public double Expense2 { get; set; }
+        public double Expense3 { get; set; }
+        public double Expense4 { get; set; }
+        public double Expense5 { get; set; }
+        public string Setting_Printer_Name { get; set; }
+        public DataTable Expenses_Table { get; set; }
+        public DataTable Payments_Table { get; set; }
+        public DataTable Accounts_Table { get; set; }
+        /// <summary>
+        /// The order type a stored setting names; bills carry it as it is stored.
+        /// </summary>
+        public static int getOrderType(int order_type) { return order_type; }
     }
 }

@@ -20,5 +20,6 @@ namespace MODEL
         public DataTable USR_CHART_REMOTE_TABLE { get; set; }
         public DataTable DTL_USER_FORM_MAPPING { get; set; }
         public int DISABLE_FORM { get; set; }
+        public int Get_U_id() { return usr_id; }
     }
 }
