@@ -1554,5 +1554,46 @@ namespace DAL
             }
             return dt;
         }
+        /// <summary>
+        /// A receipt brings money into the box (SUPPLY), a payment takes it out (USER).
+        /// </summary>
+        public enum DEBIT_TYPE { SUPPLY = st_Receipt_Voucher, USER = st_Payment_Voucher }
+        public enum manfact_TYPE { TEACH = 0, EXPORT = 1, IMPORT = 2, RETURN = 3 }
+        public static DateTime CDATE(string value)
+        {
+            DateTime result;
+            return DateTime.TryParse(value, out result) ? result : DateTime.MinValue;
+        }
+        public static DataTable CURRENCY_TABLE()
+        {
+            return dt_cur;
+        }
+        /// <summary>
+        /// Whether the period from..to ends by the date the report is taken at.
+        /// </summary>
+        public static bool CHECK_PERIOD(string table, DateTime from, DateTime to, DateTime at)
+        {
+            return from <= to && to <= at;
+        }
+        public static SqlCommand SQLCOMMAND_SELECT_ALL_WHERE(string Query)
+        {
+            return new SqlCommand(Query);
+        }
+        /// <summary>
+        /// A SQL Server select; the dates, when given, are bound as @txt_todate and @txt_enddate.
+        /// </summary>
+        public static DataTable SQUERY_SELECT(string Query, params DateTime[] dates)
+        {
+            DataTable dt = new DataTable();
+            using (SqlConnection conn = new SqlConnection(str_connection_string))
+            {
+                SqlCommand cmd = new SqlCommand(Query, conn);
+                string[] names = { "@txt_todate", "@txt_enddate" };
+                for (int i = 0; i < dates.Length; i++)
+                    cmd.Parameters.AddWithValue(names[i], dates[i]);
+                new SqlDataAdapter(cmd).Fill(dt);
+            }
+            return dt;
+        }
     }
 }

@@ -1450,9 +1450,9 @@ namespace DAL
         public static DataTable Material_SERIAL(Parm p)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return SQL_DAL_REPORT.MatERIAL_SERIAL(p);
+                return SQL_DAL_REPORT.Material_SERIAL(p);
 
-            return MYSQL_DAL_REPORT.MatERIAL_SERIAL(p);
+            return MYSQL_DAL_REPORT.Material_SERIAL(p);
 
 
 

@@ -29,11 +29,11 @@ namespace DAL_SQL
             cmd.CommandType = System.Data.CommandType.StoredProcedure;
             cmd.CommandText = "REPORT_DESGIN_ADD";
 
-            SqlParameter txt_id_pk = cmd.Parameters.AddWithValue("@txt_id_pk", DES.id_pk);
-            SqlParameter txt_name = cmd.Parameters.AddWithValue("@txt_name", DES.name);
-            SqlParameter txt_system = cmd.Parameters.AddWithValue("@txt_system", DES.system);
-            SqlParameter txt_flag_default = cmd.Parameters.AddWithValue("@txt_flag_default", DES.flag_default);
-            SqlParameter txt_logo = cmd.Parameters.AddWithValue("@txt_logo", DES.logo);
+            SqlParameter txt_id_pk = cmd.Parameters.AddWithValue("@txt_id_pk", DES.DES_ID_PK);
+            SqlParameter txt_name = cmd.Parameters.AddWithValue("@txt_name", DES.DES_NAME);
+            SqlParameter txt_system = cmd.Parameters.AddWithValue("@txt_system", DES.REPORT_NAME);
+            SqlParameter txt_flag_default = cmd.Parameters.AddWithValue("@txt_flag_default", DES.DES_DEFAULT);
+            SqlParameter txt_logo = cmd.Parameters.AddWithValue("@txt_logo", DES.DES_CONTENT);
 
             try
             {
@@ -65,9 +65,9 @@ namespace DAL_SQL
             cmd.CommandType = System.Data.CommandType.StoredProcedure;
             cmd.CommandText = "REPORT_DESGIN_UPDATE";
 
-            SqlParameter txt_system = cmd.Parameters.AddWithValue("@txt_system", DES.system);
-            SqlParameter txt_flag_default = cmd.Parameters.AddWithValue("@txt_flag_default", DES.flag_default);
-            cmd.Parameters.AddWithValue("@txt_id_pk", DES.id_pk);
+            SqlParameter txt_system = cmd.Parameters.AddWithValue("@txt_system", DES.REPORT_NAME);
+            SqlParameter txt_flag_default = cmd.Parameters.AddWithValue("@txt_flag_default", DES.DES_DEFAULT);
+            cmd.Parameters.AddWithValue("@txt_id_pk", DES.DES_ID_PK);
             try
             {
                 cmd.Connection.Open();
@@ -124,7 +124,7 @@ namespace DAL_SQL
         public static bool DESGIN_SET_DEFUALT(int des_id_pk, string report_name)
         {
             string safe_name = report_name == null ? null : report_name.Replace("'", "''");
-            return DAL_GENERAL.DML_BOOL("UPDATE REPORT_DESGIN SET txt_system='" + safe_name + "'",
+            return DAL_GENERAL.one_op("UPDATE REPORT_DESGIN SET txt_system='" + safe_name + "'" +
                 " WHERE txt_id_pk=" + des_id_pk.ToString());
         }
 
@@ -178,9 +178,9 @@ namespace DAL_SQL
                 Reader = SQLCommand.ExecuteReader();
                 if (Reader.Read())
                 {
-                    DES.id_pk = (int)Reader["txt_id_pk"];
-                    DES.name = Reader["txt_name"].ToString();
-                    DES.system = Reader["txt_system"].ToString();
+                    DES.DES_ID_PK = (int)Reader["txt_id_pk"];
+                    DES.DES_NAME = Reader["txt_name"].ToString();
+                    DES.REPORT_NAME = Reader["txt_system"].ToString();
 
                     MemoryStream ms = new MemoryStream();
                     if (Reader["txt_logo"] != DBNull.Value)
@@ -192,7 +192,7 @@ namespace DAL_SQL
                             ms.WriteByte(b1);
                         }
 
-                        DES.logo_stream = m1;
+                        DES.DES_CONTENT = m1;
                     }
                 }
             }
@@ -245,14 +245,14 @@ namespace DAL_SQL
             drnew[0] = p.LNG;
             drnew[1] = p.FROM_DATE.ToShortDateString();
             drnew[2] = p.TO_DATE.ToShortDateString();
-            drnew[3] = DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + p.CUR_ID.ToString())[0]["txt_cur_name"].ToString();
+            drnew[3] = DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + p.cur_id.ToString())[0]["txt_cur_name"].ToString();
             debit_tot = 0;
             credit_tot = 0;
             total_tot = 0;
             foreach (DataRow dr11 in dt.Rows)
             {
-                debit_tot = debit_tot + DAL_General.CDECIMAL(dr11["debit"].ToString());
-                credit_tot = credit_tot + DAL_General.CDECIMAL(dr11["credit"].ToString());
+                debit_tot = debit_tot + Formating.StoD(dr11["debit"].ToString());
+                credit_tot = credit_tot + Formating.StoD(dr11["credit"].ToString());
                 total_tot = debit_tot - credit_tot;
                 dr11["total"] = total_tot;
             }
@@ -260,11 +260,11 @@ namespace DAL_SQL
             if (total_tot == 0) drnew[4] = "--------";
             else if (total_tot < 0)
             {
-                drnew[4] = "الرصيد الدائن=" + Math.Abs(total_tot).ToString() + " " + DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + p.CUR_ID.ToString())[0]["txt_cur_name"].ToString();
+                drnew[4] = "الرصيد الدائن=" + Math.Abs(total_tot).ToString() + " " + DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + p.cur_id.ToString())[0]["txt_cur_name"].ToString();
             }
             else if (total_tot > 0)
             {
-                drnew[4] = "الرصيد المدين=" + Math.Abs(total_tot).ToString() + " " + DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + p.CUR_ID.ToString())[0]["txt_cur_name"].ToString();
+                drnew[4] = "الرصيد المدين=" + Math.Abs(total_tot).ToString() + " " + DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + p.cur_id.ToString())[0]["txt_cur_name"].ToString();
             }
             dt_data.Rows.Add(drnew);
 
@@ -363,7 +363,7 @@ namespace DAL_SQL
 
             if (deb_ids.Split(',').Length == 1)
             {
-                Debit SelectedDebit = DAL_FACT.Debit_Select(DAL_General.CINT(deb_ids));
+                Debit SelectedDebit = DAL_Debit.Debit_Get(DAL_GENERAL.Conver2INT(deb_ids));
                 DataTable Sub_Debits = SelectedDebit.txt_sub_debits.Copy();
 
                 DataColumn c17 = Sub_Debits.Columns.Add("break_page", typeof(bool));
@@ -371,7 +371,7 @@ namespace DAL_SQL
 
                 foreach (DataRow c_dr in Sub_Debits.Rows)
                 {
-                    if (DAL_General.CDECIMAL(c_dr["txt_credits"].ToString()) == 0)
+                    if (Formating.StoD(c_dr["txt_credits"].ToString()) == 0)
                     {
                         c_dr["txt_acc_name"] = "---" + c_dr["txt_acc_name"].ToString();
                     }
@@ -407,17 +407,17 @@ namespace DAL_SQL
             }
             else
             {
-                DataTable dt_tmp = DAL_FACT.Debit_Select(100).txt_sub_debits.Clone();
+                DataTable dt_tmp = DAL_Debit.Debit_Get(100).txt_sub_debits.Clone();
                 string[] debits = deb_ids.Split(',');
                 for (int d1 = 0; d1 < debits.Length; d1++)
                 {
-                    Debit SelectedDebit = DAL_FACT.Debit_Select(DAL_General.CINT(debits[d1]));
-                    if (SelectedDebit.txt_type == (int)DAL_General.DEBIT_TYPE.SUPPLY)
+                    Debit SelectedDebit = DAL_Debit.Debit_Get(DAL_GENERAL.Conver2INT(debits[d1]));
+                    if (SelectedDebit.txt_type == (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY)
                     {
                         SelectedDebit.txt_sub_debits.Rows.Clear();
                         DataRow dr2 = SelectedDebit.txt_sub_debits.NewRow();
                         int? acc_id = SelectedDebit.txt_acc_id;
-                        ACCOUNT acc = DAL_FACT.Account_Select(acc_id.GetValueOrDefault());
+                        ACCOUNT acc = DAL_ACCOUNT.GET(acc_id.GetValueOrDefault());
                         dr2["txt_acc_no"] = acc.txt_acc_no;
                         dr2["txt_acc_name"] = acc.txt_acc_name;
                         dr2["txt_type"] = acc.txt_type;
@@ -438,7 +438,7 @@ namespace DAL_SQL
                         dr3["txt_cur_price"] = SelectedDebit.txt_cur_price;
                         SelectedDebit.txt_sub_debits.Rows.Add(dr3);
                     }
-                    else if (SelectedDebit.txt_type == (int)DAL_General.DEBIT_TYPE.USER)
+                    else if (SelectedDebit.txt_type == (int)DAL_GENERAL.DEBIT_TYPE.USER)
                     {
                         SelectedDebit.txt_sub_debits.Clear();
                         DataRow dr4 = SelectedDebit.txt_sub_debits.NewRow();
@@ -453,7 +453,7 @@ namespace DAL_SQL
                         SelectedDebit.txt_sub_debits.Rows.Add(dr4);
                         DataRow dr5 = SelectedDebit.txt_sub_debits.NewRow();
                         int? acc_id = SelectedDebit.txt_acc_id;
-                        ACCOUNT acc = DAL_FACT.Account_Select(acc_id.GetValueOrDefault());
+                        ACCOUNT acc = DAL_ACCOUNT.GET(acc_id.GetValueOrDefault());
                         dr5["txt_acc_no"] = acc.txt_acc_no;
                         dr5["txt_acc_name"] = acc.txt_acc_name;
                         dr5["txt_type"] = acc.txt_type;
@@ -470,7 +470,7 @@ namespace DAL_SQL
 
                     foreach (DataRow c_dr in Sub_Debits.Rows)
                     {
-                        if (DAL_General.CDECIMAL(c_dr["txt_credits"].ToString()) == 0)
+                        if (Formating.StoD(c_dr["txt_credits"].ToString()) == 0)
                         {
                             c_dr["txt_acc_name"] = "---" + c_dr["txt_acc_name"].ToString();
                         }
@@ -523,7 +523,7 @@ namespace DAL_SQL
 
         public static DataSet Print_Voucher(int deb_id)
         {
-            Debit OBJ = DAL_FACT.Debit_Select(deb_id);
+            Debit OBJ = DAL_Debit.Debit_Get(deb_id);
             DataSet ds = new DataSet();
             ds.Tables.Clear();
             DataRow[] own_items;
@@ -537,7 +537,7 @@ namespace DAL_SQL
             own_items = OBJ.txt_sub_debits.Select("txt_acc_no=" + acc_id.ToString());
             for (int i = 0; i < own_items.Length; i++) OBJ.txt_sub_debits.Rows.Remove(own_items[i]);
             dt_det = OBJ.txt_sub_debits.Copy();
-            if (OBJ.txt_type == (int)DAL_General.DEBIT_TYPE.SUPPLY)
+            if (OBJ.txt_type == (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY)
             {
                 dt_det.Columns["txt_debits"].ColumnName = "Col4";
             }
@@ -580,12 +580,12 @@ namespace DAL_SQL
             if (acc_id.HasValue)
             {
                 acc_id = OBJ.txt_acc_id;
-                dr2["acc_name"] = DAL_FACT.Account_Select(acc_id.GetValueOrDefault()).txt_acc_name;
+                dr2["acc_name"] = DAL_ACCOUNT.GET(acc_id.GetValueOrDefault()).txt_acc_name;
             }
             int? cur_id = OBJ.txt_cur_id;
             dr2["cur_name"] = DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + cur_id.ToString())[0]["txt_cur_name"].ToString();
             dr2["txt_cur_price"] = OBJ.txt_cur_price;
-            if (OBJ.txt_type == (int)DAL_General.DEBIT_TYPE.SUPPLY)
+            if (OBJ.txt_type == (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY)
             {
                 dr2["acc_desc"] = "سند صرف مواد";
             }
@@ -603,7 +603,7 @@ namespace DAL_SQL
 
         public static DataSet Print_Command(int deb_id)
         {
-            Debit OBJ = DAL_FACT.Debit_Select(deb_id);
+            Debit OBJ = DAL_Debit.Debit_Get(deb_id);
             DataSet ds = new DataSet();
             ds.Tables.Clear();
             decimal debits, credits, balance;
@@ -685,12 +685,12 @@ namespace DAL_SQL
             if (acc_id.HasValue)
             {
                 acc_id = OBJ.txt_acc_id;
-                dr2["acc_name"] = DAL_FACT.Account_Select(acc_id.GetValueOrDefault()).txt_acc_name;
+                dr2["acc_name"] = DAL_ACCOUNT.GET(acc_id.GetValueOrDefault()).txt_acc_name;
             }
             int? cur_id = OBJ.txt_cur_id;
             dr2["cur_name"] = DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + cur_id.ToString())[0]["txt_cur_name"].ToString();
             dr2["txt_cur_price"] = OBJ.txt_cur_price;
-            if (OBJ.txt_type == (int)DAL_General.DEBIT_TYPE.SUPPLY)
+            if (OBJ.txt_type == (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY)
             {
                 dr2["acc_desc"] = "طلبية مواد";
             }
@@ -710,7 +710,7 @@ namespace DAL_SQL
 
         public static DataSet Print_Transport(int trs_id)
         {
-            TRANSPORT OBJ = DAL_FACT.Transport_Select(trs_id);
+            TRANSPORT OBJ = DAL_TRANSPORT.TRANSPORT_GET_BY_ID(trs_id);
             DataSet ds = new DataSet();
             ds.Tables.Clear();
 
@@ -729,7 +729,7 @@ namespace DAL_SQL
             //table merge
             dt.TableName = "Stmt_Header";
             ds.Tables.Add(dt);
-            DataTable dt_det = DAL_FACT.Transport_Details_Select(OBJ).Copy();
+            DataTable dt_det = OBJ.DT_DETAILS.Copy();
             dt_det.Columns["txt_code"].ColumnName = "txt_name";
             dt_det.Columns["txt_mat_name"].ColumnName = "mat_name";
             dt_det.Columns["txt_full_name"].ColumnName = "mat_full_name";
@@ -785,7 +785,7 @@ namespace DAL_SQL
 
         public static DataSet Print_Man_Bill(int bil_id)
         {
-            MANFACT manfact = DAL_FACT.Manufacture_Header_Select(bil_id);
+            MANFACT manfact = DAL_MANFACT.BILL_GET_BY_ID(bil_id);
             DataSet ds = new DataSet();
             DataTable dt = new DataTable();
             DataColumn c1 = dt.Columns.Add("ROW_ID", typeof(int));
@@ -804,10 +804,10 @@ namespace DAL_SQL
             deg = DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + deg_id.ToString())[0]["txt_cur_name"].ToString();
             dr["txt_deg"] = deg;
             txt_pre1 = "";
-            if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.TEACH) txt_pre1 = "توصيفة";
-            else if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.EXPORT) txt_pre1 = "مدخلة من الصب";
-            else if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.IMPORT) txt_pre1 = "مخرجة الى الصب";
-            else if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.RETURN) txt_pre1 = "مشغولات سير الانتاج";
+            if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.TEACH) txt_pre1 = "توصيفة";
+            else if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.EXPORT) txt_pre1 = "مدخلة من الصب";
+            else if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.IMPORT) txt_pre1 = "مخرجة الى الصب";
+            else if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.RETURN) txt_pre1 = "مشغولات سير الانتاج";
             dr["txt_pre"] = txt_pre1;
             dt.Rows.Add(dr);
             manfact.txt_items.Columns["txt_code"].ColumnName = "item_code";
@@ -831,7 +831,7 @@ namespace DAL_SQL
 
         public static DataSet Print_Man_Patern(int pat_id)
         {
-            MANFACT manfact = DAL_FACT.Manufacture_Pattern_Select(pat_id);
+            MANFACT manfact = DAL_MANFACT.PATERN_GET_BY_ID(pat_id);
             DataSet ds = new DataSet();
             DataTable dt = new DataTable();
             DataColumn c1 = dt.Columns.Add("ROW_ID", typeof(int));
@@ -849,10 +849,10 @@ namespace DAL_SQL
             deg = DAL_GENERAL.CURRENCY_TABLE().Select("id_pk=" + deg_id.ToString())[0]["txt_cur_name"].ToString();
             dr["txt_deg"] = deg;
             txt_pre1 = "";
-            if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.TEACH) txt_pre1 = "توصيفة";
-            else if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.EXPORT) txt_pre1 = "مدخلة من الصب";
-            else if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.IMPORT) txt_pre1 = "مخرجة الى الصب";
-            else if (manfact.txt_typ == (int)DAL_General.manfact_TYPE.RETURN) txt_pre1 = "مشغولات سير الانتاج";
+            if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.TEACH) txt_pre1 = "توصيفة";
+            else if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.EXPORT) txt_pre1 = "مدخلة من الصب";
+            else if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.IMPORT) txt_pre1 = "مخرجة الى الصب";
+            else if (manfact.txt_typ == (int)DAL_GENERAL.manfact_TYPE.RETURN) txt_pre1 = "مشغولات سير الانتاج";
             dr["txt_pre"] = txt_pre1;
             dt.Rows.Add(dr);
             manfact.txt_items.Columns["txt_code"].ColumnName = "item_code";
@@ -884,7 +884,7 @@ namespace DAL_SQL
             int mat_id = 0;
             int sub_id = 0;
             int p4;
-            MATERIAL mat = DAL_FACT.MAT_Period(null, null, new int?(p.ACC_ID), out p4);
+            MATERIAL mat = DAL_MATERIAL.Material_Get(null, null, new int?(p.ACC_ID), out p4);
             if (mat.txt_mat_sadika == 0) mat_id = p.ACC_ID;
             else
             {
@@ -974,26 +974,26 @@ namespace DAL_SQL
             decimal final_value, price;
             string Case_Query;
             int cur_id;
-            if (parm.CUR_ID == 1)
+            if (parm.cur_id == 1)
             {
-                if (parm.PRICE_TYPE == 1)
+                if (parm.price_type == 1)
                 {
-                    price = parm.CUR_PRICE;
+                    price = parm.cur_price;
                     Condition = ", (Material.txt_price1 * " + price.ToString() + ") AS [txt_p_price]";
                 }
-                else if (parm.PRICE_TYPE == 2)
+                else if (parm.price_type == 2)
                 {
-                    price = parm.CUR_PRICE;
+                    price = parm.cur_price;
                     Condition = ", (Material.txt_price2 * " + price.ToString() + ") AS [txt_p_price]";
                 }
-                else if (parm.PRICE_TYPE == 3)
+                else if (parm.price_type == 3)
                 {
-                    price = parm.CUR_PRICE;
+                    price = parm.cur_price;
                     Condition = ", (Material.txt_price3 * " + price.ToString() + ") AS [txt_p_price]";
                 }
-                else if (parm.PRICE_TYPE == 4)
+                else if (parm.price_type == 4)
                 {
-                    price = parm.CUR_PRICE;
+                    price = parm.cur_price;
                     Condition = ", (Material.txt_price4 * " + price.ToString() + ") AS [txt_p_price]";
                 }
             }
@@ -1009,30 +1009,30 @@ namespace DAL_SQL
                     }
                     else Case_Query = Case_Query + " ELSE " + DAL_GENERAL.CURRENCY_TABLE().Rows[l2]["txt_cur_price"].ToString() + " END";
                 }
-                if (parm.PRICE_TYPE == 1)
+                if (parm.price_type == 1)
                 {
-                    cur_id = parm.CUR_ID;
-                    price = parm.CUR_PRICE;
-                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price1 * " + parm.CUR_PRICE.ToString() + " ELSE Material.txt_price1 * (" + Case_Query + ") / " + parm.CUR_PRICE.ToString() + " END) AS [txt_p_price]";
+                    cur_id = parm.cur_id;
+                    price = parm.cur_price;
+                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price1 * " + parm.cur_price.ToString() + " ELSE Material.txt_price1 * (" + Case_Query + ") / " + parm.cur_price.ToString() + " END) AS [txt_p_price]";
                 }
-                else if (parm.PRICE_TYPE == 2)
+                else if (parm.price_type == 2)
                 {
-                    cur_id = parm.CUR_ID;
-                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price2 * " + parm.CUR_PRICE.ToString() + " ELSE Material.txt_price2 * (" + Case_Query + ") / " + parm.CUR_PRICE.ToString() + " END) AS [txt_p_price]";
+                    cur_id = parm.cur_id;
+                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price2 * " + parm.cur_price.ToString() + " ELSE Material.txt_price2 * (" + Case_Query + ") / " + parm.cur_price.ToString() + " END) AS [txt_p_price]";
                 }
-                else if (parm.PRICE_TYPE == 3)
+                else if (parm.price_type == 3)
                 {
-                    cur_id = parm.CUR_ID;
-                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price3 * " + parm.CUR_PRICE.ToString() + " ELSE Material.txt_price3 * (" + Case_Query + ") / " + parm.CUR_PRICE.ToString() + " END) AS [txt_p_price]";
+                    cur_id = parm.cur_id;
+                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price3 * " + parm.cur_price.ToString() + " ELSE Material.txt_price3 * (" + Case_Query + ") / " + parm.cur_price.ToString() + " END) AS [txt_p_price]";
                 }
-                else if (parm.PRICE_TYPE == 4)
+                else if (parm.price_type == 4)
                 {
-                    cur_id = parm.CUR_ID;
-                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price4 * " + parm.CUR_PRICE.ToString() + " ELSE Material.txt_price4 * (" + Case_Query + ") / " + parm.CUR_PRICE.ToString() + " END) AS [txt_p_price]";
+                    cur_id = parm.cur_id;
+                    Condition = ", (CASE WHEN Material.txt_cur_id=" + cur_id.ToString() + " THEN Material.txt_price4 * " + parm.cur_price.ToString() + " ELSE Material.txt_price4 * (" + Case_Query + ") / " + parm.cur_price.ToString() + " END) AS [txt_p_price]";
                 }
             }
             Query = "SELECT Material.*" + Condition + ", 0.0 AS [txt_total_value] FROM Material";
-            Query_Lmit = " WHERE Material.id_pk IN (" + parm.MAT_IDS + ")";
+            Query_Lmit = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
             if (!parm.SHOW_ZERO) Query_Lmit = Query_Lmit + " AND Material.txt_quantity<>0";
             if (!parm.SHOW_STOP) Query_Lmit = Query_Lmit + " AND Material.txt_stop=0";
             Query = Query + Query_Lmit + " ORDER BY Material.txt_code ASC";
@@ -1074,7 +1074,7 @@ namespace DAL_SQL
                 SqlDataAdapter Adapter = new SqlDataAdapter(SQLCommand);
                 int Result = Adapter.Fill(dt);
                 Con.Close();
-                return DAL_General.CDECIMAL(dt.Rows[0][0].ToString());
+                return Formating.StoD(dt.Rows[0][0].ToString());
             }
             catch (Exception ex)
             {
@@ -1119,7 +1119,7 @@ namespace DAL_SQL
             select1.Rows.Clear();
             foreach (DataRow dr in dt_mat.Rows)
             {
-                decimal mat_qty = DAL_General.CDECIMAL(dr["txt_quantity_now"].ToString());
+                decimal mat_qty = Formating.StoD(dr["txt_quantity_now"].ToString());
                 object mat_id = dr["id_pk"];
                 DataRow[] dr3 = dt_serial.Select("txt_acc_no=" + (mat_id == null ? null : mat_id.ToString()));
                 for (int z = 0; z < dr3.Length; z++)
@@ -1140,7 +1140,7 @@ namespace DAL_SQL
                         dr3_1["txt_code"] = dr3[z]["txt_code"];
                         dr3_1["txt_end_date"] = dr3[z]["txt_end_date"];
                         dr3_1["txt_count"] = dr3[z]["txt_count"];
-                        t1 = DAL_General.CDATE(dr3[z]["txt_end_date"].ToString());
+                        t1 = DAL_GENERAL.CDATE(dr3[z]["txt_end_date"].ToString());
                         span = t1.Subtract(parm.TO_DATE);
                         dr3_1["txt_del_count"] = span.Days;
                         dr3_1["txt_acc_name"] = dr3[z]["txt_acc_name"];
@@ -1161,7 +1161,7 @@ namespace DAL_SQL
                     dr3_2["txt_code"] = dr3[z]["txt_code"];
                     dr3_2["txt_end_date"] = dr3[z]["txt_end_date"];
                     dr3_2["txt_count"] = dr3[z]["txt_count"];
-                    t1 = DAL_General.CDATE(dr3[z]["txt_end_date"].ToString());
+                    t1 = DAL_GENERAL.CDATE(dr3[z]["txt_end_date"].ToString());
                     span = t1.Subtract(parm.TO_DATE);
                     dr3_2["txt_del_count"] = span.Days;
                     dr3_2["txt_acc_name"] = dr3[z]["txt_acc_name"];
@@ -1173,11 +1173,11 @@ namespace DAL_SQL
                 }
             }
             dr9_0 = new DataRow[0];
-            if (parm.TYPE == 1) dr9_0 = select1.Select("txt_del_count<0");
-            else if (parm.TYPE == 2) dr9_0 = select1.Select("txt_del_count>=0");
-            else if (parm.TYPE == 3) dr9_0 = select1.Select("txt_del_count>=0");
-            else if (parm.TYPE == 4) dr9_0 = select1.Select("txt_del_count<=" + parm.INDEX.ToString());
-            else if (parm.TYPE == 5) dr9_0 = select1.Select("txt_del_count>=" + parm.INDEX.ToString());
+            if (parm.type == 1) dr9_0 = select1.Select("txt_del_count<0");
+            else if (parm.type == 2) dr9_0 = select1.Select("txt_del_count>=0");
+            else if (parm.type == 3) dr9_0 = select1.Select("txt_del_count>=0");
+            else if (parm.type == 4) dr9_0 = select1.Select("txt_del_count<=" + parm.INDEX.ToString());
+            else if (parm.type == 5) dr9_0 = select1.Select("txt_del_count>=" + parm.INDEX.ToString());
             if (dr9_0.Length > 0)
                 return dr9_0.CopyToDataTable();
             else
@@ -1261,16 +1261,16 @@ namespace DAL_SQL
                 value_id = parm.COST_CENTER_ID;
                 Condition = Condition + " AND Bill.txt_cost_id=" + value_id.ToString();
             }
-            if (parm.TYPE != 0)
+            if (parm.type != 0)
             {
-                value_id = parm.TYPE;
+                value_id = parm.type;
                 Condition = Condition + " AND Bill.txt_goods_type=" + value_id.ToString();
             }
             debit_field = "";
             credit_field = "";
             debit_field2 = "";
             credit_field2 = "";
-            if (parm.CUR_ID == 1)
+            if (parm.cur_id == 1)
             {
                 debit_field = "VAL.txt_deb_b_data";
                 credit_field = "VAL.txt_cred_b_data";
@@ -1280,18 +1280,18 @@ namespace DAL_SQL
             else
             {
                 decimal cur_price;
-                value_id = parm.CUR_ID;
-                cur_price = parm.CUR_PRICE;
-                debit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.CUR_PRICE.ToString() + " END)";
-                value_id = parm.CUR_ID;
-                cur_price = parm.CUR_PRICE;
-                credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.CUR_PRICE.ToString() + " END";
-                value_id = parm.CUR_ID;
-                cur_price = parm.CUR_PRICE;
-                debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.CUR_PRICE.ToString() + " END";
-                value_id = parm.CUR_ID;
-                cur_price = parm.CUR_PRICE;
-                credit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.CUR_PRICE.ToString() + " END)";
+                value_id = parm.cur_id;
+                cur_price = parm.cur_price;
+                debit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.cur_price.ToString() + " END)";
+                value_id = parm.cur_id;
+                cur_price = parm.cur_price;
+                credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END";
+                value_id = parm.cur_id;
+                cur_price = parm.cur_price;
+                debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END";
+                value_id = parm.cur_id;
+                cur_price = parm.cur_price;
+                credit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.cur_price.ToString() + " END)";
             }
             Query_adm = "SELECT SUM(ROUND(" + debit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS [txt_debits], SUM(ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
@@ -1331,23 +1331,23 @@ namespace DAL_SQL
 
             string Query = "";
             string Condition_Date = "";
-            if (parm.TYPE == 1) Condition_Date = "REMAIN_BALANCE_ALL"; else Condition_Date = "DEBIT_BALANCE";
+            if (parm.type == 1) Condition_Date = "REMAIN_BALANCE_ALL"; else Condition_Date = "DEBIT_BALANCE";
             DataTable dt_bills;
             string Query2;
             DataTable dt_accs;
             DataRow[] drs;
-            int value_id = parm.CUR_ID;
+            int value_id = parm.cur_id;
             Query = "SELECT VAL.*, " + Condition_Date + " AS [txt_value] FROM V_BILLS_VALUES AS VAL WHERE " + Condition_Date +
                 "<>0 AND VAL.txt_cur_id=" + value_id.ToString() + " AND (VAL.txt_date<=" + parm.TO_DATE_S + ")";
-            if (parm.TYPE == 1) Query = Query + " AND VAL.txt_type IN (70,40)"; else Query = Query + " AND VAL.txt_type IN (60,20)";
+            if (parm.type == 1) Query = Query + " AND VAL.txt_type IN (70,40)"; else Query = Query + " AND VAL.txt_type IN (60,20)";
             if (parm.COST_CENTER_ID != 0)
             {
                 value_id = parm.COST_CENTER_ID;
                 Query = Query + " AND VAL.txt_cost_id=" + value_id.ToString();
             }
-            value_id = parm.CUR_ID;
+            value_id = parm.cur_id;
             Query = Query + " UNION SELECT VAL.*, 0 AS [txt_value] FROM V_BILLS_VALUES_SUPPLY AS VAL WHERE VAL.txt_cur_id=" + value_id.ToString() + " AND (VAL.txt_date<=" + parm.TO_DATE_S + ")";
-            if (parm.TYPE == 1) Query = Query + " AND VAL.txt_type IN (70,40)"; else Query = Query + " AND VAL.txt_type IN (60,20)";
+            if (parm.type == 1) Query = Query + " AND VAL.txt_type IN (70,40)"; else Query = Query + " AND VAL.txt_type IN (60,20)";
             if (parm.COST_CENTER_ID != 0)
             {
                 value_id = parm.COST_CENTER_ID;
@@ -1362,14 +1362,14 @@ namespace DAL_SQL
                 Query2 = Query2 + " AND VAL.txt_cost_id=" + value_id.ToString();
             }
             dt_accs = DAL_GENERAL.SQUERY_SELECT("SELECT VAL.txt_acc_no, SUM(VAL.txt_debits-VAL.txt_credits) AS [txt_balance_total] FROM V_Account_Balance_From_Query AS VAL" + Query2 + " GROUP BY VAL.txt_acc_no", parm.TO_DATE);
-            if (parm.TYPE == 1) drs = dt_accs.Select("txt_balance_total<0"); else drs = dt_accs.Select("txt_balance_total>0");
+            if (parm.type == 1) drs = dt_accs.Select("txt_balance_total<0"); else drs = dt_accs.Select("txt_balance_total>0");
             if (drs.Length > 0)
             {
                 dt_accs = drs.CopyToDataTable();
                 Select.Rows.Clear();
                 foreach (DataRow dr in dt_accs.Rows)
                 {
-                    decimal Acc_Balance = Math.Abs(DAL_General.CDECIMAL(dr["txt_balance_total"].ToString()));
+                    decimal Acc_Balance = Math.Abs(Formating.StoD(dr["txt_balance_total"].ToString()));
                     object acc_no = dr["txt_acc_no"];
                     DataRow[] bills = dt_bills.Select("txt_acc_no=" + (acc_no == null ? null : acc_no.ToString()), "txt_date DESC");
                     for (int i = 0; i < bills.Length; i++)
@@ -1408,7 +1408,7 @@ namespace DAL_SQL
                 foreach (DataRow dr3 in Select.Rows)
                 {
                     DateTime t1 = DateTime.Now;
-                    TimeSpan span = t1.Subtract(DAL_General.CDATE(dr3["txt_date"].ToString()));
+                    TimeSpan span = t1.Subtract(DAL_GENERAL.CDATE(dr3["txt_date"].ToString()));
                     dr3["txt_age_days"] = span.Days;
                 }
             }
@@ -1428,15 +1428,15 @@ namespace DAL_SQL
                 value_id = parm.STORE_ID;
                 Condition = Condition + " AND VAL.txt_store_id=" + value_id.ToString();
             }
-            value_id = parm.CUR_ID;
+            value_id = parm.cur_id;
             Condition = Condition + " AND VAL.txt_cur_id=" + value_id.ToString();
-            if (parm.TYPE != 0)
+            if (parm.type != 0)
             {
-                value_id = parm.TYPE;
+                value_id = parm.type;
                 Condition = Condition + " AND VAL.txt_goods_type=" + value_id.ToString();
             }
             Query = "";
-            if (parm.CUR_ID == 1) Query = "SELECT TOP 100 VAL.txt_acc_no, VAL.txt_acc_name, SUM(VAL.txt_remaining_balance) AS [txt_account_total], 0.0 AS [txt_paid] FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no, VAL.txt_acc_name ORDER BY txt_account_total DESC";
+            if (parm.cur_id == 1) Query = "SELECT TOP 100 VAL.txt_acc_no, VAL.txt_acc_name, SUM(VAL.txt_remaining_balance) AS [txt_account_total], 0.0 AS [txt_paid] FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no, VAL.txt_acc_name ORDER BY txt_account_total DESC";
             else Query = "SELECT TOP 100 VAL.txt_acc_no, VAL.txt_acc_name, SUM(VAL.txt_remaining_balance2) AS [txt_account_total], 0.0 AS [txt_paid] FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no, VAL.txt_acc_name ORDER BY txt_account_total DESC";
             dt_credit = DAL_GENERAL.SQUERY_SELECT("SELECT VAL.txt_acc_no, SUM(VAL.txt_paid) AS [txt_paid] FROM V_BILLS_PAYMENTS AS VAL" + Condition + " GROUP BY VAL.txt_acc_no", parm.FROM_DATE, parm.TO_DATE);
             Select = DAL_GENERAL.SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
@@ -1472,25 +1472,25 @@ namespace DAL_SQL
                     {
                         To = parm.TO_DATE;
                         if (Month > To.Month) break;
-                        if (parm.TYPE == 1)
+                        if (parm.type == 1)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "], ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 2)
+                        if (parm.type == 2)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 3)
+                        if (parm.type == 3)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "]";
                         }
-                        if (parm.CUR_ID == 1)
+                        if (parm.cur_id == 1)
                         {
                             Query2 = Query2 + " LEFT OUTER JOIN (SELECT txt_mat_id, SUM(txt_in) AS txt_in, SUM(txt_out) AS txt_out FROM Material_Serial WHERE YEAR(txt_date)=" + Year.ToString() + " AND MONTH(txt_date)=" + Month.ToString() + " GROUP BY txt_mat_id) AS T" + count.ToString() + " ON T" + count.ToString() + ".txt_mat_id=Material.id_pk";
                         }
                         else
                         {
-                            value_id = parm.CUR_ID;
+                            value_id = parm.cur_id;
                             Query2 = Query2 + " LEFT OUTER JOIN (SELECT txt_mat_id, SUM(txt_in) AS txt_in, SUM(txt_out) AS txt_out FROM Material_Serial WHERE txt_cur_id=" + value_id.ToString() + " AND txt_deg IN (" + parm.SEC_DEG + ") AND YEAR(txt_date)=" + Year.ToString() + " AND MONTH(txt_date)=" + Month.ToString() + " GROUP BY txt_mat_id) AS T" + count.ToString() + " ON T" + count.ToString() + ".txt_mat_id=Material.id_pk";
                         }
                         Month = Month + 1;
@@ -1506,19 +1506,19 @@ namespace DAL_SQL
                     count = 0;
                     while (To <= parm.TO_DATE)
                     {
-                        if (parm.TYPE == 1)
+                        if (parm.type == 1)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "], ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 2)
+                        if (parm.type == 2)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 3)
+                        if (parm.type == 3)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "]";
                         }
-                        if (parm.CUR_ID == 1)
+                        if (parm.cur_id == 1)
                         {
                             value_id = To.Day;
                             string day = value_id.ToString();
@@ -1554,25 +1554,25 @@ namespace DAL_SQL
                     {
                         To = parm.TO_DATE;
                         if (Month > To.Month) break;
-                        if (parm.TYPE == 1)
+                        if (parm.type == 1)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "], ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 2)
+                        if (parm.type == 2)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 3)
+                        if (parm.type == 3)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "]";
                         }
-                        if (parm.CUR_ID == 1)
+                        if (parm.cur_id == 1)
                         {
                             Query2 = Query2 + " LEFT OUTER JOIN (SELECT txt_mat_id, SUM(txt_in*txt_p_price) AS txt_in, SUM(txt_out*txt_p_price) AS txt_out FROM Material_Serial WHERE YEAR(txt_date)=" + Year.ToString() + " AND MONTH(txt_date)=" + Month.ToString() + " GROUP BY txt_mat_id) AS T" + count.ToString() + " ON T" + count.ToString() + ".txt_mat_id=Material.id_pk";
                         }
                         else
                         {
-                            value_id = parm.CUR_ID;
+                            value_id = parm.cur_id;
                             Query2 = Query2 + " LEFT OUTER JOIN (SELECT txt_mat_id, SUM(txt_in*txt_p_price) AS txt_in, SUM(txt_out*txt_p_price) AS txt_out FROM Material_Serial WHERE txt_cur_id=" + value_id.ToString() + " AND txt_deg IN (" + parm.SEC_DEG + ") AND YEAR(txt_date)=" + Year.ToString() + " AND MONTH(txt_date)=" + Month.ToString() + " GROUP BY txt_mat_id) AS T" + count.ToString() + " ON T" + count.ToString() + ".txt_mat_id=Material.id_pk";
                         }
                         Month = Month + 1;
@@ -1588,19 +1588,19 @@ namespace DAL_SQL
                     count = 0;
                     while (To <= parm.TO_DATE)
                     {
-                        if (parm.TYPE == 1)
+                        if (parm.type == 1)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "], ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 2)
+                        if (parm.type == 2)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_out,0) AS [txt_out_" + count.ToString() + "]";
                         }
-                        if (parm.TYPE == 3)
+                        if (parm.type == 3)
                         {
                             Query = Query + ", ISNULL(T" + count.ToString() + ".txt_in,0) AS [txt_in_" + count.ToString() + "]";
                         }
-                        if (parm.CUR_ID == 1)
+                        if (parm.cur_id == 1)
                         {
                             value_id = To.Day;
                             string day = value_id.ToString();
@@ -1623,7 +1623,7 @@ namespace DAL_SQL
                     }
                 }
             }
-            Query3 = " WHERE Material.id_pk IN (" + parm.MAT_IDS + ")";
+            Query3 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
             dt = DAL_GENERAL.SQUERY_SELECT(Query + Query2 + Query3);
             str1 = " ";
             for (int l1 = 3; l1 < dt.Columns.Count; l1 = l1 + 1)
@@ -1647,25 +1647,25 @@ namespace DAL_SQL
             Query = Query_base + value_id.ToString() + ") AS [txt_quantity]";
             if (parm.QUERY_TYPE == 1)
             {
-                if (parm.CUR_ID == 1) Query = Query + " FROM Material LEFT OUTER JOIN (SELECT * FROM Material_Serial WHERE txt_deg IN (" + parm.SEC_DEG + ")) AS T1 ON T1.txt_mat_id=Material.id_pk";
+                if (parm.cur_id == 1) Query = Query + " FROM Material LEFT OUTER JOIN (SELECT * FROM Material_Serial WHERE txt_deg IN (" + parm.SEC_DEG + ")) AS T1 ON T1.txt_mat_id=Material.id_pk";
                 else
                 {
-                    value_id = parm.CUR_ID;
+                    value_id = parm.cur_id;
                     Query = Query + " FROM Material LEFT OUTER JOIN (SELECT * FROM Material_Serial WHERE txt_deg IN (" + parm.SEC_DEG + ") AND txt_cur_id=" + value_id.ToString() + ") AS T1 ON T1.txt_mat_id=Material.id_pk";
                 }
             }
             else
             {
-                if (parm.CUR_ID == 1) Query = Query + " FROM Material LEFT OUTER JOIN (SELECT * FROM Material_Serial WHERE txt_deg IN (" + parm.SEC_DEG + ") AND txt_date<=@txt_todate) AS T1 ON T1.txt_mat_id=Material.id_pk";
+                if (parm.cur_id == 1) Query = Query + " FROM Material LEFT OUTER JOIN (SELECT * FROM Material_Serial WHERE txt_deg IN (" + parm.SEC_DEG + ") AND txt_date<=@txt_todate) AS T1 ON T1.txt_mat_id=Material.id_pk";
                 else
                 {
-                    value_id = parm.CUR_ID;
+                    value_id = parm.cur_id;
                     Query = Query + " FROM Material LEFT OUTER JOIN (SELECT * FROM Material_Serial WHERE txt_deg IN (" + parm.SEC_DEG + ") AND txt_date<=@txt_todate AND txt_cur_id=" + value_id.ToString() + ") AS T1 ON T1.txt_mat_id=Material.id_pk";
                 }
             }
             Query2 = " ";
             decimal qty;
-            if (parm.TYPE == 1)
+            if (parm.type == 1)
             {
                 qty = parm.MAT_QTY;
                 Query2 = Query2 + " AND Material.txt_quantity<=" + qty.ToString();
@@ -1675,7 +1675,7 @@ namespace DAL_SQL
                 qty = parm.MAT_QTY;
                 Query2 = Query2 + " AND Material.txt_quantity>=" + qty.ToString();
             }
-            Query2 = " WHERE Material.id_pk IN (" + parm.MAT_IDS + ")";
+            Query2 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
             dt = DAL_GENERAL.SQUERY_SELECT(Query + Query2, parm.FROM_DATE, parm.TO_DATE);
             sort = "txt_quantity<>0";
             dr9_copy = dt.Select(sort, "");
@@ -1686,8 +1686,8 @@ namespace DAL_SQL
         public static DataSet Account_Teacher_Details(Parm p)
         {
             MODEL.LOGS OL = new MODEL.LOGS();
-            OL.FORM_NAME = "REPORT";
-            OL.OPERATION = "STATEMENT_DETAILS";
+            OL.LOG_SCREEN_NAME = "REPORT";
+            OL.LOG_OPERATION_NAME = "STATEMENT_DETAILS";
             DateTime before;
             decimal balance;
             DataTable dt;
@@ -1697,8 +1697,8 @@ namespace DAL_SQL
             string from_s = date.ToString("yyyy/MM/dd");
             date = p.TO_DATE;
             OL.KEY_DESC = "^L:" + from_s + "-" + date.ToString("yyyy/MM/dd");
-            OL.NOTES = "";
-            OL.Insert();
+            OL.LOG_NOTES = "";
+            OL.LOG_Save();
             date = p.FROM_DATE;
             before = date.AddDays(-1);
             balance = Account_Balance(p, before);
@@ -1717,7 +1717,7 @@ namespace DAL_SQL
                 string acc_name, Query_acc;
                 DataTable dt_acc;
                 decimal balance_activity;
-                int value_id = p.CUR_ID;
+                int value_id = p.cur_id;
                 Query = Query + value_id.ToString();
                 if (p.SEC_STUDY != 0)
                 {
@@ -1763,7 +1763,7 @@ namespace DAL_SQL
                 acc_name = "txt_name";
                 if (GENERAL.LANG(DAL_GENERAL.current_settings) == 1) acc_name = "txt_name_en";
                 Query_acc = "SELECT DISTINCT Account.id_pk, Account.txt_acc_no, Account." + acc_name + " AS [txt_acc_name] FROM V_Account_Balance_From_Query AS VAL INNER JOIN Account ON VAL.txt_acc_no=Account.id_pk";
-                Query_acc = Query_acc + " WHERE VAL.txt_acc_no IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=" + p.CUR_ID.ToString();
+                Query_acc = Query_acc + " WHERE VAL.txt_acc_no IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=" + p.cur_id.ToString();
                 value_id = p.COST_CENTER_ID;
                 Query_acc = Query_acc + " AND VAL.txt_cost_id=" + value_id.ToString() + " AND VAL.txt_date<=@txt_todate2";
                 if (p.ACC_TYPE != 0)
@@ -1781,7 +1781,7 @@ namespace DAL_SQL
                 balance_activity = 0;
                 foreach (DataRow dr in dt.Rows)
                 {
-                    balance_activity = balance_activity + DAL_General.CDECIMAL(dr["txt_debits"].ToString()) - DAL_General.CDECIMAL(dr["txt_credits"].ToString());
+                    balance_activity = balance_activity + Formating.StoD(dr["txt_debits"].ToString()) - Formating.StoD(dr["txt_credits"].ToString());
                     dr["txt_balance"] = balance_activity;
                 }
 
@@ -1817,7 +1817,7 @@ namespace DAL_SQL
                 {
                     Query = "SELECT VAL.txt_acc_no, VAL.txt_desc, MONTH(VAL.txt_date) AS [txt_notes], SUM(" + p.CREDIT_FIELD + ") AS [txt_credits], SUM(" + p.DEBIT_FIELD + ") AS [txt_debits], 0.0 AS [txt_balance], MIN(VAL.txt_date) AS [txt_date] FROM V_Account_Balance_From_Query AS VAL";
                     Query = Query + " WHERE VAL.txt_acc_no IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=";
-                    value_id = p.CUR_ID;
+                    value_id = p.cur_id;
                     Query = Query + value_id.ToString();
                     if (p.SEC_STUDY != 0)
                     {
@@ -1829,7 +1829,7 @@ namespace DAL_SQL
                 else if (p.QUERY_TYPE == 2)
                 {
                     Query = "SELECT VAL.txt_acc_no, VAL.txt_desc, YEAR(VAL.txt_date) AS [txt_notes], SUM(" + p.CREDIT_FIELD + ") AS [txt_credits], SUM(" + p.DEBIT_FIELD + ") AS [txt_debits], 0.0 AS [txt_balance], MIN(VAL.txt_date) AS [txt_date] FROM V_Account_Balance_From_Query AS VAL";
-                    value_id = p.CUR_ID;
+                    value_id = p.cur_id;
                     Query = Query + " WHERE VAL.txt_cur_id=" + value_id.ToString();
                     if (p.SEC_STUDY != 0)
                     {
@@ -1886,7 +1886,7 @@ namespace DAL_SQL
                 balance_activity = 0;
                 foreach (DataRow dr in dt.Rows)
                 {
-                    balance_activity = balance_activity + DAL_General.CDECIMAL(dr["txt_debits"].ToString()) - DAL_General.CDECIMAL(dr["txt_credits"].ToString());
+                    balance_activity = balance_activity + Formating.StoD(dr["txt_debits"].ToString()) - Formating.StoD(dr["txt_credits"].ToString());
                     dr["txt_balance"] = balance_activity;
                 }
             }
@@ -1910,7 +1910,7 @@ namespace DAL_SQL
             Query = Query + " WHERE Account.id_pk IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=";
             DateTime from = default(DateTime), to = default(DateTime);
             DataTable dt;
-            int value_id = p.CUR_ID;
+            int value_id = p.cur_id;
             Query = Query + value_id.ToString();
             if (p.SEC_STUDY != 0)
             {
@@ -1933,11 +1933,11 @@ namespace DAL_SQL
             dt = DAL_GENERAL.SQUERY_SELECT(Query, from, to);
             foreach (DataRow dr in dt.Rows)
             {
-                if (DAL_General.CDECIMAL(dr["txt_balance"].ToString()) < 0)
+                if (Formating.StoD(dr["txt_balance"].ToString()) < 0)
                 {
-                    dr["txt_credits"] = -1 * DAL_General.CDECIMAL(dr["txt_balance"].ToString());
+                    dr["txt_credits"] = -1 * Formating.StoD(dr["txt_balance"].ToString());
                 }
-                else dr["txt_debits"] = DAL_General.CDECIMAL(dr["txt_balance"].ToString());
+                else dr["txt_debits"] = Formating.StoD(dr["txt_balance"].ToString());
             }
             return dt;
         }
@@ -1968,13 +1968,13 @@ namespace DAL_SQL
                 value_id = parm.COST_CENTER_ID;
                 Condition = Condition + " AND Bill.txt_cost_id=" + value_id.ToString();
             }
-            if (parm.CUR_ID == 1) Condition = Condition + " AND Bill.txt_sales_back=0";
-            else if (parm.CUR_ID == 2) Condition = Condition + " AND Bill.txt_sales_back=1";
+            if (parm.cur_id == 1) Condition = Condition + " AND Bill.txt_sales_back=0";
+            else if (parm.cur_id == 2) Condition = Condition + " AND Bill.txt_sales_back=1";
             if (parm.AMOUNT_FROM.Length > 0) Condition = Condition + " AND (VALUE.txt_price-VALUE.txt_discount)>=" + parm.AMOUNT_FROM + "";
             if (parm.AMOUNT_TO.Length > 0) Condition = Condition + " AND (VALUE.txt_price-VALUE.txt_discount)<=" + parm.AMOUNT_TO + "";
-            if (parm.TYPE != 0)
+            if (parm.type != 0)
             {
-                value_id = parm.TYPE;
+                value_id = parm.type;
                 Condition = Condition + " AND Bill.txt_goods_type=" + value_id.ToString();
             }
             acc_name = "txt_name";
@@ -1994,14 +1994,14 @@ namespace DAL_SQL
             value_id = p.COST_CENTER_ID;
             Query = Query + value_id.ToString() + " ";
             Query = Query + " AND VAL.txt_acc_no IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=";
-            value_id = p.CUR_ID;
+            value_id = p.cur_id;
             Query = Query + value_id.ToString();
             if (p.SEC_STUDY != 0)
             {
                 value_id = p.SEC_STUDY;
                 Query = Query + " AND VAL.txt_sec_study=" + value_id.ToString();
             }
-            return DAL_General.CDECIMAL(DAL_GENERAL.SQUERY_SELECT(Query, to_date).Rows[0][0].ToString()) / GENERAL.GE(DAL_GENERAL.current_settings);
+            return Formating.StoD(DAL_GENERAL.SQUERY_SELECT(Query, to_date).Rows[0][0].ToString()) / GENERAL.GE(DAL_GENERAL.current_settings);
         }
 
         public static string[] Balance_Fields_Get(int cur_id, decimal cur_price)
@@ -2029,8 +2029,8 @@ namespace DAL_SQL
         public static DataTable Salmane_Teacher(Parm parm)
         {
             MODEL.LOGS OL = new MODEL.LOGS();
-            OL.FORM_NAME = "REPORT";
-            OL.OPERATION = "STATEMENT_TOTALS";
+            OL.LOG_SCREEN_NAME = "REPORT";
+            OL.LOG_OPERATION_NAME = "STATEMENT_TOTALS";
             DataTable dt_main, dt_detail;
             string Condition, Store_Condition, Query;
             DataTable dt_state;
@@ -2038,7 +2038,7 @@ namespace DAL_SQL
             string from_s = date.ToString("yyyy/MM/dd");
             date = parm.TO_DATE;
             OL.KEY_DESC = "^L:" + from_s + "-" + date.ToString("yyyy/MM/dd");
-            OL.Insert();
+            OL.LOG_Save();
             dt_main = new DataTable();
             dt_detail = new DataTable();
             Condition = " WHERE 1=1";
@@ -2059,7 +2059,7 @@ namespace DAL_SQL
                 credit_field = "";
                 debit_field2 = "";
                 credit_field2 = "";
-                if (parm.CUR_ID == 1)
+                if (parm.cur_id == 1)
                 {
                     debit_field = "SUM(VAL.txt_deb_b_data)";
                     credit_field = "SUM(VAL.txt_cred_b_data)";
@@ -2068,18 +2068,18 @@ namespace DAL_SQL
                 }
                 else
                 {
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    debit_field = "SUM((CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.CUR_PRICE.ToString() + " END))";
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    credit_field = "SUM(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.CUR_PRICE.ToString() + " END)";
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    debit_field2 = "SUM(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.CUR_PRICE.ToString() + " END)";
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    credit_field2 = "SUM((CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.CUR_PRICE.ToString() + " END))";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    debit_field = "SUM((CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.cur_price.ToString() + " END))";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    credit_field = "SUM(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END)";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    debit_field2 = "SUM(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END)";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    credit_field2 = "SUM((CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.cur_price.ToString() + " END))";
                 }
                 Query_Main = "SELECT VAL.txt_acc_no, ROUND(" + debit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                     ")) AS [txt_start_debits], SUM(ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
@@ -2134,8 +2134,8 @@ namespace DAL_SQL
         public static DataSet Salmane_Teacher_Details(Parm parm)
         {
             MODEL.LOGS OL = new MODEL.LOGS();
-            OL.FORM_NAME = "REPORT";
-            OL.OPERATION = "STATEMENT_TOTALS";
+            OL.LOG_SCREEN_NAME = "REPORT";
+            OL.LOG_OPERATION_NAME = "STATEMENT_TOTALS";
             DataSet ds;
             DataTable dtNew, dtMain;
             string Query_Main, Query_Detail, Condition, Query_Gen, acc_name, Query_Acc;
@@ -2144,7 +2144,7 @@ namespace DAL_SQL
             string from_s = date.ToString("yyyy/MM/dd");
             date = parm.TO_DATE;
             OL.KEY_DESC = "^L:" + from_s + "-" + date.ToString("yyyy/MM/dd");
-            OL.Insert();
+            OL.LOG_Save();
             ds = new DataSet();
             dtNew = new DataTable();
             dtMain = new DataTable();
@@ -2164,7 +2164,7 @@ namespace DAL_SQL
                 credit_field = "";
                 debit_field2 = "";
                 credit_field2 = "";
-                if (parm.CUR_ID == 1)
+                if (parm.cur_id == 1)
                 {
                     debit_field = "VAL.txt_deb_b_data";
                     credit_field = "VAL.txt_cred_b_data";
@@ -2173,18 +2173,18 @@ namespace DAL_SQL
                 }
                 else
                 {
-                    value_id = parm.CUR_ID;
-                    decimal cur_price = parm.CUR_PRICE;
-                    debit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.CUR_PRICE.ToString() + " END)";
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.CUR_PRICE.ToString() + " END";
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.CUR_PRICE.ToString() + " END";
-                    value_id = parm.CUR_ID;
-                    cur_price = parm.CUR_PRICE;
-                    credit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.CUR_PRICE.ToString() + " END)";
+                    value_id = parm.cur_id;
+                    decimal cur_price = parm.cur_price;
+                    debit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.cur_price.ToString() + " END)";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END";
+                    value_id = parm.cur_id;
+                    cur_price = parm.cur_price;
+                    credit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.cur_price.ToString() + " END)";
                 }
                 Query_Main = "SELECT VAL.txt_acc_no, ROUND(" + debit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                     ")) AS [txt_start_debits], SUM(ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
@@ -2212,6 +2212,170 @@ namespace DAL_SQL
             Query_Acc = "SELECT DISTINCT Account.id_pk, Account.txt_acc_no, Account." + acc_name + " AS [txt_acc_name] FROM V_BILLS_VALUES AS VAL INNER JOIN Account ON VAL.txt_acc_no=Account.id_pk" + Condition;
             dt_acc = DAL_GENERAL.SQUERY_SELECT(Query_Acc, parm.FROM_DATE, parm.TO_DATE);
             ds.Tables.Add(dt_acc);
+            return ds;
+        }
+
+        //*************************
+        //Material values and movements
+        //*************************
+
+        public static DataTable Material_Movment(Parm p, bool is_link)
+        {
+            string Condition = " WHERE (Material.id_pk IN (" + p.mat_ids + ")";
+            if (is_link) Condition = Condition + " OR Material.txt_parent_id IN (" + p.mat_ids + ")";
+            string Query = "SELECT Material.id_pk, Material.txt_code, Material.txt_name, Material_Serial.txt_date, Material_Serial.txt_in, Material_Serial.txt_out, Material_Serial.txt_p_price";
+            Query = Query + " FROM Material_Serial INNER JOIN Material ON Material.id_pk=Material_Serial.txt_mat_id" + Condition + ")";
+            Query = Query + " AND Material_Serial.txt_date BETWEEN @txt_todate AND @txt_enddate ORDER BY Material.id_pk, Material_Serial.txt_date ASC";
+            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+        }
+
+        /// <summary>
+        /// The chosen materials with a unit price (the price query, run per material up to
+        /// TO_DATE) and their value, the price times the quantity; value is the total.
+        /// </summary>
+        private static DataTable Goods_Price(Parm parm, string price_query, out decimal value)
+        {
+            string Query = "SELECT Material.*, (" + price_query + ") AS [txt_p_price], 0.0 AS [txt_total_value] FROM Material";
+            Query = Query + " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
+            if (!parm.SHOW_ZERO) Query = Query + " AND Material.txt_quantity<>0";
+            if (!parm.SHOW_STOP) Query = Query + " AND Material.txt_stop=0";
+            DataTable dt = DAL_GENERAL.SQUERY_SELECT(Query + " ORDER BY Material.txt_code ASC", parm.TO_DATE);
+            value = 0;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["txt_p_price"] == DBNull.Value) continue;
+                dr["txt_total_value"] = Convert.ToDecimal(dr["txt_p_price"]) * Convert.ToDecimal(dr["txt_quantity"]);
+                value = value + Convert.ToDecimal(dr["txt_total_value"]);
+            }
+            return dt;
+        }
+
+        public static DataTable Goods_Price_AVG(Parm parm, out decimal value)
+        {
+            return Goods_Price(parm, "SELECT SUM(S.txt_p_price * S.txt_in) / NULLIF(SUM(S.txt_in), 0) FROM Material_Serial AS S" +
+                " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@txt_todate", out value);
+        }
+
+        public static DataTable Goods_Price_Last(Parm parm, out decimal value)
+        {
+            return Goods_Price(parm, "SELECT TOP 1 S.txt_p_price FROM Material_Serial AS S" +
+                " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@txt_todate ORDER BY S.txt_date DESC", out value);
+        }
+
+        /// <summary>
+        /// First in, first out: what is left of a material is what came in last, so its quantity
+        /// is valued at the newest incoming prices.
+        /// </summary>
+        public static DataTable Goods_Price_FIFO(Parm parm, out decimal Value)
+        {
+            DataTable dt = Goods_Price(parm, "NULL", out Value);
+            DataTable ins = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id, txt_in, txt_p_price FROM Material_Serial" +
+                " WHERE txt_in>0 AND txt_date<=@txt_todate ORDER BY txt_date DESC", parm.TO_DATE);
+            Value = 0;
+            foreach (DataRow dr in dt.Rows)
+            {
+                decimal left = Convert.ToDecimal(dr["txt_quantity"]), total = 0;
+                foreach (DataRow r in ins.Select("txt_mat_id=" + dr["id_pk"].ToString()))
+                {
+                    decimal qty = Math.Min(left, Convert.ToDecimal(r["txt_in"]));
+                    total = total + qty * Convert.ToDecimal(r["txt_p_price"]);
+                    left = left - qty;
+                    if (left <= 0) break;
+                }
+                dr["txt_total_value"] = total;
+                Value = Value + total;
+            }
+            return dt;
+        }
+
+        public static DataTable Material_Report_FIFO(Parm parm)
+        {
+            decimal value;
+            return Goods_Price_FIFO(parm, out value);
+        }
+
+        public static DataTable Material_Report_AVG(Parm parm)
+        {
+            decimal value;
+            return Goods_Price_AVG(parm, out value);
+        }
+
+        //*************************
+        //Debits
+        //*************************
+
+        /// <summary>
+        /// The lines of the period in the currency: receipts and payments (Debit_Voucher), or
+        /// every other entry (Debit_Command).
+        /// </summary>
+        private static DataTable Debit_Lines(Parm parm, string type_condition)
+        {
+            string Query = "SELECT VAL.* FROM V_Account_Balance_From_Query AS VAL WHERE VAL.txt_type" + type_condition +
+                " (" + (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY + ", " + (int)DAL_GENERAL.DEBIT_TYPE.USER + ") AND VAL.txt_cur_id=" + parm.cur_id.ToString();
+            if (parm.COST_CENTER_ID != 0) Query = Query + " AND VAL.txt_cost_id=" + parm.COST_CENTER_ID.ToString();
+            Query = Query + " AND VAL.txt_date BETWEEN @txt_todate AND @txt_enddate ORDER BY VAL.txt_date ASC";
+            return DAL_GENERAL.SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
+        }
+
+        public static DataTable Debit_Voucher(Parm parm)
+        {
+            return Debit_Lines(parm, " IN");
+        }
+
+        public static DataTable Debit_Command(Parm parm)
+        {
+            return Debit_Lines(parm, " NOT IN");
+        }
+
+        //*************************
+        //Teacher parents
+        //*************************
+
+        private static string Account_Teacher_Parent_Query(Parm p, string fields, string group)
+        {
+            string Query = "SELECT Account.id_pk, Account.txt_acc_no, Account.txt_name AS [txt_desc]" + fields +
+                " FROM Account INNER JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no=Account.id_pk" +
+                " WHERE Account.id_pk IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=" + p.cur_id.ToString();
+            if (p.SEC_STUDY != 0) Query = Query + " AND VAL.txt_sec_study=" + p.SEC_STUDY.ToString();
+            return Query + " AND VAL.txt_date BETWEEN @txt_todate AND @txt_enddate" + group;
+        }
+
+        public static DataTable Account_Teacher_Parent_Details(Parm p)
+        {
+            string Query = Account_Teacher_Parent_Query(p, ", VAL.txt_date, VAL.txt_debits, VAL.txt_credits",
+                " ORDER BY Account.txt_acc_no, VAL.txt_date ASC");
+            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+        }
+
+        public static DataTable Account_Teacher_Parent_Total_Monthly(Parm p)
+        {
+            string Query = Account_Teacher_Parent_Query(p, ", YEAR(VAL.txt_date) AS [txt_year], MONTH(VAL.txt_date) AS [txt_month]" +
+                ", SUM(VAL.txt_debits) AS [txt_debits], SUM(VAL.txt_credits) AS [txt_credits]",
+                " GROUP BY Account.id_pk, Account.txt_acc_no, Account.txt_name, YEAR(VAL.txt_date), MONTH(VAL.txt_date)" +
+                " ORDER BY Account.txt_acc_no, txt_year, txt_month");
+            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+        }
+
+        //*************************
+        //Tax
+        //*************************
+
+        /// <summary>
+        /// The tax report's bills, and one row of their totals: price, discount and tax.
+        /// </summary>
+        public static DataSet Tax_Report_Syr(Parm parm, int security_degree)
+        {
+            DataSet ds = new DataSet();
+            DataTable dt = Tax_Report(parm, security_degree);
+            DataTable totals = new DataTable("Totals");
+            foreach (string col in new string[] { "txt_price", "txt_discount", "txt_tax" })
+                totals.Columns.Add(col, typeof(decimal));
+            DataRow total = totals.NewRow();
+            foreach (DataColumn col in totals.Columns)
+                total[col] = dt.Rows.Cast<DataRow>().Sum(r => r[col.ColumnName] == DBNull.Value ? 0 : Convert.ToDecimal(r[col.ColumnName]));
+            totals.Rows.Add(total);
+            ds.Tables.Add(dt);
+            ds.Tables.Add(totals);
             return ds;
         }
     }

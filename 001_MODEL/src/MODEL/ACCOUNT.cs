@@ -69,5 +69,8 @@ namespace MODEL
         public DataTable SET_NUMBER_C { get; set; }
         public int acc_no { get; set; }
         public int ACC_parent_number { get; set; }
+        public int txt_acc_no { get; set; }
+        public string txt_acc_name { get; set; }
+        public int txt_type { get; set; }
     }
 }

@@ -75,5 +75,16 @@ namespace MODEL
         public int Buy { get; set; }
         public bool HasDetails { get; set; }
         public DataTable DetailsTable { get; set; }
+        public int txt_number { get; set; }
+        public DateTime txt_date { get; set; }
+        public int txt_type { get; set; }
+        public string txt_name { get; set; }
+        public string txt_notes { get; set; }
+        public int? txt_acc_id { get; set; }
+        public int? txt_cnt { get; set; }
+        public int? txt_cur_id { get; set; }
+        public decimal txt_cur_price { get; set; }
+        public decimal? txt_total { get; set; }
+        public DataTable txt_sub_debits { get; set; }
     }
 }

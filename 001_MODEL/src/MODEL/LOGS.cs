@@ -59,5 +59,6 @@ namespace MODEL
             TABNAME = (Id + " " + Notes).Trim();
             DAL.DAL_LOGS.LOG_ADD(this);
         }
+        public string KEY_DESC { get; set; }
     }
 }

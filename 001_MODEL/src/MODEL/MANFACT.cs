@@ -104,5 +104,12 @@ namespace MODEL
         public DataTable dtbFigure { get; set; }
         public DataTable dtPatternGroup { get; set; }
         public DataTable dtPatGrpList { get; set; }
+        public int txt_number { get; set; }
+        public int txt_pattern { get; set; }
+        public DateTime txt_date { get; set; }
+        public string txt_note { get; set; }
+        public int txt_deg { get; set; }
+        public int txt_typ { get; set; }
+        public DataTable txt_items { get; set; }
     }
 }

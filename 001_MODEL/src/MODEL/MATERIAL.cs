@@ -269,5 +269,6 @@ namespace MODEL
         public decimal? MAT_TMN_PR1 { get; set; }
         public decimal? MAT_TMN_PR2 { get; set; }
         public decimal? MAT_TMN_PR3 { get; set; }
+        public int txt_mat_sadika { get; set; }
     }
 }

@@ -156,6 +156,35 @@ namespace MODEL
         /// The number of days the range covers, as text.
         /// </summary>
         public static string GetString(Parm p) { return (p.PM_TO - p.PM_FROM).Days.ToString(); }
+        public DateTime FROM_DATE { get; set; }
+        public DateTime TO_DATE { get; set; }
+        public string FROM_DATE_S { get; set; }
+        public string TO_DATE_S { get; set; }
+        public bool SHOW_ZERO { get; set; }
+        public bool SHOW_STOP { get; set; }
+        public bool SHOW_CLOSED { get; set; }
+        public bool SHOW_DETAILS { get; set; }
+        public bool HEADER { get; set; }
+        public bool HALA_STE { get; set; }
+        public bool CAL_WAST { get; set; }
+        public int INDEX { get; set; }
+        public int STORE_ID { get; set; }
+        public int SEC_STUDY { get; set; }
+        public int DEB_TYPE { get; set; }
+        public int COST_CENTER_ID { get; set; }
+        public int QUERY_TYPE { get; set; }
+        public int SHOW_WAY { get; set; }
+        public int ACC_TYPE { get; set; }
+        public int MANUFACT_TYPE { get; set; }
+        public string SEC_DEG { get; set; }
+        public string ACC_IDS { get; set; }
+        public string POS_ID { get; set; }
+        public string AMOUNT_FROM { get; set; }
+        public string AMOUNT_TO { get; set; }
+        public string DEBIT_FIELD { get; set; }
+        public string CREDIT_FIELD { get; set; }
+        public decimal MAT_QTY { get; set; }
+        public string LNG { get; set; }
         public int ID_FAC { get; set; }
         public int ID_SUP { get; set; }
         public DateTime DATEMIN { get; set; }

@@ -24,5 +24,8 @@ namespace MODEL
         public int TRS_CREATOR { get; set; }
         public string TRS_MODIFIER { get; set; }
         public DataTable DTL_GST_DELIVARY_TRANSPORTER_D { get; set; }
+        public DateTime txt_date { get; set; }
+        public string txt_name { get; set; }
+        public string txt_notes { get; set; }
     }
 }
