@@ -172,5 +172,23 @@ namespace DAL
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNTS_IDENTICAL_GET(ids);
         }
+        /// <summary>
+        /// Teachers and the student groups they teach (teacher_groups: teacher_acc_id,
+        /// student_LIST_Group_Code, share_ratio), a teacher's account, and the share of a group's
+        /// takings that is the teacher's.
+        /// </summary>
+        public static System.Data.DataTable ACCOUNT_GET_TEACHER_AND_GROUPS(string condition)
+        {
+            return DAL_GENERAL.select("SELECT * FROM teacher_groups WHERE " + condition);
+        }
+        public static System.Data.DataTable teacher_ALL_Get(int acc_id)
+        {
+            return DAL_GENERAL.select_values("SELECT * FROM ACCOUNT WHERE ACC_ID = @p0", acc_id);
+        }
+        public static decimal ACCOUNT_GET_SHAR_RATIO_BY_ID(int acc_id, int group_code)
+        {
+            System.Data.DataTable dt = DAL_GENERAL.select_values("SELECT share_ratio FROM teacher_groups WHERE teacher_acc_id = @p0 AND student_LIST_Group_Code = @p1", acc_id, group_code);
+            return dt.Rows.Count > 0 ? DAL_GENERAL.ConvertToDecimal(dt.Rows[0][0]) : 0;
+        }
     }
 }

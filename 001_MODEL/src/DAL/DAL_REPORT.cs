@@ -6,6 +6,9 @@ using System.Linq;
 using System.Text;
 
 using System.Windows.Forms;
+using SQL_DAL_REPORT = DAL_SQL.DAL_REPORT;
+using MYSQL_DAL_REPORT = DAL_MYSQL.DAL_REPORT;
+using DebitMASTER = MODEL.Debit;
 namespace DAL
 {
     public partial class DAL_REPORT
@@ -155,14 +158,14 @@ namespace DAL
         /// </summary>
         public static DataSet Print_POS_Bill(int bil_id)
         {
-            BILL PUR = DAL_BILL_GOODS.BILL_Get_By_ID(bil_id);
+            BILL PUR = DAL_BILL.BILL_GET_BY_ID(bil_id);
 
             //تغيير الاشارة
-            foreach (DataRow dr in PUR.BIL_DETAIL.Rows)
+            foreach (DataRow dr in PUR.BASKET_TABLE.Rows)
             {
                 // Only non-null, non-zero quantities are negated. Zero and DBNull rows are left as
                 // they are, so ConvertToDecimal is never applied to a null cell. The negation
-                // changes PUR.BIL_DETAIL in place, and that same table is then added to the
+                // changes PUR.BASKET_TABLE in place, and that same table is then added to the
                 // report.
                 if (dr[DAL_GENERAL.col_BIL_DET_Qnt] != DBNull.Value && DAL_GENERAL.ConvertToDecimal(dr[DAL_GENERAL.col_BIL_DET_Qnt].ToString()) != 0)
                 {
@@ -195,11 +198,11 @@ namespace DAL
             drow[Bill_Number_col] = PUR.BIL_NUMBER;
             // An account id of 0 means no account is linked. The generic customer label is printed
             // instead, with an empty VAT number.
-            if (PUR.BIL_ACCOUNT != 0)
+            if (PUR.ACC_ID != 0)
             {
-                ACCOUNT acc = DAL_ACCOUNT.ACCOUNT_GET_BY_ID(PUR.BIL_ACCOUNT);
-                drow[Account_col] = acc.ACC_NAME_ARABIC;
-                drow[Account_VAT_col] = acc.ACC_VAT;
+                ACCOUNT acc = DAL_ACCOUNT.GET(PUR.ACC_ID);
+                drow[Account_col] = acc.ACC_NAME;
+                drow[Account_VAT_col] = acc.ACC_TAX_NO;
             }
             else
             {
@@ -223,19 +226,19 @@ namespace DAL
             // A table number of null or 0 leaves the column empty, so 0 is never printed as a
             // table number.
             if (PUR.BIL_Restuarant_Table_Number != null && PUR.BIL_Restuarant_Table_Number != 0)
-                drow[Table_Number_col] = DAL_GENERAL.ConvertToString(PUR.BIL_Restuarant_Table_Number);
+                drow[Table_Number_col] = DAL_GENERAL.To_String(PUR.BIL_Restuarant_Table_Number);
 
 
             dt.Rows.Add(drow);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_Name, DAL_GENERAL.col_BIL_DET_Material_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_BIL_DET_Qnt, DAL_GENERAL.col_BIL_DET_Material_Quantity);
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_BIL_DET_Price, DAL_GENERAL.col_BIL_DET_Material_Price);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_Name, DAL_GENERAL.col_BIL_DET_Material_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_BIL_DET_Qnt, DAL_GENERAL.col_BIL_DET_Material_Quantity);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_BIL_DET_Price, DAL_GENERAL.col_BIL_DET_Material_Price);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Discount_Value, DAL_GENERAL.col_BIL_DET_Material_Discount_Value);
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat);
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_BIL_DET_Unit_Name, DAL_GENERAL.col_BIL_DET_Unit_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BIL_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.col_BIL_DET_Material_Total);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_BIL_DET_Material_Discount_Value, DAL_GENERAL.col_BIL_DET_Material_Discount_Value);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_BIL_DET_Unit_Name, DAL_GENERAL.col_BIL_DET_Unit_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(PUR.BASKET_TABLE, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.col_BIL_DET_Material_Total);
 
 
             DataTable SUMDT = DAL_GENERAL.Create_DataTable_Report();
@@ -247,24 +250,24 @@ namespace DAL
             decimal TOT = 0;
             // Summary rows are produced only when the bill has lines. A bill without lines gets an
             // empty summary table that still has both columns.
-            if (PUR.BIL_DETAIL.Rows.Count > 0)
+            if (PUR.BASKET_TABLE.Rows.Count > 0)
             {
                 DataRow drtot = DAL_GENERAL.CreateDataRow(SUMDT);
                 DAL_GENERAL.DataRow_SET_DR_VALUE(drtot, DAL_GENERAL.Col_VAT_Title, DAL_GENERAL.bill_VAT_RATIO_STRING + " %");
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drtot, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.ConvertToString(PUR.BIL_VAT_RATIO));
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drtot, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.To_String(PUR.BIL_TAX_VALUE));
                 DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(SUMDT), drtot);
 
 
                 DataRow drdnt = DAL_GENERAL.CreateDataRow(SUMDT);
                 DAL_GENERAL.DataRow_SET_DR_VALUE(drdnt, DAL_GENERAL.Col_VAT_Title, DAL_GENERAL.Discount_STRING);
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drdnt, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.ConvertToString(PUR.BIL_DISCOUNT_TOTAL));
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drdnt, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.To_String(PUR.BIL_DISCOUNT));
                 DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(SUMDT), drdnt);
 
 
 
-                if (PUR.BIL_ACCOUNT != 0)
+                if (PUR.ACC_ID != 0)
                 {
-                    ACCOUNT acc = DAL_ACCOUNT.ACCOUNT_GET_BY_ID(PUR.BIL_ACCOUNT.ToInt());
+                    ACCOUNT acc = DAL_ACCOUNT.GET(PUR.ACC_ID.ToInt());
                     // The added-value row appears only for an account whose ACC_ADDED_VALUE is set
                     // and non-zero.
                     if (acc.ACC_ADDED_VALUE != 0 && acc.ACC_ADDED_VALUE != null)
@@ -278,7 +281,7 @@ namespace DAL
                         // is.
                         if (0 < acc.ACC_ADDED_VALUE_RATIO && acc.ACC_ADDED_VALUE_RATIO != null)
                         {
-                            value = (decimal)(PUR.BIL_DISCOUNT_TOTAL.ToDecimal() * ((acc.ACC_ADDED_VALUE_RATIO / 100.0m)));
+                            value = (decimal)(PUR.BIL_DISCOUNT.ToDecimal() * ((acc.ACC_ADDED_VALUE_RATIO / 100.0m)));
                         }
                         else
                         {
@@ -286,11 +289,11 @@ namespace DAL
                         }
                         // The label shows the actual total plus the discount total. For example,
                         // 850 + 150 = 1000.
-                        total_wihout_vat_dis = (decimal)(DAL_GENERAL.ConvertToDecimal(PUR.BIL_ACTUAL_TOTAL) + DAL_GENERAL.ConvertToDecimal(PUR.BIL_DISCOUNT_TOTAL));
+                        total_wihout_vat_dis = (decimal)(DAL_GENERAL.ConvertToDecimal(PUR.BIL_TOTAL) + DAL_GENERAL.ConvertToDecimal(PUR.BIL_DISCOUNT));
 
 
                         DAL_GENERAL.DataRow_SET_DR_VALUE(draddval, DAL_GENERAL.Col_VAT_Title, "قيمة مضافة رقم " + total_wihout_vat_dis + " بنسبة : " + acc.ACC_ADDED_VALUE_RATIO);
-                        DAL_GENERAL.DataRow_SET_DR_VALUE(draddval, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.ConvertToString(value));
+                        DAL_GENERAL.DataRow_SET_DR_VALUE(draddval, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.To_String(value));
                         DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(SUMDT), draddval);
 
                         TOT += Math.Round(DAL_GENERAL.ConvertToDecimal(value), 2);
@@ -300,11 +303,11 @@ namespace DAL
 
 
 
-                TOT += Math.Round(DAL_GENERAL.ConvertToDecimal(PUR.BIL_VAT_RATIO), 2);
+                TOT += Math.Round(DAL_GENERAL.ConvertToDecimal(PUR.BIL_TAX_VALUE), 2);
 
                 DataRow drrnd = DAL_GENERAL.CreateDataRow(SUMDT);
                 DAL_GENERAL.DataRow_SET_DR_VALUE(drrnd, DAL_GENERAL.Col_VAT_Title, "الباقي");
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drrnd, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.ConvertToString(PUR.BIL_LAST_TOTAL));
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drrnd, DAL_GENERAL.Col_VAT_Total, DAL_GENERAL.To_String(PUR.BIL_BALANCE));
                 DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(SUMDT), drrnd);
 
             }
@@ -315,10 +318,10 @@ namespace DAL
             // Master name. The layout looks tables up by these names, so the pairing must stay as
             // it is.
             DAL_GENERAL.REPORT_ADD_TABEL_NAME(dt, DAL_GENERAL.Report_Details_TableName);
-            DAL_GENERAL.REPORT_ADD_TABEL_NAME(PUR.BIL_DETAIL, DAL_GENERAL.Report_MAster_TableName);
+            DAL_GENERAL.REPORT_ADD_TABEL_NAME(PUR.BASKET_TABLE, DAL_GENERAL.Report_MAster_TableName);
             DAL_GENERAL.REPORT_ADD_TABEL_NAME(SUMDT, DAL_GENERAL.Report_SUM_TableName);
             DAL_GENERAL.AddDataTable(ds, dt);
-            DAL_GENERAL.AddDataTable(ds, PUR.BIL_DETAIL);
+            DAL_GENERAL.AddDataTable(ds, PUR.BASKET_TABLE);
             DAL_GENERAL.AddDataTable(ds, SUMDT);
 
             return ds;
@@ -334,7 +337,7 @@ namespace DAL
         /// </summary>
         public static DataSet Print_POS_Items(int bil_id, DataTable dt_details, string table_number)
         {
-            BILL PUR = DAL_BILL_GOODS.BILL_Get_By_ID(bil_id);
+            BILL PUR = DAL_BILL.BILL_GET_BY_ID(bil_id);
             DataSet ds = DAL_GENERAL.Create_DataSet_Report();
 
             DataTable dt = DAL_GENERAL.Create_DataTable_Report();
@@ -355,11 +358,11 @@ namespace DAL
 
             drow[Bill_date_col] = PUR.BIL_DATE;
             drow[Bill_Number_col] = PUR.BIL_NUMBER;
-            if (PUR.BIL_ACCOUNT != 0)
+            if (PUR.ACC_ID != 0)
             {
-                ACCOUNT acc = DAL_ACCOUNT.ACCOUNT_GET_BY_ID(PUR.BIL_ACCOUNT);
-                drow[Account_col] = acc.ACC_NAME_ARABIC;
-                drow[Account_VAT_col] = acc.ACC_VAT;
+                ACCOUNT acc = DAL_ACCOUNT.GET(PUR.ACC_ID);
+                drow[Account_col] = acc.ACC_NAME;
+                drow[Account_VAT_col] = acc.ACC_TAX_NO;
             }
             else
             {
@@ -379,7 +382,7 @@ namespace DAL
 
 
             if (PUR.BIL_Restuarant_Table_Number != null && PUR.BIL_Restuarant_Table_Number != 0)
-                drow[Table_Number_col] = DAL_GENERAL.ConvertToString(PUR.BIL_Restuarant_Table_Number);
+                drow[Table_Number_col] = DAL_GENERAL.To_String(PUR.BIL_Restuarant_Table_Number);
 
 
             dt.Rows.Add(drow);
@@ -462,7 +465,7 @@ namespace DAL
             DAL_GENERAL.DataRow_SET_DR_VALUE(dtr, DAL_GENERAL.Col_Date, DAL_GENERAL.DataRow_Get_DR_Value(p, DAL_GENERAL.Col_Date_To));
             // This assumes teacher_ALL_Get returns at least one row for the account id in p. If it
             // returns none, Rows[0] throws.
-            DAL_GENERAL.DataRow_SET_DR_VALUE(dtr, DAL_GENERAL.Col_Teacher_Name, (DAL_GENERAL.ConvertToString(DAL_ACCOUNT.teacher_ALL_Get(DAL_GENERAL.ConvertToInt(DAL_GENERAL.DataRow_Get_DR_Value(p, DAL_GENERAL.col_ACC_REPORTS_Account_id))).Rows[0][DAL_GENERAL.col_account_Name_Arabic])));
+            DAL_GENERAL.DataRow_SET_DR_VALUE(dtr, DAL_GENERAL.Col_Teacher_Name, (DAL_GENERAL.To_String(DAL_ACCOUNT.teacher_ALL_Get(DAL_GENERAL.To_Int(DAL_GENERAL.DataRow_Get_DR_Value(p, DAL_GENERAL.col_ACC_REPORTS_Account_id))).Rows[0][DAL_GENERAL.col_account_Name_Arabic])));
 
             decimal total = DAL_GENERAL.ConvertToDecimal(0.00), ratio_TOT = DAL_GENERAL.ConvertToDecimal(0.00), remainder_TOT = DAL_GENERAL.ConvertToDecimal(0.00), remainder_per_month = DAL_GENERAL.ConvertToDecimal(0.00);
             // Total is the sum of col_DEB_REPORT_VALUE over all detail rows. An empty dt gives 0,
@@ -490,7 +493,7 @@ namespace DAL
 
                     // This requires dtgr to have at least one row. Only the first group's code is
                     // used to look up the share ratio.
-                    decimal ratio = DAL_GENERAL.ConvertToDecimal(DAL_ACCOUNT.ACCOUNT_GET_SHAR_RATIO_BY_ID(DAL_GENERAL.ConvertToInt(DAL_GENERAL.DataRow_Get_DR_Value(p, DAL_GENERAL.col_ACC_REPORTS_Account_id)), dtgr.Rows[0][DAL_GENERAL.col_student_LIST_Group_Code].ToInt()));
+                    decimal ratio = DAL_GENERAL.ConvertToDecimal(DAL_ACCOUNT.ACCOUNT_GET_SHAR_RATIO_BY_ID(DAL_GENERAL.To_Int(DAL_GENERAL.DataRow_Get_DR_Value(p, DAL_GENERAL.col_ACC_REPORTS_Account_id)), dtgr.Rows[0][DAL_GENERAL.col_student_LIST_Group_Code].ToInt()));
 
                     DAL_GENERAL.DataRow_SET_DR_VALUE(dtr, DAL_GENERAL.Col_Ratio_Title, ratio);
 
@@ -596,7 +599,7 @@ namespace DAL
             if (!deb_ids.Contains(DAL_GENERAL.Arr_Split_Char))
             {
 
-                Debit VOUCH = DAL_debits.DEBIT_Get_By_ID(DAL_GENERAL.ConvertToInt(deb_ids));
+                Debit VOUCH = DAL_debits.DEBIT_Get_By_ID(DAL_GENERAL.To_Int(deb_ids));
 
                 DataTable dt_Details = VOUCH.DEBIT_OPERATION;
 
@@ -607,26 +610,26 @@ namespace DAL
                     // once per table.
                     if (DAL_GENERAL.DataRow_COLUMNS_SUM(dr[DAL_GENERAL.Col_Value], DAL_GENERAL.ConvertToDecimal(0)) < 0)
                     {
-                        dr[DAL_GENERAL.Col_Date] = DAL_GENERAL.ConvertToString(dr[DAL_GENERAL.Col_Date]) + DAL_GENERAL.rec_STRING;
+                        dr[DAL_GENERAL.Col_Date] = DAL_GENERAL.To_String(dr[DAL_GENERAL.Col_Date]) + DAL_GENERAL.rec_STRING;
                     }
                     else
                     {
-                        dr[DAL_GENERAL.Col_Date] = DAL_GENERAL.ConvertToString(dr[DAL_GENERAL.Col_Date]) + DAL_GENERAL.pay_STRING;
+                        dr[DAL_GENERAL.Col_Date] = DAL_GENERAL.To_String(dr[DAL_GENERAL.Col_Date]) + DAL_GENERAL.pay_STRING;
 
                     }
 
 
                 }
                 DataRow drow = DAL_GENERAL.CreateDataRow(dt);
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Number, VOUCH.DEB_NUMBER);
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Date, DAL_GENERAL.ConvertToString(VOUCH.DEB_DATE));
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Text, VOUCH.DEB_TEXT);
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Num1, VOUCH.total_value);
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Number, VOUCH.deb_number);
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Date, DAL_GENERAL.To_String(VOUCH.deb_date));
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Text, VOUCH.deb_notes);
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_Num1, VOUCH.deb_total_amount);
                 // The amount in words is just the numeric total followed by the currency name and
                 // the closing phrase. No number-to-words conversion happens here.
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_WORD, VOUCH.total_value + " " + VOUCH.CURRENCY_NAME_ARABIC + " فقط لا غير ");
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_WORD, VOUCH.deb_total_amount + " " + VOUCH.CURRENCY_NAME_ARABIC + " فقط لا غير ");
 
-                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_FID, VOUCH.DEB_ID);
+                DAL_GENERAL.DataRow_SET_DR_VALUE(drow, DAL_GENERAL.Col_FID, VOUCH.deb_id);
 
 
 
@@ -689,37 +692,37 @@ namespace DAL
                     // detail rows are stamped with its number in the FID column.
                     Counter++;
 
-                    DataTable dt_Details = VOUCH.DEBIT_OPERATION;
+                    DataTable dt_Details = dtt1;
 
                     DataColumn dtc = DAL_GENERAL.GET_COLUMN(dt_Details, DAL_GENERAL.Col_Date);
 
                     DataColumn Value_Dtc_Det = DAL_GENERAL.GET_COLUMN(dt_Details, DAL_GENERAL.Col_Value);
-                    foreach (DataRow Det in dt_Details.Rows)
+                    foreach (DataRow Det in dt_Details.Select(DAL_GENERAL.Col_DEBIT_OPERATION_DebitID + " = " + VOUCH.deb_id))
                     {
                         Det[Master_FID_Col_Det] = Convert.ToDecimal(Counter);
                         // Same sign rule as in the single-voucher branch: a negative value is a
                         // receipt and any other value is a payment.
                         if (DAL_GENERAL.ConvertToDecimal(Det[Value_Dtc_Det]) < 0)
                         {
-                            Det[dtc] = DAL_GENERAL.ConvertToString(Det[dtc]) + DAL_GENERAL.rec_STRING;
+                            Det[dtc] = DAL_GENERAL.To_String(Det[dtc]) + DAL_GENERAL.rec_STRING;
                         }
                         else
                         {
-                            Det[dtc] = DAL_GENERAL.ConvertToString(Det[dtc]) + DAL_GENERAL.pay_STRING;
+                            Det[dtc] = DAL_GENERAL.To_String(Det[dtc]) + DAL_GENERAL.pay_STRING;
                         }
 
 
                     }
 
                     DataRow drow = DAL_GENERAL.CreateDataRow(dt);
-                    drow[Number_Col] = VOUCH.DEB_NUMBER;
+                    drow[Number_Col] = VOUCH.deb_number;
 
-                    drow[Date_Col] = VOUCH.DEB_DATE;
-                    drow[text_Col] = VOUCH.DEB_TEXT;
-                    drow[value_Col] = VOUCH.total_value;
-                    drow[value_in_word] = VOUCH.total_value + " " + VOUCH.CURRENCY_NAME_ARABIC + " فقط لا غير ";
+                    drow[Date_Col] = VOUCH.deb_date;
+                    drow[text_Col] = VOUCH.deb_notes;
+                    drow[value_Col] = VOUCH.deb_total_amount;
+                    drow[value_in_word] = VOUCH.deb_total_amount + " " + VOUCH.CURRENCY_NAME_ARABIC + " فقط لا غير ";
 
-                    drow[Master_FID_Col] = VOUCH.DEB_ID;
+                    drow[Master_FID_Col] = VOUCH.deb_id;
 
 
                     DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(dt), drow);
@@ -879,7 +882,7 @@ namespace DAL
                 dr[DAL_GENERAL.col_debitOPeration_cost_Acc_To_ID_col] = Cost_OUT_ID;
                 dr[DAL_GENERAL.col_debitOPeration_cost_Acc_From_ID_col] = Cost_IN_ID;
                 dr[Total_Qun_Col] = total_qun;
-                dr[DAL_GENERAL.Col_Date] = DAL_GENERAL.Date_Time_To_String(VOUCH.DEB_DATE);
+                dr[DAL_GENERAL.Col_Date] = DAL_GENERAL.Date_Time_To_String(VOUCH.deb_date);
 
             }
 
@@ -891,7 +894,7 @@ namespace DAL
 
             DataColumn Total_Value_Master_Col = DAL_GENERAL.DataTable_ADD_COLUMN(VOUCH.DEBIT_MASTER_DT, DAL_GENERAL.Col_Total_Bill_Service_For_Value, typeof(decimal));
             VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Qun_Master_Col] = VOUCH.total_qut;
-            VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Value_Master_Col] = VOUCH.total_value;
+            VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Value_Master_Col] = VOUCH.deb_total_amount;
 
             VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][DAL_GENERAL.Col_Date] = DAL_GENERAL.Date_Time_To_String(DAL_GENERAL.ConvertToDate(VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][DAL_GENERAL.Col_Date]));
 
@@ -945,7 +948,7 @@ namespace DAL
 
 
                 VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Qun_Master_Col] = VOUCH.total_qut - total_qun_Current;
-                VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Value_Master_Col] = VOUCH.total_value - total_Value_Current;
+                VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Value_Master_Col] = VOUCH.deb_total_amount - total_Value_Current;
                 VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Current_Type] = VOUCH.CURRENCY_NAME_ARABIC;
 
                 DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(VOUCH.DEBIT_MASTER_DT), drow_F);
@@ -1047,7 +1050,7 @@ namespace DAL
 
             // The total counts positive values only. For example, values 500, 300 and −800 give
             // 800. An empty selection yields DBNull, which IS_NULL turns into 0.
-            total_d = DAL_GENERAL.ConvertToDecimal(DAL_GENERAL.IS_NULL(dt_details.Compute(DAL_GENERAL.Ag_Sum + DAL_GENERAL.Br + DAL_GENERAL.Col_Value + DAL_GENERAL.Br, DAL_GENERAL.Col_Value + DAL_GENERAL.Greater_Than + DAL_GENERAL.ZERO + ""), 0));
+            total_d = DAL_GENERAL.ConvertToDecimal(DAL_GENERAL.IS_NULL(dt_details.Compute(DAL_GENERAL.Ag_Sum + DAL_GENERAL.Br + DAL_GENERAL.Col_Value + ")", DAL_GENERAL.Col_Value + DAL_GENERAL.Greater_Than + DAL_GENERAL.ZERO + ""), 0));
 
             DataColumn Account_All_col_Name = DAL_GENERAL.DataTable_ADD_COLUMN(dt_details, DAL_GENERAL.Col_DEBIT_OPERATION_Account_Name_All, typeof(string));
             DataColumn Account_All_col_Date = DAL_GENERAL.DataTable_ADD_COLUMN(dt_details, DAL_GENERAL.Col_DEBIT_OPERATION_Account_Date, typeof(string));
@@ -1060,7 +1063,7 @@ namespace DAL
 
                 // Each normal line must have at least one under-control customer/supplier row with
                 // the same debit id. Otherwise dre[ZERO] throws.
-                DataRow[] dre = VOUCH.DEBIT_OPERATION.Select(DAL_GENERAL.Col_DEBIT_OPERATION_DebitID + DAL_GENERAL.Col_Equal + "" + DAL_GENERAL.ConvertToString(DAL_GENERAL.Dr_Get_Value(dr, DAL_GENERAL.Col_DEBIT_OPERATION_DebitID)) + "" + " AND " + DAL_GENERAL.Col_DEBIT_OPERATION_Account_Type + DAL_GENERAL.Col_Equal + "" + DAL_GENERAL.UNDER_THE_CONTROL_CUST_SUPP + "" + "");
+                DataRow[] dre = VOUCH.DEBIT_OPERATION.Select(DAL_GENERAL.Col_DEBIT_OPERATION_DebitID + DAL_GENERAL.Col_Equal + "" + DAL_GENERAL.To_String(DAL_GENERAL.Dr_Get_Value(dr, DAL_GENERAL.Col_DEBIT_OPERATION_DebitID)) + "" + " AND " + DAL_GENERAL.Col_DEBIT_OPERATION_Account_Type + DAL_GENERAL.Col_Equal + "" + DAL_GENERAL.UNDER_THE_CONTROL_CUST_SUPP + "" + "");
 
                 DataRow drow = DAL_GENERAL.CreateDataRow(dt_details);
 
@@ -1084,7 +1087,7 @@ namespace DAL
             DataColumn Total_value_in_Word_Col = DAL_GENERAL.DataTable_ADD_COLUMN(VOUCH.DEBIT_MASTER_DT, DAL_GENERAL.Col_Total_value_in_World, typeof(string));
             DataColumn Exmoney_Col = DAL_GENERAL.DataTable_ADD_COLUMN(VOUCH.DEBIT_MASTER_DT, DAL_GENERAL.Col_Deb_EX_MONEY, typeof(decimal));
             VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Value_Master_Col] = DAL_GENERAL.ConvertToDecimal(total_d);
-            VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Exmoney_Col] = VOUCH.EX_MONEY;
+            VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Exmoney_Col] = VOUCH.deb_cur_price;
             VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_value_in_Word_Col] = DAL_GENERAL.ConvertNumber_ToWord_Total(VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][Total_Value_Master_Col]) + " " + DAL_GENERAL.Golden_String + " فقط لا غير ";
             VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][DAL_GENERAL.Col_Date] = DAL_GENERAL.Date_Time_To_String(DAL_GENERAL.ConvertToDate(VOUCH.DEBIT_MASTER_DT.Rows[DAL_GENERAL.ZERO][DAL_GENERAL.Col_Date]));
             // end data preparetion---------------
@@ -1222,30 +1225,30 @@ namespace DAL
             DAL_GENERAL.SET_COLUMN_VALUE(Trans.TRS_MASTER_DT, DAL_GENERAL.col_trs_Current_name, DAL_GENERAL.Col_Current);
 
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_Name, DAL_GENERAL.col_Material_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_TRS_DETAILS_Qnt, DAL_GENERAL.col_Material_Quantity);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_Unit_Name, DAL_GENERAL.col_Material_Unit_Name);
-            DAL_GENERAL.SET_COLUMN_VALUE(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_bill_Discount_AVG, DAL_GENERAL.Col_Current);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_TRS_DETAILS_Price, DAL_GENERAL.col_Material_Price);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_TRS_DETAILS_REMAIN, DAL_GENERAL.col_Material_REMAIN);
-            DAL_GENERAL.SET_COLUMN_VALUE(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.Col_Current);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_Name, DAL_GENERAL.col_Material_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_TRS_DETAILS_Qnt, DAL_GENERAL.col_Material_Quantity);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_Unit_Name, DAL_GENERAL.col_Material_Unit_Name);
+            DAL_GENERAL.SET_COLUMN_VALUE(Trans.DT_DETAILS, DAL_GENERAL.col_bill_Discount_AVG, DAL_GENERAL.Col_Current);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_TRS_DETAILS_Price, DAL_GENERAL.col_Material_Price);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_TRS_DETAILS_REMAIN, DAL_GENERAL.col_Material_REMAIN);
+            DAL_GENERAL.SET_COLUMN_VALUE(Trans.DT_DETAILS, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.Col_Current);
             // Start DataSet--------------------
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_TRS_DETAILS_DES_ID, DAL_GENERAL.col_Acc_To_ID);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_TRS_DETAILS_SRR_ID, DAL_GENERAL.col_Acc_FROM_ID);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_name_in_arabic, DAL_GENERAL.col_Acc_To_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.TRS_DETAILS_DT, DAL_GENERAL.col_name_in_english, DAL_GENERAL.col_Acc_FROM_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_TRS_DETAILS_DES_ID, DAL_GENERAL.col_Acc_To_ID);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_TRS_DETAILS_SRR_ID, DAL_GENERAL.col_Acc_FROM_ID);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_name_in_arabic, DAL_GENERAL.col_Acc_To_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(Trans.DT_DETAILS, DAL_GENERAL.col_name_in_english, DAL_GENERAL.col_Acc_FROM_Name);
 
             DAL_GENERAL.REPORT_ADD_TABEL_NAME(dt, DAL_GENERAL.Report_MAster_TableName);
             DAL_GENERAL.REPORT_ADD_TABEL_NAME(Trans.TRS_MASTER_DT, DAL_GENERAL.Report_Details_TableName);
-            DAL_GENERAL.REPORT_ADD_TABEL_NAME(Trans.TRS_DETAILS_DT, DAL_GENERAL.Report_SUM_TableName);
+            DAL_GENERAL.REPORT_ADD_TABEL_NAME(Trans.DT_DETAILS, DAL_GENERAL.Report_SUM_TableName);
             DAL_GENERAL.AddDataTable(ds, dt);
             DAL_GENERAL.AddDataTable(ds, Trans.TRS_MASTER_DT);
-            DAL_GENERAL.AddDataTable(ds, Trans.TRS_DETAILS_DT);
+            DAL_GENERAL.AddDataTable(ds, Trans.DT_DETAILS);
 
             // The currency columns are added after the table is already in the DataSet. This works
             // because the DataSet holds the same table instance.
-            DAL_GENERAL.DataTable_ADD_REPORT_CURRENT_FOREIGN_COLUMNS(Trans.TRS_DETAILS_DT);
+            DAL_GENERAL.DataTable_ADD_REPORT_CURRENT_FOREIGN_COLUMNS(Trans.DT_DETAILS);
 
             return ds;
         }
@@ -1301,7 +1304,7 @@ namespace DAL
         /// </summary>
         public static DataSet Print_Man_Bill(int bil_id)
         {
-            MANFACT man = DAL_MANFACT.MANFACT_Get_By_ID(bil_id);
+            MANFACT man = DAL_MANFACT.BILL_GET_BY_ID(bil_id);
 
             DataSet ds = DAL_GENERAL.Create_DataSet_Report();
 
@@ -1320,14 +1323,14 @@ namespace DAL
             DataColumn Field_name_col = DAL_GENERAL.DataTable_ADD_COLUMN(dt, DAL_GENERAL.Col_Name_Field, typeof(string));
 
             DataRow drow = dt.NewRow();
-            drow[Bill_id_col] = man.MAN_ID;
+            drow[Bill_id_col] = man.ID_MAN;
 
-            drow[Bill_date_col] = man.MAN_DATE;
-            drow[Bill_Number_col] = man.MAN_NUMBER;
+            drow[Bill_date_col] = man.DATE_MAN;
+            drow[Bill_Number_col] = man.MAN_NO;
 
-            DataTable dtt_acc = DAL_LISTS_MAIN.LIST_ITEMS_Get_By_REL_CODE_t_And_D(DAL_GENERAL.ConvertToString(DAL_GENERAL.LIST_NAME_LIST_NAME_FACTORY_CODE));
+            DataTable dtt_acc = DAL_LISTS_MAIN.LIST_ITEMS_Get_By_REL_CODE_t_And_D(DAL_GENERAL.To_String(DAL_GENERAL.LIST_NAME_LIST_NAME_FACTORY_CODE));
 
-            drow[Account_col] = DAL_GENERAL.ConvertToString(dtt_acc.Rows[DAL_GENERAL.START_RECORD][DAL_GENERAL.COL_REP_NAME]);
+            drow[Account_col] = DAL_GENERAL.To_String(dtt_acc.Rows[DAL_GENERAL.START_RECORD][DAL_GENERAL.COL_REP_NAME]);
             // Field codes 0, 1, 2 and 4 have labels. Code 3 and any other value leave the field
             // empty.
             if (man.MAN_NAME_FIELD == 0)
@@ -1344,20 +1347,20 @@ namespace DAL
 
 
             dt.Rows.Add(drow);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_Name, DAL_GENERAL.col_Material_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Qnt, DAL_GENERAL.col_Material_Quantity);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Price, DAL_GENERAL.col_Material_Price);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_Name, DAL_GENERAL.col_Material_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Qnt, DAL_GENERAL.col_Material_Quantity);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Price, DAL_GENERAL.col_Material_Price);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Discount_Value, DAL_GENERAL.col_BIL_DET_Material_Discount_Value);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Unit_Name, DAL_GENERAL.col_BIL_DET_Unit_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.col_BIL_DET_Material_Total);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Discount_Value, DAL_GENERAL.col_BIL_DET_Material_Discount_Value);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Unit_Name, DAL_GENERAL.col_BIL_DET_Unit_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.col_BIL_DET_Material_Total);
 
 
             DAL_GENERAL.REPORT_ADD_TABEL_NAME(dt, DAL_GENERAL.Report_Details_TableName);
-            DAL_GENERAL.REPORT_ADD_TABEL_NAME(man.MAN_DETAIL, DAL_GENERAL.Report_MAster_TableName);
+            DAL_GENERAL.REPORT_ADD_TABEL_NAME(man.DT_ORDER, DAL_GENERAL.Report_MAster_TableName);
             DAL_GENERAL.AddDataTable(ds, dt);
-            DAL_GENERAL.AddDataTable(ds, man.MAN_DETAIL);
+            DAL_GENERAL.AddDataTable(ds, man.DT_ORDER);
 
 
             return ds;
@@ -1369,7 +1372,7 @@ namespace DAL
         public static DataSet Print_Man_Patern(int pat_id)
         {
 
-            MANFACT man = DAL_MANFACT.MANFACT_Get_By_ID(pat_id);
+            MANFACT man = DAL_MANFACT.PATERN_GET_BY_ID(pat_id);
             DataSet ds = DAL_GENERAL.Create_DataSet_Report();
 
             DataTable dt = DAL_GENERAL.Create_DataTable_Report();
@@ -1386,14 +1389,14 @@ namespace DAL
             DataColumn Field_name_col = DAL_GENERAL.DataTable_ADD_COLUMN(dt, DAL_GENERAL.Col_Name_Field, typeof(string));
 
             DataRow drow = dt.NewRow();
-            drow[Bill_id_col] = man.MAN_ID;
+            drow[Bill_id_col] = man.ID_MAN;
 
 
-            drow[Bill_Number_col] = man.MAN_NUMBER_pat_NUMBER;
+            drow[Bill_Number_col] = man.MAN_NO;
 
-            DataTable dtt_acc = DAL_LISTS_MAIN.LIST_ITEMS_Get_By_REL_CODE_t_And_D(DAL_GENERAL.ConvertToString(DAL_GENERAL.LIST_NAME_LIST_NAME_FACTORY_CODE));
+            DataTable dtt_acc = DAL_LISTS_MAIN.LIST_ITEMS_Get_By_REL_CODE_t_And_D(DAL_GENERAL.To_String(DAL_GENERAL.LIST_NAME_LIST_NAME_FACTORY_CODE));
 
-            drow[Account_col] = DAL_GENERAL.ConvertToString(dtt_acc.Rows[DAL_GENERAL.START_RECORD][DAL_GENERAL.COL_REP_NAME]);
+            drow[Account_col] = DAL_GENERAL.To_String(dtt_acc.Rows[DAL_GENERAL.START_RECORD][DAL_GENERAL.COL_REP_NAME]);
             if (man.MAN_NAME_FIELD == 0)
                 drow[Field_name_col] = "التطريز";
             else if (man.MAN_NAME_FIELD == 1)
@@ -1408,26 +1411,26 @@ namespace DAL
 
             dt.Rows.Add(drow);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_Name, DAL_GENERAL.col_Material_Name);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Qnt, DAL_GENERAL.col_Material_Quantity);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Cost, DAL_GENERAL.col_Material_COST);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Price, DAL_GENERAL.col_Material_Price);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_Name, DAL_GENERAL.col_Material_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Qnt, DAL_GENERAL.col_Material_Quantity);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Cost, DAL_GENERAL.col_Material_COST);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Price, DAL_GENERAL.col_Material_Price);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Qnt_serv, DAL_GENERAL.col_TO_SHOW_QUANTITY);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Cost_serv, DAL_GENERAL.col_TO_SHOW_PRICE);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Qnt_serv, DAL_GENERAL.col_TO_SHOW_QUANTITY);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_MAN_PAT_BIL_DET_pat_Cost_serv, DAL_GENERAL.col_TO_SHOW_PRICE);
 
-            DAL_GENERAL.SET_COLUMN_VALUE(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Quantity, DAL_GENERAL.col_Material_Quantity);
+            DAL_GENERAL.SET_COLUMN_VALUE(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Quantity, DAL_GENERAL.col_Material_Quantity);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.col_BIL_DET_Material_Total);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Discount_Value, DAL_GENERAL.col_BIL_DET_Material_Discount_Value);
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Total, DAL_GENERAL.col_BIL_DET_Material_Total);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Discount_Value, DAL_GENERAL.col_BIL_DET_Material_Discount_Value);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat, DAL_GENERAL.col_BIL_DET_Material_Discount_Rat);
 
-            DAL_GENERAL.REPORT_ADD_COLUMN(man.MAN_DETAIL, DAL_GENERAL.col_BIL_DET_Unit_Name, DAL_GENERAL.col_BIL_DET_Unit_Name);
+            DAL_GENERAL.REPORT_ADD_COLUMN(man.DT_ORDER, DAL_GENERAL.col_BIL_DET_Unit_Name, DAL_GENERAL.col_BIL_DET_Unit_Name);
 
             DAL_GENERAL.REPORT_ADD_TABEL_NAME(dt, DAL_GENERAL.Report_Details_TableName);
-            DAL_GENERAL.REPORT_ADD_TABEL_NAME(man.MAN_DETAIL, DAL_GENERAL.Report_MAster_TableName);
+            DAL_GENERAL.REPORT_ADD_TABEL_NAME(man.DT_ORDER, DAL_GENERAL.Report_MAster_TableName);
             DAL_GENERAL.AddDataTable(ds, dt);
-            DAL_GENERAL.AddDataTable(ds, man.MAN_DETAIL);
+            DAL_GENERAL.AddDataTable(ds, man.DT_ORDER);
 
 
             return ds;
@@ -1530,12 +1533,11 @@ namespace DAL
 
 
         /// <summary>
-        /// This overload, which has no date, always goes to DAL_REPORT_Ledj regardless of
-        /// connection_type.
+        /// This overload, which has no date, gives the balance up to now.
         /// </summary>
         public static decimal Account_Balance(int acc_id, int cur_id, decimal cur_price)
         {
-            return DAL_REPORT_Ledj.Account_Balance(acc_id, cur_id, cur_price);
+            return Account_Balance(acc_id, cur_id, DateTime.Now, cur_price);
         }
         public static DataTable Account_Balance(Parm p)
         {
@@ -1702,17 +1704,13 @@ namespace DAL
 
         }
 
-        /// <summary>
-        /// Both branches call SQL_DAL_REPORT, so connection_type does not change which
-        /// implementation runs here.
-        /// </summary>
         public static DataSet Tax_Report_Syr(Parm parm, int security_degree)
         {
 
             if (DAL_GENERAL.connection_type == 0)
                 return SQL_DAL_REPORT.Tax_Report_Syr(parm, security_degree);
 
-            return SQL_DAL_REPORT.Tax_Report_Syr(parm, security_degree);
+            return MYSQL_DAL_REPORT.Tax_Report_Syr(parm, security_degree);
         }
 
 

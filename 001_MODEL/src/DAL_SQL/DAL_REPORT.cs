@@ -2378,5 +2378,30 @@ namespace DAL_SQL
             ds.Tables.Add(totals);
             return ds;
         }
+
+        /// <summary>
+        /// The chosen accounts (ACC_IDS) with their balance in the currency up to TO_DATE, under
+        /// the names the balance print binds to.
+        /// </summary>
+        public static DataTable Account_Balance(Parm p)
+        {
+            string Query = "SELECT Account.id_pk, Account.txt_name AS [" + DAL_GENERAL.Col_Account_Title + "], Account.txt_type AS [" + DAL_GENERAL.Col_Type_Title +
+                "], Account.txt_level AS [" + DAL_GENERAL.Col_Level_Title + "], Account.txt_vat AS [" + DAL_GENERAL.Col_VAT_number_Title + "], Account.txt_address AS [" + DAL_GENERAL.Col_Address_Title +
+                "], Account.txt_phone AS [" + DAL_GENERAL.Col_Phone_Title + "], Account.txt_mobile AS [" + DAL_GENERAL.Col_Mobile_Title + "], Account.txt_maturity AS [" + DAL_GENERAL.Col_Maturity_Title +
+                "], ISNULL(SUM(VAL.txt_debits - VAL.txt_credits), 0) AS [" + DAL_GENERAL.Col_Balance_Title + "] FROM Account" +
+                " LEFT OUTER JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no = Account.id_pk AND VAL.txt_cur_id = @cur_id AND VAL.txt_date <= @to_date" +
+                " WHERE ',' + @acc_ids + ',' LIKE '%,' + CAST(Account.id_pk AS VARCHAR(20)) + ',%'" +
+                " GROUP BY Account.id_pk, Account.txt_name, Account.txt_type, Account.txt_level, Account.txt_vat, Account.txt_address, Account.txt_phone, Account.txt_mobile, Account.txt_maturity";
+            DataTable dt = new DataTable();
+            using (SqlConnection conn = new SqlConnection(DAL_GENERAL.str_connection_string))
+            {
+                SqlCommand cmd = new SqlCommand(Query, conn);
+                cmd.Parameters.AddWithValue("@cur_id", p.cur_id);
+                cmd.Parameters.AddWithValue("@to_date", p.TO_DATE);
+                cmd.Parameters.AddWithValue("@acc_ids", (p.ACC_IDS ?? "").Replace(" ", ""));
+                new SqlDataAdapter(cmd).Fill(dt);
+            }
+            return dt;
+        }
     }
 }

@@ -72,5 +72,7 @@ namespace MODEL
         public int txt_acc_no { get; set; }
         public string txt_acc_name { get; set; }
         public int txt_type { get; set; }
+        public decimal? ACC_ADDED_VALUE { get; set; }
+        public decimal? ACC_ADDED_VALUE_RATIO { get; set; }
     }
 }

@@ -276,5 +276,7 @@ namespace MODEL
         public int? CUST_ID { get; set; }
         public int? DRIVER_ID { get; set; }
         public string BIL_NOTES { get; set; }
+        public int? BIL_Restuarant_Table_ID { get; set; }
+        public int? BIL_Restuarant_Table_Number { get; set; }
     }
 }

@@ -86,5 +86,17 @@ namespace MODEL
         public decimal txt_cur_price { get; set; }
         public decimal? txt_total { get; set; }
         public DataTable txt_sub_debits { get; set; }
+        /// <summary>
+        /// The voucher as the report prints it (DAL_debits fills these): its header row, its
+        /// lines, its totals, the accounts it adds, the number of its lines and its currency's name.
+        /// </summary>
+        public DataTable DEBIT_MASTER_DT { get; set; }
+        public DataTable DEBIT_OPERATION { get; set; }
+        public DataTable SUMMARY_REPORT { get; set; }
+        public DataTable ADDED_ACC { get; set; }
+        public decimal total_qut { get; set; }
+        public string CURRENCY_NAME_ARABIC { get; set; }
+        public int DEB_CASHIER_ID { get; set; }
+        public int MASTER_STATUS { get; set; }
     }
 }

@@ -111,5 +111,6 @@ namespace MODEL
         public int txt_deg { get; set; }
         public int txt_typ { get; set; }
         public DataTable txt_items { get; set; }
+        public int MAN_NAME_FIELD { get; set; }
     }
 }
