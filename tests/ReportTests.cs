@@ -21,7 +21,7 @@ namespace Tests
             DAL_GENERAL.current_settings = new SETTING_GENERAL();
             Db.Scalar("DELETE FROM REPORT_DESGIN; DELETE FROM MATERIAL; DELETE FROM MATERIAL_QTY; DELETE FROM tbl_bill; DELETE FROM tbl_bill_items;" +
                 "DELETE FROM ACCOUNT; DELETE FROM debit; DELETE FROM debit_details; DELETE FROM debit_def; DELETE FROM teacher_groups;" +
-                "DELETE FROM exam_register; DELETE FROM list_items; DELETE FROM transport; DELETE FROM transport_details; DELETE FROM t_bill; DELETE FROM t_bill_product;" +
+                "DELETE FROM exam_register; DELETE FROM list_items; DELETE FROM transport; DELETE FROM transport_details; DELETE FROM t_bill; DELETE FROM t_bill_product; DELETE FROM t_manfactory;" +
                 "INSERT INTO MATERIAL (MAT_ID_PK, MAT_NUMBER, MAT_NAME, MAT_PRICE1, MAT_QTY_MIN, MAT_EXPIRE, MAT_ACTIVE) VALUES" +
                 " (501, '11', 'Pen', 10, 5, '2026-07-01', 1), (502, '12', 'Ink', 30, 1, NULL, 1);" +
                 "INSERT INTO MATERIAL_QTY VALUES (501, 1, 8), (502, 1, 2);" +
@@ -77,6 +77,94 @@ namespace Tests
                 fields.Add(System.Text.Encoding.UTF8.GetString(raw, i + 2, raw[i + 1]));
             }
             Assert.Equal(new[] { "متجر", "300000000000003", "2026-03-10T10:00:00Z", "115.00", "15.00" }, fields);
+        }
+
+        static DataTable Table(string columns, params object[][] rows)
+        {
+            var dt = new DataTable();
+            foreach (string c in columns.Split(' ')) dt.Columns.Add(c);
+            foreach (object[] r in rows) dt.Rows.Add(r);
+            return dt;
+        }
+
+        [Fact]
+        public void The_pos_prints_carry_the_bill_header_its_lines_sold_as_negative_and_its_totals()
+        {
+            DataSet bill = DAL_REPORT.Print_POS_Bill(803);
+            Assert.Equal(new[] { "Details", "Master", "Summary" }, bill.Tables.Cast<DataTable>().Select(t => t.TableName));
+            Assert.Equal(new object[] { 803, "3", DAL_GENERAL.bill_type_customer, "clerk" },
+                new[] { "Id", "Number", "Account", "EnterdBy" }.Select(c => bill.Tables["Details"].Rows[0][c]));
+            Assert.Equal(-7m, Dec(bill.Tables["Master"].Rows[0][DAL_GENERAL.col_BIL_DET_Material_Quantity]));
+            Assert.Equal(new[] { 9.75m, 5m, 65m }, bill.Tables["Summary"].Rows.Cast<DataRow>().Select(r => Dec(r[DAL_GENERAL.Col_VAT_Total])));
+
+            DataSet items = DAL_REPORT.Print_POS_Items(803, Table("MAT_NAME Mat_quantity", new object[] { "Tea", 2 }), "4");
+            Assert.Equal("-2", items.Tables["Master"].Rows[0][DAL_GENERAL.col_BIL_DET_Material_Quantity]);
+            Assert.Equal(0, items.Tables["Summary"].Rows.Count);
+        }
+
+        [Fact]
+        public void The_teacher_print_takes_the_teachers_share_or_the_registered_exams_from_the_total()
+        {
+            Db.Scalar("INSERT INTO teacher_groups VALUES (601, 3, 10); INSERT INTO exam_register (exm_date, exm_type, exm_exam_value) VALUES ('2026-03-15', 'A', 120)");
+            var p = new Parm { ACC_ID = 601, FROM_DATE = From, TO_DATE = To };
+            DataTable Lines() { return Table("student_LIST_Group_Code DEB_OPERATIN_Value", new object[] { 3, 100 }, new object[] { 3, 233 }); }
+
+            DataRow master = DAL_REPORT.Print_Teacher(Lines(), p).Tables["Master"].Rows[0];
+            Assert.Equal(new object[] { "Cash", 333m, 10m, 300m }, new[] { "Teacher_Name", "Total_Title", "Ratio_Title", "Remainder_Title" }.Select(c => master[c]));
+
+            DataTable exams = Lines();
+            exams.TableName = "ExaminAndAdmin";
+            Assert.Equal(213m, DAL_REPORT.Print_Teacher(exams, p).Tables["Master"].Rows[0]["Remainder_Title"]);
+        }
+
+        [Fact]
+        public void The_balance_print_names_each_accounts_balance_up_to_the_date()
+        {
+            Parm p = Range();
+            DataSet ds = DAL_REPORT.Print_Balance(DAL_REPORT.Account_Balance(p), p);
+            DataTable accounts = ds.Tables["Details"];
+            Assert.Equal(new[] { "Cash", "Customer A" }, accounts.Rows.Cast<DataRow>().Select(r => (string)r[DAL_GENERAL.Col_Account_title]));
+            Assert.Equal(new[] { 30m, -30m }, accounts.Rows.Cast<DataRow>().Select(r => Dec(r[DAL_GENERAL.Col_Account_Balance])));
+            Assert.Equal(To, ds.Tables["Master"].Rows[0][DAL_GENERAL.Col_Date]);
+        }
+
+        [Fact]
+        public void The_voucher_prints_carry_its_number_text_lines_and_totals()
+        {
+            DataSet one = DAL_REPORT.Print_Debits("701");
+            Assert.Equal(new object[] { "5", "paid", 200m }, new[] { "Number", "Text", "Num1" }.Select(c => one.Tables["Master"].Rows[0][c]));
+            Assert.EndsWith(DAL_GENERAL.pay_STRING, (string)one.Tables["Details"].Rows[0][DAL_GENERAL.Col_Date]);
+
+            DataSet both = DAL_REPORT.Print_Debits("701,702");
+            Assert.Equal(new[] { 1, 1, 2, 2 }, both.Tables["Details"].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[DAL_GENERAL.Col_FID])));
+
+            DataRow voucher = DAL_REPORT.Print_Voucher(701).Tables["Master"].Rows[0];
+            Assert.Equal(new object[] { "Main", 200m }, new object[] { voucher[DAL_GENERAL.Col_Current_Title], voucher[DAL_GENERAL.Col_Total_Bill_Service_For_Value] });
+
+            DataTable command = DAL_REPORT.Print_Command(701).Tables["Details"];
+            Assert.Equal(new object[] { "Customer A", 100m }, new[] { DAL_GENERAL.Col_DEBIT_OPERATION_Account_Name_All, DAL_GENERAL.Col_DEBIT_OPERATION_Account_test_value }.Select(c => command.Rows[1][c]));
+        }
+
+        [Fact]
+        public void The_transfer_material_and_manufacturing_prints_carry_their_headers_and_lines()
+        {
+            Db.Scalar("INSERT INTO transport (TRS_id_pk, TRS_cmpny_id_fk, TRS_NO, TRS_DATE, TRS_notes, TRS_flow) VALUES (901, 1, 3, '2026-03-02', 'move', 1);" +
+                "INSERT INTO list_items (rel_code, rep_name) VALUES ('1', 'Factory');" +
+                "INSERT INTO t_manfactory (ID_MAN, ID_MA, ID_NV, ID_CUST, MAN_NO, DATE_MAN, FINAL_PAYMENT_DATE) VALUES (961, 1, 0, 0, 12, '2026-03-02', '2026-04-02');" +
+                "INSERT INTO t_bill (ID_BILL, ID_MA, BIL_NO, ID_MAN, BIL_DATE) VALUES (951, 1, 4, 961, '2026-03-03');" +
+                "INSERT INTO t_bill_product (ID_BILL, PRODUCT_NAME, QTY, UNIT_PRICE) VALUES (951, 'Shirt', 2, 15)");
+            DataSet transfer = DAL_REPORT.Print_Transport(901);
+            Assert.Equal(new object[] { "901", "move" }, new[] { "Id", "Text" }.Select(c => transfer.Tables["Master"].Rows[0][c]));
+            Assert.Equal(1, transfer.Tables["Details"].Rows[0][DAL_GENERAL.Col_Ser]);
+
+            DataSet material = DAL_REPORT.Print_Material(Table("NAME", new object[] { "Pen" }), "Stock");
+            Assert.Equal("Stock", material.Tables[DAL_REPORT_DESIGN.report_head_Material_TableName].Rows[0][DAL_GENERAL.Col_Title]);
+            Assert.Equal("Pen", material.Tables[DAL_REPORT_DESIGN.REPORT_Material_TABLENAME].Rows[0][DAL_GENERAL.col_Material_Name]);
+
+            DataSet bill = DAL_REPORT.Print_Man_Bill(951);
+            Assert.Equal(new object[] { "12", "Factory", "التطريز" }, new[] { "Number", "Account", "Name_Field" }.Select(c => bill.Tables["Details"].Rows[0][c]));
+            Assert.Equal(1, bill.Tables["Master"].Rows.Count);
+            Assert.Equal("12", DAL_REPORT.Print_Man_Patern(961).Tables["Details"].Rows[0]["Number"]);
         }
     }
 }

@@ -426,8 +426,13 @@ namespace DAL
             DataTable_ADD_COLUMN(dt, Col_Current, typeof(string));
             DataTable_ADD_COLUMN(dt, Col_Current + "_Foreign", typeof(string));
         }
+        /// <summary>
+        /// A table the relation joins that is in no DataSet yet joins this one.
+        /// </summary>
         public static void DataSet_ADD_RELATION(DataSet ds, string name, DataColumn parent, DataColumn child)
         {
+            foreach (DataTable dt in new[] { parent.Table, child.Table })
+                if (dt.DataSet == null) ds.Tables.Add(dt);
             ds.Relations.Add(name, parent, child, false);
         }
         /// <summary>

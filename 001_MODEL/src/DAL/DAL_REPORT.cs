@@ -439,7 +439,7 @@ namespace DAL
             DAL_GENERAL.REPORT_ADD_COLUMN(dt, DAL_GENERAL.col_DEB_OPERATIN_Debit_ID, DAL_GENERAL.col_DEB_REPORT_ID);
             DAL_GENERAL.REPORT_ADD_COLUMN(dt, DAL_GENERAL.col_DEB_TEACH_REPORT_Final_Month, DAL_GENERAL.col_DEB_REPORT_MOH);
 
-            DataRow[] drs = dt.Select("student_LIST_Group_Code IN (" + DAL_GENERAL.col_Code + ")");
+            DataRow[] drs = dt.Select(DAL_GENERAL.col_Code + " IS NOT NULL");
             string student_group = DAL_GENERAL.student_group_Code;
 
             for (int i = 0; i < drs.Length; i++)
@@ -1057,7 +1057,7 @@ namespace DAL
             DataColumn Account_All_col_Text = DAL_GENERAL.DataTable_ADD_COLUMN(dt_details, DAL_GENERAL.Col_DEBIT_OPERATION_Account_Text, typeof(string));
             DataColumn Account_All_col_values = DAL_GENERAL.DataTable_ADD_COLUMN(dt_details, DAL_GENERAL.Col_DEBIT_OPERATION_Account_value, typeof(decimal));
             DataColumn Account_All_values = DAL_GENERAL.DataTable_ADD_COLUMN(dt_details, DAL_GENERAL.Col_DEBIT_OPERATION_Account_test_value, typeof(decimal));
-            foreach (DataRow dr in dt_details.Rows)
+            foreach (DataRow dr in dt_details.Select())
             {
 
 
