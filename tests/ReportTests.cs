@@ -22,8 +22,6 @@ namespace Tests
             Db.Scalar("DELETE FROM REPORT_DESGIN; DELETE FROM MATERIAL; DELETE FROM MATERIAL_QTY; DELETE FROM tbl_bill; DELETE FROM tbl_bill_items;" +
                 "DELETE FROM ACCOUNT; DELETE FROM debit; DELETE FROM debit_details; DELETE FROM debit_def; DELETE FROM teacher_groups;" +
                 "DELETE FROM exam_register; DELETE FROM list_items; DELETE FROM transport; DELETE FROM transport_details; DELETE FROM t_bill; DELETE FROM t_bill_product; DELETE FROM t_manfactory;" +
-                "INSERT INTO MATERIAL (MAT_ID_PK, MAT_NUMBER, MAT_NAME, MAT_PRICE1, MAT_QTY_MIN, MAT_EXPIRE, MAT_ACTIVE) VALUES" +
-                " (501, '11', 'Pen', 10, 5, '2026-07-01', 1), (502, '12', 'Ink', 30, 1, NULL, 1);" +
                 "INSERT INTO MATERIAL_QTY VALUES (501, 1, 8), (502, 1, 2);" +
                 "INSERT INTO ACCOUNT (ACC_ID, ACC_NAME, acc_no) VALUES (601, 'Cash', 601), (602, 'Customer A', 602);" +
                 "INSERT INTO tbl_bill (BIL_ID, BIL_NO, BIL_TYPE, BIL_DATE, BIL_DATE_WORK, MEM_CUST_ID, BIL_TOTAL, BIL_DISCOUNT, BIL_BALANCE," +
@@ -37,6 +35,23 @@ namespace Tests
                 " (701, '2026-03-12', 3, 5, 602, 1, 1, 'paid', 100), (702, '2026-03-11', 1, 6, NULL, 1, 1, 'charge', 0);" +
                 "INSERT INTO debit_details (deb_id, deb_ACC_det_ID, deb_deb, deb_cred, deb_cur_id, deb_cur_price, deb_detail_note) VALUES" +
                 " (701, 601, 100, 0, 1, 1, 'cash in'), (701, 602, 0, 100, 1, 1, 'from A'), (702, 602, 70, 0, 1, 1, 'sale'), (702, 601, 0, 70, 1, 1, 'sale')");
+            Material(501, "11", "Pen", 10, 5, "'2026-07-01'");
+            Material(502, "12", "Ink", 30, 1, "NULL");
+        }
+
+        // Made as the material back end makes them, then given the ids the bills name.
+        static void Material(int id, string number, string name, decimal price, decimal min, string expire)
+        {
+            var stores = new DataTable();
+            stores.Columns.Add("STORE_ID");
+            stores.Rows.Add(1);
+            int made = DAL_MYSQL.DAL_MATERIAL.Material_Add(new MATERIAL
+            {
+                mat_number = number, mat_name = name, DTSTORE = stores, MAT_CONVERTION = 1, MAT_CURRENCY = 1, MAT_QTY_EACH_UNIT = 1,
+                MAT_ACTIVE = "1", DOS_MAT_ID_FK = 0, mat_discount1 = 0, mat_discount2 = 0, mat_discount3 = 0, mat_price1 = price,
+                mat_price2 = 0, mat_price3 = 0, mat_price4 = 0, MAT_COST_PRICE_DATE = From, MAT_DATA_INSERT = From, MAT_DATE_EDIT = From
+            }).Value;
+            Db.Scalar("UPDATE MATERIAL SET MAT_ID_PK = " + id + ", MAT_QTY_MIN = " + min + ", MAT_EXPIRE = " + expire + " WHERE MAT_ID_PK = " + made);
         }
 
         static Parm Range()
@@ -165,6 +180,59 @@ namespace Tests
             Assert.Equal(new object[] { "12", "Factory", "التطريز" }, new[] { "Number", "Account", "Name_Field" }.Select(c => bill.Tables["Details"].Rows[0][c]));
             Assert.Equal(1, bill.Tables["Master"].Rows.Count);
             Assert.Equal("12", DAL_REPORT.Print_Man_Patern(961).Tables["Details"].Rows[0]["Number"]);
+        }
+
+        [Fact]
+        public void The_material_reports_follow_its_movements_serials_and_expiry()
+        {
+            Parm p = Range();
+            Assert.Equal(new[] { 10m, 5m, 0m }, DAL_REPORT.Material_Movment(p, false).Rows.Cast<DataRow>().Select(r => Dec(r["txt_in"])));
+
+            p.ACC_ID = 501;
+            p.CAL_WAST = false;
+            DataTable serials = DAL_REPORT.Material_SERIAL(p);
+            Assert.Equal(new object[] { "Pen", "S1" }, serials.Rows.Cast<DataRow>().Select(r => r["txt_serial"]));
+
+            DataTable monthly = DAL_REPORT.Material_Monthly(new Parm { QUERY_TYPE = 1, SHOW_WAY = 1, type = 1, cur_id = 1, FROM_DATE = From, TO_DATE = To, mat_ids = "501,502" });
+            Assert.Equal(new object[] { 501, 15m, 7m }, new[] { "id_pk", "txt_in_0", "txt_out_0" }.Select(c => c == "id_pk" ? (object)Convert.ToInt32(monthly.Rows[0][c]) : Dec(monthly.Rows[0][c])));
+            Assert.Equal(1, monthly.Rows.Count);
+
+            DataTable stasis = DAL_REPORT.Material_Stasis(new Parm { QUERY_TYPE = 1, cur_id = 1, SEC_DEG = "0", mat_ids = "501,502" });
+            Assert.Equal(8m, Dec(stasis.Rows.Cast<DataRow>().Single()["txt_quantity"]));
+
+            // Pen's 8 in store are counted off its lines, which all expire with it on 2026-07-01.
+            DataTable expiry = DAL_REPORT.EndDate_Report(new Parm { TO_DATE = To, type = 2 });
+            Assert.Equal(8m, expiry.Rows.Cast<DataRow>().Sum(r => Dec(r["txt_p_price"])));
+            Assert.All(expiry.Rows.Cast<DataRow>(), r => Assert.Equal((new DateTime(2026, 7, 1) - To).Days, r["txt_del_count"]));
+            Assert.Equal(0, DAL_REPORT.EndDate_Report(new Parm { TO_DATE = To, type = 1 }).Rows.Count);
+
+            Db.Scalar("UPDATE MATERIAL SET MAT_QTY_MIN = 10 WHERE MAT_ID_PK = 501");
+            DataRow low = DAL_REPORT.Min_Quntity_Report().Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 501, 7m }, new object[] { Convert.ToInt32(low["id_pk"]), Dec(low["txt_quantity"]) });
+
+            DataTable recycled = DAL_REPORT.Recycle_Report(new Parm { SEC_DEG = "" }, "txt_serial = 'S1'", "");
+            Assert.Equal(new[] { 10m, 6m, 4m }, recycled.Rows.Cast<DataRow>().Select(r => Dec(r["txt_p_price"])));
+        }
+
+        [Fact]
+        public void Goods_are_valued_at_average_last_first_in_first_out_or_card_price()
+        {
+            Parm p = Range();
+            p.SHOW_ZERO = true;
+            p.SHOW_STOP = true;
+            p.price_type = 1;
+            decimal value;
+            DataTable avg = DAL_REPORT.Goods_Price_AVG(p, out value);
+            Assert.Equal(Math.Round(8 * 70m / 15, 2), Math.Round(value, 2));
+            DAL_REPORT.Goods_Price_Last(p, out value);
+            Assert.Equal(48m, value);
+            DAL_REPORT.Goods_Price_FIFO(p, out value);
+            Assert.Equal(5 * 6m + 3 * 4m, value);
+            DAL_REPORT.Goods_Price_Card(p, out value);
+            Assert.Equal((8 * 10m + 2 * 30m) / 100, value);
+
+            Assert.Equal(42m, Dec(DAL_REPORT.Material_Report_FIFO(p).Rows[0]["txt_total_value"]));
+            Assert.Equal(Dec(avg.Rows[0]["txt_total_value"]), Dec(DAL_REPORT.Material_Report_AVG(p).Rows[0]["txt_total_value"]));
         }
     }
 }
