@@ -12,7 +12,7 @@ namespace Tests
         static readonly DateTime From = new DateTime(2026, 3, 1), To = new DateTime(2026, 3, 31);
 
         // Two materials; Pen is bought twice (10 at 4, then 5 at 6) and sold once (7 at 10, serial S1) in
-        // March, and keeps 8 in store. Customer 602 is sold Pen; voucher 701 receives 100 from 602 into
+        // March, and keeps 8 in store. Customer 602 is sold Pen; voucher 701 receives 50 from 602 into
         // cash 601, and voucher 702 is a journal entry that charges 602 with 70.
         public ReportTests()
         {
@@ -32,9 +32,9 @@ namespace Tests
                 "INSERT INTO tbl_bill_items (Bil_id, MAT_ID, MAT_NAME, Mat_quantity, MAT_PRICE_SOLD, MAT_TOTAL, DIS_PRICE, DIS_PRICE_UNIT, MAT_UNIT_NAME, MAT_SERIAL) VALUES" +
                 " (801, 501, 'Pen', 10, 4, 40, 0, 0, 'pc', NULL), (802, 501, 'Pen', 5, 6, 30, 0, 0, 'pc', NULL), (803, 501, 'Pen', 7, 10, 70, 5, 0.5, 'pc', 'S1');" +
                 "INSERT INTO debit (deb_id, deb_date, deb_type, deb_VOUCHER_NO, deb_ACC_ID, deb_cur_id, deb_cur_price, deb_notes, deb_cash_amount) VALUES" +
-                " (701, '2026-03-12', 3, 5, 602, 1, 1, 'paid', 100), (702, '2026-03-11', 1, 6, NULL, 1, 1, 'charge', 0);" +
+                " (701, '2026-03-12', 3, 5, 602, 1, 1, 'paid', 50), (702, '2026-03-11', 1, 6, NULL, 1, 1, 'charge', 0);" +
                 "INSERT INTO debit_details (deb_id, deb_ACC_det_ID, deb_deb, deb_cred, deb_cur_id, deb_cur_price, deb_detail_note) VALUES" +
-                " (701, 601, 100, 0, 1, 1, 'cash in'), (701, 602, 0, 100, 1, 1, 'from A'), (702, 602, 70, 0, 1, 1, 'sale'), (702, 601, 0, 70, 1, 1, 'sale')");
+                " (701, 601, 50, 0, 1, 1, 'cash in'), (701, 602, 0, 50, 1, 1, 'from A'), (702, 602, 70, 0, 1, 1, 'sale'), (702, 601, 0, 70, 1, 1, 'sale')");
             Material(501, "11", "Pen", 10, 5, "'2026-07-01'");
             Material(502, "12", "Ink", 30, 1, "NULL");
         }
@@ -139,7 +139,7 @@ namespace Tests
             DataSet ds = DAL_REPORT.Print_Balance(DAL_REPORT.Account_Balance(p), p);
             DataTable accounts = ds.Tables["Details"];
             Assert.Equal(new[] { "Cash", "Customer A" }, accounts.Rows.Cast<DataRow>().Select(r => (string)r[DAL_GENERAL.Col_Account_title]));
-            Assert.Equal(new[] { 30m, -30m }, accounts.Rows.Cast<DataRow>().Select(r => Dec(r[DAL_GENERAL.Col_Account_Balance])));
+            Assert.Equal(new[] { -20m, 20m }, accounts.Rows.Cast<DataRow>().Select(r => Dec(r[DAL_GENERAL.Col_Account_Balance])));
             Assert.Equal(To, ds.Tables["Master"].Rows[0][DAL_GENERAL.Col_Date]);
         }
 
@@ -147,17 +147,17 @@ namespace Tests
         public void The_voucher_prints_carry_its_number_text_lines_and_totals()
         {
             DataSet one = DAL_REPORT.Print_Debits("701");
-            Assert.Equal(new object[] { "5", "paid", 200m }, new[] { "Number", "Text", "Num1" }.Select(c => one.Tables["Master"].Rows[0][c]));
+            Assert.Equal(new object[] { "5", "paid", 100m }, new[] { "Number", "Text", "Num1" }.Select(c => one.Tables["Master"].Rows[0][c]));
             Assert.EndsWith(DAL_GENERAL.pay_STRING, (string)one.Tables["Details"].Rows[0][DAL_GENERAL.Col_Date]);
 
             DataSet both = DAL_REPORT.Print_Debits("701,702");
             Assert.Equal(new[] { 1, 1, 2, 2 }, both.Tables["Details"].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[DAL_GENERAL.Col_FID])));
 
             DataRow voucher = DAL_REPORT.Print_Voucher(701).Tables["Master"].Rows[0];
-            Assert.Equal(new object[] { "Main", 200m }, new object[] { voucher[DAL_GENERAL.Col_Current_Title], voucher[DAL_GENERAL.Col_Total_Bill_Service_For_Value] });
+            Assert.Equal(new object[] { "Main", 100m }, new object[] { voucher[DAL_GENERAL.Col_Current_Title], voucher[DAL_GENERAL.Col_Total_Bill_Service_For_Value] });
 
             DataTable command = DAL_REPORT.Print_Command(701).Tables["Details"];
-            Assert.Equal(new object[] { "Customer A", 100m }, new[] { DAL_GENERAL.Col_DEBIT_OPERATION_Account_Name_All, DAL_GENERAL.Col_DEBIT_OPERATION_Account_test_value }.Select(c => command.Rows[1][c]));
+            Assert.Equal(new object[] { "Customer A", 50m }, new[] { DAL_GENERAL.Col_DEBIT_OPERATION_Account_Name_All, DAL_GENERAL.Col_DEBIT_OPERATION_Account_test_value }.Select(c => command.Rows[1][c]));
         }
 
         [Fact]
@@ -233,6 +233,73 @@ namespace Tests
 
             Assert.Equal(42m, Dec(DAL_REPORT.Material_Report_FIFO(p).Rows[0]["txt_total_value"]));
             Assert.Equal(Dec(avg.Rows[0]["txt_total_value"]), Dec(DAL_REPORT.Material_Report_AVG(p).Rows[0]["txt_total_value"]));
+        }
+
+        [Fact]
+        public void An_accounts_balance_is_its_debits_less_its_credits_up_to_the_date()
+        {
+            Assert.Equal(-20m, DAL_REPORT.Account_Balance(601, 1, To, 1));
+            Assert.Equal(-20m, DAL_REPORT.Account_Balance(601, 1, 1));
+            Parm p = Range();
+            p.ACC_IDS = "601";
+            Assert.Equal(-70m, DAL_REPORT.Account_Balance(p, new DateTime(2026, 3, 11)));
+        }
+
+        [Fact]
+        public void The_debit_reports_list_vouchers_commands_definitions_ages_and_top_debtors()
+        {
+            Parm p = Range();
+            Assert.Equal(new[] { 0m, 50m }, DAL_REPORT.Debit_Voucher(p).Rows.Cast<DataRow>().Select(r => Dec(r["txt_debits"])).OrderBy(d => d));
+            Assert.Equal(new[] { "sale", "sale" }, DAL_REPORT.Debit_Command(p).Rows.Cast<DataRow>().Select(r => (string)r["txt_desc"]));
+            Db.Scalar("INSERT INTO debit_def (def_name, def_ACC_ID) VALUES ('rent', 601)");
+            Assert.Equal(601, DAL_REPORT.Debit_Def_All_Get().Rows[0]["txt_acc_no"]);
+
+            // Customer 602 owes 20, which the 65 left of its sale covers.
+            p.type = 2;
+            DataRow age = DAL_REPORT.Debit_Age(p).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 602, 70m, 20m }, new[] { "txt_acc_no", "txt_bill_total", "txt_remain" }.Select(c => c == "txt_acc_no" ? (object)Convert.ToInt32(age[c]) : Dec(age[c])));
+
+            p.type = 0;
+            DataRow top = DAL_REPORT.Debit_Top(p).Rows[0];
+            Assert.Equal(new object[] { 602, 65m, 5m }, new[] { "txt_acc_no", "txt_account_total", "txt_paid" }.Select(c => c == "txt_acc_no" ? (object)Convert.ToInt32(top[c]) : Dec(top[c])));
+        }
+
+        [Fact]
+        public void The_bill_inventory_and_tax_reports_total_the_accounts_bills()
+        {
+            DataSet inventory = DAL_REPORT.Bill_Inventory(Range(), 0);
+            Assert.Equal(new[] { 70m, 70m }, new[] { "txt_debits", "txt_credits" }.Select(c => Dec(inventory.Tables[0].Rows[0][c])));
+            Assert.Equal(70m, Dec(inventory.Tables[2].Select("txt_acc_no = 602")[0]["txt_debits"]));
+
+            Assert.Equal(new[] { 0m, 0m, 9.75m }, DAL_REPORT.Tax_Report(Range(), 0).Rows.Cast<DataRow>().Select(r => Dec(r["txt_tax"])));
+            DataRow totals = DAL_REPORT.Tax_Report_Syr(Range(), 0).Tables[1].Rows[0];
+            Assert.Equal(new[] { 140m, 5m, 9.75m }, new[] { "txt_price", "txt_discount", "txt_tax" }.Select(c => Dec(totals[c])));
+        }
+
+        [Fact]
+        public void The_teacher_statements_run_their_balance_over_the_accounts_lines()
+        {
+            Parm p = Range();
+            p.ACC_IDS = "601";
+            p.HEADER = true;
+            DataTable details = DAL_REPORT.Account_Teacher_Details(p).Tables[0];
+            Assert.Equal(new[] { 0m, -70m, -20m }, details.Rows.Cast<DataRow>().Select(r => Dec(r["txt_balance"])));
+
+            p.QUERY_TYPE = 1;
+            p.HEADER = false;
+            Assert.Equal(-20m, Dec(DAL_REPORT.Account_Teacher_Total(p).Rows.Cast<DataRow>().Last()["txt_balance"]));
+            Assert.Equal(new[] { -70m, 50m }, DAL_REPORT.Account_Teacher_Parent_Details(p).Rows.Cast<DataRow>().Select(r => Dec(r["txt_debits"]) - Dec(r["txt_credits"])));
+            Assert.Equal(20m, Dec(DAL_REPORT.Account_Teacher_Parent_Total(p).Rows[0]["txt_credits"]));
+            DataRow month = DAL_REPORT.Account_Teacher_Parent_Total_Monthly(p).Rows[0];
+            Assert.Equal(new[] { 50m, 70m }, new[] { "txt_debits", "txt_credits" }.Select(c => Dec(month[c])));
+
+            p.ACC_IDS = "601,602";
+            p.SHOW_DETAILS = true;
+            DataRow cash = DAL_REPORT.Salmane_Teacher(p).Select("id_pk = 601")[0];
+            Assert.Equal(new[] { 50m, 70m }, new[] { "txt_debits", "txt_credits" }.Select(c => Dec(cash[c])));
+            DataSet lines = DAL_REPORT.Salmane_Teacher_Details(p);
+            Assert.Equal(4, lines.Tables[0].Rows.Count);
+            Assert.Equal(new[] { 601, 602 }, lines.Tables[1].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["id_pk"])).OrderBy(i => i));
         }
     }
 }

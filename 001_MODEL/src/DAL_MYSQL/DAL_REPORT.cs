@@ -1461,7 +1461,7 @@ namespace DAL_MYSQL
             foreach (DataRow dr in dt_state.Rows)
             {
                 object acc_id = dr["id_pk"];
-                DataRow[] drs = dt_main.Select("txt_acc_no=" + (acc_id == null ? null : acc_id.ToString()));
+                DataRow[] drs = dt_main.Columns.Contains("txt_acc_no") ? dt_main.Select("txt_acc_no=" + (acc_id == null ? null : acc_id.ToString())) : new DataRow[0];
                 if (drs.Length > 0)
                 {
                     dr["txt_start_debits"] = drs[0]["txt_start_debits"];
@@ -1470,7 +1470,7 @@ namespace DAL_MYSQL
                     dr["txt_start_credits2"] = drs[0]["txt_start_credits2"];
                 }
                 object acc_id2 = dr["id_pk"];
-                DataRow[] drs2 = dt_detail.Select("txt_acc_no=" + (acc_id2 == null ? null : acc_id2.ToString()));
+                DataRow[] drs2 = dt_detail.Columns.Contains("txt_acc_no") ? dt_detail.Select("txt_acc_no=" + (acc_id2 == null ? null : acc_id2.ToString())) : new DataRow[0];
                 if (drs2.Length > 0)
                 {
                     dr["txt_credits"] = drs2[0]["txt_credits"];
