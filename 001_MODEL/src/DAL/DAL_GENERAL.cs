@@ -1544,15 +1544,7 @@ namespace DAL
         /// </summary>
         public static DataTable mysql_select(string strQuery, DateTime from, DateTime to)
         {
-            DataTable dt = new DataTable();
-            using (MySqlConnection conn = new MySqlConnection(str_connection_string))
-            {
-                MySqlCommand cmd = new MySqlCommand(strQuery, conn);
-                cmd.Parameters.AddWithValue("?in_M_ID", from);
-                cmd.Parameters.AddWithValue("?in_M_ID_END", to);
-                new MySqlDataAdapter(cmd).Fill(dt);
-            }
-            return dt;
+            return select_named(strQuery, new[] { "?in_M_ID", "?in_M_ID_END" }, from, to);
         }
         /// <summary>
         /// A receipt brings money into the box (SUPPLY), a payment takes it out (USER).
@@ -1580,20 +1572,11 @@ namespace DAL
             return new SqlCommand(Query);
         }
         /// <summary>
-        /// A SQL Server select; the dates, when given, are bound as @txt_todate and @txt_enddate.
+        /// A report select; the dates, when given, are bound as @txt_todate and @txt_enddate.
         /// </summary>
         public static DataTable SQUERY_SELECT(string Query, params DateTime[] dates)
         {
-            DataTable dt = new DataTable();
-            using (SqlConnection conn = new SqlConnection(str_connection_string))
-            {
-                SqlCommand cmd = new SqlCommand(Query, conn);
-                string[] names = { "@txt_todate", "@txt_enddate" };
-                for (int i = 0; i < dates.Length; i++)
-                    cmd.Parameters.AddWithValue(names[i], dates[i]);
-                new SqlDataAdapter(cmd).Fill(dt);
-            }
-            return dt;
+            return select_named(Query, new[] { "@txt_todate", "@txt_enddate" }, Array.ConvertAll(dates, d => (object)d));
         }
     }
 }

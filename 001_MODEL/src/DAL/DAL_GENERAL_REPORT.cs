@@ -328,8 +328,7 @@ namespace DAL
         }
         public static decimal ConvertToDecimal(object value)
         {
-            decimal result;
-            return decimal.TryParse(Convert.ToString(value), out result) ? result : 0;
+            return MODEL.GLOBAL_CONSTS.str_to_decimal(Convert.ToString(value));
         }
         public static DateTime ConvertToDate(object value)
         {
@@ -443,9 +442,69 @@ namespace DAL
             ds.EnforceConstraints = false;
         }
         /// <summary>
+        /// Values each material at its txt_p_price, when it has one, times its txt_quantity, in
+        /// txt_total_value; returns their total.
+        /// </summary>
+        public static decimal Value_At_Price(DataTable materials)
+        {
+            decimal value = 0;
+            foreach (DataRow dr in materials.Rows)
+            {
+                if (dr["txt_p_price"] == DBNull.Value) continue;
+                dr["txt_total_value"] = Convert.ToDecimal(dr["txt_p_price"]) * Convert.ToDecimal(dr["txt_quantity"]);
+                value = value + Convert.ToDecimal(dr["txt_total_value"]);
+            }
+            return value;
+        }
+        /// <summary>
+        /// First in, first out: what is left of a material is what came in last, so its quantity
+        /// is valued at the incoming lines (txt_mat_id, txt_in, txt_p_price), newest first.
+        /// </summary>
+        public static decimal Value_First_In_First_Out(DataTable materials, DataTable incoming)
+        {
+            decimal value = 0;
+            foreach (DataRow dr in materials.Rows)
+            {
+                decimal left = Convert.ToDecimal(dr["txt_quantity"]), total = 0;
+                foreach (DataRow r in incoming.Select("txt_mat_id=" + dr["id_pk"].ToString()))
+                {
+                    decimal qty = Math.Min(left, Convert.ToDecimal(r["txt_in"]));
+                    total = total + qty * Convert.ToDecimal(r["txt_p_price"]);
+                    left = left - qty;
+                    if (left <= 0) break;
+                }
+                dr["txt_total_value"] = total;
+                value = value + total;
+            }
+            return value;
+        }
+        /// <summary>
+        /// One row of the bills' totals: price, discount and tax.
+        /// </summary>
+        public static DataTable Tax_Totals(DataTable bills)
+        {
+            DataTable totals = new DataTable("Totals");
+            foreach (string col in new string[] { "txt_price", "txt_discount", "txt_tax" })
+                totals.Columns.Add(col, typeof(decimal));
+            DataRow total = totals.NewRow();
+            foreach (DataColumn col in totals.Columns)
+                total[col] = bills.Rows.Cast<DataRow>().Sum(r => r[col.ColumnName] == DBNull.Value ? 0 : Convert.ToDecimal(r[col.ColumnName]));
+            totals.Rows.Add(total);
+            return totals;
+        }
+        /// <summary>
         /// A select whose values are bound in order as @p0, @p1, ...
         /// </summary>
         public static DataTable select_values(string strQuery, params object[] values)
+        {
+            string[] names = new string[values.Length];
+            for (int i = 0; i < values.Length; i++) names[i] = "@p" + i;
+            return select_named(strQuery, names, values);
+        }
+        /// <summary>
+        /// A select on the back end connection_type picks, each value bound under the name beside it.
+        /// </summary>
+        private static DataTable select_named(string strQuery, string[] names, params object[] values)
         {
             DataTable dt = new DataTable();
             if (connection_type == 1)
@@ -453,7 +512,7 @@ namespace DAL
                 using (MySqlConnection conn = new MySqlConnection(str_connection_string))
                 {
                     MySqlCommand cmd = new MySqlCommand(strQuery, conn);
-                    for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                    for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue(names[i], values[i]);
                     new MySqlDataAdapter(cmd).Fill(dt);
                 }
             }
@@ -462,7 +521,7 @@ namespace DAL
                 using (SqlConnection conn = new SqlConnection(str_connection_string))
                 {
                     SqlCommand cmd = new SqlCommand(strQuery, conn);
-                    for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                    for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue(names[i], values[i]);
                     new SqlDataAdapter(cmd).Fill(dt);
                 }
             }

@@ -18,23 +18,6 @@ namespace DAL_MYSQL
     {
         public DAL_REPORT() { }
 
-        /// <summary>
-        /// A select whose dates, when given, are bound as @txt_todate and @txt_enddate.
-        /// </summary>
-        private static DataTable SQUERY_SELECT(string Query, params DateTime[] dates)
-        {
-            DataTable dt = new DataTable();
-            using (MySqlConnection conn = new MySqlConnection(DAL_GENERAL.str_connection_string))
-            {
-                MySqlCommand cmd = new MySqlCommand(Query, conn);
-                string[] names = { "@txt_todate", "@txt_enddate" };
-                for (int i = 0; i < dates.Length; i++)
-                    cmd.Parameters.AddWithValue(names[i], dates[i]);
-                new MySqlDataAdapter(cmd).Fill(dt);
-            }
-            return dt;
-        }
-
         public static int DESGIN_ADD(REPORT_DESGIN DES)
         {
             int result = 0;
@@ -262,9 +245,9 @@ namespace DAL_MYSQL
                 Condition = Condition + " AND Material.txt_type=" + man_type.ToString();
             }
             Query = Query + Condition + " ORDER BY Material.id_pk, Material_Serial.txt_date ASC";
-            dt = SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+            dt = DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
             dt_result = dt.Clone();
-            dt_sold = SQUERY_SELECT("SELECT txt_mat_id AS txt_acc_no, txt_serial FROM Material_Serial_Sold");
+            dt_sold = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id AS txt_acc_no, txt_serial FROM Material_Serial_Sold");
             foreach (DataRow dr in dt.Rows)
             {
                 object id = dr["id_pk"];
@@ -296,7 +279,7 @@ namespace DAL_MYSQL
             if (p.CAL_WAST)
             {
                 string Query_total = "SELECT COUNT(*) AS `txt_acc_name` FROM Material_Serial INNER JOIN report_material AS Material ON Material.id_pk=Material_Serial.txt_mat_id" + Condition;
-                DataTable dt_total = SQUERY_SELECT(Query_total, p.FROM_DATE, p.TO_DATE);
+                DataTable dt_total = DAL_GENERAL.SQUERY_SELECT(Query_total, p.FROM_DATE, p.TO_DATE);
                 foreach (DataRow dr in dt_total.Rows)
                 {
                     DataRow dr_total = dt_final.NewRow();
@@ -387,7 +370,7 @@ namespace DAL_MYSQL
             if (!parm.SHOW_ZERO) Query_Lmit = Query_Lmit + " AND Material.txt_quantity<>0";
             if (!parm.SHOW_STOP) Query_Lmit = Query_Lmit + " AND Material.txt_stop=0";
             Query = Query + Query_Lmit + " ORDER BY Material.txt_code ASC";
-            dt = SQUERY_SELECT(Query);
+            dt = DAL_GENERAL.SQUERY_SELECT(Query);
 
             final_value = 0;
             foreach (DataRow dr in dt.Rows)
@@ -465,8 +448,8 @@ namespace DAL_MYSQL
                 Query = Query + " AND Material.id_pk=" + acc_id.ToString();
             }
             Query = Query + " AND Material_Serial.txt_date<=@txt_todate ORDER BY Material_Serial.txt_end_date ASC";
-            dt_serial = SQUERY_SELECT(Query, parm.TO_DATE);
-            dt_mat = SQUERY_SELECT("SELECT * FROM V_Material_Quantity");
+            dt_serial = DAL_GENERAL.SQUERY_SELECT(Query, parm.TO_DATE);
+            dt_mat = DAL_GENERAL.SQUERY_SELECT("SELECT * FROM V_Material_Quantity");
             select1.Rows.Clear();
             foreach (DataRow dr in dt_mat.Rows)
             {
@@ -543,8 +526,8 @@ namespace DAL_MYSQL
         {
             string Query = "SELECT Material.*, NULL AS `txt_last_date`, '' AS `txt_acc_name` FROM report_material AS Material WHERE Material.txt_quantity < Material.txt_min";
 
-            DataTable dt = SQUERY_SELECT(Query);
-            DataTable dt_debit = SQUERY_SELECT("SELECT txt_mat_id AS txt_acc_no, txt_out AS txt_quantity_out, txt_date, txt_acc_name FROM Material_Serial WHERE txt_out > 0 ORDER BY txt_date DESC");
+            DataTable dt = DAL_GENERAL.SQUERY_SELECT(Query);
+            DataTable dt_debit = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id AS txt_acc_no, txt_out AS txt_quantity_out, txt_date, txt_acc_name FROM Material_Serial WHERE txt_out > 0 ORDER BY txt_date DESC");
 
             foreach (DataRow dr in dt.Rows)
             {
@@ -574,9 +557,9 @@ namespace DAL_MYSQL
 
             DataTable dt;
             if (p.SEC_DEG != "")
-                dt = SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+                dt = DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
             else
-                dt = SQUERY_SELECT(Query);
+                dt = DAL_GENERAL.SQUERY_SELECT(Query);
             return dt;
         }
 
@@ -650,13 +633,13 @@ namespace DAL_MYSQL
                 ")) AS `txt_debits2`, SUM(ROUND(" + credit_field2 + "," + DAL_SQL.GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS `txt_credits2` FROM V_BILLS_VALUES AS VAL INNER JOIN report_bill AS Bill ON VAL.txt_bill_id=Bill.id_pk" + Condition + " ORDER BY 1";
             ds = new DataSet();
-            ds.Tables.Add(SQUERY_SELECT(Query_adm, parm.FROM_DATE, parm.TO_DATE));
+            ds.Tables.Add(DAL_GENERAL.SQUERY_SELECT(Query_adm, parm.FROM_DATE, parm.TO_DATE));
             acc_name = "txt_name";
             if (DAL_SQL.GENERAL.LANG(DAL_GENERAL.current_settings) == 1) acc_name = "txt_name_en";
             Query_tec = "SELECT DISTINCT Account.id_pk, Account.txt_acc_no, Account." + acc_name + " AS `txt_acc_name` FROM report_bill AS Bill INNER JOIN report_account AS Account ON Bill.txt_acc_no=Account.id_pk" + Condition;
-            ds.Tables.Add(SQUERY_SELECT(Query_tec, parm.FROM_DATE, parm.TO_DATE));
+            ds.Tables.Add(DAL_GENERAL.SQUERY_SELECT(Query_tec, parm.FROM_DATE, parm.TO_DATE));
             dt_total = new DataTable();
-            dt_total = SQUERY_SELECT("SELECT Bill.txt_acc_no, SUM(ROUND(" + debit_field + ", " + DAL_SQL.GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+            dt_total = DAL_GENERAL.SQUERY_SELECT("SELECT Bill.txt_acc_no, SUM(ROUND(" + debit_field + ", " + DAL_SQL.GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS `txt_debits`, SUM(ROUND(" + credit_field + ", " + DAL_SQL.GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS `txt_credits`, SUM(ROUND(" + debit_field2 + ", " + DAL_SQL.GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS `txt_debits2`, SUM(ROUND(" + credit_field2 + ", " + DAL_SQL.GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
@@ -705,14 +688,14 @@ namespace DAL_MYSQL
                 Query = Query + " AND VAL.txt_cost_id=" + value_id.ToString();
             }
             Query = Query + " ORDER BY txt_acc_no, txt_date DESC";
-            dt_bills = SQUERY_SELECT(Query, parm.TO_DATE);
+            dt_bills = DAL_GENERAL.SQUERY_SELECT(Query, parm.TO_DATE);
             Query2 = " WHERE (VAL.txt_date<=" + parm.TO_DATE_S + ")";
             if (parm.COST_CENTER_ID != 0)
             {
                 value_id = parm.COST_CENTER_ID;
                 Query2 = Query2 + " AND VAL.txt_cost_id=" + value_id.ToString();
             }
-            dt_accs = SQUERY_SELECT("SELECT VAL.txt_acc_no, SUM(VAL.txt_debits-VAL.txt_credits) AS `txt_balance_total` FROM V_Account_Balance_From_Query AS VAL" + Query2 + " GROUP BY VAL.txt_acc_no", parm.TO_DATE);
+            dt_accs = DAL_GENERAL.SQUERY_SELECT("SELECT VAL.txt_acc_no, SUM(VAL.txt_debits-VAL.txt_credits) AS `txt_balance_total` FROM V_Account_Balance_From_Query AS VAL" + Query2 + " GROUP BY VAL.txt_acc_no", parm.TO_DATE);
             if (parm.type == 1) drs = dt_accs.Select("txt_balance_total<0"); else drs = dt_accs.Select("txt_balance_total>0");
             if (drs.Length > 0)
             {
@@ -789,8 +772,8 @@ namespace DAL_MYSQL
             Query = "";
             if (parm.cur_id == 1) Query = "SELECT VAL.txt_acc_no, VAL.txt_acc_name, SUM(VAL.txt_remaining_balance) AS `txt_account_total`, 0.0 AS `txt_paid` FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no, VAL.txt_acc_name ORDER BY txt_account_total DESC LIMIT 100";
             else Query = "SELECT VAL.txt_acc_no, VAL.txt_acc_name, SUM(VAL.txt_remaining_balance2) AS `txt_account_total`, 0.0 AS `txt_paid` FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no, VAL.txt_acc_name ORDER BY txt_account_total DESC LIMIT 100";
-            dt_credit = SQUERY_SELECT("SELECT VAL.txt_acc_no, SUM(VAL.txt_paid) AS `txt_paid` FROM V_BILLS_PAYMENTS AS VAL" + Condition + " GROUP BY VAL.txt_acc_no", parm.FROM_DATE, parm.TO_DATE);
-            Select = SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
+            dt_credit = DAL_GENERAL.SQUERY_SELECT("SELECT VAL.txt_acc_no, SUM(VAL.txt_paid) AS `txt_paid` FROM V_BILLS_PAYMENTS AS VAL" + Condition + " GROUP BY VAL.txt_acc_no", parm.FROM_DATE, parm.TO_DATE);
+            Select = DAL_GENERAL.SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
             foreach (DataRow dr in dt_credit.Rows)
             {
                 object acc_no = dr["txt_acc_no"];
@@ -975,7 +958,7 @@ namespace DAL_MYSQL
                 }
             }
             Query3 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
-            dt = SQUERY_SELECT(Query + Query2 + Query3);
+            dt = DAL_GENERAL.SQUERY_SELECT(Query + Query2 + Query3);
             str1 = " ";
             for (int l1 = 3; l1 < dt.Columns.Count; l1 = l1 + 1)
             {
@@ -1027,7 +1010,7 @@ namespace DAL_MYSQL
                 Query2 = Query2 + " AND Material.txt_quantity>=" + qty.ToString();
             }
             Query2 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
-            dt = SQUERY_SELECT(Query + Query2 + " GROUP BY Material.id_pk, Material.txt_code, Material.txt_name", parm.FROM_DATE, parm.TO_DATE);
+            dt = DAL_GENERAL.SQUERY_SELECT(Query + Query2 + " GROUP BY Material.id_pk, Material.txt_code, Material.txt_name", parm.FROM_DATE, parm.TO_DATE);
             sort = "txt_quantity<>0";
             dr9_copy = dt.Select(sort, "");
             if (dr9_copy.Length > 0) return dr9_copy.CopyToDataTable();
@@ -1128,7 +1111,7 @@ namespace DAL_MYSQL
                     Query_acc = Query_acc + " AND VAL.txt_sec_study=" + value_id.ToString();
                 }
                 if (!p.SHOW_CLOSED) Query_acc = Query_acc + " AND Account.txt_closed=0";
-                dt_acc = SQUERY_SELECT(Query_acc, p.FROM_DATE, p.TO_DATE);
+                dt_acc = DAL_GENERAL.SQUERY_SELECT(Query_acc, p.FROM_DATE, p.TO_DATE);
                 balance_activity = 0;
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -1281,7 +1264,7 @@ namespace DAL_MYSQL
             int to_year2 = date.Year;
             date = p.TO_DATE;
             to = new DateTime(to_year, to_month, DateTime.DaysInMonth(to_year2, date.Month));
-            dt = SQUERY_SELECT(Query, from, to);
+            dt = DAL_GENERAL.SQUERY_SELECT(Query, from, to);
             foreach (DataRow dr in dt.Rows)
             {
                 if (DAL_GENERAL.ConvertToDecimal(dr["txt_balance"].ToString()) < 0)
@@ -1333,7 +1316,7 @@ namespace DAL_MYSQL
             Query_TAX = "SELECT Bill.*, Account." + acc_name +
                 " AS `txt_acc_name`, VALUE.txt_price, VALUE.txt_discount, VALUE.txt_tax FROM report_bill AS Bill INNER JOIN V_BILLS_VALUES AS VALUE ON VALUE.txt_bill_id=Bill.id_pk INNER JOIN report_account AS Account ON Bill.txt_acc_no=Account.id_pk" + Condition +
                 " ORDER BY Bill.txt_date ASC";
-            return SQUERY_SELECT(Query_TAX, parm.FROM_DATE, parm.TO_DATE);
+            return DAL_GENERAL.SQUERY_SELECT(Query_TAX, parm.FROM_DATE, parm.TO_DATE);
         }
 
         public static decimal Account_Balance(Parm p, DateTime to_date)
@@ -1351,7 +1334,7 @@ namespace DAL_MYSQL
                 value_id = p.SEC_STUDY;
                 Query = Query + " AND VAL.txt_sec_study=" + value_id.ToString();
             }
-            return DAL_GENERAL.ConvertToDecimal(SQUERY_SELECT(Query, to_date).Rows[0][0].ToString());
+            return DAL_GENERAL.ConvertToDecimal(DAL_GENERAL.SQUERY_SELECT(Query, to_date).Rows[0][0].ToString());
         }
 
         public static string[] Balance_Fields_Get(int cur_id, decimal cur_price)
@@ -1373,7 +1356,7 @@ namespace DAL_MYSQL
         public static DataTable Debit_Def_All_Get()
         {
             string Query = "SELECT ACCOUNT.* FROM Account_Debit_View AS ACCOUNT ORDER BY txt_acc_no";
-            return SQUERY_SELECT(Query);
+            return DAL_GENERAL.SQUERY_SELECT(Query);
         }
 
         public static DataTable Salmane_Teacher(Parm parm)
@@ -1435,7 +1418,7 @@ namespace DAL_MYSQL
                 Query_Main = "SELECT VAL.txt_acc_no, ROUND(" + debit_field + "," + digits + ") AS `txt_start_debits`, ROUND(" + credit_field + "," + digits +
                     ") AS `txt_start_credits`, ROUND(" + debit_field2 + "," + digits + ") AS `txt_start_debits2`, ROUND(" + credit_field2 + "," + digits +
                     ") AS `txt_start_credits2` FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no";
-                dt_main = SQUERY_SELECT(Query_Main, parm.FROM_DATE, parm.TO_DATE);
+                dt_main = DAL_GENERAL.SQUERY_SELECT(Query_Main, parm.FROM_DATE, parm.TO_DATE);
             }
             string Detail_Condition, Query_Detail;
             if (parm.SHOW_DETAILS)
@@ -1448,7 +1431,7 @@ namespace DAL_MYSQL
                 }
                 Detail_Condition = Detail_Condition + " AND VAL.txt_acc_no IN (" + parm.ACC_IDS + ")";
                 Query_Detail = "SELECT VAL.txt_acc_no, SUM(" + parm.CREDIT_FIELD + ") AS `txt_credits`, SUM(" + parm.DEBIT_FIELD + ") AS `txt_debits` FROM V_Account_Balance_From_Query AS VAL" + Detail_Condition + " GROUP BY VAL.txt_acc_no";
-                dt_detail = SQUERY_SELECT(Query_Detail, parm.FROM_DATE, parm.TO_DATE);
+                dt_detail = DAL_GENERAL.SQUERY_SELECT(Query_Detail, parm.FROM_DATE, parm.TO_DATE);
             }
             Store_Condition = "";
             if (parm.STORE_ID != 0)
@@ -1457,7 +1440,7 @@ namespace DAL_MYSQL
                 Store_Condition = " AND Account.txt_store_id=" + value_id.ToString();
             }
             Query = "SELECT Account.id_pk, Account.txt_acc_no, Account.txt_name, 0.0 AS `txt_start_debits`, 0.0 AS `txt_start_credits`, 0.0 AS `txt_start_debits2`, 0.0 AS `txt_start_credits2`, 0.0 AS `txt_debits`, 0.0 AS `txt_credits` FROM report_account AS Account WHERE Account.txt_closed=0" + Store_Condition + " ORDER BY Account.txt_acc_no";
-            dt_state = SQUERY_SELECT(Query);
+            dt_state = DAL_GENERAL.SQUERY_SELECT(Query);
             foreach (DataRow dr in dt_state.Rows)
             {
                 object acc_id = dr["id_pk"];
@@ -1553,12 +1536,12 @@ namespace DAL_MYSQL
             else if (Query_Main.Length > 0) Query_Gen = Query_Main;
             else Query_Gen = Query_Detail;
             Query_Gen = Query_Gen + " ORDER BY txt_acc_no, txt_serial DESC";
-            dtNew = SQUERY_SELECT(Query_Gen, parm.FROM_DATE, parm.TO_DATE);
+            dtNew = DAL_GENERAL.SQUERY_SELECT(Query_Gen, parm.FROM_DATE, parm.TO_DATE);
             ds.Tables.Add(dtNew);
             acc_name = "txt_name";
             if (DAL_SQL.GENERAL.LANG(DAL_GENERAL.current_settings) == 1) acc_name = "txt_name_en";
             Query_Acc = "SELECT DISTINCT Account.id_pk, Account.txt_acc_no, Account." + acc_name + " AS `txt_acc_name` FROM V_BILLS_VALUES AS VAL INNER JOIN report_account AS Account ON VAL.txt_acc_no=Account.id_pk" + Condition;
-            dt_acc = SQUERY_SELECT(Query_Acc, parm.FROM_DATE, parm.TO_DATE);
+            dt_acc = DAL_GENERAL.SQUERY_SELECT(Query_Acc, parm.FROM_DATE, parm.TO_DATE);
             ds.Tables.Add(dt_acc);
             return ds;
         }
@@ -1570,7 +1553,7 @@ namespace DAL_MYSQL
             string Query = "SELECT Material.id_pk, Material.txt_code, Material.txt_name, Material_Serial.txt_date, Material_Serial.txt_in, Material_Serial.txt_out, Material_Serial.txt_p_price";
             Query = Query + " FROM Material_Serial INNER JOIN report_material AS Material ON Material.id_pk=Material_Serial.txt_mat_id" + Condition + ")";
             Query = Query + " AND Material_Serial.txt_date BETWEEN @txt_todate AND @txt_enddate ORDER BY Material.id_pk, Material_Serial.txt_date ASC";
-            return SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
         }
 
         /// <summary>
@@ -1583,14 +1566,8 @@ namespace DAL_MYSQL
             Query = Query + " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
             if (!parm.SHOW_ZERO) Query = Query + " AND Material.txt_quantity<>0";
             if (!parm.SHOW_STOP) Query = Query + " AND Material.txt_stop=0";
-            DataTable dt = SQUERY_SELECT(Query + " ORDER BY Material.txt_code ASC", parm.TO_DATE);
-            value = 0;
-            foreach (DataRow dr in dt.Rows)
-            {
-                if (dr["txt_p_price"] == DBNull.Value) continue;
-                dr["txt_total_value"] = Convert.ToDecimal(dr["txt_p_price"]) * Convert.ToDecimal(dr["txt_quantity"]);
-                value = value + Convert.ToDecimal(dr["txt_total_value"]);
-            }
+            DataTable dt = DAL_GENERAL.SQUERY_SELECT(Query + " ORDER BY Material.txt_code ASC", parm.TO_DATE);
+            value = DAL_GENERAL.Value_At_Price(dt);
             return dt;
         }
 
@@ -1606,29 +1583,12 @@ namespace DAL_MYSQL
                 " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@txt_todate ORDER BY S.txt_date DESC LIMIT 1", out value);
         }
 
-        /// <summary>
-        /// First in, first out: what is left of a material is what came in last, so its quantity
-        /// is valued at the newest incoming prices.
-        /// </summary>
         public static DataTable Goods_Price_FIFO(Parm parm, out decimal Value)
         {
             DataTable dt = Goods_Price(parm, "NULL", out Value);
-            DataTable ins = SQUERY_SELECT("SELECT txt_mat_id, txt_in, txt_p_price FROM Material_Serial" +
+            DataTable ins = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id, txt_in, txt_p_price FROM Material_Serial" +
                 " WHERE txt_in>0 AND txt_date<=@txt_todate ORDER BY txt_date DESC", parm.TO_DATE);
-            Value = 0;
-            foreach (DataRow dr in dt.Rows)
-            {
-                decimal left = Convert.ToDecimal(dr["txt_quantity"]), total = 0;
-                foreach (DataRow r in ins.Select("txt_mat_id=" + dr["id_pk"].ToString()))
-                {
-                    decimal qty = Math.Min(left, Convert.ToDecimal(r["txt_in"]));
-                    total = total + qty * Convert.ToDecimal(r["txt_p_price"]);
-                    left = left - qty;
-                    if (left <= 0) break;
-                }
-                dr["txt_total_value"] = total;
-                Value = Value + total;
-            }
+            Value = DAL_GENERAL.Value_First_In_First_Out(dt, ins);
             return dt;
         }
 
@@ -1654,7 +1614,7 @@ namespace DAL_MYSQL
                 " (" + (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY + ", " + (int)DAL_GENERAL.DEBIT_TYPE.USER + ") AND VAL.txt_cur_id=" + parm.cur_id.ToString();
             if (parm.COST_CENTER_ID != 0) Query = Query + " AND VAL.txt_cost_id=" + parm.COST_CENTER_ID.ToString();
             Query = Query + " AND VAL.txt_date BETWEEN @txt_todate AND @txt_enddate ORDER BY VAL.txt_date ASC";
-            return SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
+            return DAL_GENERAL.SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
         }
 
         public static DataTable Debit_Voucher(Parm parm)
@@ -1680,7 +1640,7 @@ namespace DAL_MYSQL
         {
             string Query = Account_Teacher_Parent_Query(p, ", VAL.txt_date, VAL.txt_debits, VAL.txt_credits",
                 " ORDER BY Account.txt_acc_no, VAL.txt_date ASC");
-            return SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
         }
 
         public static DataTable Account_Teacher_Parent_Total_Monthly(Parm p)
@@ -1689,7 +1649,7 @@ namespace DAL_MYSQL
                 ", SUM(VAL.txt_debits) AS `txt_debits`, SUM(VAL.txt_credits) AS `txt_credits`",
                 " GROUP BY Account.id_pk, Account.txt_acc_no, Account.txt_name, YEAR(VAL.txt_date), MONTH(VAL.txt_date)" +
                 " ORDER BY Account.txt_acc_no, txt_year, txt_month");
-            return SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
         }
 
         /// <summary>
@@ -1699,15 +1659,8 @@ namespace DAL_MYSQL
         {
             DataSet ds = new DataSet();
             DataTable dt = Tax_Report(parm, security_degree);
-            DataTable totals = new DataTable("Totals");
-            foreach (string col in new string[] { "txt_price", "txt_discount", "txt_tax" })
-                totals.Columns.Add(col, typeof(decimal));
-            DataRow total = totals.NewRow();
-            foreach (DataColumn col in totals.Columns)
-                total[col] = dt.Rows.Cast<DataRow>().Sum(r => r[col.ColumnName] == DBNull.Value ? 0 : Convert.ToDecimal(r[col.ColumnName]));
-            totals.Rows.Add(total);
             ds.Tables.Add(dt);
-            ds.Tables.Add(totals);
+            ds.Tables.Add(DAL_GENERAL.Tax_Totals(dt));
             return ds;
         }
 
@@ -1721,18 +1674,9 @@ namespace DAL_MYSQL
                 "`, A.ACC_CAT AS `" + DAL_GENERAL.Col_Level_Title + "`, '' AS `" + DAL_GENERAL.Col_VAT_number_Title + "`, A.DESCRIPTION AS `" + DAL_GENERAL.Col_Address_Title +
                 "`, '' AS `" + DAL_GENERAL.Col_Phone_Title + "`, '' AS `" + DAL_GENERAL.Col_Mobile_Title + "`, '' AS `" + DAL_GENERAL.Col_Maturity_Title +
                 "`, IFNULL(SUM(VAL.txt_debits - VAL.txt_credits), 0) AS `" + DAL_GENERAL.Col_Balance_Title + "` FROM ACCOUNT AS A" +
-                " LEFT JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no = A.ACC_ID AND VAL.txt_cur_id = @cur_id AND VAL.txt_date <= @to_date" +
-                " WHERE FIND_IN_SET(A.ACC_ID, @acc_ids) GROUP BY A.ACC_ID ORDER BY A.ACC_ID";
-            DataTable dt = new DataTable();
-            using (MySqlConnection conn = new MySqlConnection(DAL_GENERAL.str_connection_string))
-            {
-                MySqlCommand cmd = new MySqlCommand(Query, conn);
-                cmd.Parameters.AddWithValue("@cur_id", p.cur_id);
-                cmd.Parameters.AddWithValue("@to_date", p.TO_DATE);
-                cmd.Parameters.AddWithValue("@acc_ids", (p.ACC_IDS ?? "").Replace(" ", ""));
-                new MySqlDataAdapter(cmd).Fill(dt);
-            }
-            return dt;
+                " LEFT JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no = A.ACC_ID AND VAL.txt_cur_id = @p0 AND VAL.txt_date <= @p1" +
+                " WHERE FIND_IN_SET(A.ACC_ID, @p2) GROUP BY A.ACC_ID ORDER BY A.ACC_ID";
+            return DAL_GENERAL.select_values(Query, p.cur_id, p.TO_DATE, (p.ACC_IDS ?? "").Replace(" ", ""));
         }
     }
 }

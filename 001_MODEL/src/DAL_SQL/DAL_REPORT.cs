@@ -2240,13 +2240,7 @@ namespace DAL_SQL
             if (!parm.SHOW_ZERO) Query = Query + " AND Material.txt_quantity<>0";
             if (!parm.SHOW_STOP) Query = Query + " AND Material.txt_stop=0";
             DataTable dt = DAL_GENERAL.SQUERY_SELECT(Query + " ORDER BY Material.txt_code ASC", parm.TO_DATE);
-            value = 0;
-            foreach (DataRow dr in dt.Rows)
-            {
-                if (dr["txt_p_price"] == DBNull.Value) continue;
-                dr["txt_total_value"] = Convert.ToDecimal(dr["txt_p_price"]) * Convert.ToDecimal(dr["txt_quantity"]);
-                value = value + Convert.ToDecimal(dr["txt_total_value"]);
-            }
+            value = DAL_GENERAL.Value_At_Price(dt);
             return dt;
         }
 
@@ -2262,29 +2256,12 @@ namespace DAL_SQL
                 " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@txt_todate ORDER BY S.txt_date DESC", out value);
         }
 
-        /// <summary>
-        /// First in, first out: what is left of a material is what came in last, so its quantity
-        /// is valued at the newest incoming prices.
-        /// </summary>
         public static DataTable Goods_Price_FIFO(Parm parm, out decimal Value)
         {
             DataTable dt = Goods_Price(parm, "NULL", out Value);
             DataTable ins = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id, txt_in, txt_p_price FROM Material_Serial" +
                 " WHERE txt_in>0 AND txt_date<=@txt_todate ORDER BY txt_date DESC", parm.TO_DATE);
-            Value = 0;
-            foreach (DataRow dr in dt.Rows)
-            {
-                decimal left = Convert.ToDecimal(dr["txt_quantity"]), total = 0;
-                foreach (DataRow r in ins.Select("txt_mat_id=" + dr["id_pk"].ToString()))
-                {
-                    decimal qty = Math.Min(left, Convert.ToDecimal(r["txt_in"]));
-                    total = total + qty * Convert.ToDecimal(r["txt_p_price"]);
-                    left = left - qty;
-                    if (left <= 0) break;
-                }
-                dr["txt_total_value"] = total;
-                Value = Value + total;
-            }
+            Value = DAL_GENERAL.Value_First_In_First_Out(dt, ins);
             return dt;
         }
 
@@ -2367,15 +2344,8 @@ namespace DAL_SQL
         {
             DataSet ds = new DataSet();
             DataTable dt = Tax_Report(parm, security_degree);
-            DataTable totals = new DataTable("Totals");
-            foreach (string col in new string[] { "txt_price", "txt_discount", "txt_tax" })
-                totals.Columns.Add(col, typeof(decimal));
-            DataRow total = totals.NewRow();
-            foreach (DataColumn col in totals.Columns)
-                total[col] = dt.Rows.Cast<DataRow>().Sum(r => r[col.ColumnName] == DBNull.Value ? 0 : Convert.ToDecimal(r[col.ColumnName]));
-            totals.Rows.Add(total);
             ds.Tables.Add(dt);
-            ds.Tables.Add(totals);
+            ds.Tables.Add(DAL_GENERAL.Tax_Totals(dt));
             return ds;
         }
 
@@ -2389,19 +2359,10 @@ namespace DAL_SQL
                 "], Account.txt_level AS [" + DAL_GENERAL.Col_Level_Title + "], Account.txt_vat AS [" + DAL_GENERAL.Col_VAT_number_Title + "], Account.txt_address AS [" + DAL_GENERAL.Col_Address_Title +
                 "], Account.txt_phone AS [" + DAL_GENERAL.Col_Phone_Title + "], Account.txt_mobile AS [" + DAL_GENERAL.Col_Mobile_Title + "], Account.txt_maturity AS [" + DAL_GENERAL.Col_Maturity_Title +
                 "], ISNULL(SUM(VAL.txt_debits - VAL.txt_credits), 0) AS [" + DAL_GENERAL.Col_Balance_Title + "] FROM Account" +
-                " LEFT OUTER JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no = Account.id_pk AND VAL.txt_cur_id = @cur_id AND VAL.txt_date <= @to_date" +
-                " WHERE ',' + @acc_ids + ',' LIKE '%,' + CAST(Account.id_pk AS VARCHAR(20)) + ',%'" +
+                " LEFT OUTER JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no = Account.id_pk AND VAL.txt_cur_id = @p0 AND VAL.txt_date <= @p1" +
+                " WHERE ',' + @p2 + ',' LIKE '%,' + CAST(Account.id_pk AS VARCHAR(20)) + ',%'" +
                 " GROUP BY Account.id_pk, Account.txt_name, Account.txt_type, Account.txt_level, Account.txt_vat, Account.txt_address, Account.txt_phone, Account.txt_mobile, Account.txt_maturity";
-            DataTable dt = new DataTable();
-            using (SqlConnection conn = new SqlConnection(DAL_GENERAL.str_connection_string))
-            {
-                SqlCommand cmd = new SqlCommand(Query, conn);
-                cmd.Parameters.AddWithValue("@cur_id", p.cur_id);
-                cmd.Parameters.AddWithValue("@to_date", p.TO_DATE);
-                cmd.Parameters.AddWithValue("@acc_ids", (p.ACC_IDS ?? "").Replace(" ", ""));
-                new SqlDataAdapter(cmd).Fill(dt);
-            }
-            return dt;
+            return DAL_GENERAL.select_values(Query, p.cur_id, p.TO_DATE, (p.ACC_IDS ?? "").Replace(" ", ""));
         }
     }
 }

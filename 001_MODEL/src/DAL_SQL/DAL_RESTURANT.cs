@@ -1077,11 +1077,11 @@ namespace DAL_SQL
             setting.setting_to_delivery = System.Convert.ToInt32(dr["setting_to_delivery"]);
             setting.setting_to_innotes = System.Convert.ToInt32(dr["setting_to_innotes"]);
             setting.setting_to_TblNumber = System.Convert.ToInt32(dr["setting_to_TblNumber"]);
-            setting.Expense1 = FUNCTION.convertFloat(dr["Expense1"]);
-            setting.Expense2 = FUNCTION.convertFloat(dr["Expense2"]);
-            setting.Expense3 = FUNCTION.convertFloat(dr["Expense3"]);
-            setting.Expense4 = FUNCTION.convertFloat(dr["Expense4"]);
-            setting.Expense5 = FUNCTION.convertFloat(dr["Expense5"]);
+            setting.Expense1 = DAL_GENERAL.To_Double(dr["Expense1"]);
+            setting.Expense2 = DAL_GENERAL.To_Double(dr["Expense2"]);
+            setting.Expense3 = DAL_GENERAL.To_Double(dr["Expense3"]);
+            setting.Expense4 = DAL_GENERAL.To_Double(dr["Expense4"]);
+            setting.Expense5 = DAL_GENERAL.To_Double(dr["Expense5"]);
             setting.Setting_Printer_Name = System.Convert.ToString(dr["Setting_Printer_Name"]);
             setting.Expenses_Table = DAL_GENERAL.select("Select * from SRP_Setting_Expenses");
             setting.Payments_Table = DAL_GENERAL.select("Select * from SRP_Setting_Payments");
