@@ -13,7 +13,7 @@ namespace Tests
         {
             Db.Use();
             Db.Scalar("DELETE FROM Area; DELETE FROM general_four_dt; DELETE FROM stores_four; DELETE FROM salesman_four;" +
-                "DELETE FROM currency_four; DELETE FROM pos_points_four; DELETE FROM branches_four; DELETE FROM yearstbl");
+                "DELETE FROM currency_four; DELETE FROM pos_points_four; DELETE FROM branches_four; DELETE FROM yearstbl; DELETE FROM journal_voucher_details_four");
         }
 
         static long Count(string sql) { return Convert.ToInt64(Db.Scalar(sql)); }
@@ -26,8 +26,9 @@ namespace Tests
         [Fact]
         public void A_generic_list_numbers_adds_updates_lists_checks_use_and_deletes()
         {
-            Db.Scalar("INSERT INTO general_four_dt VALUES (4, '1', 'Area')");
+            Db.Scalar("INSERT INTO general_four_dt VALUES (4, '1', 'Area'), (9, '1', 'Zone')");
             Assert.Equal(5, DAL_DT.Generate_New_NO(new GENERAL_DT { _COMPIRISION = "1", _TABLE_NAME = "Area" }));
+            Assert.Equal(10, DAL_DT.Generate_New_NO(new GENERAL_DT { _COMPIRISION = "1", _TABLE_NAME = "Zone" }));
 
             var gen = new GENERAL_DT { _TABLE_NAME = "Area", _COMPIRISION_NAME = "_type", _COMPIRISION = "1", NAME = "North", YEAR = 2026 };
             int used = DAL_DT.ADD(gen);
@@ -41,6 +42,8 @@ namespace Tests
             Assert.True(DAL_DT.IS_USEDD(gen));
             var other = new GENERAL_DT { _TABLE_NAME = "Area", ID = unused, _TYPE = 1 };
             Assert.False(DAL_DT.IS_USEDD(other));
+            Db.Scalar("INSERT INTO journal_voucher_details_four VALUES (3)");
+            Assert.True(DAL_DT.IS_USEDD(new GENERAL_DT { _TABLE_NAME = "category_account_four", ID = 3 }));
             Assert.True(DAL_DT.DELETE(other));
             Assert.Equal(1L, Count("SELECT COUNT(*) FROM Area"));
         }
@@ -100,7 +103,7 @@ namespace Tests
         [Fact]
         public void Currencies_take_the_next_number_and_are_updated_and_listed()
         {
-            Db.Scalar("INSERT INTO currency_four (currency_name, currency_no) VALUES ('USD', 1)");
+            DAL_DT.CURRENCY_ADD(new GENERAL_DT { _TABLE_NAME = "currency_four", NAME = "USD" });
             int id = DAL_DT.CURRENCY_ADD(new GENERAL_DT { _TABLE_NAME = "currency_four", NAME = "EUR", CURR_BUY = 1.1m });
             Assert.Equal(2L, Count("SELECT currency_no FROM currency_four WHERE no = " + id));
             Assert.True(DAL_DT.CURRENCY_UPDATE(new GENERAL_DT { _TABLE_NAME = "currency_four", _COMPIRISION_NAME = "currency_name", _COMPIRISION = "Euro", ID = id, _TYPE = 1 }));

@@ -60,15 +60,16 @@ namespace Tests
             DAL_GENERAL.is_demo_version = 0;
             try
             {
-                DAL_GENERAL.current_settings = new SETTING_GENERAL { PHONE = "555", ADDRESS = "Main st", ACTIVE_MONTHS = 6, STOCK_SOURCE = 2, MAINTAIN_UNIT_REPORTS = 1, DATE = new DateTime(2026, 1, 2) };
+                DAL_GENERAL.current_settings = new SETTING_GENERAL { PHONE = "555", ADDRESS = "Main st", com_email = "a@b.c", ACTIVE_MONTHS = 6, STOCK_SOURCE = 2, MAINTAIN_UNIT_REPORTS = 1, DATE = new DateTime(2026, 1, 2) };
                 Assert.True(DAL_SETTING.Setting_Update());
             }
             finally { DAL_GENERAL.is_demo_version = 1; }
             DAL_GENERAL.current_settings = new SETTING_GENERAL();
             DAL_SETTING.Setting_General_Get();
             SETTING_GENERAL s = DAL_GENERAL.current_settings;
-            Assert.Equal("555", s.COM_PHONE);
-            Assert.Equal("Main st", s.com_address);
+            Assert.Equal("555", s.PHONE);
+            Assert.Equal("Main st", s.ADDRESS);
+            Assert.Equal("a@b.c", Db.Scalar("SELECT EMAIL FROM settings"));
             Assert.Equal(6, s.ACTIVE_MONTHS);
             Assert.Equal(2, s.STOCK_SOURCE);
             Assert.Equal(1, s.MAINTAIN_UNIT_REPORTS);

@@ -17,7 +17,7 @@ namespace DAL_MYSQL
             con.ConnectionString = DAL_GENERAL.str_connection_string;
             cmd.Connection = con;
             cmd.CommandType = CommandType.Text;
-            string query = "UPDATE general_four_dt set no =(select new_no from (select (no+1)as new_no from general_four_dt where _type=@type)t1)" +
+            string query = "UPDATE general_four_dt set no =(select new_no from (select (no+1)as new_no from general_four_dt where _type=@type and year=@year)t1)" +
                            " where _type=@type and year=@year";
             cmd.CommandText = query;
             cmd.Parameters.AddWithValue("@type", gen._COMPIRISION);
@@ -181,7 +181,7 @@ namespace DAL_MYSQL
             }
             if (gen._TABLE_NAME == "category_account_four")
             {
-                res = common_sp.FetchRecords("SELECT * from branches_four where cat_id=" + gen.ID).Rows.Count;
+                res += common_sp.FetchRecords("SELECT * from branches_four where cat_id=" + gen.ID).Rows.Count;
             }
             if (gen._TABLE_NAME == "company_four")
             {
@@ -694,7 +694,7 @@ namespace DAL_MYSQL
             command.Parameters.AddWithValue("@curr_sell", gen.CURR_SELL);
             command.Parameters.AddWithValue("@curr_other", gen.CURR_OTHER);
             command.Parameters.AddWithValue("@cur_ab", gen.CURR_AB);
-            int new_no = Convert.ToInt32(common_sp.FetchRecords("select (max(currency_no)+1)as new_no from currency_four").Rows[0][0].ToString());
+            int new_no = Convert.ToInt32(common_sp.FetchRecords("select (ifnull(max(currency_no),0)+1)as new_no from currency_four").Rows[0][0].ToString());
             command.Parameters.AddWithValue("@new_no", new_no);
             try
             {

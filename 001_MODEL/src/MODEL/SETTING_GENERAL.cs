@@ -131,14 +131,14 @@ namespace MODEL
             /// </summary>
             public int time_format { get; set; }
         public string COM_NAME { get; set; }
-        public string PHONE { get; set; }
+        public string PHONE { get { return COM_PHONE; } set { COM_PHONE = value; } }
         public string TAX { get; set; }
         public string COMERCIALNO { get; set; }
         public string OWNER { get; set; }
-        public string EMAIL { get; set; }
+        public string EMAIL { get { return com_email; } set { com_email = value; } }
         public string SITE { get; set; }
         public string FAX { get; set; }
-        public string ADDRESS { get; set; }
+        public string ADDRESS { get { return com_address; } set { com_address = value; } }
         public int EMP_ID { get; set; }
         public DateTime DATE { get; set; }
         public string COM_CURRENCY_SYMBOL { get; set; }
