@@ -47,6 +47,7 @@ namespace Tests
             Assert.Equal(11L, DAL_ACCOUNT.ACCOUNT_ID_GENERATE(11));
 
             ACCOUNT cash = Account(11, 1, "Cash box", 40);
+            cash.DESCRIPTION = "till"; cash.TIME = "09:30";
             Assert.Equal(GLOBAL_CONSTS.SQL_VALID, Licensed(() => Back.UPDATE(cash)));
             Add(Account(2, 0, "Liabilities"));
             Assert.True(Licensed(() => Back.UPDATE(11, 2)));
@@ -54,6 +55,8 @@ namespace Tests
             ACCOUNT got = DAL_ACCOUNT.GET(11);
             Assert.Equal("Cash box", got.ACC_NAME);
             Assert.Equal(2, got.PARENT_ID);
+            Assert.Equal("till", got.DESCRIPTION);
+            Assert.Equal("09:30", got.TIME);
             Assert.Equal(40m, Convert.ToDecimal(got.TBL_CUR_AMOUNT.Rows[0]["AMOUNT"]));
             Assert.Equal(GLOBAL_CONSTS.SQL_SET, DAL_ACCOUNT.GET(99).ACC_ID);
         }

@@ -26,7 +26,7 @@ namespace Tests
             return new BILL
             {
                 FORM_ID = 9, BIL_NUMBER = 1, BIL_TYPE = "SLE", BIL_DESC = desc, BIL_DATE = date, BIL_DATE_WORK = date,
-                BIL_TOTAL = 50, BIL_DISCOUNT = 5, BIL_TAX_VALUE = 6.75m, BIL_EARNINGS = 0, BASKET_TABLE = basket, ACC_ID = 11,
+                BIL_TOTAL = 50, BIL_DISCOUNT = 5, BIL_TAX_VALUE = 6.75m, BIL_TAX_PER = 15, BIL_DISCOUNT_PER = 10, BIL_EARNINGS = 0, BASKET_TABLE = basket, ACC_ID = 11,
                 setting_form = new SETTING_FORM { acc_id_bill = 40, acc_id_discount = 41, acc_id_extra = 42 }
             };
         }
@@ -64,7 +64,9 @@ namespace Tests
         public void A_bill_is_numbered_added_read_updated_deleted_and_read_back_deleted()
         {
             Assert.Equal(0, DAL_BILL.Bill_New_NO(9));
-            int id = Licensed(() => Back.BILL_ADD(Bill("first", new DateTime(2026, 3, 1)))).Value;
+            BILL first = Bill("first", new DateTime(2026, 3, 1));
+            first.BIL_EARNINGS = null;
+            int id = Licensed(() => Back.BILL_ADD(first)).Value;
             Assert.True(id > 0);
             Assert.Equal(1, DAL_BILL.Bill_New_NO(9));
 
@@ -72,14 +74,17 @@ namespace Tests
             Assert.Equal("first", got.BIL_DESC);
             Assert.Equal("SLE", got.BIL_TYPE);
             Assert.Equal(new DateTime(2026, 3, 1), got.BIL_DATE);
+            Assert.Equal(new object[] { 6.75m, 15m, 10m, 11, null }, new object[] { got.BIL_TAX_VALUE, got.BIL_TAX_PER, got.BIL_DISCOUNT_PER, got.ACC_ID, got.BIL_EARNINGS });
             Assert.Equal(new[] { "Pen", "Ink" }, got.BASKET_TABLE.Rows.Cast<DataRow>().Select(r => r["MAT_NAME"].ToString()));
 
             BILL changed = Bill("second", new DateTime(2026, 3, 2));
             changed.BIL_ID = id;
             changed.BASKET_TABLE.Rows.RemoveAt(1);
+            changed.BIL_TAX_PER = 5;
             Assert.True(Licensed(() => Back.BILL_UPDATE(changed, "fix")));
             got = DAL_BILL.BILL_GET_BY_ID(id);
             Assert.Equal("second", got.BIL_DESC);
+            Assert.Equal(5m, got.BIL_TAX_PER);
             Assert.Single(got.BASKET_TABLE.Rows);
             Assert.Equal(2L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM bill_edit_log_items")));
 

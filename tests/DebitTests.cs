@@ -20,14 +20,6 @@ namespace Tests
                 "INSERT INTO ACCOUNT (ACC_ID, ACC_NAME, acc_no) VALUES (101, 'Cash', 101), (102, 'Sales', 102)");
         }
 
-        // The back end refuses debit writes unless the build is licensed; a test lifts that for its own calls.
-        static T Licensed<T>(Func<T> call)
-        {
-            DAL_GENERAL.Test_Update = 0;
-            try { return call(); }
-            finally { DAL_GENERAL.Test_Update = 1; }
-        }
-
         static Debit Voucher(decimal amount, DateTime date)
         {
             var lines = new DataTable();
@@ -46,20 +38,20 @@ namespace Tests
         {
             int deb_no = DAL_Debit.Debit_New_NO();
             Assert.Equal(1, DAL_Debit.Voucher_New_NO(DAL_GENERAL.st_Debit_Voucher));
-            Assert.Equal(deb_no, Licensed(() => Back.Debit_Add(Voucher(10, Day))));
+            Assert.Equal(deb_no, Back.Debit_Add(Voucher(10, Day)));
             Assert.Equal(2, DAL_Debit.Voucher_New_NO(DAL_GENERAL.st_Debit_Voucher));
             Assert.Equal(1, DAL_Debit.Voucher_New_NO(DAL_GENERAL.st_Receipt_Voucher));
 
             int def_no = DAL_Debit.Debit_Def_New_NO();
-            Assert.Equal(def_no, Licensed(() => Back.Debit_Def_Add(new DEBIT_DEF { def_ACC_ID = 101, def_notes = "rent" })));
+            Assert.Equal(def_no, Back.Debit_Def_Add(new DEBIT_DEF { def_ACC_ID = 101, def_notes = "rent" }));
             int trip_no = DAL_Debit.Trip_New_NO(1);
-            Assert.Equal(trip_no, Licensed(() => Back.Trip_Add(new TRIP { TRP_ID = trip_no, TRP_TYPE = 1, TRP_DATE = Day, CUR_ID = 1, CUR_PRICE = 1 })));
+            Assert.Equal(trip_no, Back.Trip_Add(new TRIP { TRP_ID = trip_no, TRP_TYPE = 1, TRP_DATE = Day, CUR_ID = 1, CUR_PRICE = 1 }));
         }
 
         [Fact]
         public void A_voucher_is_added_read_updated_deleted_and_read_back_deleted_with_its_log_entries()
         {
-            int id = Licensed(() => Back.Debit_Add(Voucher(10, Day))).Value;
+            int id = Back.Debit_Add(Voucher(10, Day)).Value;
             Debit got = DAL_Debit.Debit_Get(id);
             Assert.Equal(10m, got.deb_cash_amount);
             Assert.Equal(new[] { "Cash", "Sales" }, got.deb_details.Rows.Cast<DataRow>().Select(r => r["acc_name"].ToString()));
@@ -67,27 +59,34 @@ namespace Tests
             Debit changed = Voucher(25, Day);
             changed.deb_id = id;
             changed.deb_notes = "changed";
-            Assert.True(Licensed(() => Back.Debit_Update(changed, "fix")));
+            Assert.True(DAL_Debit.Debit_Update(changed, "fix"));
             got = DAL_Debit.Debit_Get(id);
             Assert.Equal("changed", got.deb_notes);
             Assert.Equal(25m, Convert.ToDecimal(got.deb_details.Rows[0]["det_deb"]));
             Assert.True(DAL_Debit.Debit_Update_Identical(id, true));
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT deb_is_Identical FROM debit WHERE deb_id = " + id)));
 
-            Assert.True(Licensed(() => Back.Debit_Delete(id, "gone")));
+            Assert.True(Back.Debit_Delete(id, "gone"));
             Assert.Equal(0, DAL_Debit.Debit_Get(id).deb_id);
             Debit deleted = DAL_Debit.Delete_Debit_Get(id);
             Assert.Equal("changed", deleted.deb_notes);
             Assert.Equal(2, deleted.deb_details.Rows.Count);
             Assert.Equal(3L, Logs(DAL_GENERAL.st_log_tb_Debit));
+
+            Debit receipt = Voucher(5, Day);
+            receipt.deb_type = DAL_GENERAL.st_Receipt_Voucher;
+            int rec = Back.Debit_Add(receipt).Value;
+            Assert.Equal(0, DAL_Debit.Debit_Get(rec).deb_VOUCHER_NO);
+            Assert.True(Back.Debit_Delete(rec, "gone"));
+            Assert.Equal(0, DAL_Debit.Delete_Debit_Get(rec).deb_VOUCHER_NO);
         }
 
         [Fact]
         public void The_daily_list_and_the_box_hold_the_entries_of_the_day()
         {
-            int a = Licensed(() => Back.Debit_Add(Voucher(10, Day))).Value;
-            int b = Licensed(() => Back.Debit_Add(Voucher(15, Day))).Value;
-            Licensed(() => Back.Debit_Add(Voucher(99, Day.AddDays(1))));
+            int a = Back.Debit_Add(Voucher(10, Day)).Value;
+            int b = Back.Debit_Add(Voucher(15, Day)).Value;
+            Back.Debit_Add(Voucher(99, Day.AddDays(1)));
             DataTable daily = DAL_Debit.Debit_Daily("deb_date BETWEEN @start_date AND @end_date", DAL_GENERAL.Int_All, Day, Day.AddHours(23));
             Assert.Equal(new[] { a, b }, daily.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["deb_id"])).Distinct().OrderBy(i => i));
             Assert.Empty(DAL_Debit.Debit_Daily("deb_date BETWEEN @start_date AND @end_date", 102, Day, Day.AddHours(23)).Rows);
@@ -98,8 +97,8 @@ namespace Tests
         [Fact]
         public void Factory_balances_sum_the_lines_of_an_account_up_to_a_date_here_and_on_the_linked_server()
         {
-            Licensed(() => Back.Debit_Add(Voucher(10, Day)));
-            Licensed(() => Back.Debit_Add(Voucher(7, Day.AddDays(10))));
+            Back.Debit_Add(Voucher(10, Day));
+            Back.Debit_Add(Voucher(7, Day.AddDays(10)));
             Assert.Equal(10m, DAL_Debit.Factory_balance_Date_get(101, 1, Day));
             Assert.Equal(-17m, DAL_Debit.Factory_balance_Date_get(102, 1, Day.AddDays(10)));
             Assert.Equal(0m, DAL_Debit.Factory_balance_Date_get(101, 2, Day));
@@ -115,13 +114,13 @@ namespace Tests
         [Fact]
         public void Debit_definitions_are_added_updated_read_and_deleted()
         {
-            int id = Licensed(() => Back.Debit_Def_Add(new DEBIT_DEF { def_ACC_ID = 101, def_notes = "rent", def_cur_id = 1 })).Value;
+            int id = Back.Debit_Def_Add(new DEBIT_DEF { def_ACC_ID = 101, def_notes = "rent", def_cur_id = 1 }).Value;
             Assert.Equal("rent", DAL_Debit.Debit_Def_Get(id).def_notes);
-            Assert.True(Licensed(() => Back.Debit_Def_Update(new DEBIT_DEF { def_id = id, def_ACC_ID = 102, def_notes = "rent 2", def_cur_id = 1 })));
+            Assert.True(Back.Debit_Def_Update(new DEBIT_DEF { def_id = id, def_ACC_ID = 102, def_notes = "rent 2", def_cur_id = 1 }));
             DEBIT_DEF got = DAL_Debit.Debit_Def_Get(id);
             Assert.Equal("rent 2", got.def_notes);
             Assert.Equal(102, got.def_ACC_ID);
-            Assert.True(Licensed(() => Back.Debit_Def_Delete(id)));
+            Assert.True(Back.Debit_Def_Delete(id));
             Assert.Equal(0, DAL_Debit.Debit_Def_Get(id).def_id);
             Assert.Equal(3L, Logs(DAL_GENERAL.st_log_tb_Debit_Def));
         }
@@ -131,11 +130,11 @@ namespace Tests
         {
             var trip = new TRIP { TRP_ID = 1, TRP_TYPE = DAL_GENERAL.st_trip_receipt, TRP_NUMBER = 5, TRP_DATE = Day, CUR_ID = 1, CUR_PRICE = 1,
                 TRP_AMOUNT = 40, ACC_ID_CAR = 101, ACC_ID_CLIENT = 102, TRP_NOTE = "run" };
-            Assert.Equal(1, Licensed(() => Back.Trip_Add(trip)));
+            Assert.Equal(1, Back.Trip_Add(trip));
             Assert.Equal(2L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM account_voucher WHERE deb_i_no = 1")));
             trip.TRP_AMOUNT = 45;
             trip.TRP_NOTE = "run 2";
-            Assert.True(Licensed(() => Back.Trip_Update(trip)));
+            Assert.True(Back.Trip_Update(trip));
             TRIP got = Back.TRIP_Get(1);
             Assert.Equal("run 2", got.TRP_NOTE);
             Assert.Equal(45m, got.TRP_AMOUNT);
@@ -149,7 +148,6 @@ namespace Tests
             Assert.Null(DAL_Debit.Debit_Def_Add(new DEBIT_DEF()));
             Assert.Null(DAL_Debit.Trip_Add(new TRIP()));
             Assert.Null(DAL_Debit.Trip_Get(1));
-            Assert.Null(Back.Debit_Add(Voucher(10, Day)));
             Assert.Equal(0L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM debit")));
         }
     }

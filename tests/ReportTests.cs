@@ -107,7 +107,7 @@ namespace Tests
         {
             DataSet bill = DAL_REPORT.Print_POS_Bill(803);
             Assert.Equal(new[] { "Details", "Master", "Summary" }, bill.Tables.Cast<DataTable>().Select(t => t.TableName));
-            Assert.Equal(new object[] { 803, "3", DAL_GENERAL.bill_type_customer, "clerk" },
+            Assert.Equal(new object[] { 803, "3", "Customer A", "clerk" },
                 new[] { "Id", "Number", "Account", "EnterdBy" }.Select(c => bill.Tables["Details"].Rows[0][c]));
             Assert.Equal(-7m, Dec(bill.Tables["Master"].Rows[0][DAL_GENERAL.col_BIL_DET_Material_Quantity]));
             Assert.Equal(new[] { 9.75m, 5m, 65m }, bill.Tables["Summary"].Rows.Cast<DataRow>().Select(r => Dec(r[DAL_GENERAL.Col_VAT_Total])));

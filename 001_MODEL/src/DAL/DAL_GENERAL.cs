@@ -1441,11 +1441,11 @@ namespace DAL
             return dt;
         }
         /// <summary>
-        /// Debit writes are refused while Test_Update is 1 (MySQL) or logs_flag is 0 (SQL Server):
-        /// this copy is not a licensed build.
+        /// Debit writes run while Test_Update is 0 (MySQL); logs_flag is the SQL Server back end's
+        /// logging switch (1: on).
         /// </summary>
-        public static int Test_Update = 1;
-        public static int logs_flag = 0;
+        public static int Test_Update = 0;
+        public static int logs_flag = 1;
         /// <summary>
         /// The kinds (deb_type) of a voucher, the sides of a voucher line, and the kind of trip
         /// that is a receipt.

@@ -178,6 +178,8 @@ namespace DAL_MYSQL
                 sqlCommand_PAR.Parameters.Add("@ACC_TYPE", MySqlDbType.Byte).Value = ACC.ACC_TYPE;
                 sqlCommand_PAR.Parameters.Add("@ACC_CAT", MySqlDbType.Byte).Value = ACC.ACC_CAT;
                 sqlCommand_PAR.Parameters.Add("@ACC_ID_NEW", MySqlDbType.Int32).Value = ACC.ACC_ID_NEW;
+                sqlCommand_PAR.Parameters.Add("@DESCRIPTION", MySqlDbType.VarChar, 50).Value = ACC.DESCRIPTION;
+                sqlCommand_PAR.Parameters.Add("@TIME", MySqlDbType.VarChar, 50).Value = ACC.TIME;
                 sqlCommand_PAR.ExecuteNonQuery();
 
                 //#############################################################################################

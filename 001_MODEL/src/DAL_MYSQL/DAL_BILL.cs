@@ -56,8 +56,8 @@ namespace DAL_MYSQL
                 MySqlTransaction transaction = con.BeginTransaction();
                 try
                 {
-                    string BILL_ADD_QUERY = "INSERT INTO tbl_bill(MEM_CUST_ID,MEM_EMP_ID,BIL_DESC,BIL_TYPE,BIL_TOTAL,BIL_DISCOUNT,BIL_BALANCE,BIL_DATE,BIL_PAYMENT_MOD,BIL_ENTERED_USER,MEM_SHIFT_ID,BIL_LAST_BALANCE,BIL_NO,Form_id,BIL_BON_NUM,BIL_DATE_WORK,BIL_BON_REF,BIL_BON_REF_DEBIT,BIL_SLE_REF,BIL_BON_REF_CACH,BIL_TOTAL_REALIZED,PAC_ID,BIL_ENTERED_USER_NAME)" +
-                                                    " VALUES(@BIL_MEM_CUST_ID,@BIL_MEM_EMP_ID,@BIL_DESC,@bil_type_ID,@BIL_TOTAL,@BIL_DISCOUNT,@BIL_BALANCE,@BIL_DATE,@BIL_PAYMENT_MOD,@BIL_ENTERED_USER,@BIL_SHIFT_ID,@BIL_LAST_BALANCE,@BIL_NO,@Form_id,@BIL_BON_NUM,@BIL_DATE_WORK,@BIL_ADD_REF_ID,@BIL_ACC_REF_ID,@BIL_BANK_REF_ID,@BIL_CACH_REF_ID,@BIL_TOTAL_REALIZED,@BIL_PAC_ID,@BIL_ENTERED_USER_NAME)";
+                    string BILL_ADD_QUERY = "INSERT INTO tbl_bill(MEM_CUST_ID,MEM_EMP_ID,BIL_DESC,BIL_TYPE,BIL_TOTAL,BIL_DISCOUNT,BIL_BALANCE,BIL_DATE,BIL_PAYMENT_MOD,BIL_ENTERED_USER,MEM_SHIFT_ID,BIL_LAST_BALANCE,BIL_NO,Form_id,BIL_BON_NUM,BIL_DATE_WORK,BIL_BON_REF,BIL_BON_REF_DEBIT,BIL_SLE_REF,BIL_BON_REF_CACH,BIL_TOTAL_REALIZED,PAC_ID,BIL_ENTERED_USER_NAME,BIL_TAX_VALUE,BIL_TAX_PER,BIL_DISCOUNT_PER)" +
+                                                    " VALUES(@BIL_MEM_CUST_ID,@BIL_MEM_EMP_ID,@BIL_DESC,@bil_type_ID,@BIL_TOTAL,@BIL_DISCOUNT,@BIL_BALANCE,@BIL_DATE,@BIL_PAYMENT_MOD,@BIL_ENTERED_USER,@BIL_SHIFT_ID,@BIL_LAST_BALANCE,@BIL_NO,@Form_id,@BIL_BON_NUM,@BIL_DATE_WORK,@BIL_ADD_REF_ID,@BIL_ACC_REF_ID,@BIL_BANK_REF_ID,@BIL_CACH_REF_ID,@BIL_TOTAL_REALIZED,@BIL_PAC_ID,@BIL_ENTERED_USER_NAME,@BIL_TAX_VALUE,@BIL_TAX_PER,@BIL_DISCOUNT_PER)";
 
                     MySqlCommand cmd = new MySqlCommand(BILL_ADD_QUERY, con, transaction);
                     cmd.CommandType = CommandType.Text;
@@ -74,6 +74,7 @@ namespace DAL_MYSQL
                     cmd.Parameters.AddWithValue("@BIL_BALANCE", bill.BIL_BALANCE);
                     cmd.Parameters.AddWithValue("@BIL_LAST_BALANCE", bill.BIL_LAST_BALANCE);
                     cmd.Parameters.AddWithValue("@BIL_TAX_PER", Math.Round(bill.BIL_TAX_PER, 2));
+                    cmd.Parameters.AddWithValue("@BIL_TAX_VALUE", bill.BIL_TAX_VALUE);
                     cmd.Parameters.AddWithValue("@BIL_ENTERED_USER_NAME", bill.BIL_ENTERED_USER_NAME);
                     if (bill.BIL_MEM_EMP_ID == null) cmd.Parameters.AddWithValue("@BIL_MEM_EMP_ID", DBNull.Value); else cmd.Parameters.AddWithValue("@BIL_MEM_EMP_ID", bill.BIL_MEM_EMP_ID);
                     if (bill.BIL_MEM_CUST_ID == null) cmd.Parameters.AddWithValue("@BIL_MEM_CUST_ID", DBNull.Value); else cmd.Parameters.AddWithValue("@BIL_MEM_CUST_ID", bill.BIL_MEM_CUST_ID);
@@ -243,7 +244,7 @@ namespace DAL_MYSQL
                              "Form_id=@Form_id,BIL_BON_NUM=@BIL_BON_NUM,BIL_DATE_WORK=@BIL_DATE_WORK," +
                              "BIL_BON_REF=@BIL_ADD_REF_ID,BIL_BON_REF_DEBIT=@BIL_ADD_REF_ID_DEBIT," +
                              "BIL_SLE_REF=@BIL_SLE_REF,BIL_BON_REF_CACH=@BIL_ACC_REF_ID,BIL_BON_CACH_DEBIT=@BIL_ACC_REF_ID_DEBIT," +
-                             "BIL_CHEQUE_REF=@BIL_BANK_REF_ID,BIL_CHEQUE_REF_DEBIT=@BIL_BANK_REF_DEBIT,BIL_CACH_REF=@BIL_CACH_REF_ID,BIL_CACH_REF_DEBIT=@BIL_CACH_REF_DEBIT,BIL_TOTAL_REALIZED=@BIL_TOTAL_REALIZED WHERE Bil_id=" + bill.BIL_ID + ";";
+                             "BIL_CHEQUE_REF=@BIL_BANK_REF_ID,BIL_CHEQUE_REF_DEBIT=@BIL_BANK_REF_DEBIT,BIL_CACH_REF=@BIL_CACH_REF_ID,BIL_CACH_REF_DEBIT=@BIL_CACH_REF_DEBIT,BIL_TOTAL_REALIZED=@BIL_TOTAL_REALIZED,BIL_TAX_VALUE=@BIL_TAX_VALUE,BIL_TAX_PER=@BIL_TAX_PER,BIL_DISCOUNT_PER=@BIL_DISCOUNT_PER WHERE Bil_id=" + bill.BIL_ID + ";";
 
 
                     MySqlCommand cmd = new MySqlCommand(update_bill, con, transaction);
@@ -548,7 +549,7 @@ namespace DAL_MYSQL
                     b.BIL_BALANCE = Convert.ToDecimal(DT.Rows[0]["BIL_BALANCE"]);
                     b.BIL_DISCOUNT = Convert.ToDecimal(DT.Rows[0]["BIL_DISCOUNT"]);
                     b.BIL_DISCOUNT_PER = Convert.ToDecimal(DT.Rows[0]["BIL_DISCOUNT_PER"]);
-                    b.BIL_EARNINGS = Convert.ToDecimal(DT.Rows[0]["BIL_TOTAL_REALIZED"]);
+                    if (DT.Rows[0]["BIL_TOTAL_REALIZED"] != DBNull.Value) b.BIL_EARNINGS = Convert.ToDecimal(DT.Rows[0]["BIL_TOTAL_REALIZED"]);
                     b.BIL_DATE_WORK = Convert.ToDateTime(DT.Rows[0]["BIL_DATE_WORK"]);
                     b.BIL_PAYTYPE = Convert.ToDecimal(DT.Rows[0]["BIL_PAYTYPE"]);
 

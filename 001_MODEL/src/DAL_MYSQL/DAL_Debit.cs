@@ -610,7 +610,7 @@ namespace DAL_MYSQL
                     deb.deb_cur_price = (Convert.ToDecimal(dt.Rows[0]["cur_price"]));
 
                     deb.deb_type = (Convert.ToInt32(dt.Rows[0]["deb_type"]));
-                    deb.deb_VOUCHER_NO = Convert.ToInt32(dt.Rows[0]["deb_VOUCHER_NO"]);
+                    deb.deb_VOUCHER_NO = DAL.DAL_GENERAL.To_Int(dt.Rows[0]["deb_VOUCHER_NO"]);
 
                     deb.deb_notes = (dt.Rows[0]["deb_notes"].ToString());
 
@@ -744,7 +744,7 @@ FROM debit_del WHERE deb_id =" + op_id.ToString();
                     deb.deb_cur_price = (Convert.ToDecimal(dt.Rows[0]["cur_price"]));
 
                     deb.deb_type = (Convert.ToInt32(dt.Rows[0]["deb_type"]));
-                    deb.deb_VOUCHER_NO = Convert.ToInt32(dt.Rows[0]["deb_VOUCHER_NO"]);
+                    deb.deb_VOUCHER_NO = DAL.DAL_GENERAL.To_Int(dt.Rows[0]["deb_VOUCHER_NO"]);
 
                     deb.deb_notes = (dt.Rows[0]["deb_notes"].ToString());
 

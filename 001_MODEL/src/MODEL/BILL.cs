@@ -95,7 +95,7 @@ namespace MODEL
         public decimal BIL_TAX_VALUE { get; set; }
         public string BIL_ENTERED_USER_NAME { get; set; }
         public int? BIL_MEM_EMP_ID { get; set; }
-        public int? BIL_MEM_CUST_ID { get; set; }
+        public int? BIL_MEM_CUST_ID { get { return ACC_ID == 0 ? (int?)null : ACC_ID; } set { ACC_ID = value ?? 0; } }
         public int FORM_ID { get; set; }
         public decimal BIL_BON_DISCOUNT { get; set; }
         public int BIL_BON_REF { get; set; }
