@@ -56,6 +56,7 @@ namespace Tests
             Assert.Equal("second", got.NOTES);
             Assert.Equal(3, got.ID_CUST);
             Assert.Equal(6m, Convert.ToDecimal(Assert.Single(got.DT_ORDER.Rows.Cast<DataRow>())["QTY"]));
+            Assert.Equal(2L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_manfactory_material WHERE ID_MAN = " + id)));
 
             Assert.True(DAL_MANFACT.PATERN_DELETE(got, ""));
             Assert.Equal(0, DAL_MANFACT.PATERN_GET_BY_ID(id).ID_MAN);
@@ -89,6 +90,7 @@ namespace Tests
             Assert.Equal(Day, got.DATE_MAN);
             Assert.Single(got.DT_ORDER.Rows);
             Assert.Equal(0L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_bill_input")));
+            Assert.Equal(2L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_bill_material WHERE ID_BILL = " + id)));
 
             Assert.True(DAL_MANFACT.BILL_DELETE(got, ""));
             Assert.Equal(0, DAL_MANFACT.BILL_GET_BY_ID(id).ID_BILL);

@@ -84,6 +84,7 @@ namespace Tests
             Assert.Equal(8, read.BIL_CUSTOMER_ID);
             Assert.Equal(DAL_GENERAL.int_invalid, read.BIL_EMPLOYEE_ID);
             Assert.Equal(new[] { "Tea", "Cake" }, read.BILL_DETAILS.Rows.Cast<DataRow>().Select(r => (string)r["bilde_name"]));
+            Assert.Equal(new[] { 1, 2 }, read.BILL_DETAILS.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["bilde_code"])));
 
             // Updating again replaces the lines rather than adding to them.
             Assert.Equal(1, DAL_RESTURANT.BILL_UPDATE(bill));
@@ -127,8 +128,10 @@ namespace Tests
         public void A_deleted_bill_is_gone_and_logged_with_its_note()
         {
             BILL bill = Bill(DateTime.Today);
+            DAL_RESTURANT.BILL_UPDATE(bill);
             Assert.Equal(1, DAL_RESTURANT.BILL_DELETE(bill, "customer left"));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM bill"));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM bill_detail"));
             Assert.Equal("customer left", Db.Scalar("SELECT al_text_note FROM Action_Log WHERE al_form_name = 'DEL BILL' AND al_form_source_id = " + bill.Get_ID()));
         }
 

@@ -86,6 +86,7 @@ DROP PROCEDURE IF EXISTS SP_ADD_FIXED_BILL;
 DROP PROCEDURE IF EXISTS SP_ADD_DEBIT;
 DROP PROCEDURE IF EXISTS SP_ADD_DEBIT_DETAIL;
 DROP PROCEDURE IF EXISTS SP_UNFIX_BILL;
+DROP TRIGGER IF EXISTS bill_lines_go;
 DELIMITER //
 -- The bill's id is its code; the caller reads it back as the last insert id.
 CREATE PROCEDURE SP_ADD_BILL(IN pBIL_CODE INT, IN pBIL_DATE_REVERSE DATETIME, IN pCustomer_id INT,
@@ -99,13 +100,15 @@ CREATE PROCEDURE SP_UPDATE_BILL(IN pBIL_ID INT, IN pBIL_CODE INT, IN pBIL_DATE_R
   IN pCustomer_id INT, IN pEmployee_id INT)
   UPDATE bill SET bill_code = pBIL_CODE, bill_date_reverse = pBIL_DATE_REVERSE, bill_user = pCustomer_id,
     bill_employee = pEmployee_id WHERE bill_id = pBIL_ID //
-CREATE PROCEDURE SP_ADD_BILL_DETAIL(IN pBILD_BILL_ID INT, IN pBILD_ITEM_ID INT, IN pBILD_DISC_AMOUNT DECIMAL(18,4),
+CREATE PROCEDURE SP_ADD_BILL_DETAIL(IN pBILD_BILL_ID INT, IN pBILD_ITEM_ID INT, IN pBILD_CODE INT, IN pBILD_DISC_AMOUNT DECIMAL(18,4),
   IN pBILD_DISC_PERCENT DECIMAL(18,4), IN pBILD_NAME VARCHAR(100), IN pBILD_UNIT VARCHAR(50), IN pBILD_VAT DECIMAL(18,4),
   IN pBILD_BASE_PRICE DECIMAL(18,4), IN pBILD_SALE_PRICE DECIMAL(18,4), IN pBILD_QTY DECIMAL(18,4))
-  INSERT INTO bill_detail (bilde_bill_id, bilde_item_id, bilde_disc_amount, bilde_disc_percent, bilde_name, bilde_unit,
+  INSERT INTO bill_detail (bilde_bill_id, bilde_item_id, bilde_code, bilde_disc_amount, bilde_disc_percent, bilde_name, bilde_unit,
     bilde_vat, bilde_base_price, bilde_sale_price, bilde_qty)
-  VALUES (pBILD_BILL_ID, pBILD_ITEM_ID, pBILD_DISC_AMOUNT, pBILD_DISC_PERCENT, pBILD_NAME, pBILD_UNIT, pBILD_VAT,
+  VALUES (pBILD_BILL_ID, pBILD_ITEM_ID, pBILD_CODE, pBILD_DISC_AMOUNT, pBILD_DISC_PERCENT, pBILD_NAME, pBILD_UNIT, pBILD_VAT,
     pBILD_BASE_PRICE, pBILD_SALE_PRICE, pBILD_QTY) //
+-- A bill's lines go with the bill.
+CREATE TRIGGER bill_lines_go AFTER DELETE ON bill FOR EACH ROW DELETE FROM bill_detail WHERE bilde_bill_id = OLD.bill_id //
 -- A bill is fixed once: a fixed bill matches no row.
 CREATE PROCEDURE SP_FIX_BILL(IN pBIL_ID INT, IN pBIL_BILL_DUE DECIMAL(18,4), IN pBIL_BILL_DISCOUNT DECIMAL(18,4),
   IN pBIL_BILL_DISCOUNT_P DECIMAL(18,4), IN pBIL_TEXT VARCHAR(200), IN p_customer_id INT)

@@ -529,6 +529,7 @@ namespace DAL
                         cmd3.CommandType = CommandType.StoredProcedure;
                         cmd3.Parameters.Add("@pBILD_BILL_ID", MySqlDbType.Int32).Value = intError;
                         cmd3.Parameters.Add("@pBILD_ITEM_ID", MySqlDbType.Int32).Value = row1[DAL_GENERAL.str_bild_item_id];
+                        cmd3.Parameters.Add("@pBILD_CODE", MySqlDbType.Int32).Value = row1[DAL_GENERAL.str_bild_code];
                         cmd3.Parameters.Add("@pBILD_DISC_AMOUNT", MySqlDbType.Double).Value = row1[DAL_GENERAL.str_bild_disc_amount];
                         cmd3.Parameters.Add("@pBILD_INTERNAL_ITEM", MySqlDbType.Int32).Value = 0;
                         cmd3.Parameters.Add("@pBILD_DISC_PERCENT", MySqlDbType.Decimal).Value = row1[DAL_GENERAL.str_bild_disc_percent];

@@ -178,9 +178,8 @@ namespace DAL_MYSQL
             return iD_PK;
         }
         /// <summary>
-        /// Rewrites the header for bill.ID_MAN. The product, instance and serial rows are deleted
-        /// and then inserted again from the bill's tables. Material rows are inserted without first
-        /// deleting the existing ones. Returns true only after the commit.
+        /// Rewrites the header for bill.ID_MAN. The product, instance, serial and material rows are
+        /// deleted and then inserted again from the bill's tables. Returns true only after the commit.
         /// </summary>
         public static bool? PATERN_UPDATE(MANFACT bill)
         {
@@ -229,6 +228,12 @@ namespace DAL_MYSQL
                 MySqlCommand cmddddd = new MySqlCommand(delete_serial_sql, conn, trans);
                 cmddddd.CommandType = CommandType.Text;
                 cmddddd.ExecuteNonQuery();
+
+                string delete_material_sql = "DELETE FROM `t_manfactory_material` WHERE ID_MAN = " + bill.ID_MAN;
+
+                MySqlCommand delete_material = new MySqlCommand(delete_material_sql, conn, trans);
+                delete_material.CommandType = CommandType.Text;
+                delete_material.ExecuteNonQuery();
 
                 // Detail rows reuse bill.ID_MAN because the header keeps its id on update.
                 foreach (DataRow d in bill.DT_ORDER.Rows)
@@ -811,8 +816,8 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
 
         /// <summary>
         /// Rewrites the t_bill header. It deletes the bill's t_bill_input and t_bill_input_product
-        /// rows and does not insert them again. It replaces the product, instance and serial rows,
-        /// and adds material rows. Returns true only after the commit.
+        /// rows and does not insert them again. It replaces the product, instance, serial and
+        /// material rows. Returns true only after the commit.
         /// </summary>
         public static bool BILL_UPDATE(MANFACT bill)
         {
@@ -876,6 +881,12 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                 MySqlCommand delete_serial = new MySqlCommand(delete_serial_sql, conn, trans);
                 delete_serial.CommandType = CommandType.Text;
                 delete_serial.ExecuteNonQuery();
+
+                String delete_material_sql = "DELETE FROM `t_bill_material` WHERE ID_BILL = " + bill.ID_BILL;
+
+                MySqlCommand delete_material = new MySqlCommand(delete_material_sql, conn, trans);
+                delete_material.CommandType = CommandType.Text;
+                delete_material.ExecuteNonQuery();
 
                 foreach (DataRow d in bill.DT_ORDER.Rows)
                 {
