@@ -152,6 +152,7 @@ namespace Tests
 
             DataSet both = DAL_REPORT.Print_Debits("701,702");
             Assert.Equal(new[] { 1, 1, 2, 2 }, both.Tables["Details"].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[DAL_GENERAL.Col_FID])));
+            Assert.Equal(new[] { 2, 2 }, both.Tables["Master"].Rows.Cast<DataRow>().Select(r => r.GetChildRows(DAL_GENERAL.REPORT_Detail_to_Master_REL).Length));
 
             DataRow voucher = DAL_REPORT.Print_Voucher(701).Tables["Master"].Rows[0];
             Assert.Equal(new object[] { "Main", 100m }, new object[] { voucher[DAL_GENERAL.Col_Current_Title], voucher[DAL_GENERAL.Col_Total_Bill_Service_For_Value] });
@@ -193,12 +194,15 @@ namespace Tests
             DataTable serials = DAL_REPORT.Material_SERIAL(p);
             Assert.Equal(new object[] { "Pen", "S1" }, serials.Rows.Cast<DataRow>().Select(r => r["txt_serial"]));
 
-            DataTable monthly = DAL_REPORT.Material_Monthly(new Parm { QUERY_TYPE = 1, SHOW_WAY = 1, type = 1, cur_id = 1, FROM_DATE = From, TO_DATE = To, mat_ids = "501,502" });
-            Assert.Equal(new object[] { 501, 15m, 7m }, new[] { "id_pk", "txt_in_0", "txt_out_0" }.Select(c => c == "id_pk" ? (object)Convert.ToInt32(monthly.Rows[0][c]) : Dec(monthly.Rows[0][c])));
+            // December to April: Pen moved in March, the fourth month, and Ink not at all.
+            DataTable monthly = DAL_REPORT.Material_Monthly(new Parm { QUERY_TYPE = 1, SHOW_WAY = 1, type = 1, cur_id = 1, FROM_DATE = new DateTime(2025, 12, 1), TO_DATE = new DateTime(2026, 4, 30), mat_ids = "501,502" });
+            Assert.Equal(new object[] { 501, 15m, 7m }, new[] { "id_pk", "txt_in_3", "txt_out_3" }.Select(c => c == "id_pk" ? (object)Convert.ToInt32(monthly.Rows[0][c]) : Dec(monthly.Rows[0][c])));
             Assert.Equal(1, monthly.Rows.Count);
 
             DataTable stasis = DAL_REPORT.Material_Stasis(new Parm { QUERY_TYPE = 1, cur_id = 1, SEC_DEG = "0", mat_ids = "501,502" });
             Assert.Equal(8m, Dec(stasis.Rows.Cast<DataRow>().Single()["txt_quantity"]));
+            DataTable low_stock = DAL_REPORT.Material_Stasis(new Parm { QUERY_TYPE = 1, cur_id = 1, SEC_DEG = "0", mat_ids = "501,502", type = 1, MAT_QTY = 5 });
+            Assert.Equal(new[] { 502 }, low_stock.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["id_pk"])));
 
             // Pen's 8 in store are counted off its lines, which all expire with it on 2026-07-01.
             DataTable expiry = DAL_REPORT.EndDate_Report(new Parm { TO_DATE = To, type = 2 });
@@ -261,7 +265,7 @@ namespace Tests
 
             p.type = 0;
             DataRow top = DAL_REPORT.Debit_Top(p).Rows[0];
-            Assert.Equal(new object[] { 602, 65m, 5m }, new[] { "txt_acc_no", "txt_account_total", "txt_paid" }.Select(c => c == "txt_acc_no" ? (object)Convert.ToInt32(top[c]) : Dec(top[c])));
+            Assert.Equal(new object[] { 602, 65m, 9.75m }, new[] { "txt_acc_no", "txt_account_total", "txt_paid" }.Select(c => c == "txt_acc_no" ? (object)Convert.ToInt32(top[c]) : Dec(top[c])));
         }
 
         [Fact]
@@ -284,10 +288,13 @@ namespace Tests
             p.HEADER = true;
             DataTable details = DAL_REPORT.Account_Teacher_Details(p).Tables[0];
             Assert.Equal(new[] { 0m, -70m, -20m }, details.Rows.Cast<DataRow>().Select(r => Dec(r["txt_balance"])));
+            Assert.Equal(601, Convert.ToInt32(Assert.Single(DAL_REPORT.Account_Teacher_Details(p).Tables[1].Rows.Cast<DataRow>())["id_pk"]));
 
             p.QUERY_TYPE = 1;
+            DataTable total = DAL_REPORT.Account_Teacher_Total(p);
+            Assert.Equal(new[] { 0m, -70m, -20m }, total.Rows.Cast<DataRow>().Select(r => Dec(r["txt_balance"])));
+            Assert.Equal(DBNull.Value, total.Rows[0]["txt_date"]);
             p.HEADER = false;
-            Assert.Equal(-20m, Dec(DAL_REPORT.Account_Teacher_Total(p).Rows.Cast<DataRow>().Last()["txt_balance"]));
             Assert.Equal(new[] { -70m, 50m }, DAL_REPORT.Account_Teacher_Parent_Details(p).Rows.Cast<DataRow>().Select(r => Dec(r["txt_debits"]) - Dec(r["txt_credits"])));
             Assert.Equal(20m, Dec(DAL_REPORT.Account_Teacher_Parent_Total(p).Rows[0]["txt_credits"]));
             DataRow month = DAL_REPORT.Account_Teacher_Parent_Total_Monthly(p).Rows[0];

@@ -69,7 +69,7 @@ CREATE OR REPLACE VIEW V_BILLS_VALUES AS SELECT B.BIL_ID AS txt_row_id, B.BIL_ID
   FROM tbl_bill B LEFT JOIN ACCOUNT A ON A.ACC_ID = B.MEM_CUST_ID;
 CREATE OR REPLACE VIEW V_BILLS_VALUES_SUPPLY AS SELECT * FROM V_BILLS_VALUES WHERE txt_type = 40;
 CREATE OR REPLACE VIEW V_BILLS_PAYMENTS AS SELECT txt_acc_no, txt_date, txt_deg, txt_store_id, txt_cur_id, txt_goods_type,
-  txt_bill_total - txt_remaining_balance AS txt_paid FROM V_BILLS_VALUES;
+  txt_bill_total - txt_discount + txt_tax - txt_remaining_balance AS txt_paid FROM V_BILLS_VALUES;
 CREATE OR REPLACE VIEW report_bill AS SELECT BIL_ID AS id_pk, MEM_CUST_ID AS txt_acc_no, BIL_DATE AS txt_date,
   1 - BIL_IS_DELETED AS txt_eff, 0 AS txt_store_degree, 0 AS txt_deg, 0 AS txt_store_id, 0 AS txt_sec_study,
   IF(BIL_TYPE = 'PUR', 40, 20) AS txt_type, 0 AS txt_cost_id, 0 AS txt_goods_type, 0 AS txt_sales_back FROM tbl_bill;

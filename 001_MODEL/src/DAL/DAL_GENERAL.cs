@@ -1572,11 +1572,12 @@ namespace DAL
             return new SqlCommand(Query);
         }
         /// <summary>
-        /// A report select; the dates, when given, are bound as @txt_todate and @txt_enddate.
+        /// A report select; the dates, when given, are bound as @txt_todate and @txt_enddate, and
+        /// the second also as @txt_todate2.
         /// </summary>
         public static DataTable SQUERY_SELECT(string Query, params DateTime[] dates)
         {
-            return select_named(Query, new[] { "@txt_todate", "@txt_enddate" }, Array.ConvertAll(dates, d => (object)d));
+            return select_named(Query, new[] { "@txt_todate", "@txt_enddate", "@txt_todate2" }, Array.ConvertAll(dates.Concat(dates.Skip(1)).ToArray(), d => (object)d));
         }
     }
 }

@@ -722,7 +722,7 @@ namespace DAL
                     drow[value_Col] = VOUCH.deb_total_amount;
                     drow[value_in_word] = VOUCH.deb_total_amount + " " + VOUCH.CURRENCY_NAME_ARABIC + " فقط لا غير ";
 
-                    drow[Master_FID_Col] = VOUCH.deb_id;
+                    drow[Master_FID_Col] = Counter;
 
 
                     DAL_GENERAL.ADD_DATAROW(DAL_GENERAL.Row_COLLECTIN(dt), drow);

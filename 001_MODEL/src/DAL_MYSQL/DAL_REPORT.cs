@@ -805,7 +805,7 @@ namespace DAL_MYSQL
                     while (true)
                     {
                         To = parm.TO_DATE;
-                        if (Month > To.Month) break;
+                        if (new DateTime(Year, Month, 1) > To) break;
                         if (parm.type == 1)
                         {
                             Query = Query + ", IFNULL(T" + count.ToString() + ".txt_in,0) AS `txt_in_" + count.ToString() + "`, IFNULL(T" + count.ToString() + ".txt_out,0) AS `txt_out_" + count.ToString() + "`";
@@ -827,7 +827,7 @@ namespace DAL_MYSQL
                             value_id = parm.cur_id;
                             Query2 = Query2 + " LEFT OUTER JOIN (SELECT txt_mat_id, SUM(txt_in) AS txt_in, SUM(txt_out) AS txt_out FROM Material_Serial WHERE txt_cur_id=" + value_id.ToString() + " AND txt_deg IN (" + parm.SEC_DEG + ") AND YEAR(txt_date)=" + Year.ToString() + " AND MONTH(txt_date)=" + Month.ToString() + " GROUP BY txt_mat_id) AS T" + count.ToString() + " ON T" + count.ToString() + ".txt_mat_id=Material.id_pk";
                         }
-                        Month = Month + 1;
+                        Month = Month % 12 + 1;
                         count = count + 1;
                         To = parm.FROM_DATE;
                         To = To.AddMonths(count);
@@ -887,7 +887,7 @@ namespace DAL_MYSQL
                     while (true)
                     {
                         To = parm.TO_DATE;
-                        if (Month > To.Month) break;
+                        if (new DateTime(Year, Month, 1) > To) break;
                         if (parm.type == 1)
                         {
                             Query = Query + ", IFNULL(T" + count.ToString() + ".txt_in,0) AS `txt_in_" + count.ToString() + "`, IFNULL(T" + count.ToString() + ".txt_out,0) AS `txt_out_" + count.ToString() + "`";
@@ -909,7 +909,7 @@ namespace DAL_MYSQL
                             value_id = parm.cur_id;
                             Query2 = Query2 + " LEFT OUTER JOIN (SELECT txt_mat_id, SUM(txt_in*txt_p_price) AS txt_in, SUM(txt_out*txt_p_price) AS txt_out FROM Material_Serial WHERE txt_cur_id=" + value_id.ToString() + " AND txt_deg IN (" + parm.SEC_DEG + ") AND YEAR(txt_date)=" + Year.ToString() + " AND MONTH(txt_date)=" + Month.ToString() + " GROUP BY txt_mat_id) AS T" + count.ToString() + " ON T" + count.ToString() + ".txt_mat_id=Material.id_pk";
                         }
-                        Month = Month + 1;
+                        Month = Month % 12 + 1;
                         count = count + 1;
                         To = parm.FROM_DATE;
                         To = To.AddMonths(count);
@@ -959,11 +959,11 @@ namespace DAL_MYSQL
             }
             Query3 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
             dt = DAL_GENERAL.SQUERY_SELECT(Query + Query2 + Query3);
-            str1 = " ";
+            str1 = "";
             for (int l1 = 3; l1 < dt.Columns.Count; l1 = l1 + 1)
             {
                 if (str1.Length > 0) str1 = str1 + " OR ";
-                str1 = dt.Columns[l1].ColumnName + "<>0";
+                str1 += dt.Columns[l1].ColumnName + "<>0";
             }
             dr2 = dt.Select(str1, "");
             if (dr2.Length > 0) return dr2.CopyToDataTable();
@@ -1009,7 +1009,7 @@ namespace DAL_MYSQL
                 qty = parm.MAT_QTY;
                 Query2 = Query2 + " AND Material.txt_quantity>=" + qty.ToString();
             }
-            Query2 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
+            Query2 = " WHERE Material.id_pk IN (" + parm.mat_ids + ")" + Query2;
             dt = DAL_GENERAL.SQUERY_SELECT(Query + Query2 + " GROUP BY Material.id_pk, Material.txt_code, Material.txt_name", parm.FROM_DATE, parm.TO_DATE);
             sort = "txt_quantity<>0";
             dr9_copy = dt.Select(sort, "");
@@ -1214,7 +1214,7 @@ namespace DAL_MYSQL
                         dr4["txt_credits"] = -1 * balance;
                     }
                     dr4["txt_desc"] = "رصيد سابق";
-                    dr4["txt_date"] = "";
+                    dr4["txt_date"] = DBNull.Value;
                     dt.Rows.InsertAt(dr4, 0);
                 }
                 balance_activity = 0;
