@@ -183,7 +183,8 @@ namespace DAL
         }
         public static System.Data.DataTable teacher_ALL_Get(int acc_id)
         {
-            return DAL_GENERAL.select_values("SELECT * FROM ACCOUNT WHERE ACC_ID = @p0", acc_id);
+            // SQL Server keys its accounts by ACCOUNT_ID_PK and names them in ACCOUNT_NAME.
+            return DAL_GENERAL.select_values(DAL_GENERAL.connection_type == 1 ? "SELECT * FROM ACCOUNT WHERE ACC_ID = @p0" : "SELECT *, ACCOUNT_NAME AS ACC_NAME FROM ACCOUNT WHERE ACCOUNT_ID_PK = @p0", acc_id);
         }
         public static decimal ACCOUNT_GET_SHAR_RATIO_BY_ID(int acc_id, int group_code)
         {

@@ -1413,10 +1413,11 @@ namespace DAL
         /// The journal lines of a bill, as DEBITS_TABLE holds them: the bill's account owes its net
         /// (total less discount plus tax), the form's sales account takes the total (in one line, or
         /// in one line an item when per_item), its discount account the discount and its extra
-        /// account the tax. A purchase bill (PUR) turns every side over. The _ORG amounts are in
-        /// the bill's currency, the others times its CUR_FACTOR (CUR_PRICE, 1 when unset).
+        /// account the tax. A purchase bill, as its back end marks it, turns every side over. The
+        /// _ORG amounts are in the bill's currency, the others times its CUR_FACTOR (CUR_PRICE, 1
+        /// when unset).
         /// </summary>
-        public static DataTable Bill_Journal(BILL bill, bool per_item)
+        public static DataTable Bill_Journal(BILL bill, bool per_item, bool purchase)
         {
             DataTable dt = new DataTable();
             foreach (string col in new[] { "ACC_ID", "DEB_DEBIT", "DEB_CREDIT", "CUR_FACTOR", "DEB_DEBIT_ORG", "DEB_CREDIT_ORG", "PER_TYPE_ID" })
@@ -1426,7 +1427,7 @@ namespace DAL
             void Line(int acc_id, decimal amount, bool debit)
             {
                 if (amount == 0) return;
-                if (bill.BIL_TYPE == "PUR") debit = !debit;
+                if (purchase) debit = !debit;
                 decimal d = debit ? amount : 0, c = debit ? 0 : amount;
                 dt.Rows.Add(acc_id, d * factor, c * factor, factor, d, c, 0);
             }

@@ -4,7 +4,8 @@ using MODEL;
 namespace DAL
 {
     /// <summary>
-    /// The user a report names as its maker, and a restaurant table by its id.
+    /// The user a report names as its maker, and a restaurant table by its id (on SQL Server a
+    /// table is its number, which is also its name).
     /// </summary>
     public static class DAL_TABLES
     {
@@ -14,7 +15,7 @@ namespace DAL
         }
         public static DataTable Table_Get_By_Id(int tbl_id)
         {
-            return DAL_GENERAL.select_values("SELECT * FROM table_four WHERE tbl_id = @p0", tbl_id);
+            return DAL_GENERAL.select_values(DAL_GENERAL.connection_type == 1 ? "SELECT * FROM table_four WHERE tbl_id = @p0" : "SELECT table_no AS tbl_name FROM Tables WHERE table_no = @p0", tbl_id);
         }
     }
 }

@@ -15,8 +15,9 @@ namespace DAL
         public static Debit DEBIT_Get_By_ID(int deb_id)
         {
             Debit deb = DAL_Debit.Debit_Get(deb_id);
+            if (DAL_GENERAL.connection_type != 1) From_SQL_Server(deb);
             deb.deb_number = deb.deb_VOUCHER_NO;
-            DataTable cur = DAL_GENERAL.select_values("SELECT CUR_NAME FROM CUR_SET WHERE CUR_ID = @p0", deb.deb_cur_id);
+            DataTable cur = DAL_GENERAL.select_values(DAL_GENERAL.connection_type == 1 ? "SELECT CUR_NAME FROM CUR_SET WHERE CUR_ID = @p0" : "SELECT curency_desc FROM curency WHERE curency_no = @p0", deb.deb_cur_id);
             deb.CURRENCY_NAME_ARABIC = cur.Rows.Count > 0 ? cur.Rows[0][0].ToString() : "";
             string date = DAL_GENERAL.Date_Time_To_String(deb.deb_date);
 
@@ -94,6 +95,30 @@ namespace DAL
             deb.SUMMARY_REPORT.Columns.Add(DAL_GENERAL.Col_Num2, typeof(decimal));
             deb.SUMMARY_REPORT.Rows.Add(1, deb.CURRENCY_NAME_ARABIC, debits, credits);
             return deb;
+        }
+
+        /// <summary>
+        /// A SQL Server voucher under the names read above: its id, number, text and account, a
+        /// line per detail row (a value below 0 is a credit, any other a debit) and the currency
+        /// of its first line.
+        /// </summary>
+        private static void From_SQL_Server(Debit deb)
+        {
+            deb.deb_id = deb.Id;
+            deb.deb_VOUCHER_NO = deb.No;
+            deb.deb_notes = deb.Statement;
+            deb.deb_ACC_ID = deb.FromAccId;
+            deb.deb_details = new DataTable();
+            foreach (string col in new[] { "det_deb", "det_cred", "acc_id", "deb_cost_center_ID", "cur_price", "acc_name", "det_detail_note" })
+                deb.deb_details.Columns.Add(col, typeof(object));
+            foreach (DataRow line in deb.DetailsTable.Rows)
+            {
+                decimal value = DAL_GENERAL.ConvertToDecimal(line["deb_value"]);
+                deb.deb_details.Rows.Add(Math.Max(value, 0), Math.Max(-value, 0), line["deb_fac_id"], DBNull.Value, line["deb_curr_factor"], line["fac_name"], line["deb_text"]);
+            }
+            if (deb.DetailsTable.Rows.Count == 0) return;
+            deb.deb_cur_id = DAL_GENERAL.To_Int(deb.DetailsTable.Rows[0]["deb_curr_id"]);
+            deb.deb_cur_price = DAL_GENERAL.ConvertToDecimal(deb.DetailsTable.Rows[0]["deb_curr_factor"]);
         }
 
         /// <summary>

@@ -1024,11 +1024,11 @@ namespace DAL_MYSQL
 
         public static DataTable Build_Bill_Debit(MODEL.BILL bill)
         {
-            return DAL.DAL_GENERAL.Bill_Journal(bill, false);
+            return DAL.DAL_GENERAL.Bill_Journal(bill, false, bill.BIL_TYPE == "PUR");
         }
         public static DataTable Build_Bill_Debit2(MODEL.BILL bill)
         {
-            return DAL.DAL_GENERAL.Bill_Journal(bill, true);
+            return DAL.DAL_GENERAL.Bill_Journal(bill, true, bill.BIL_TYPE == "PUR");
         }
     }
 }

@@ -247,7 +247,7 @@ namespace DAL_SQL
                 SqlParameter par10 = cmd1.Parameters.AddWithValue("@deb_HasDetails",deb.HasDetails);
 
                 SqlParameter par11 = cmd1.Parameters.AddWithValue("@deb_Adjust", deb.Adjust);
-                SqlParameter par12 = cmd1.Parameters.AddWithValue("@deb_EnteredUser", Convert.ToInt32(DAL.DAL_GENERAL.Entered_user));
+                SqlParameter par12 = cmd1.Parameters.AddWithValue("@deb_EnteredUser", DAL.DAL_GENERAL.Entered_user.usr_id);
              
 
 
@@ -492,7 +492,7 @@ namespace DAL_SQL
                
                 SqlParameter par12 = cmd1.Parameters.AddWithValue("@deb_HasDetails",deb.HasDetails);
                 SqlParameter par13 = cmd1.Parameters.AddWithValue("@deb_Id", deb.Id);
-                SqlParameter par14 = cmd1.Parameters.AddWithValue("@deb_ModifiedUser", Convert.ToInt32(DAL.DAL_GENERAL.Entered_user));
+                SqlParameter par14 = cmd1.Parameters.AddWithValue("@deb_ModifiedUser", DAL.DAL_GENERAL.Entered_user.usr_id);
                
 
 
@@ -738,7 +738,7 @@ namespace DAL_SQL
                 string q0 = String.Join(" ", lines);
                 SqlCommand cmd0 = new SqlCommand(q0, cnn, tran);
                 cmd0.CommandType = CommandType.Text;
-                cmd0.Parameters.AddWithValue("@deb_ModifiedUser", Convert.ToInt32(DAL.DAL_GENERAL.Entered_user));
+                cmd0.Parameters.AddWithValue("@deb_ModifiedUser", DAL.DAL_GENERAL.Entered_user.usr_id);
                 if (notes != null) cmd0.Parameters.AddWithValue("@deb_notes_modify", notes);
                 else cmd0.Parameters.AddWithValue("@deb_notes_modify", DBNull.Value);
                
@@ -1531,7 +1531,7 @@ and deb_accountid = " + Convert.ToString(acc_id);
 
                   SqlParameter par2dx1 = cmd1.Parameters.AddWithValue("@def_details", def.def_details);
 
-                  SqlParameter par2dmu = cmd1.Parameters.AddWithValue("@def_ModifiedUser", Convert.ToInt32(DAL.DAL_GENERAL.Entered_user));
+                  SqlParameter par2dmu = cmd1.Parameters.AddWithValue("@def_ModifiedUser", DAL.DAL_GENERAL.Entered_user.usr_id);
 
 
                   SqlParameter par2dx12 = cmd1.Parameters.AddWithValue("@def_Id", def.def_Id);
@@ -1782,9 +1782,9 @@ WHERE  def_id= " + Convert.ToString (def_id);
             {
                 cnn.Open();
                 cmd.ExecuteNonQuery();
-                return trp.TRP_ID;
             }
             finally { cnn.Close(); }
+            return Debit_Add(Trip_Voucher(trp)) > 0 ? trp.TRP_ID : 0;
         }
 
          public static bool? Trip_Update(TRIP trp)
@@ -1801,9 +1801,41 @@ WHERE  def_id= " + Convert.ToString (def_id);
             try
             {
                 cnn.Open();
-                return cmd.ExecuteNonQuery() > 0;
+                if (cmd.ExecuteNonQuery() == 0) return false;
             }
             finally { cnn.Close(); }
+            // The trip's voucher is rewritten, or written when the trip has none.
+            Debit voucher = Trip_Voucher(trp);
+            DataTable found = DAL.DAL_GENERAL.select_values("SELECT deb_Id FROM DEBIT WHERE deb_Code = @p0 AND deb_VoucherNo = @p0", trp.TRP_ID);
+            if (found.Rows.Count == 0) return Debit_Add(voucher) > 0;
+            voucher.Id = DAL.DAL_GENERAL.To_Int(found.Rows[0][0]);
+            return Debit_Update(voucher, "");
+        }
+
+         /// <summary>
+         /// A trip's voucher, numbered and coded with the trip's id: a receipt debits the car and
+         /// credits the company, any other trip credits the client and debits the company. Its
+         /// two lines carry the amount, as a positive value on the debit side and a negative one
+         /// on the credit side. deb_Date takes the date as days since 1900-01-01, the number SQL
+         /// Server reads as that date.
+         /// </summary>
+         static Debit Trip_Voucher(TRIP trp)
+        {
+            bool receipt = trp.TRP_TYPE == DAL.DAL_GENERAL.st_trip_receipt;
+            int acc_id = receipt ? trp.ACC_ID_CAR : trp.ACC_ID_CLIENT, company = DAL.DAL_GENERAL.Get_Company_Account();
+            decimal value = receipt ? trp.TRP_AMOUNT : -trp.TRP_AMOUNT;
+            DataTable lines = new DataTable();
+            foreach (string col in new[] { "deb_text", "deb_quantity", "deb_value", "deb_details", "deb_fac_id", "deb_image_id", "deb_item_id",
+                "deb_bill_total", "deb_buy", "deb_curr_id", "deb_curr_factor", "deb_curr_date" })
+                lines.Columns.Add(col, typeof(object));
+            foreach (object[] line in new[] { new object[] { acc_id, value }, new object[] { company, -value } })
+                lines.Rows.Add(trp.TRP_NOTE ?? "", 1, line[1], "", line[0], DBNull.Value, DBNull.Value, trp.TRP_AMOUNT, 0, trp.CUR_ID, trp.CUR_PRICE, trp.TRP_DATE);
+            return new Debit
+            {
+                No = trp.TRP_ID, Code = trp.TRP_ID, TypeId = receipt ? Constants.Debit : Constants.Credit,
+                Date = (decimal)(trp.TRP_DATE - new DateTime(1900, 1, 1)).TotalDays, FromAccId = acc_id, ToAccId = company,
+                Tot = trp.TRP_AMOUNT, Statement = trp.TRP_NOTE ?? "", Notes = "", HasDetails = true, DetailsTable = lines
+            };
         }
 
          static void Trip_Parameters(SqlCommand cmd, TRIP trp)

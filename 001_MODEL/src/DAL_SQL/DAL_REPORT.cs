@@ -2219,27 +2219,40 @@ namespace DAL_SQL
         //Material values and movements
         //*************************
 
+        /// <summary>
+        /// The condition that the column's value is in the comma-separated list bound as name.
+        /// </summary>
+        private static string In_List(string column, string name)
+        {
+            return " ',' + " + name + " + ',' LIKE '%,' + CAST(" + column + " AS VARCHAR(20)) + ',%'";
+        }
+
+        private static string List(string ids)
+        {
+            return (ids ?? "").Replace(" ", "");
+        }
+
         public static DataTable Material_Movment(Parm p, bool is_link)
         {
-            string Condition = " WHERE (Material.id_pk IN (" + p.mat_ids + ")";
-            if (is_link) Condition = Condition + " OR Material.txt_parent_id IN (" + p.mat_ids + ")";
+            string Condition = " WHERE (" + In_List("Material.id_pk", "@p2");
+            if (is_link) Condition = Condition + " OR" + In_List("Material.txt_parent_id", "@p2");
             string Query = "SELECT Material.id_pk, Material.txt_code, Material.txt_name, Material_Serial.txt_date, Material_Serial.txt_in, Material_Serial.txt_out, Material_Serial.txt_p_price";
             Query = Query + " FROM Material_Serial INNER JOIN Material ON Material.id_pk=Material_Serial.txt_mat_id" + Condition + ")";
-            Query = Query + " AND Material_Serial.txt_date BETWEEN @txt_todate AND @txt_enddate ORDER BY Material.id_pk, Material_Serial.txt_date ASC";
-            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
+            Query = Query + " AND Material_Serial.txt_date BETWEEN @p0 AND @p1 ORDER BY Material.id_pk, Material_Serial.txt_date ASC";
+            return DAL_GENERAL.select_values(Query, p.FROM_DATE, p.TO_DATE, List(p.mat_ids));
         }
 
         /// <summary>
         /// The chosen materials with a unit price (the price query, run per material up to
-        /// TO_DATE) and their value, the price times the quantity; value is the total.
+        /// TO_DATE, @p0) and their value, the price times the quantity; value is the total.
         /// </summary>
         private static DataTable Goods_Price(Parm parm, string price_query, out decimal value)
         {
             string Query = "SELECT Material.*, (" + price_query + ") AS [txt_p_price], 0.0 AS [txt_total_value] FROM Material";
-            Query = Query + " WHERE Material.id_pk IN (" + parm.mat_ids + ")";
+            Query = Query + " WHERE" + In_List("Material.id_pk", "@p1");
             if (!parm.SHOW_ZERO) Query = Query + " AND Material.txt_quantity<>0";
             if (!parm.SHOW_STOP) Query = Query + " AND Material.txt_stop=0";
-            DataTable dt = DAL_GENERAL.SQUERY_SELECT(Query + " ORDER BY Material.txt_code ASC", parm.TO_DATE);
+            DataTable dt = DAL_GENERAL.select_values(Query + " ORDER BY Material.txt_code ASC", parm.TO_DATE, List(parm.mat_ids));
             value = DAL_GENERAL.Value_At_Price(dt);
             return dt;
         }
@@ -2247,13 +2260,13 @@ namespace DAL_SQL
         public static DataTable Goods_Price_AVG(Parm parm, out decimal value)
         {
             return Goods_Price(parm, "SELECT SUM(S.txt_p_price * S.txt_in) / NULLIF(SUM(S.txt_in), 0) FROM Material_Serial AS S" +
-                " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@txt_todate", out value);
+                " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@p0", out value);
         }
 
         public static DataTable Goods_Price_Last(Parm parm, out decimal value)
         {
             return Goods_Price(parm, "SELECT TOP 1 S.txt_p_price FROM Material_Serial AS S" +
-                " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@txt_todate ORDER BY S.txt_date DESC", out value);
+                " WHERE S.txt_mat_id=Material.id_pk AND S.txt_in>0 AND S.txt_date<=@p0 ORDER BY S.txt_date DESC", out value);
         }
 
         public static DataTable Goods_Price_FIFO(Parm parm, out decimal Value)
@@ -2282,16 +2295,16 @@ namespace DAL_SQL
         //*************************
 
         /// <summary>
-        /// The lines of the period in the currency: receipts and payments (Debit_Voucher), or
-        /// every other entry (Debit_Command).
+        /// The lines of the period in the currency: debits and credits (Debit_Voucher), or every
+        /// other entry (Debit_Command).
         /// </summary>
         private static DataTable Debit_Lines(Parm parm, string type_condition)
         {
             string Query = "SELECT VAL.* FROM V_Account_Balance_From_Query AS VAL WHERE VAL.txt_type" + type_condition +
-                " (" + (int)DAL_GENERAL.DEBIT_TYPE.SUPPLY + ", " + (int)DAL_GENERAL.DEBIT_TYPE.USER + ") AND VAL.txt_cur_id=" + parm.cur_id.ToString();
-            if (parm.COST_CENTER_ID != 0) Query = Query + " AND VAL.txt_cost_id=" + parm.COST_CENTER_ID.ToString();
-            Query = Query + " AND VAL.txt_date BETWEEN @txt_todate AND @txt_enddate ORDER BY VAL.txt_date ASC";
-            return DAL_GENERAL.SQUERY_SELECT(Query, parm.FROM_DATE, parm.TO_DATE);
+                " (" + Constants.Debit + ", " + Constants.Credit + ") AND VAL.txt_cur_id=@p2";
+            if (parm.COST_CENTER_ID != 0) Query = Query + " AND VAL.txt_cost_id=@p3";
+            Query = Query + " AND VAL.txt_date BETWEEN @p0 AND @p1 ORDER BY VAL.txt_date ASC";
+            return DAL_GENERAL.select_values(Query, parm.FROM_DATE, parm.TO_DATE, parm.cur_id, parm.COST_CENTER_ID);
         }
 
         public static DataTable Debit_Voucher(Parm parm)
@@ -2308,29 +2321,28 @@ namespace DAL_SQL
         //Teacher parents
         //*************************
 
-        private static string Account_Teacher_Parent_Query(Parm p, string fields, string group)
+        private static DataTable Account_Teacher_Parent_Select(Parm p, string fields, string group)
         {
             string Query = "SELECT Account.id_pk, Account.txt_acc_no, Account.txt_name AS [txt_desc]" + fields +
                 " FROM Account INNER JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no=Account.id_pk" +
-                " WHERE Account.id_pk IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=" + p.cur_id.ToString();
-            if (p.SEC_STUDY != 0) Query = Query + " AND VAL.txt_sec_study=" + p.SEC_STUDY.ToString();
-            return Query + " AND VAL.txt_date BETWEEN @txt_todate AND @txt_enddate" + group;
+                " WHERE" + In_List("Account.id_pk", "@p2") + " AND VAL.txt_cur_id=@p3";
+            if (p.SEC_STUDY != 0) Query = Query + " AND VAL.txt_sec_study=@p4";
+            Query = Query + " AND VAL.txt_date BETWEEN @p0 AND @p1" + group;
+            return DAL_GENERAL.select_values(Query, p.FROM_DATE, p.TO_DATE, List(p.ACC_IDS), p.cur_id, p.SEC_STUDY);
         }
 
         public static DataTable Account_Teacher_Parent_Details(Parm p)
         {
-            string Query = Account_Teacher_Parent_Query(p, ", VAL.txt_date, VAL.txt_debits, VAL.txt_credits",
+            return Account_Teacher_Parent_Select(p, ", VAL.txt_date, VAL.txt_debits, VAL.txt_credits",
                 " ORDER BY Account.txt_acc_no, VAL.txt_date ASC");
-            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
         }
 
         public static DataTable Account_Teacher_Parent_Total_Monthly(Parm p)
         {
-            string Query = Account_Teacher_Parent_Query(p, ", YEAR(VAL.txt_date) AS [txt_year], MONTH(VAL.txt_date) AS [txt_month]" +
+            return Account_Teacher_Parent_Select(p, ", YEAR(VAL.txt_date) AS [txt_year], MONTH(VAL.txt_date) AS [txt_month]" +
                 ", SUM(VAL.txt_debits) AS [txt_debits], SUM(VAL.txt_credits) AS [txt_credits]",
                 " GROUP BY Account.id_pk, Account.txt_acc_no, Account.txt_name, YEAR(VAL.txt_date), MONTH(VAL.txt_date)" +
                 " ORDER BY Account.txt_acc_no, txt_year, txt_month");
-            return DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
         }
 
         //*************************
@@ -2351,18 +2363,18 @@ namespace DAL_SQL
 
         /// <summary>
         /// The chosen accounts (ACC_IDS) with their balance in the currency up to TO_DATE, under
-        /// the names the balance print binds to.
+        /// the names the balance print binds to: the type and level of their lines, and no VAT
+        /// number, address, phones or maturity, which SQL Server's accounts do not hold.
         /// </summary>
         public static DataTable Account_Balance(Parm p)
         {
-            string Query = "SELECT Account.id_pk, Account.txt_name AS [" + DAL_GENERAL.Col_Account_Title + "], Account.txt_type AS [" + DAL_GENERAL.Col_Type_Title +
-                "], Account.txt_level AS [" + DAL_GENERAL.Col_Level_Title + "], Account.txt_vat AS [" + DAL_GENERAL.Col_VAT_number_Title + "], Account.txt_address AS [" + DAL_GENERAL.Col_Address_Title +
-                "], Account.txt_phone AS [" + DAL_GENERAL.Col_Phone_Title + "], Account.txt_mobile AS [" + DAL_GENERAL.Col_Mobile_Title + "], Account.txt_maturity AS [" + DAL_GENERAL.Col_Maturity_Title +
+            string Query = "SELECT Account.id_pk, Account.txt_name AS [" + DAL_GENERAL.Col_Account_Title + "], MAX(VAL.txt_acc_type) AS [" + DAL_GENERAL.Col_Type_Title +
+                "], MAX(VAL.txt_level) AS [" + DAL_GENERAL.Col_Level_Title + "], '' AS [" + DAL_GENERAL.Col_VAT_number_Title + "], '' AS [" + DAL_GENERAL.Col_Address_Title +
+                "], '' AS [" + DAL_GENERAL.Col_Phone_Title + "], '' AS [" + DAL_GENERAL.Col_Mobile_Title + "], '' AS [" + DAL_GENERAL.Col_Maturity_Title +
                 "], ISNULL(SUM(VAL.txt_debits - VAL.txt_credits), 0) AS [" + DAL_GENERAL.Col_Balance_Title + "] FROM Account" +
                 " LEFT OUTER JOIN V_Account_Balance_From_Query AS VAL ON VAL.txt_acc_no = Account.id_pk AND VAL.txt_cur_id = @p0 AND VAL.txt_date <= @p1" +
-                " WHERE ',' + @p2 + ',' LIKE '%,' + CAST(Account.id_pk AS VARCHAR(20)) + ',%'" +
-                " GROUP BY Account.id_pk, Account.txt_name, Account.txt_type, Account.txt_level, Account.txt_vat, Account.txt_address, Account.txt_phone, Account.txt_mobile, Account.txt_maturity";
-            return DAL_GENERAL.select_values(Query, p.cur_id, p.TO_DATE, (p.ACC_IDS ?? "").Replace(" ", ""));
+                " WHERE" + In_List("Account.id_pk", "@p2") + " GROUP BY Account.id_pk, Account.txt_name";
+            return DAL_GENERAL.select_values(Query, p.cur_id, p.TO_DATE, List(p.ACC_IDS));
         }
     }
 }
