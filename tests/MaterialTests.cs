@@ -157,6 +157,14 @@ namespace Tests
 
             Assert.True(Back.Material_Prices_Update(from + "," + to, 1, "MAT_PRICE1 * 2", 0));
             Assert.Equal(20m, Convert.ToDecimal(Db.Scalar("SELECT MAT_PRICE2 FROM MATERIAL WHERE MAT_ID_PK = " + to)));
+
+            // A formula may name a price in braces; rounding 1 takes the last digit of the new price to 0 or 10.
+            Db.Scalar("UPDATE MATERIAL SET MAT_PRICE1 = IF(MAT_ID_PK = " + from + ", 2500, 3300)");
+            Assert.True(DAL.DAL_MATERIAL.Material_Prices_Update(from + "," + to, 0, "{" + DAL_GENERAL.PRICE1 + "} * 0.8", 0));
+            Assert.Equal(new[] { 2000m, 2640m }, Db.Query("SELECT MAT_PRICE1 FROM MATERIAL ORDER BY MAT_ID_PK").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
+            Db.Scalar("UPDATE MATERIAL SET MAT_PRICE1 = IF(MAT_ID_PK = " + from + ", 2500, 3300)");
+            Assert.True(DAL.DAL_MATERIAL.Material_Prices_Update(from + "," + to, 0, "MAT_PRICE1 * 0.73", 1));
+            Assert.Equal(new[] { 1830m, 2410m }, Db.Query("SELECT MAT_PRICE1 FROM MATERIAL ORDER BY MAT_ID_PK").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
         }
 
         [Fact]

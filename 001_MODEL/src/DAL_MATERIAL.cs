@@ -434,18 +434,20 @@ SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM 
                     else if (price_type == 3)
                         field_price = "MAT_PRICE4";
 
-                    string origial_sql = "Select " + field_price + ", MAT_ID_PK from material where mat_id_pk in (" + mat_ids + ")";
-                    DataTable dt_origional = DAL.DAL_GENERAL.select(origial_sql);
-                    //Replace ColumnName with Price Val
-                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE1 + "}", "^^!1!^^");
-                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE2 + "}", "^^!2!^^");
-                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE3 + "}", "^^!3!^^");
-                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE4 + "}", "^^!4!^^");
+                    string origial_sql = "Select ROUND(" + field_price + "), MAT_ID_PK from material where mat_id_pk in (" + mat_ids + ")";
+                    //Replace each price name with the item's own price
+                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE1 + "}", "MAT_PRICE1");
+                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE2 + "}", "MAT_PRICE2");
+                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE3 + "}", "MAT_PRICE3");
+                    equal = equal.Replace("{" + DAL.DAL_GENERAL.PRICE4 + "}", "MAT_PRICE4");
 
                     string sql = "UPDATE MATERIAL SET " + field_price + "= " + equal + " WHERE Mat_ID_PK In(" + mat_ids + ");";
                     MySqlCommand cmd = new MySqlCommand(sql, conn, tran);
                     cmd.CommandType = CommandType.Text;
                     int res = cmd.ExecuteNonQuery();
+                    // The new prices, as whole numbers, are what the rounding works on.
+                    DataTable dt_origional = new DataTable();
+                    new MySqlDataAdapter(new MySqlCommand(origial_sql, conn, tran)).Fill(dt_origional);
                     if (round_type == 1)
                     {
                         foreach (DataRow dr in dt_origional.Rows)
