@@ -689,7 +689,7 @@ namespace DAL
 
 
                     // Counter numbers the vouchers from 1 in collection order, and each voucher's
-                    // detail rows are stamped with its number in the FID column.
+                    // master and detail rows are stamped with its number in the FID column.
                     Counter++;
 
                     DataTable dt_Details = dtt1;
