@@ -545,18 +545,9 @@ SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM 
         {
             return DAL.DAL_GENERAL.select(sql, to_date);
         }
-        /// <summary>
-        /// The four sale prices of the item for a bill: in the bill's currency (divided by its
-        /// price when the item is priced in another currency), per piece for unit 2.
-        /// </summary>
         public static decimal?[] MATERIAL_Prices_Get(MATERIAL mat, int unit, int bill_cur_id, decimal bill_cur_price, int acc_id)
         {
-            decimal?[] prices = { mat.mat_price1, mat.mat_price2, mat.mat_price3, mat.mat_price4 };
-            decimal factor = 1;
-            if (mat.MAT_CURRENCY.HasValue && mat.MAT_CURRENCY != bill_cur_id && bill_cur_price != 0) factor = 1 / bill_cur_price;
-            if (unit == 2 && mat.MAT_QTY_EACH_UNIT > 0) factor = factor / mat.MAT_QTY_EACH_UNIT;
-            for (int i = 0; i < prices.Length; i++) prices[i] = prices[i] * factor;
-            return prices;
+            return DAL.DAL_GENERAL.Material_Prices(mat, unit, bill_cur_id, bill_cur_price);
         }
     }
 }

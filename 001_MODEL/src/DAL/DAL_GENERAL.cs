@@ -1410,6 +1410,19 @@ namespace DAL
             return DateTime.Today;
         }
         /// <summary>
+        /// The four sale prices of the item for a bill: in the bill's currency (divided by its
+        /// price when the item is priced in another currency), per piece for unit 2.
+        /// </summary>
+        public static decimal?[] Material_Prices(MATERIAL mat, int unit, int bill_cur_id, decimal bill_cur_price)
+        {
+            decimal?[] prices = { mat.mat_price1, mat.mat_price2, mat.mat_price3, mat.mat_price4 };
+            decimal factor = 1;
+            if (mat.MAT_CURRENCY.HasValue && mat.MAT_CURRENCY != bill_cur_id && bill_cur_price != 0) factor = 1 / bill_cur_price;
+            if (unit == 2 && mat.MAT_QTY_EACH_UNIT > 0) factor = factor / mat.MAT_QTY_EACH_UNIT;
+            for (int i = 0; i < prices.Length; i++) prices[i] = prices[i] * factor;
+            return prices;
+        }
+        /// <summary>
         /// The journal lines of a bill, as DEBITS_TABLE holds them: the bill's account owes its net
         /// (total less discount plus tax), the form's sales account takes the total (in one line, or
         /// in one line an item when per_item), its discount account the discount and its extra
