@@ -163,8 +163,8 @@ namespace Tests
             Assert.True(DAL.DAL_MATERIAL.Material_Prices_Update(from + "," + to, 0, "{" + DAL_GENERAL.PRICE1 + "} * 0.8", 0));
             Assert.Equal(new[] { 2000m, 2640m }, Db.Query("SELECT MAT_PRICE1 FROM MATERIAL ORDER BY MAT_ID_PK").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
             Db.Scalar("UPDATE MATERIAL SET MAT_PRICE1 = IF(MAT_ID_PK = " + from + ", 2500, 3300)");
-            Assert.True(DAL.DAL_MATERIAL.Material_Prices_Update(from + "," + to, 0, "MAT_PRICE1 * 0.73", 1));
-            Assert.Equal(new[] { 1830m, 2410m }, Db.Query("SELECT MAT_PRICE1 FROM MATERIAL ORDER BY MAT_ID_PK").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
+            Assert.True(DAL.DAL_MATERIAL.Material_Prices_Update(from + "," + to, 0, "MAT_PRICE1 * 0.798", 1));
+            Assert.Equal(new[] { 2000m, 2630m }, Db.Query("SELECT MAT_PRICE1 FROM MATERIAL ORDER BY MAT_ID_PK").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
         }
 
         [Fact]

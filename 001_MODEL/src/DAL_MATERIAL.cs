@@ -475,7 +475,7 @@ SELECT        mat_trans.MAT_ID_FK, SUM(mat_trans.MAT_QTY_SMALL) AS BALANCE FROM 
                                                     int tens_number = Convert.ToInt32(new_Price.Substring(new_Price.Length - 2, 1));
                                                     string price_without_last_2digits = new_Price.Substring(0, new_Price.Length - 2);
                                                     int round_number = tens_number + 1;
-                                                    sql_round = price_without_last_2digits + round_number.FormatNumber() + "0";
+                                                    sql_round = (int.Parse(price_without_last_number) + 1).FormatNumber() + "0";
                                                 }
                                                 else
                                                     sql_round = "10";
