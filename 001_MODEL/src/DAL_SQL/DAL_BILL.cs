@@ -1449,15 +1449,15 @@ namespace DAL_SQL
       
 
         /// <summary>
-        /// A bill that comes into the stores (BIL_IN_OUT 0) is a purchase.
+        /// A bill whose money is paid out (BIL_IN_OUT 1) is a purchase.
         /// </summary>
         public static DataTable Build_Bill_Debit(MODEL.BILL bill)
         {
-            return DAL.DAL_GENERAL.Bill_Journal(bill, false, bill.BIL_IN_OUT == 0);
+            return DAL.DAL_GENERAL.Bill_Journal(bill, false, bill.BIL_IN_OUT == 1);
         }
         public static DataTable Build_Bill_Debit2(MODEL.BILL bill)
         {
-            return DAL.DAL_GENERAL.Bill_Journal(bill, true, bill.BIL_IN_OUT == 0);
+            return DAL.DAL_GENERAL.Bill_Journal(bill, true, bill.BIL_IN_OUT == 1);
         }
 
         /// <summary>

@@ -264,12 +264,12 @@ namespace DAL_SQL
                 SqlParameter p10;
                 p10 = cmdMySql.Parameters.AddWithValue("@BIL_DATE", bill.BIL_DATE);
                 SqlParameter p11;
-                p11 = cmdMySql.Parameters.AddWithValue("@UserID", DAL_GENERAL.Entered_user);
+                p11 = cmdMySql.Parameters.AddWithValue("@UserID", DAL_GENERAL.Entered_user.usr_id);
                 // The new bill id is needed before the log insert, which records it as BIL_ID.
                 x = ((int)(cmdMySql.ExecuteScalar()));
                 string str;
                 str = (("Insert into SRP_BILL_LOGS (Operation_Type, PC_Name, Opreation_Date, " + "Opreation_User_ID, BIL_ID) values(\'New Bill\', @PC_Name")
-                            + (", GETDATE(), " + DAL_GENERAL.Entered_user.ToString()) 
+                            + (", GETDATE(), " + DAL_GENERAL.Entered_user.usr_id) 
                             + (", " + x.ToString()) 
                             + ")");
                 SqlCommand cmd_LOGS;
@@ -420,7 +420,7 @@ namespace DAL_SQL
                 n = cmd.ExecuteNonQuery();
                 string strLogs;
                 strLogs = (("Insert into SRP_BILL_LOGS (Operation_Type, PC_Name, Opreation_Date, " + "Opreation_User_ID, BIL_ID) values(\'Payment\', @PC_Name") 
-                            + (", GETDATE(), " + DAL_GENERAL.Entered_user.ToString()) 
+                            + (", GETDATE(), " + DAL_GENERAL.Entered_user.usr_id) 
                             + (", " + bill.BIL_NUMBER.ToString()) 
                             + ")");
                 SqlCommand cmd_LOGS;
@@ -473,7 +473,7 @@ namespace DAL_SQL
                 x = cmdMySql.ExecuteNonQuery();
                 string strLogs;
                 strLogs = (("Insert into SRP_BILL_LOGS (Operation_Type, PC_Name, Opreation_Date, " + "Opreation_User_ID, BIL_ID,LOG_NOTE) values(\'Delete Bill\', @PC_Name") 
-                            + (", GETDATE(), " + DAL_GENERAL.Entered_user.ToString()) 
+                            + (", GETDATE(), " + DAL_GENERAL.Entered_user.usr_id) 
                             + (", " + bill.BIL_NUMBER.ToString()) 
                             + (", @LOG_NOTE") 
                             + ")");
@@ -698,7 +698,7 @@ namespace DAL_SQL
                     n_fix = cmd_Fix.ExecuteNonQuery();
                     string strLogs;
                     strLogs = (("Insert into SRP_BILL_LOGS (Operation_Type, PC_Name, Opreation_Date, " + "Opreation_User_ID, BIL_ID) values(\'Fix\', @PC_Name") 
-                                + (", GETDATE(), " + DAL_GENERAL.Entered_user.ToString()) 
+                                + (", GETDATE(), " + DAL_GENERAL.Entered_user.usr_id) 
                                 + (", " + bill.BIL_NUMBER.ToString()) 
                                 + ")");
                     SqlCommand cmd_LOGS;
@@ -789,7 +789,7 @@ namespace DAL_SQL
                     n3 = cmd_Disc.ExecuteNonQuery();
                     string strLogs;
                     strLogs = (("Insert into SRP_BILL_LOGS (Operation_Type, PC_Name, Opreation_Date, " + "Opreation_User_ID, BIL_ID,LOG_NOTE) values(\'UnFix\', @PC_Name") 
-                                + (", GETDATE(), " + DAL_GENERAL.Entered_user.ToString()) 
+                                + (", GETDATE(), " + DAL_GENERAL.Entered_user.usr_id) 
                                 + (", " + bill.BIL_NUMBER.ToString()) 
                                 + (", @LOG_NOTE") 
                                 + ")");

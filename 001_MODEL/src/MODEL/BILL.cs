@@ -183,7 +183,7 @@ namespace MODEL
             return bill_type == 1 ? "Sales" : bill_type == 2 ? "Purchases" : bill_type.ToString();
         }
         /// <summary>
-        /// A bill goes in (0) or out (1) of the stores by its sale type: sales (1) go out.
+        /// A bill's money comes in (0, a sale) or is paid out (1, a purchase) by its sale type: purchases are type 1.
         /// </summary>
         public void BIL_FORM_IN_OUT(int sal_typ_id)
         {
