@@ -31,6 +31,8 @@ namespace Tests
         public void Amounts_round_to_the_configured_places_and_format()
         {
             var s = DAL_GENERAL.current_settings;
+            s.dot_amount = 3;
+            Assert.Equal("1,234.567", DAL_GENERAL.Equal_Value_Get(1234.567m));
             s.dot_amount = 2; s.dot_currency = 1; s.dot_quantity = 0;
             s.cur_symbol = "{0} $"; s.quantity_symbol = "{0} pcs";
             Assert.Equal("1,234.57", DAL_GENERAL.Equal_Value_Get(1234.567m));

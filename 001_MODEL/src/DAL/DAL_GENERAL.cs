@@ -795,7 +795,7 @@ namespace DAL
                         int rowsAffected = da.Fill(dt);
                     }
 
-                    catch (MySqlException e)
+                    catch (SqlException e)
                     {
                     }
                     finally
@@ -870,7 +870,7 @@ namespace DAL
         /// </summary>
         public static string Equal_Value_Get(decimal amount)
         {
-            return string.Format("{0:n}", Math.Round(amount, current_settings.dot_amount));
+            return string.Format("{0:n" + current_settings.dot_amount + "}", Math.Round(amount, current_settings.dot_amount));
         }
         /// <summary>
         /// cur_symbol is used as a composite format string and must contain a {0} placeholder for
