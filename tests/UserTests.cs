@@ -72,12 +72,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Filter_user_matches_names_with_a_quote()
+        public void Filter_user_matches_names_with_a_quote_or_a_bracket()
         {
             Add("ut_f1", "Ann O'Neil");
-            Add("ut_f2", "Bob");
+            Add("ut_f2", "Bob [2]");
             DataView dv = DAL.DAL_USER.DAL_Filter_User("O'Neil", DAL.DAL_USER.GetAll());
             Assert.Equal("ut_f1", Assert.Single(dv.Cast<DataRowView>())["usr_code"]);
+            dv = DAL.DAL_USER.DAL_Filter_User("b [", DAL.DAL_USER.GetAll());
+            Assert.Equal("ut_f2", Assert.Single(dv.Cast<DataRowView>())["usr_code"]);
         }
 
         [Fact]
