@@ -30,6 +30,7 @@ namespace Tests
             Assert.True(DAL.DAL_DOCUMENT.DOCUMENT_UPDATE(got));
             got = DAL.DAL_DOCUMENT.DOCUMENT_GET_BY_ID(id);
             Assert.Equal("D-6", got.DOC_CODE);
+            Assert.Equal(5, got.DOC_NUMBER);
             Assert.False(got.IS_ACTIVE);
 
             Assert.True(DAL.DAL_DOCUMENT.DOCUMENT_DELETE(id));

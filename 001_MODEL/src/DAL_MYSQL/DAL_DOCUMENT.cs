@@ -169,6 +169,7 @@ namespace DAL_MYSQL
 
                     doc.DOC_CODE = dt.Rows[0]["DOC_CODE"].ToString();
                     doc.DOC_TYPE_NAME = dt.Rows[0]["DOC_TYPE_NAME"].ToString();
+                    doc.DOC_NUMBER = Convert.ToInt32(dt.Rows[0]["DOC_NUMBER"]);
                 }
 
             }
