@@ -183,7 +183,7 @@ namespace DAL_SQL
                         parm = cmdInsertcomission_or_discount.Parameters.AddWithValue("@COM_ID", Global_Data.Branch_Accounts_Tree_Const.COM);
 
                         cmdInsertcomission_or_discount.ExecuteNonQuery();
-                        string comSignGetLatestID = @"SELECT [COM_SIGN_ID] FROM [COMSIGN_SELL] where [BIL_ID]=@BIL_ID and MAT_ID=@MAT_ID ";
+                        string comSignGetLatestID = @"SELECT [COM_SIGN_ID] FROM [COMSIGN_SELL] where [BIL_ID]=@BIL_ID ";
                         string str_comSignInsertMAT_DEFECT_DETAILS = @"INSERT INTO [COM_SIGN_MAT_DEFECT_DETAILS] ([COM_SIGN_ID],[MAT_IMEI_ID],[COM_SIGN_SELL_DEF_DAMAGED_TYPE])
                             VALUES(@COM_SIGN_ID,@MAT_IMEI_ID,@COM_SIGN_SELL_DEF_DAMAGED_TYPE)";
                         for (int i = 0; i < dt_imei.Rows.Count; i++)
@@ -355,11 +355,12 @@ namespace DAL_SQL
                         cmdINSERTQYD.Parameters.AddWithValue("@USER_ID", Global_Data.user_id);
                         cmdINSERTQYD.Parameters.AddWithValue("@BIL_ID", add_result);
                         cmdINSERTQYD.Parameters.AddWithValue("@TREE_BRNCHS_NOD", Global_Data.TREE_BRANCHS_NOD);
-                        int result_QYD= Convert.ToInt32(cmdINSERTQYD.ExecuteScalar());
+                        cmdINSERTQYD.ExecuteScalar();
+                        int result_QYD= Qyd_New_NO;
 
 
-                        string strINSERT_ACC_MOV_TRAN_CASH = @"INSERT INTO [ACC_MOV_CASH] ([ACC_MOV_VALUE],[ACC_MOV_DESC],[ACC_MOV_DATE],[ACCOUNT_ID_DEB],[ACCOUNT_ID_CRED],[account_id_COST],[COM_ID])
-                        VALUES(@ACC_MOV_VALUE,@ACC_MOV_DESC,@ACC_MOV_DATE,@ACCOUNT_ID_DEB,@ACCOUNT_ID_CRED,@account_id_COST,@COM_ID)";
+                        string strINSERT_ACC_MOV_TRAN_CASH = @"INSERT INTO [ACC_MOV_CASH] ([ACC_MOV_VALUE],[ACC_MOV_DESC],[ACC_MOV_DATE],[ACCOUNT_ID_DEB],[ACCOUNT_ID_CRED],[account_id_COST],[COM_ID],[Q_ID])
+                        VALUES(@ACC_MOV_VALUE,@ACC_MOV_DESC,@ACC_MOV_DATE,@ACCOUNT_ID_DEB,@ACCOUNT_ID_CRED,@account_id_COST,@COM_ID,@Q_ID)";
                         SqlCommand com_strINSERT_ACC_MOV_TRAN_CASH = new SqlCommand(strINSERT_ACC_MOV_TRAN_CASH, connection, transaction);
                         com_strINSERT_ACC_MOV_TRAN_CASH.CommandType = CommandType.Text;
 
@@ -387,6 +388,7 @@ namespace DAL_SQL
                                 }
                                 com_strINSERT_ACC_MOV_TRAN_CASH.Parameters.AddWithValue("@account_id_COST", Global_Data.Branch_Accounts_Tree_Const.ACC_ID_COST_FORMS);
                                 com_strINSERT_ACC_MOV_TRAN_CASH.Parameters.AddWithValue("@COM_ID", bill.COM_ID);
+                                com_strINSERT_ACC_MOV_TRAN_CASH.Parameters.AddWithValue("@Q_ID", result_QYD);
                                 com_strINSERT_ACC_MOV_TRAN_CASH.ExecuteNonQuery();
                                 string strINSERT_BOX_piad = @"insert into BOX_PRPFITS (BOX_ID,BOX_MOV_TYP_ID,BOX_MOV_VALUE,BOX_MOV_DESC,BOX_MOV_DATE,
                                                         BIL_ID,BOX_MOV_NO,BOX_MOV_FORM_ID)
@@ -721,7 +723,7 @@ namespace DAL_SQL
 
                     string strUPDATECASH = "DELETE FROM ACC_MOV_CASH where Q_ID=@Q_ID";
                     SqlCommand cmd_strUPDATECASH = new SqlCommand(strUPDATECASH, connection, transaction);
-                    cmd_strUPDATECASH.Parameters.AddWithValue("@Q_ID", resultQID);
+                    cmd_strUPDATECASH.Parameters.AddWithValue("@Q_ID", result_SLECTQYD);
                     cmd_strUPDATECASH.ExecuteScalar();
 
                     string strBOX_PAIDS = "DELETE FROM BOX_PRPFITS where BIL_ID=@BIL_ID";
@@ -897,10 +899,10 @@ namespace DAL_SQL
 
                 if (bill.PAY_TYP_ID != 5)
                 {
-                    string strUPDATE_CACH_PAIDS = "UPDATE ACC_MOV_CASH SET ACTIVE=0,DELETED=1 where Q_ID=@Q_ID";
+                    string strUPDATE_CACH_PAIDS = "UPDATE ACC_MOV_CASH SET ACTIVE=0,DELETED=1 where Q_ID IN (SELECT Q_ID FROM QYD WHERE BIL_ID=@BIL_ID)";
 
                     SqlCommand cmd_strUPDATE_CACH_PAIDS = new SqlCommand(strUPDATE_CACH_PAIDS, connection, transaction);
-                    cmd_strUPDATE_CACH_PAIDS.Parameters.AddWithValue("@Q_ID", bill.BIL_ID);
+                    cmd_strUPDATE_CACH_PAIDS.Parameters.AddWithValue("@BIL_ID", bill.BIL_ID);
 
                     cmd_strUPDATE_CACH_PAIDS.ExecuteScalar();
                 }
@@ -956,12 +958,13 @@ namespace DAL_SQL
                         bill.BIL_MAT_IDS = Convert.ToString(dt.Rows[0]["BIL_MAT_IDS"]);
                         bill.BIL_PAID = Convert.ToDecimal(dt.Rows[0]["BIL_PAID"]);
                         bill.BIL_USER_PAID = Convert.ToDecimal(dt.Rows[0]["BIL_USER_PAID"]);
-                        bill.BIL_PAY_DATE = Convert.ToDateTime(dt.Rows[0]["BIL_PAY_DATE"]);
+                        if (dt.Rows[0]["BIL_PAY_DATE"] != DBNull.Value)
+                            bill.BIL_PAY_DATE = Convert.ToDateTime(dt.Rows[0]["BIL_PAY_DATE"]);
                         bill.BIL_REMAIN_DATE = Convert.ToInt32(dt.Rows[0]["BIL_REMAIN_DATE"]);
                         bill.BIL_DATE_REMAINING = Convert.ToInt32(dt.Rows[0]["BIL_DATE_REMAINING"]);
                         bill.ParentID = Convert.ToInt32(dt.Rows[0]["ParentID"]);
                         bill.PAY_TYP_ID = Convert.ToInt32(dt.Rows[0]["PAY_TYP_ID"]);
-                        bill.EXP_TYP_ID = Convert.ToInt32(dt.Rows[0]["EXP_TYP_ID"]);
+                        bill.EXP_TYP_ID = dt.Rows[0]["EXP_TYP_ID"] == DBNull.Value ? 0 : Convert.ToInt32(dt.Rows[0]["EXP_TYP_ID"]);
                         bill.BILL_VAT_PERC = Convert.ToDecimal(dt.Rows[0]["BILL_VAT_PERC"]);
                         bill.BILL_GAIN_PERC = Convert.ToDecimal(dt.Rows[0]["BILL_GAIN_PERC"]);
                         if (dt.Rows[0]["DEB_ID"] == DBNull.Value)
@@ -1032,11 +1035,12 @@ namespace DAL_SQL
                      }
                     string strSelectDeTails = @"select BIL_DETAILS.MAT_ID,BIL_DETAILS.STO_ID,BILS_MAT_COUNT,BILS_MAT_COST,BILS_MAIN_COUNT,BILS_MAT_SAVED,BILS_DEFECTIVE_COUNT 
                         from "
-                         + tableBilsDeTails + " inner join " + tableBilDeTails +
-                         " on BIL_DETAILS.MAT_ID =" + tableBilDeTails + ".MAT_ID and BIL_DETAILS.STO_ID=" + tableBilDeTails + ".STO_ID where BIL_ID=" + BIL_ID + "";
+                         + tableBilsDeTails + " inner join (select distinct MAT_ID,STO_ID from " + tableBilDeTails +
+                         ") D2 on BIL_DETAILS.MAT_ID = D2.MAT_ID and BIL_DETAILS.STO_ID = D2.STO_ID where BIL_ID=" + BIL_ID + "";
             
                     bill.BILL_DETAILS = DAL_GENERAL.select(strSelectDeTails);
 
+                    bill.BILL_DETAILS.Columns.Add("MAT_BAR_CODE", typeof(string));
                     foreach (DataRow dr in bill.BILL_DETAILS.Rows)
                     {
                         string  sqlMat = string.Format(@"SELECT  [MAT_BAR_CODE] From [MAT] Where MAT_ID ={0} ",Convert.ToInt32(dr["MAT_ID"]));
@@ -1128,7 +1132,8 @@ namespace DAL_SQL
                     bill.BIL_MAT_IDS = Convert.ToString(dt.Rows[0]["BIL_MAT_IDS"]);
                     bill.BIL_PAID = Convert.ToDecimal(dt.Rows[0]["BIL_PAID"]);
                     bill.BIL_USER_PAID = Convert.ToDecimal(dt.Rows[0]["BIL_USER_PAID"]);
-                    bill.BIL_PAY_DATE = Convert.ToDateTime(dt.Rows[0]["BIL_PAY_DATE"]);
+                    if (dt.Rows[0]["BIL_PAY_DATE"] != DBNull.Value)
+                        bill.BIL_PAY_DATE = Convert.ToDateTime(dt.Rows[0]["BIL_PAY_DATE"]);
                     bill.BIL_REMAIN_DATE = Convert.ToInt32(dt.Rows[0]["BIL_REMAIN_DATE"]);
                     bill.BIL_DATE_REMAINING = Convert.ToInt32(dt.Rows[0]["BIL_DATE_REMAINING"]);
                 }
@@ -1144,8 +1149,8 @@ namespace DAL_SQL
                 }
                 string strSelectDeTails = @"select BIL_DETAILS.MAT_ID,BIL_DETAILS.STO_ID,BILS_MAT_COUNT,BILS_MAT_COST,BILS_MAIN_COUNT,BILS_MAT_SAVED,BILS_DEFECTIVE_COUNT 
                         from "
-                 + tableBilsDeTails + " inner join " + tableBilDeTails +
-                 " on BIL_DETAILS.MAT_ID =" + tableBilDeTails + ".MAT_ID and BIL_DETAILS.STO_ID=" + tableBilDeTails + ".STO_ID where BIL_ID=" + op_id + "";
+                 + tableBilsDeTails + " inner join (select distinct MAT_ID,STO_ID from " + tableBilDeTails +
+                 ") D2 on BIL_DETAILS.MAT_ID = D2.MAT_ID and BIL_DETAILS.STO_ID = D2.STO_ID where BIL_ID=" + op_id + "";
 
                 bill.BILL_DETAILS = DAL_GENERAL.select(strSelectDeTails);
 
@@ -1308,8 +1313,8 @@ namespace DAL_SQL
                 }
             }
 
-            string insertDepit = @"Declare @ACC_MOV_VALUE as decimal=0,@ACC_MOV_DESC as nvarchar(300),@SAVE_ACC_ID as int=0,@ACCOUNT_ID_CRED as int=0,
-		                        @ACCOUNT_ID_DEB as int=0,@account_id_COST as int=0
+            string insertDepit = @"Declare @ACC_MOV_VALUE as decimal=0,@ACC_MOV_DESC as nvarchar(300),@ACCOUNT_ID_CRED as int=0,
+		                        @ACCOUNT_ID_DEB as int=0
 
 		                        SET @ACC_MOV_VALUE=0
 		                        Select @ACC_MOV_VALUE=PAY_TYP_VALUE from PAY_TYP where PAY_TYP.PAY_TYP_ID=@PAY_TYP_ID
@@ -1361,13 +1366,13 @@ namespace DAL_SQL
         public static void BILL_MERG(BILL bill, SqlConnection con, SqlTransaction transaction, int deb_number)
         {
             DataTable dt_debit = new DataTable();
-            SqlCommand cmdselect_debit_bill = new SqlCommand("Select BIL_ID from BIL where BIL_PAY_TYP_DEFERRED=@BIL_PAY_TYP_DEFERRED", con, transaction);
+            SqlCommand cmdselect_debit_bill = new SqlCommand("Select MAX(BIL_ID) from BIL where BIL_PAY_TYP_DEFERRED=@BIL_PAY_TYP_DEFERRED", con, transaction);
             cmdselect_debit_bill.CommandType = CommandType.Text;
             cmdselect_debit_bill.Parameters.AddWithValue("@BIL_PAY_TYP_DEFERRED", bill.IDA);
             SqlDataAdapter da = new SqlDataAdapter(cmdselect_debit_bill);
             int ii= da.Fill(dt_debit);
 
-            int max_dept = Convert.ToInt32(dt_debit.Rows[0][0]);
+            int max_dept = dt_debit.Rows[0][0] == DBNull.Value ? 0 : Convert.ToInt32(dt_debit.Rows[0][0]);
             string strUpdateStatements = @"UPDATE BIL SET BIL_PAY_TYP_DEFERRED=@BIL_PAY_TYP_DEFERRED,EXT_IN=@EXT_IN,ParentID=@ParentID,DEB_ID=@DEB_ID where BIL_ID=@BIL_ID";
             SqlCommand cmdUpdateStatements = new SqlCommand(strUpdateStatements, con, transaction);
             cmdUpdateStatements.CommandType = CommandType.Text;
@@ -1392,6 +1397,10 @@ namespace DAL_SQL
             {
                 cmdInsertStatements.Parameters.AddWithValue("@BIL_DESC", "Supplier bill no. " + bill.BIL_NO);
             }
+            else
+            {
+                cmdInsertStatements.Parameters.AddWithValue("@BIL_DESC", (object)bill.BIL_DESC ?? DBNull.Value);
+            }
             cmdInsertStatements.Parameters.AddWithValue("@BIL_ID", bill.BIL_ID);
             int result = Convert.ToInt32(cmdInsertStatements.ExecuteScalar());
 
@@ -1399,18 +1408,22 @@ namespace DAL_SQL
             Values (@COM_SIGN_ID,@MAT_ID,@COM_SIGN_COST,@PAY_TYP_ID,@COM_SIGN_COUNT,@GROUPS_ID,@COM_SIGN_DATE,@MAT_IMEI_ID,@STO_ID)";
             foreach (DataRow dr in dt_imei.Rows)
             {
-                SqlCommand cmdInsertMovStatements = new SqlCommand(strInsertMovStatements, con, transaction);
-                cmdInsertMovStatements.CommandType = CommandType.Text;
-                cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_ID", result);
-                cmdInsertMovStatements.Parameters.AddWithValue("@MAT_ID", dr["MAT_ID"]);
-                cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_COST", dr["BILS_MAT_COST"]);
-                cmdInsertMovStatements.Parameters.AddWithValue("@PAY_TYP_ID", bill.PAY_TYP_ID);
-                cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_COUNT", dr["BILS_MAT_COUNT"]);
-                cmdInsertMovStatements.Parameters.AddWithValue("@GROUPS_ID", dr["GROUPS_ID"]);
-                cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_DATE", dr["BIL_DATE"]);
-                cmdInsertMovStatements.Parameters.AddWithValue("@MAT_IMEI_ID", dr["MAT_IMEI"]);
-                cmdInsertMovStatements.Parameters.AddWithValue("@STO_ID", dr["STO_ID"]);
-                cmdInsertMovStatements.ExecuteNonQuery();
+                string[] imei_ids = dr["MAT_IMEI"] == DBNull.Value ? new string[] { null } : Convert.ToString(dr["MAT_IMEI"]).Split(',');
+                foreach (string imei_id in imei_ids)
+                {
+                    SqlCommand cmdInsertMovStatements = new SqlCommand(strInsertMovStatements, con, transaction);
+                    cmdInsertMovStatements.CommandType = CommandType.Text;
+                    cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_ID", result);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@MAT_ID", dr["MAT_ID"]);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_COST", dr["BILS_MAT_COST"]);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@PAY_TYP_ID", bill.PAY_TYP_ID);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_COUNT", imei_id == null ? dr["BILS_MAT_COUNT"] : 1);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@GROUPS_ID", dr["GROUPS_ID"]);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@COM_SIGN_DATE", dr["BIL_DATE"]);
+                    cmdInsertMovStatements.Parameters.AddWithValue("@MAT_IMEI_ID", imei_id == null ? (object)DBNull.Value : Convert.ToInt32(imei_id));
+                    cmdInsertMovStatements.Parameters.AddWithValue("@STO_ID", dr["STO_ID"]);
+                    cmdInsertMovStatements.ExecuteNonQuery();
+                }
             }
         }
 
