@@ -34,7 +34,7 @@ namespace DAL_SQL
                 try
                 {
                     string sql_AddDocument = "insert into x_documents (doc_id,doc_date,doc_cust_code,doc_sp_code,doc_amount,doc_type,doc_exec,doc_da  oc_ref_no,doc_rec_no,doc_cheque_no,doc_cheque_date,doc_bank,doc_branch,doc_remark" +
-           ", doc_app,doc_void,entered_user, entered_time, modified_user, modified_time) values(@doc_id,@doc_date,@doc_cust_code,@doc_sp_code,@doc_amount,@doc_type,@doc_exec,@doc_date,@doc_ref_no,@doc_rec_no,@doc_cheque_no,@doc_cheque_date,@doc_bank,@doc_branch,@doc_remark,0,0,@entered_user, now(), null, @modified_time)";
+           ", doc_app,doc_void,entered_user, entered_time, modified_user, modified_time) output inserted.doc_id values(@doc_id,@doc_date,@doc_cust_code,@doc_sp_code,@doc_amount,@doc_type,@doc_exec,@doc_date,@doc_ref_no,@doc_rec_no,@doc_cheque_no,@doc_cheque_date,@doc_bank,@doc_branch,@doc_remark,0,0,@entered_user, now(), null, @modified_time)";
                     SqlCommand CMD_AddDoc = new SqlCommand(sql_AddDocument, sql_conn, sql_trans);
                     CMD_AddDoc.CommandType = CommandType.Text;
                     CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_id", doc.DOC_ID));
@@ -92,19 +92,19 @@ namespace DAL_SQL
                     sql_Update_Cmd.CommandType = CommandType.Text;
 
                     sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_app", doc.DOC_APP));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_id", doc.DOC_ID));
-                    SqlParameter doc_date = sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_date", doc.DOC_DATE));
-                    SqlParameter doc_cust_code = sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_cust_code", doc.DOC_CUST_CODE));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_sp_code", doc.DOC_SP_CODE));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_amount", doc.DOC_AMOUNT));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_id", doc.DOC_ID));
+                    SqlParameter doc_date = sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_date", doc.DOC_DATE));
+                    SqlParameter doc_cust_code = sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_cust_code", doc.DOC_CUST_CODE));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_sp_code", doc.DOC_SP_CODE));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_amount", doc.DOC_AMOUNT));
 
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_ref_no", doc.DOC_REFERENCE));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_rec_no", doc.DOC_REC_NO));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_cheque_no", doc.DOC_CHEQUE_NO));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_cheque_date", doc.DOC_CHEQUE_DATE));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_bank", doc.DOC_BANK));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_branch", doc.DOC_BRANCH));
-                    sql_Update_Cmd.Parameters.Add(new SqlParameter("?doc_remark", doc.DOC_REMARK));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_ref_no", doc.DOC_REFERENCE));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_rec_no", doc.DOC_REC_NO));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_cheque_no", doc.DOC_CHEQUE_NO));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_cheque_date", doc.DOC_CHEQUE_DATE));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_bank", doc.DOC_BANK));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_branch", doc.DOC_BRANCH));
+                    sql_Update_Cmd.Parameters.Add(new SqlParameter("@doc_remark", doc.DOC_REMARK));
                     // ExecuteNonQuery gives the number of rows affected. 0 means no row has that
                     // doc_id, not that an error happened.
                     int intResultModify = sql_Update_Cmd.ExecuteNonQuery();
@@ -130,8 +130,8 @@ namespace DAL_SQL
         }
 
         /// <summary>
-        /// Deletes by doc_id in a transaction. The result stays false unless a SqlException with
-        /// Number 0 is caught.
+        /// Deletes by doc_id in a transaction. The result is true when at least one row was deleted,
+        /// or when a SqlException with Number 0 is caught.
         /// </summary>
         public static bool DOCUMENT_DELETE(int id)
         {
@@ -152,6 +152,7 @@ namespace DAL_SQL
                 // Deleting a doc_id that does not exist affects 0 rows and raises no error.
                 int Del_Result = sql_Del_Cmd.ExecuteNonQuery();
                 sql_trans.Commit();
+                boo_ResultCode = Del_Result > 0;
             }
             catch (SqlException ex)
             {
