@@ -65,7 +65,7 @@ namespace DAL_SQL
             try
             {
                 con.Open();
-                i = (int)cmd.ExecuteScalar();
+                i = cmd.ExecuteNonQuery();
             }
             catch (SqlException ex) { i = -1; if (ex.Number != 1133) { throw ex; } }
             finally { con.Close(); }
@@ -267,7 +267,7 @@ namespace DAL_SQL
             try
             {
                 con.Open();
-                i = (int)cmd.ExecuteScalar();
+                i = cmd.ExecuteNonQuery();
             }
             catch (SqlException ex) { i = -1; if (ex.Number != 1133) { throw ex; } }
             finally { con.Close(); }
@@ -304,8 +304,8 @@ namespace DAL_SQL
                 cmd2.Parameters.AddWithValue("@salman_no", gen.Valu_int);
                 cmd2.Parameters.AddWithValue("@Salman_name", gen.Nam_ar);
                 cmd2.Parameters.AddWithValue("@old_no", gen.old_int);
-                cmd2.Parameters.Add("@salman_emp", SqlDbType.Int).Value = gen.Date1;
-                cmd2.Parameters.AddWithValue("@Salman_detail", gen.Nam_en);
+                cmd2.Parameters.AddWithValue("@salman_emp", gen.Nam_en);
+                cmd2.Parameters.AddWithValue("@Salman_detail", gen.str1);
 
                 int iii = cmd2.ExecuteNonQuery();
                 //Update emp when no changed
@@ -417,7 +417,7 @@ namespace DAL_SQL
             try
             {
                 con.Open();
-                i = (int)cmd.ExecuteScalar();
+                i = cmd.ExecuteNonQuery();
             }
             catch (SqlException ex) { i = -1; if (ex.Number != 1133) { throw ex; } }
             finally { con.Close(); }
@@ -463,12 +463,12 @@ namespace DAL_SQL
             SqlCommand cmd = new SqlCommand(sql, con);
             cmd.CommandType = CommandType.Text;
             cmd.Parameters.AddWithValue("@scuccId", gen.Valu_int);
-            // The kitchen description here is taken from chack_boll.
-            cmd.Parameters.AddWithValue("@scuccis", gen.chack_boll); 
+            // The kitchen description here is taken from Nam_ar.
+            cmd.Parameters.AddWithValue("@scuccis", gen.Nam_ar); 
             try
             {
                 con.Open();
-                i = (int)cmd.ExecuteScalar();
+                i = cmd.ExecuteNonQuery();
             }
             catch (SqlException ex) { i = -1; if (ex.Number != 1133) { throw ex; } }
             finally { con.Close(); }
@@ -522,7 +522,7 @@ namespace DAL_SQL
             try
             {
                 con.Open();
-                i = (int)cmd.ExecuteScalar();
+                i = cmd.ExecuteNonQuery();
             }
             catch (SqlException ex) { i = -1; if (ex.Number != 1133) { throw ex; } }
             finally { con.Close(); }
