@@ -79,7 +79,7 @@ namespace DAL_SQL
             cnn2.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
             cmd2.Connection = cnn2;
             cmd2.CommandType = CommandType.Text;
-            string str = @"select isnull(max(deb_Voucher_No),0) + 1  from Debit  where deb_type_id = " + Convert.ToString(ty);
+            string str = @"select isnull(max(deb_VoucherNo),0) + 1  from Debit  where deb_TypeId = " + Convert.ToString(ty);
 
             cmd2.CommandText = str;
 
@@ -408,8 +408,8 @@ namespace DAL_SQL
             try
             {
                 List<string> lines = new List<string>();
-                // deb_CashIn, deb_CashOut, deb_other_statement and the entered user and time are
-                // not in this SET list, so an edit keeps their stored values.
+                // deb_other_statement and the entered user and time are not in this SET list, so
+                // an edit keeps their stored values.
                 lines.Add(@"Update Debit set 
                                         deb_VoucherNo =@deb_VoucherNo,
                                         deb_Code =@deb_Code,
@@ -435,6 +435,8 @@ namespace DAL_SQL
 
                
                     lines.Add(", deb_OtherDailyAccountId =@deb_OtherDailyAccountId ");
+                lines.Add(", deb_CashIn =@deb_CashIn ");
+                lines.Add(", deb_CashOut =@deb_CashOut ");
 
                
 
@@ -508,6 +510,12 @@ namespace DAL_SQL
 
                 if (deb.Cost != null) cmd1.Parameters.AddWithValue("@deb_cost_total", deb.Cost);
                 else cmd1.Parameters.AddWithValue("@deb_cost_total", DBNull.Value);
+
+                if (deb.TypeId == Constants.Debit) cmd1.Parameters.AddWithValue("@deb_CashIn", deb.Tot);
+                else cmd1.Parameters.AddWithValue("@deb_CashIn", DBNull.Value);
+
+                if (deb.TypeId == Constants.Credit) cmd1.Parameters.AddWithValue("@deb_CashOut", -deb.Tot);
+                else cmd1.Parameters.AddWithValue("@deb_CashOut", DBNull.Value);
 
                    
                 int r1 = cmd1.ExecuteNonQuery();
@@ -964,8 +972,8 @@ left join factory ff1 on ff1.fac_id = deb.deb_AccountId left join factory ff2 on
         }
 
          /// <summary>
-         /// Same loading as Debit_Get, but the header comes from DELETE_DEBIT. ToAccId is always
-         /// null here, and Cost is never read.
+         /// Same loading as Debit_Get, but the header comes from DELETE_DEBIT. Cost is never read
+         /// here.
          /// </summary>
          public static Debit Delete_Debit_Get(int op_id)
         {
@@ -1004,9 +1012,10 @@ FROM         DELETE_DEBIT deb
                   m.FromAccId = Convert.ToInt32(dataM.Rows[0]["deb_AccountId"]);   
                   
 
-                  // Because ToAccId is forced to null, the type 3 and type 4 branches below always
-                  // filter on "deb_buy=" with nothing after it.
-                  m.ToAccId = null;
+                  if (dataM.Rows[0]["deb_otherAccountId"] == System.DBNull.Value)
+                      m.ToAccId = null;
+                  else
+                      m.ToAccId = Convert.ToInt32(dataM.Rows[0]["deb_otherAccountId"]);
 
 
                   m.Tot = Convert.ToDecimal(dataM.Rows[0]["deb_Tot"]);
@@ -1115,8 +1124,7 @@ FROM         DELETE_DEBIT deb
 , deb_TypeId,deb_Code, deb_Tot,deb_cost_total,deb_Adjust,deb_bill_id,0.0 as TOT_BALANCE
 FROM            debit ";  
 			
-            // With acc_id 0 the query is two identical SELECTs joined by union all. Every row is
-            // therefore fetched twice before the regrouping below.
+            // With acc_id 0 the query is a single SELECT filtered by cond.
             str = str + cond;
           
             // When acc_id is non-zero, a middle SELECT adds every voucher whose other account is
@@ -1128,13 +1136,13 @@ FROM            debit ";
 from debit where deb_OtherAccountId = " +	
 
  Convert.ToString (acc_id) ;
-      str = str +  @" union all " +  @" 
+      if (acc_id != 0) str = str +  @" union all " +  @" 
 SELECT        CAST(0 AS bit) AS optionsCheckBox, deb_Date, deb_VoucherNo, deb_Id, deb_AccountId, deb_OtherAccountId
 
 , deb_TypeId,deb_Code, deb_Tot,deb_cost_total,deb_Adjust,deb_bill_id,0.0  as TOT_BALANCE
 FROM            debit   ";
 
-              str = str + cond;
+              if (acc_id != 0) str = str + cond;
 
             if (acc_id != 0) str = str + " and ( deb_AccountId= " + Convert.ToString(acc_id) + " or deb_OtherAccountId =" + Convert.ToString(acc_id) + @")      order by deb_date " ;
 
@@ -1731,6 +1739,8 @@ WHERE  def_id= " + Convert.ToString (def_id);
                   m.ency_id = Convert.ToInt32(dataM.Rows[0]["def_ency_id"]);
 
                   m.def_details = Convert.ToString(dataM.Rows[0]["def_details"]);
+
+                  m.def_notes = Convert.ToString(dataM.Rows[0]["def_notes"]);
                
                }       
                else m.def_Id = 0;
