@@ -20,6 +20,7 @@ namespace DAL_SQL
       SqlParameter p5 = cmd.Parameters.AddWithValue("@OPR", log.OPR);
       SqlParameter p6 = cmd.Parameters.AddWithValue("@TABCODE", log.TABCODE);
       SqlParameter p7 = cmd.Parameters.AddWithValue("@TABNAME", log.TABNAME);
+      SqlParameter p8 = cmd.Parameters.AddWithValue("@D_TIME", System.DateTime.Now);
       try
       {
         conn.Open();
