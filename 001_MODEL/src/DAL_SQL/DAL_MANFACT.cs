@@ -83,7 +83,7 @@ namespace DAL_SQL
                 pat_effect_date.Value = bill.PAT_EFFECT_FROM;
                 SqlParameter effrom = cmd.Parameters.Add("PAT_EFFECT_TO", SqlDbType.DateTime);
                 effrom.Value = bill.PAT_EFFECT_TO;
-                cmd.Parameters.Add("PAT_MARKUP", SqlDbType.Int).Value = bill.PAT_MARKUP;
+                cmd.Parameters.Add("PAT_MARKUP", SqlDbType.Int).Value = (object)bill.PAT_MARKUP ?? DBNull.Value;
                 // The stored procedure must return the new PAT_ID as an int in the first column of
                 // the first row. The direct cast needs a boxed int, so a null or decimal result
                 // throws here.
@@ -226,7 +226,7 @@ namespace DAL_SQL
                 /////Bill Detail
                 foreach (DataRow dr in bill.dtbPAT.Rows)
                 {
-                    tsql = "MANPATERN_ADD";
+                    tsql = "MANPATERND_ADD";
                     cmd = new SqlCommand(tsql, cnn, trans);
                     cmd.CommandType = CommandType.StoredProcedure;
                     SqlParameter idNEW_BIll_DETAIll = cmd.Parameters.Add("PAT_ID", SqlDbType.Int);
@@ -401,7 +401,7 @@ namespace DAL_SQL
                 if (dtb.Rows.Count > 0)
                 {
                     // These direct casts need non-null int columns in the result set. A DBNull in
-                    // any of them throws InvalidCastException.
+                    // any of them throws InvalidCastException; a DBNull markup maps to null.
                     bill.PAT_CUS_ID = (int)dtb.Rows[0]["PAT_CUS_ID"];
                     bill.PAT_DATE = Convert.ToDateTime(dtb.Rows[0]["PAT_DATE"]);
                     bill.PAT_NOTES = Convert.ToString(dtb.Rows[0]["PAT_NOTES"]);
@@ -412,7 +412,7 @@ namespace DAL_SQL
                     bill.PAT_CONTENT_GROUP = (int)dtb.Rows[0]["PAT_CONTENT_GROUP"];
                     bill.PAT_BT_ID = (int)dtb.Rows[0]["PAT_BT_ID"];
                     bill.PAT_NT_ID = (int)dtb.Rows[0]["PAT_NT_ID"];
-                    bill.PAT_MARKUP = (int)dtb.Rows[0]["PAT_MARKUP"];
+                    bill.PAT_MARKUP = dtb.Rows[0]["PAT_MARKUP"] == DBNull.Value ? null : (int?)dtb.Rows[0]["PAT_MARKUP"];
 
 
                     // PAT_ISSUED_NO is the only header column here that may be DBNull. It maps to
@@ -541,7 +541,7 @@ namespace DAL_SQL
                 SqlParameter effrom = cmd.Parameters.Add("MAN_EFFECT_TO", SqlDbType.DateTime);
                 effrom.Value = bill.PAT_EFFECT_TO;
                 SqlParameter markup = cmd.Parameters.Add("MAN_MARKUP", SqlDbType.Int);
-                markup.Value = bill.PAT_MARKUP;
+                markup.Value = (object)bill.PAT_MARKUP ?? DBNull.Value;
                 SqlParameter remark = cmd.Parameters.Add("MAN_REMARK", SqlDbType.NVarChar);
                 remark.Value = bill.PAT_REMARK;
                 cmd.Parameters.Add("MAN_BT_ID", SqlDbType.Int).Value = bill.PAT_BT_ID;
@@ -873,6 +873,7 @@ namespace DAL_SQL
                     SqlCommand cmda = new SqlCommand(tsqla, cnn, trans);
                     cmda.CommandType = CommandType.StoredProcedure;
                     SqlParameter soid = cmda.Parameters.Add("INVOICE_ID", SqlDbType.Int);
+                    soid.Value = bill.PAT_INVOICE_ID;
 
                     SqlParameter socode = cmda.Parameters.Add("INVOICE_BILL_NO", SqlDbType.NVarChar);
                     socode.Value = output.INVBILL_N4;
@@ -976,7 +977,7 @@ namespace DAL_SQL
                 cmd.Parameters.Add("WO_PV_DATE", SqlDbType.DateTime).Value = DBNull.Value;
                 cmd.Parameters.Add("WO_BILL_DATE", SqlDbType.DateTime).Value = DBNull.Value;
                 cmd.Parameters.Add("WO_REMARK", SqlDbType.NVarChar).Value = bill.PAT_REMARK;
-                cmd.Parameters.Add("WO_MARKUP", SqlDbType.Decimal).Value = bill.PAT_MARKUP;
+                cmd.Parameters.Add("WO_MARKUP", SqlDbType.Decimal).Value = (object)bill.PAT_MARKUP ?? DBNull.Value;
                 cmd.ExecuteNonQuery();
                 //man wo
 
@@ -1294,37 +1295,45 @@ namespace DAL_SQL
                 cmdx.CommandType = CommandType.StoredProcedure;
                 cmdx.ExecuteNonQuery();
                 ////wo delete
-                string deletewo = string.Format("MANWO_D_DEL {0}", bill.PAT_ID);
+                DataTable dtbMWONO = new DataTable();
+                SqlCommand cmdwo = new SqlCommand(string.Format("select WO_ID from MWO where MAN_ID = {0}", bill.PAT_ID), cnn, trans);
+                new SqlDataAdapter(cmdwo).Fill(dtbMWONO);
+                int oubillid = 0;
+                foreach (DataRow drwo in dtbMWONO.Rows)
+                {
+                    oubillid = Convert.ToInt32(drwo["WO_ID"]);
+                }
+                string deletewo = string.Format("MANWO_D_DEL {0}", oubillid);
                 SqlCommand cmdeletewo = new SqlCommand(deletewo, cnn, trans);
                 cmdeletewo.CommandType = CommandType.StoredProcedure;
                 cmdeletewo.ExecuteNonQuery();
 
-                string deletewor = string.Format("MANWOD_D_DEL {0}", bill.PAT_ID);
+                string deletewor = string.Format("MANWOD_D_DEL {0}", oubillid);
                 SqlCommand cmdelewor = new SqlCommand(deletewor, cnn, trans);
                 cmdelewor.CommandType = CommandType.StoredProcedure;
                 cmdelewor.ExecuteNonQuery();
 
                 ////wo delete
                 ////wo delete man sale
-                string del_salew = string.Format("MANWO_SALE_DEL {0}", bill.PAT_ID);
+                string del_salew = string.Format("MANWO_SALE_DEL {0}", oubillid);
                 SqlCommand cmd_del_salew = new SqlCommand(del_salew, cnn, trans);
                 cmd_del_salew.CommandType = CommandType.StoredProcedure;
                 cmd_del_salew.ExecuteNonQuery();
 
                 ////wo delete man sale
                 ////wo delete customer wono
-                string when = string.Format("MANWOD_D_CS_DEL {0}", bill.PAT_ID);
+                string when = string.Format("MANWOD_D_CS_DEL {0}", oubillid);
                 SqlCommand wond = new SqlCommand(when, cnn, trans);
                 wond.CommandType = CommandType.StoredProcedure;
                 wond.ExecuteNonQuery();
                 ////wo delete customer wono
-                string delwompb = string.Format("MANWO_D_MAS_BILL_DEL {0}", bill.PAT_ID);
+                string delwompb = string.Format("MANWO_D_MAS_BILL_DEL {0}", oubillid);
                 SqlCommand dl_compb = new SqlCommand(delwompb, cnn, trans);
                 dl_compb.CommandType = CommandType.StoredProcedure;
                 dl_compb.ExecuteNonQuery();
 
                 ///wo class
-                string delwo_class = string.Format("MANWO_D_CLASS_MS_DEL {0}", bill.PAT_ID);
+                string delwo_class = string.Format("MANWO_D_CLASS_MS_DEL {0}", oubillid);
                 SqlCommand wo_class = new SqlCommand(delwo_class, cnn, trans);
                 wo_class.CommandType = CommandType.StoredProcedure;
                 wo_class.ExecuteNonQuery();
@@ -1386,9 +1395,11 @@ namespace DAL_SQL
                 {
                     bill.PAT_CUS_ID = (int)dtb.Rows[0]["PAT_CUS_ID"];
                     bill.PAT_DATE = Convert.ToDateTime(dtb.Rows[0]["PAT_DATE"]);
-                    // Convert.ToDateTime throws on DBNull, so this header needs a stored
-                    // confirmation date.
-                    bill.CONFIRMATION_DATE = Convert.ToDateTime(dtb.Rows[0]["MAN_CONFIRM_DATE"]);
+                    // A DBNull confirmation date maps to null.
+                    if (dtb.Rows[0]["MAN_CONFIRM_DATE"] == DBNull.Value)
+                        bill.CONFIRMATION_DATE = null;
+                    else
+                        bill.CONFIRMATION_DATE = Convert.ToDateTime(dtb.Rows[0]["MAN_CONFIRM_DATE"]);
                     bill.PAT_NOTES = Convert.ToString(dtb.Rows[0]["PAT_NOTES"]);
                     bill.PAT_STYLE_NO = Convert.ToString(dtb.Rows[0]["MAN_STYLE_NO"]);
                     bill.PAT_CONTENT_GROUP = (int)dtb.Rows[0]["PAT_CONTENT_GROUP"];
@@ -1406,13 +1417,16 @@ namespace DAL_SQL
                         bill.PAT_ISSUED_NO = (int)dtb.Rows[0]["PAT_ISSUED_NO"];
                     bill.PAT_IS_FIXED = (int)dtb.Rows[0]["PAT_IS_FIXED"];
 
-                    // A DBNull currency maps to a null int. Other int columns here must be
-                    // non-null.
+                    // A DBNull currency or markup maps to a null int. Other int columns here must
+                    // be non-null.
                     if (dtb.Rows[0]["PAT_CURRENCY"] == DBNull.Value)
                         bill.PAT_CURRENCY = null;
                     else
                         bill.PAT_CURRENCY = (int)dtb.Rows[0]["PAT_CURRENCY"];
-                    bill.PAT_MARKUP = (int)dtb.Rows[0]["PAT_MARKUP"];
+                    if (dtb.Rows[0]["PAT_MARKUP"] == DBNull.Value)
+                        bill.PAT_MARKUP = null;
+                    else
+                        bill.PAT_MARKUP = (int)dtb.Rows[0]["PAT_MARKUP"];
 
                 }
                 else
@@ -1443,6 +1457,7 @@ namespace DAL_SQL
                     string tsqlina = string.Format("WO_CUS_PO_GET");
                     using (SqlCommand command = new SqlCommand(tsqlina, cnn))
                     {
+                        command.CommandType = CommandType.StoredProcedure;
                         command.Parameters.AddWithValue("WO_ID", BIL_ID);
                         SqlDataAdapter adaptera = new SqlDataAdapter(command);
                         int vrc = adaptera.Fill(dtbbav);
@@ -1452,6 +1467,7 @@ namespace DAL_SQL
                     string tsqlinb = string.Format("WO_CUS_WONO_GET");
                     using (SqlCommand command = new SqlCommand(tsqlinb, cnn))
                     {
+                        command.CommandType = CommandType.StoredProcedure;
                         command.Parameters.AddWithValue("WO_ID", BIL_ID);
                         SqlDataAdapter adapterb = new SqlDataAdapter(command);
                         int vrb = adapterb.Fill(dtbcb);
@@ -1461,6 +1477,7 @@ namespace DAL_SQL
                     string tsqlinc = string.Format("WO_ORDER_GET");
                     using (SqlCommand command = new SqlCommand(tsqlinc, cnn))
                     {
+                        command.CommandType = CommandType.StoredProcedure;
                         command.Parameters.AddWithValue("WO_ID", BIL_ID);
                         SqlDataAdapter adapterc = new SqlDataAdapter(command);
                         int rowinvdinv = adapterc.Fill(dtbc);
@@ -1471,6 +1488,7 @@ namespace DAL_SQL
                     string tsqlee = string.Format("WO_CUSTOMER_GET");
                     using (SqlCommand command = new SqlCommand(tsqlee, cnn))
                     {
+                        command.CommandType = CommandType.StoredProcedure;
                         command.Parameters.AddWithValue("WO_ID", BIL_ID);
                         SqlDataAdapter adapterinvde = new SqlDataAdapter(command);
                         int rowdhk = adapterinvde.Fill(dtbinvd);
@@ -1481,6 +1499,7 @@ namespace DAL_SQL
                     string tsqlin99 = string.Format("WO_CUS_WONO_GET");
                     using (SqlCommand command = new SqlCommand(tsqlin99, cnn))
                     {
+                        command.CommandType = CommandType.StoredProcedure;
                         command.Parameters.AddWithValue("WO_ID", BIL_ID);
                         SqlDataAdapter adapterinv99 = new SqlDataAdapter(command);
                         int rowinvd99 = adapterinv99.Fill(dtbinvdiV);
