@@ -39,7 +39,7 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue(@"@createdBy", Convert.ToString(DAL_GENERAL.Entered_user.usr_id));
                 cmd.Parameters.AddWithValue(@"@rem_todayDate", rem.REM_Todaydate);
 
-                AllRows = (int)cmd.ExecuteScalar();
+                AllRows = cmd.ExecuteNonQuery();
                 tr.Commit();
             }
             catch(SqlException ex)
@@ -85,7 +85,7 @@ namespace DAL_SQL
                 SqlParameter par6 = cmd.Parameters.Add(@"@uitbetaling", SqlDbType.Money);
                 par6.Value = rem.REM_Uitbetaling;
                 SqlParameter par7 = cmd.Parameters.Add(@"@createdBy", SqlDbType.VarChar);
-                par7.Value = rem.REM_Todaydate;
+                par7.Value = Convert.ToString(DAL_GENERAL.Entered_user.usr_id);
                 SqlParameter par8 = cmd.Parameters.Add("@Save_Points", SqlDbType.Int);
                 par8.Value = rem.REM_Save_Points;
 
