@@ -164,8 +164,8 @@ namespace DAL_SQL
                 dr_disc_credit = dt.NewRow();
                 dr_disc_credit["DEBIT"] = 0m;
                 dr_disc_credit["CREDIT"] = bill.BIL_DISC;
-                dr_disc_credit["BIL_ORDERTYPE"] = order_type;
-                dr_disc_credit["ACC_ID"] = DAL_GENERAL.setting_resturant.setting_to_sale;
+                dr_disc_credit["BIL_ORDERTYPE"] = DAL_GENERAL.setting_resturant.setting_to_sale;
+                dr_disc_credit["ACC_ID"] = order_type;
                 dr_disc_credit["CUR_ID"] = 1;
                 dr_disc_credit["CUR_RATE"] = 1m;
                 dr_disc_credit["NOTES"] = "Discount, Bill No. " + bill.BIL_ID.ToString();
@@ -860,9 +860,9 @@ namespace DAL_SQL
                     bill.BIL_DISC = System.Convert.ToDecimal(dt.Rows[0]["BIL_DISC"]);
                     bill.BIL_NET = System.Convert.ToDecimal(dt.Rows[0]["BIL_NET"]);
                     bill.BIL_NET_COST = System.Convert.ToDecimal(dt.Rows[0]["BIL_NET_COST"]);
-                    // A null BIL_FIX_NUMBER cannot be converted by Convert.ToInt32 from DBNull and
-                    // throws, unlike the null checks on the columns below.
-                    bill.BIL_FIX_NUMBER = new Nullable<int>(System.Convert.ToInt32(dt.Rows[0]["BIL_FIX_NUMBER"]));
+                    // A null BIL_FIX_NUMBER is kept as null, like the null checks on the columns
+                    // below.
+                    bill.BIL_FIX_NUMBER = (dt.Rows[0]["BIL_FIX_NUMBER"] == System.DBNull.Value) ? new Nullable<int>() : new Nullable<int>(System.Convert.ToInt32(dt.Rows[0]["BIL_FIX_NUMBER"]));
                     if ((dt.Rows[0]["CUST_ID"] == System.DBNull.Value))
                     {
                         // A missing customer is stored as 0, not as null.
@@ -896,9 +896,9 @@ namespace DAL_SQL
                     bill.BIL_ORDERTYPE = 1;
                 }
                 string sql;
-                // Detail lines are read by the passed BIL_ID value, not by the BIL_NUMBER read
-                // from the header, ordered by AUTO_ID so lines keep insert order.
-                sql = "Select * from SRP_BILLDETAIL where BIL_NUMBER = " + BIL_ID.ToString() + " Order By AUTO_ID";
+                // Detail lines are read by the BIL_NUMBER read from the header, ordered by
+                // AUTO_ID so lines keep insert order.
+                sql = "Select * from SRP_BILLDETAIL where BIL_NUMBER = " + bill.BIL_NUMBER.ToString() + " Order By AUTO_ID";
                 bill.BILL_DETAILS = DAL_GENERAL.select(sql);
             }
             catch (SqlException ex)
@@ -948,7 +948,7 @@ namespace DAL_SQL
                 SqlCommand cmdTotals;
                 cmdTotals = new SqlCommand();
                 cmdTotals.Connection = myConnection;
-                stringSQL = (stringSQL + " and BIL_TYPE in (" + Add_In_Parameters(cmdTotals, "BIL_TYPE", p.Bill_Types) + ")");
+                stringSQL = (stringSQL + " and BIL_TYPE in (" + Add_In_Parameters(cmdTotals, "BIL_TYPE", p.Bill_Types) + ") Group By BIL_TYPE");
                 cmdTotals.CommandText = stringSQL;
                 cmdTotals.CommandType = System.Data.CommandType.Text;
                 cmdTotals.Parameters.AddWithValue("@DATE_FROM", p.DateFrom);
@@ -1006,7 +1006,7 @@ namespace DAL_SQL
                 SqlCommand cmdTotals;
                 cmdTotals = new SqlCommand();
                 cmdTotals.Connection = myConnection;
-                stringSQL = (stringSQL + " and ORIGIN_BRANCH_CODE in (" + Add_In_Parameters(cmdTotals, "BRANCH_CODE", p.Branch_Codes) + ")");
+                stringSQL = (stringSQL + " and ORIGIN_BRANCH_CODE in (" + Add_In_Parameters(cmdTotals, "BRANCH_CODE", p.Branch_Codes) + ") Group By BIL_TYPE");
                 cmdTotals.CommandText = stringSQL;
                 cmdTotals.CommandType = System.Data.CommandType.Text;
                 cmdTotals.Parameters.AddWithValue("@DATE_FROM", p.DateFrom);
