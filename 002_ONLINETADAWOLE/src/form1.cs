@@ -119,8 +119,8 @@ namespace ONLINE_TADAWOLE
 
             }
             // Each row is inserted with its remote id_pk, which keeps the local MAX in step with
-            // the remote ids for the next run. The catch handles only MySqlException, so an
-            // OleDbException thrown here is not caught by it.
+            // the remote ids for the next run. A failed local insert is caught here, so the
+            // later steps still run.
             try
             {
 
@@ -137,8 +137,9 @@ namespace ONLINE_TADAWOLE
                     sqlcmd.ExecuteNonQuery();
                 }
             }
-            catch (MySqlException ex)
+            catch (OleDbException ex)
             {
+                error = true;
             }
             finally
             {
@@ -198,7 +199,7 @@ namespace ONLINE_TADAWOLE
                     sqlcmd.ExecuteNonQuery();
                 }
             }
-            catch (MySqlException ex)
+            catch (OleDbException ex)
             {
                 error = true;
             }
@@ -281,7 +282,7 @@ namespace ONLINE_TADAWOLE
                     sqlcmd.ExecuteNonQuery();
                 }
             }
-            catch (MySqlException ex)
+            catch (OleDbException ex)
             {
                 error = true;
             }

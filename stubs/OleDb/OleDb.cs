@@ -31,7 +31,11 @@ namespace System.Data.OleDb
             }
         }
 
-        public void Open() { Inner.Open(); }
+        public void Open()
+        {
+            try { Inner.Open(); }
+            catch (MySqlException e) { throw new OleDbException(e); }
+        }
         public void Close() { Inner.Close(); }
     }
 
@@ -51,7 +55,17 @@ namespace System.Data.OleDb
             set { Inner.CommandText = value; }
         }
         public MySqlParameterCollection Parameters { get { return Inner.Parameters; } }
-        public int ExecuteNonQuery() { return Inner.ExecuteNonQuery(); }
+        public int ExecuteNonQuery()
+        {
+            try { return Inner.ExecuteNonQuery(); }
+            catch (MySqlException e) { throw new OleDbException(e); }
+        }
+    }
+
+    // The engine's errors reach the program as OleDbException, as Jet's do.
+    public class OleDbException : Exception
+    {
+        public OleDbException(MySqlException inner) : base(inner.Message, inner) { }
     }
 
     public class OleDbDataAdapter
