@@ -118,6 +118,7 @@ namespace Tests
             Assert.Equal(2, all.Rows.Count);
             Assert.Equal(10m, Convert.ToDecimal(all.Select("MAT_ID_PK = " + id)[0]["PRICE"]));
             Assert.Equal("Brufen", Assert.Single(Back.Filter("bruf", all).Cast<DataRowView>())["MAT_NAME"]);
+            Assert.Empty(Back.Filter("bruf [", all).Cast<DataRowView>());
 
             Assert.Equal(id, Convert.ToInt32(Assert.Single(Back.MATERIAL_BARCODE_CHECK("556").Rows.Cast<DataRow>())["MAT_ID_PK"]));
             Assert.Equal("Panadol", Back.Medicin_Get_by_code("555").Rows[0]["MAT_NAME"]);
