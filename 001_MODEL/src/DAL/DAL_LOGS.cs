@@ -2,7 +2,7 @@ using MODEL;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using DAL_MySqlTo_SqlServer = DAL_MYSQL.DAL_LOGS;
+using DAL_MySql = DAL_MYSQL.DAL_LOGS;
 using DAL_SqlServer = DAL_SQL.DAL_LOGS;
 
 namespace DAL
@@ -16,17 +16,17 @@ namespace DAL
        public DAL_LOGS() { }
        public static void LOG_ADD(LOGS log)
        {
-           if (DAL_GENERAL.connection_type == 1)  DAL_MySqlTo_SqlServer.LOG_ADD(log);
+           if (DAL_GENERAL.connection_type == 1)  DAL_MySql.LOG_ADD(log);
            else DAL_SqlServer.LOG_ADD(log);
        }
        public static DataTable LOGS_GET(Parm p, string cond)
        {
-           if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.LOGS_GET(p, cond);
+           if (DAL_GENERAL.connection_type == 1) return DAL_MySql.LOGS_GET(p, cond);
            return DAL_SqlServer.LOGS_GET(p, cond);
        }
        public static bool LOGS_DELETE(string ids)
        {
-           if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.LOGS_DELETE(ids);
+           if (DAL_GENERAL.connection_type == 1) return DAL_MySql.LOGS_DELETE(ids);
            return DAL_SqlServer.LOGS_DELETE(ids);
        }
        

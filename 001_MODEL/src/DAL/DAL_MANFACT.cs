@@ -2,7 +2,7 @@ using MODEL;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using DAL_MySqlTo_SqlServer = DAL_MYSQL.DAL_MANFACT;
+using DAL_MySql = DAL_MYSQL.DAL_MANFACT;
 using DAL_SqlServer = DAL_SQL.DAL_MANFACT;
 
 namespace DAL
@@ -23,7 +23,7 @@ namespace DAL
 
         public static int Patern_New_NO()
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Patern_New_NO();
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Patern_New_NO();
             else return DAL_SqlServer.Patern_New_NO();
         }
         /// <summary>
@@ -32,22 +32,22 @@ namespace DAL
         /// </summary>
         public static int? PATERN_ADD(MANFACT bill)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.PATERN_ADD(bill);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.PATERN_ADD(bill);
             return DAL_SqlServer.PATERN_ADD(bill);
         }
         public static bool? PATERN_UPDATE(MANFACT bill)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.PATERN_UPDATE(bill);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.PATERN_UPDATE(bill);
             else return DAL_SqlServer.PATERN_UPDATE(bill);
         }
         public static bool? PATERN_DELETE(MANFACT bill, string notes)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.PATERN_DELETE(bill, notes);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.PATERN_DELETE(bill, notes);
             return DAL_SqlServer.PATERN_DELETE(bill, notes);
         }
         public static MANFACT PATERN_GET_BY_ID(int BIL_ID)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.PATERN_GET_BY_ID(BIL_ID);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.PATERN_GET_BY_ID(BIL_ID);
 
             else return DAL_SqlServer.PATERN_GET_BY_ID(BIL_ID);
         }
@@ -57,7 +57,7 @@ namespace DAL
 
         public static int Bill_New_NO()
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Bill_New_NO();
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Bill_New_NO();
             else return DAL_SqlServer.Bill_New_NO();
         }
         /// <summary>
@@ -66,12 +66,12 @@ namespace DAL
         /// </summary>
         public static int BILL_ADD(MANFACT bill,BILL input, BILL output)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.BILL_ADD(bill,input,output);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.BILL_ADD(bill,input,output);
             else return DAL_SqlServer.BILL_ADD(bill, input, output);
         }
         public static bool BILL_UPDATE(MANFACT bill)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.BILL_UPDATE(bill);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.BILL_UPDATE(bill);
             else return DAL_SqlServer.BILL_UPDATE(bill);
         }
         /// <summary>
@@ -79,12 +79,12 @@ namespace DAL
         /// </summary>
         public static bool BILL_DELETE(MANFACT bill, string notes)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.BILL_DELETE(bill, notes);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.BILL_DELETE(bill, notes);
             return DAL_SqlServer.BILL_DELETE(bill, notes);
         }
         public static MANFACT BILL_GET_BY_ID(int BIL_ID)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.BILL_GET_BY_ID(BIL_ID);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.BILL_GET_BY_ID(BIL_ID);
 
             else return DAL_SqlServer.BILL_GET_BY_ID(BIL_ID);
 
@@ -96,7 +96,7 @@ namespace DAL
         /// </summary>
         public static DataTable Manfact_Report(Parm p)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Manfact_Report(p);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Manfact_Report(p);
             return DAL_SqlServer.Manfact_Report(p);
         }
 

@@ -3,7 +3,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using DAL_MySqlTo_SqlServer = DAL_MYSQL.DAL_MATERIAL;
+using DAL_MySql = DAL_MYSQL.DAL_MATERIAL;
 using DAL_SqlServer = DAL_SQL.DAL_MATERIAL;
 
 namespace DAL
@@ -79,7 +79,7 @@ namespace DAL
 
         public static string Generate_New_Number(int parent_id)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Generate_New_Number(parent_id);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Generate_New_Number(parent_id);
             return DAL_SqlServer.Generate_New_Number(parent_id);
         }
         /// <summary>
@@ -89,26 +89,26 @@ namespace DAL
         public static int? Material_Add(MATERIAL m)
         {
             if (!MAIN.check_valid(Constants.PROJECT_CODE)) return null;
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Add(m);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Add(m);
             return DAL_SqlServer.Material_Add(m);
         }
         public static bool? Material_Update(MATERIAL m)
         {
             if (!MAIN.check_valid(Constants.PROJECT_CODE)) return null;
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Update(m);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Update(m);
             return DAL_SqlServer.Material_Update(m);
         }
         public static bool? Material_Update(int mat_id, string new_number)
         {
             if (!MAIN.check_valid(Constants.PROJECT_CODE)) return null;
             
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Update(mat_id, new_number);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Update(mat_id, new_number);
             return DAL_SqlServer.Material_Update(mat_id, new_number);
         }
         public static bool? Material_Delete(int id)
         {
             if (!MAIN.check_valid(Constants.PROJECT_CODE)) return null;
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Delete(id);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Delete(id);
             return DAL_SqlServer.Material_Delete(id);
         }
         /// <summary>
@@ -116,17 +116,17 @@ namespace DAL
         /// </summary>
         public static MATERIAL Material_Get(string barcode, string number, int? id, out int count)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Get(barcode, number, id, out count);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Get(barcode, number, id, out count);
             else return DAL_SqlServer.Material_Get(barcode, number, id, out count);
         }
         public static DataTable Medicin_For_Menu()
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Medicin_For_Menu();
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Medicin_For_Menu();
             return DAL_SqlServer.Medicin_For_Menu();
         }
         public static DataTable Material_All_Get(string cond)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_All_Get(cond);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_All_Get(cond);
             return DAL_SqlServer.Material_All_Get(cond);
         }
         /// <summary>
@@ -134,32 +134,32 @@ namespace DAL
         /// </summary>
         public static DataView Filter(string search, DataTable dt)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Filter(search, dt);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Filter(search, dt);
             return DAL_SqlServer.Filter(search, dt);
         }
         public static DataTable MATERIAL_BARCODE_CHECK(string MAT_BARCODE)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.MATERIAL_BARCODE_CHECK(MAT_BARCODE);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.MATERIAL_BARCODE_CHECK(MAT_BARCODE);
             return DAL_SqlServer.MATERIAL_BARCODE_CHECK(MAT_BARCODE);
         }
         public static DataTable Medicin_Get_by_code(string MAT_BARCODE)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Medicin_Get_by_code(MAT_BARCODE);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Medicin_Get_by_code(MAT_BARCODE);
             return DAL_SqlServer.Medicin_Get_by_code(MAT_BARCODE);
         }
         public static bool Material_Name_Exisit(string MAT_NAME, int MAT_ID_PK, int PARENT_ID)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Name_Exisit(MAT_NAME, MAT_ID_PK, PARENT_ID);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Name_Exisit(MAT_NAME, MAT_ID_PK, PARENT_ID);
             return DAL_SqlServer.Material_Name_Exisit(MAT_NAME, MAT_ID_PK, PARENT_ID);
         }
         public static bool Material_Number_Exisit(string MAT_NUMBER, int mat_id_pk)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Number_Exisit(MAT_NUMBER, mat_id_pk);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Number_Exisit(MAT_NUMBER, mat_id_pk);
             return DAL_SqlServer.Material_Number_Exisit(MAT_NUMBER, mat_id_pk);
         }
         public static decimal Material_Balance_In_Date(int med_id, DateTime to_date)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Balance_In_Date(med_id, to_date);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Balance_In_Date(med_id, to_date);
             return DAL_SqlServer.Material_Balance_In_Date(med_id, to_date);
         }
         /// <summary>
@@ -167,22 +167,22 @@ namespace DAL
         /// </summary>
         public static decimal Material_Balance_In_STORE(int med_id, int str_id_pk, int BIL_ID)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Balance_In_STORE(med_id, str_id_pk, BIL_ID);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Balance_In_STORE(med_id, str_id_pk, BIL_ID);
             return DAL_SqlServer.Material_Balance_In_STORE(med_id, str_id_pk, BIL_ID);
         }
         public static decimal Material_Balance_NOW(int med_id, int bil_id)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Balance_NOW(med_id, bil_id);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Balance_NOW(med_id, bil_id);
             return DAL_SqlServer.Material_Balance_NOW(med_id, bil_id);
         }
         public static decimal Material_Balance_In_STORES(int med_id, string STR_IDS, DateTime TO_DATE)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Balance_In_STORES(med_id, STR_IDS, TO_DATE);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Balance_In_STORES(med_id, STR_IDS, TO_DATE);
             return DAL_SqlServer.Material_Balance_In_STORES(med_id, STR_IDS, TO_DATE); 
         }
         public static decimal Material_Balance_In_STORES_Link(int med_id, string STR_IDS, DateTime TO_DATE)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Balance_In_STORES_Link(med_id, STR_IDS, TO_DATE);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Balance_In_STORES_Link(med_id, STR_IDS, TO_DATE);
             return DAL_SqlServer.Material_Balance_In_STORES_Link(med_id, STR_IDS, TO_DATE);
         }
         /// <summary>
@@ -191,7 +191,7 @@ namespace DAL
         /// </summary>
         public static bool Material_Merg(int med_id_destination, string cond, string cond_transport, DateTime from_date, DateTime to_date)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Merg(med_id_destination, cond, cond_transport, from_date, to_date);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Merg(med_id_destination, cond, cond_transport, from_date, to_date);
             return DAL_SqlServer.Material_Merg(med_id_destination, cond, cond_transport,from_date,to_date);
         }
         /// <summary>
@@ -200,12 +200,12 @@ namespace DAL
         /// </summary>
         public static decimal?[] MATERIAL_Prices_Get(MATERIAL mat, int unit, int bill_cur_id , decimal bill_cur_price, int acc_id)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer. MATERIAL_Prices_Get(mat, unit,bill_cur_id, bill_cur_price, acc_id);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql. MATERIAL_Prices_Get(mat, unit,bill_cur_id, bill_cur_price, acc_id);
             return DAL_SqlServer.MATERIAL_Prices_Get(mat, unit, bill_cur_id, bill_cur_price, acc_id);
         }
         public static bool Material_Prices_Update(string mat_ids, int price_type, string equal, int round_type)
         {
-            if (DAL_GENERAL.connection_type == 1) return DAL_MySqlTo_SqlServer.Material_Prices_Update(mat_ids, price_type, equal, round_type);
+            if (DAL_GENERAL.connection_type == 1) return DAL_MySql.Material_Prices_Update(mat_ids, price_type, equal, round_type);
             return DAL_SqlServer.Material_Prices_Update(mat_ids, price_type, equal, round_type);
         }
         #endregion
