@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using MySql.Data.MySqlClient;
-using DAL_ACCOUNT_ACCDB = DAL_SQL.DAL_ACCOUNT;
+using DAL_ACCOUNT_SQL = DAL_SQL.DAL_ACCOUNT;
 using DAL_ACCOUNT_MYSQL = DAL_MYSQL.DAL_ACCOUNT;
 namespace DAL
 {
@@ -19,7 +19,7 @@ namespace DAL
         public static Int64 ACCOUNT_ID_GENERATE(Int32 parent_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.ACCOUNT_ID_GENERATE(parent_id);
+                return DAL_ACCOUNT_SQL.ACCOUNT_ID_GENERATE(parent_id);
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNT_ID_GENERATE(parent_id);
         }
@@ -36,7 +36,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.ADD(ACC);
+                return DAL_ACCOUNT_SQL.ADD(ACC);
             else
                 return DAL_ACCOUNT_MYSQL.ADD(ACC);
         }
@@ -52,7 +52,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.UPDATE(ACC);
+                return DAL_ACCOUNT_SQL.UPDATE(ACC);
             else
                 return DAL_ACCOUNT_MYSQL.UPDATE(ACC);
         }
@@ -70,7 +70,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.UPDATE(acc_id_pk, PARENT_ID);
+                return DAL_ACCOUNT_SQL.UPDATE(acc_id_pk, PARENT_ID);
             else
                 return DAL_ACCOUNT_MYSQL.UPDATE(acc_id_pk, PARENT_ID);
         }
@@ -85,7 +85,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.DELETE(ACC);
+                return DAL_ACCOUNT_SQL.DELETE(ACC);
             else
                 return DAL_ACCOUNT_MYSQL.DELETE(ACC);
         }
@@ -96,7 +96,7 @@ namespace DAL
         public static MODEL.ACCOUNT GET(int acc_id_pk)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.GET(acc_id_pk);
+                return DAL_ACCOUNT_SQL.GET(acc_id_pk);
             else
                 return DAL_ACCOUNT_MYSQL.GET(acc_id_pk);
         }
@@ -104,7 +104,7 @@ namespace DAL
         public static bool ACCOUNT_NAME_CHECK(string acc_name, int acc_id_pk)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.ACCOUNT_NAME_CHECK(acc_name, acc_id_pk);
+                return DAL_ACCOUNT_SQL.ACCOUNT_NAME_CHECK(acc_name, acc_id_pk);
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNT_NAME_CHECK(acc_name, acc_id_pk);
         }
@@ -115,7 +115,7 @@ namespace DAL
         public static System.Data.DataTable GetAll(string condtions)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.GetAll(condtions);
+                return DAL_ACCOUNT_SQL.GetAll(condtions);
             else
                 return DAL_ACCOUNT_MYSQL.GetAll(condtions);
 
@@ -124,7 +124,7 @@ namespace DAL
         public static bool Is_Found(MODEL.ACCOUNT acc, string name)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.Is_Found(acc, name);
+                return DAL_ACCOUNT_SQL.Is_Found(acc, name);
             else
                 return DAL_ACCOUNT_MYSQL.Is_Found(acc, name);
         }
@@ -135,7 +135,7 @@ namespace DAL
         public static System.Data.DataView Filter(string strFilter, System.Data.DataTable dt_out)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.Filter(strFilter, dt_out);
+                return DAL_ACCOUNT_SQL.Filter(strFilter, dt_out);
             else
                 return DAL_ACCOUNT_MYSQL.Filter(strFilter, dt_out);
         }
@@ -143,7 +143,7 @@ namespace DAL
         public static System.Data.DataTable Get_By_Number(int acc_number)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.Get_By_Number(acc_number);
+                return DAL_ACCOUNT_SQL.Get_By_Number(acc_number);
             else
                 return DAL_ACCOUNT_MYSQL.Get_By_Number(acc_number);
 
@@ -157,7 +157,7 @@ namespace DAL
             string cond2,string cond3, string cond4, DateTime from_date,DateTime to_date)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.Account_Merg(ACC_ID_destination, cond1,cond2,cond3,cond4,from_date,to_date);
+                return DAL_ACCOUNT_SQL.Account_Merg(ACC_ID_destination, cond1,cond2,cond3,cond4,from_date,to_date);
             else
                 return DAL_ACCOUNT_MYSQL.Account_Merg(ACC_ID_destination, cond1,cond2,cond3,cond4,from_date,to_date);
         }
@@ -168,7 +168,7 @@ namespace DAL
         public static System.Data.DataTable ACCOUNTS_IDENTICAL_GET(string ids)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_ACCOUNT_ACCDB.ACCOUNTS_IDENTICAL_GET(ids);
+                return DAL_ACCOUNT_SQL.ACCOUNTS_IDENTICAL_GET(ids);
             else
                 return DAL_ACCOUNT_MYSQL.ACCOUNTS_IDENTICAL_GET(ids);
         }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Drawing.Imaging;
-using DAL_BILL_ACCDB = DAL_SQL.DAL_BILL;
+using DAL_BILL_SQL = DAL_SQL.DAL_BILL;
 using DAL_BILL_MYSQL = DAL_MYSQL.DAL_BILL;
 namespace DAL
 {
@@ -19,7 +19,7 @@ namespace DAL
         public static int Bill_New_NO(int form_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.Bill_New_NO(form_id);
+                return DAL_BILL_SQL.Bill_New_NO(form_id);
             else
                 return DAL_BILL_MYSQL.Bill_New_NO(form_id);
         }
@@ -31,7 +31,7 @@ namespace DAL
         public static DataTable Build_Bill_Debit(MODEL.BILL bill)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.Build_Bill_Debit(bill);
+                return DAL_BILL_SQL.Build_Bill_Debit(bill);
             else
                 return DAL_BILL_MYSQL.Build_Bill_Debit(bill);
         }
@@ -39,7 +39,7 @@ namespace DAL
         public static DataTable Build_Bill_Debit2(MODEL.BILL bill)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.Build_Bill_Debit2(bill);
+                return DAL_BILL_SQL.Build_Bill_Debit2(bill);
             else
                 return DAL_BILL_MYSQL.Build_Bill_Debit2(bill);
         }        
@@ -55,7 +55,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.BILL_ADD(bill);
+                return DAL_BILL_SQL.BILL_ADD(bill);
             else
                 return DAL_BILL_MYSQL.BILL_ADD(bill);
         }
@@ -70,7 +70,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.BILL_UPDATE(bill, notes);
+                return DAL_BILL_SQL.BILL_UPDATE(bill, notes);
             else
                 return DAL_BILL_MYSQL.BILL_UPDATE(bill, notes);
         }
@@ -86,7 +86,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.BILL_DELETE(bill, notes);
+                return DAL_BILL_SQL.BILL_DELETE(bill, notes);
             else
                 return DAL_BILL_MYSQL.BILL_DELETE(bill, notes);
         }
@@ -94,7 +94,7 @@ namespace DAL
         public static MODEL.BILL BILL_GET_BY_ID(int BIL_ID)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.BILL_GET_BY_ID(BIL_ID);
+                return DAL_BILL_SQL.BILL_GET_BY_ID(BIL_ID);
             else
                 return DAL_BILL_MYSQL.BILL_GET_BY_ID(BIL_ID);
         }
@@ -102,7 +102,7 @@ namespace DAL
         public static DataTable BILLS_BETWEEN_DATE_GET(string condition, DateTime dt1, DateTime dt2)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.BILLS_BETWEEN_DATE_GET(condition, dt1, dt2);
+                return DAL_BILL_SQL.BILLS_BETWEEN_DATE_GET(condition, dt1, dt2);
             else
                 return DAL_BILL_MYSQL.BILLS_BETWEEN_DATE_GET(condition, dt1, dt2);
 
@@ -111,7 +111,7 @@ namespace DAL
         public static DataTable Bills_Get(string cond, DateTime parm1, DateTime parm2)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.Bills_Get(cond, parm1, parm2);
+                return DAL_BILL_SQL.Bills_Get(cond, parm1, parm2);
             else
                 return DAL_BILL_MYSQL.Bills_Get(cond, parm1, parm2);
         }
@@ -122,7 +122,7 @@ namespace DAL
         public static MODEL.BILL DELETE_BILL_GET_BY_ID(int op_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_BILL_ACCDB.DELETE_BILL_GET_BY_ID(op_id);
+                return DAL_BILL_SQL.DELETE_BILL_GET_BY_ID(op_id);
             else
                 return DAL_BILL_MYSQL.DELETE_BILL_GET_BY_ID(op_id);
         }

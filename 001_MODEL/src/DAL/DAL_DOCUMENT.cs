@@ -1,5 +1,5 @@
 using MySql.Data.MySqlClient;
-using DAL_DOCUMENT_ACCDB = DAL_SQL.DAL_DOCUMENT;
+using DAL_DOCUMENT_SQL = DAL_SQL.DAL_DOCUMENT;
 using DAL_DOCUMENT_MYSQL = DAL_MYSQL.DAL_DOCUMENT;
 
 namespace DAL
@@ -18,7 +18,7 @@ namespace DAL
         public static int DOCUMENT_ADD(MODEL.DOCUMENT doc)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DOCUMENT_ACCDB.DOCUMENT_ADD(doc);
+                return DAL_DOCUMENT_SQL.DOCUMENT_ADD(doc);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_ADD(doc);
         }
@@ -26,7 +26,7 @@ namespace DAL
         public static bool DOCUMENT_UPDATE(MODEL.DOCUMENT doc)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DOCUMENT_ACCDB.DOCUMENT_UPDATE(doc);
+                return DAL_DOCUMENT_SQL.DOCUMENT_UPDATE(doc);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_UPDATE(doc);
         }
@@ -37,7 +37,7 @@ namespace DAL
         public static bool DOCUMENT_DELETE(int id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DOCUMENT_ACCDB.DOCUMENT_DELETE(id);
+                return DAL_DOCUMENT_SQL.DOCUMENT_DELETE(id);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_DELETE(id);
         }
@@ -45,7 +45,7 @@ namespace DAL
         public static MODEL.DOCUMENT DOCUMENT_GET_BY_ID(int DOC_ID)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DOCUMENT_ACCDB.DOCUMENT_GET_BY_ID(DOC_ID);
+                return DAL_DOCUMENT_SQL.DOCUMENT_GET_BY_ID(DOC_ID);
             else
                 return DAL_DOCUMENT_MYSQL.DOCUMENT_GET_BY_ID(DOC_ID);
         }

@@ -1,6 +1,6 @@
 using System.Data;
 using MySql.Data.MySqlClient;
-using DAL_DT_ACCDB = DAL_SQL.DAL_DT;
+using DAL_DT_SQL = DAL_SQL.DAL_DT;
 using DAL_DT_MYSQL = DAL_MYSQL.DAL_DT;
 
 namespace DAL
@@ -24,7 +24,7 @@ namespace DAL
         public static int Generate_New_NO(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Generate_New_NO(gen);
+                return DAL_DT_SQL.Generate_New_NO(gen);
             else
                 return DAL_DT_MYSQL.Generate_New_NO(gen);
         }
@@ -32,7 +32,7 @@ namespace DAL
         public static int ADD(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.ADD(gen);
+                return DAL_DT_SQL.ADD(gen);
             else
                 return DAL_DT_MYSQL.ADD(gen);
         }
@@ -40,7 +40,7 @@ namespace DAL
         public static bool UPDATE(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.UPDATE(gen);
+                return DAL_DT_SQL.UPDATE(gen);
             else
                 return DAL_DT_MYSQL.UPDATE(gen);
         }
@@ -48,7 +48,7 @@ namespace DAL
         public static bool DELETE(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.DELETE(gen);
+                return DAL_DT_SQL.DELETE(gen);
             else
                 return DAL_DT_MYSQL.DELETE(gen);
         }
@@ -56,7 +56,7 @@ namespace DAL
         public static DataTable GET_ALL(MODEL.GENERAL_DT GEN)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.GET_ALL(GEN);
+                return DAL_DT_SQL.GET_ALL(GEN);
             else
                 return DAL_DT_MYSQL.GET_ALL(GEN);
         }
@@ -67,7 +67,7 @@ namespace DAL
         public static bool IS_USEDD(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.IS_USEDD(gen);
+                return DAL_DT_SQL.IS_USEDD(gen);
             else
                 return DAL_DT_MYSQL.IS_USEDD(gen);
         }
@@ -80,7 +80,7 @@ namespace DAL
         public static DataTable Salman_All_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Salman_All_Get();
+                return DAL_DT_SQL.Salman_All_Get();
             else
                 return DAL_DT_MYSQL.Salman_All_Get();
         }
@@ -92,7 +92,7 @@ namespace DAL
         public static DataTable Store_All_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Store_All_Get();
+                return DAL_DT_SQL.Store_All_Get();
             else
                 return DAL_DT_MYSQL.Store_All_Get();
         }
@@ -104,7 +104,7 @@ namespace DAL
         public static DataTable Category_Account_All_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Category_Account_All_Get();
+                return DAL_DT_SQL.Category_Account_All_Get();
             else
                 return DAL_DT_MYSQL.Category_Account_All_Get();
         }
@@ -116,7 +116,7 @@ namespace DAL
         public static DataTable Point_All_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Point_All_Get();
+                return DAL_DT_SQL.Point_All_Get();
             else
                 return DAL_DT_MYSQL.Point_All_Get();
         }
@@ -133,7 +133,7 @@ namespace DAL
         public static int ADD_SALEMAN(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.ADD_SALEMAN(gen);
+                return DAL_DT_SQL.ADD_SALEMAN(gen);
             else
                 return DAL_DT_MYSQL.ADD_SALEMAN(gen);
         }
@@ -141,7 +141,7 @@ namespace DAL
         public static bool UPDATE_SALEMAN(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.UPDATE_SALEMAN(gen);
+                return DAL_DT_SQL.UPDATE_SALEMAN(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_SALEMAN(gen);
         }
@@ -149,7 +149,7 @@ namespace DAL
         public static bool DELETE_SALEMAN(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.DELETE_SALEMAN(gen);
+                return DAL_DT_SQL.DELETE_SALEMAN(gen);
             else
                 return DAL_DT_MYSQL.DELETE_SALEMAN(gen);
         }
@@ -160,7 +160,7 @@ namespace DAL
         public static MODEL.GENERAL_DT GET_SALMAN(int sal_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.GET_SALMAN(sal_id);
+                return DAL_DT_SQL.GET_SALMAN(sal_id);
             else
                 return DAL_DT_MYSQL.GET_SALMAN(sal_id);
         }
@@ -175,7 +175,7 @@ namespace DAL
         public static int ADD_TABLE(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.ADD_TABLE(gen);
+                return DAL_DT_SQL.ADD_TABLE(gen);
             else
                 return DAL_DT_MYSQL.ADD_TABLE(gen);
         }
@@ -183,7 +183,7 @@ namespace DAL
         public static bool UPDATE_TABLE(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.UPDATE_TABLE(gen);
+                return DAL_DT_SQL.UPDATE_TABLE(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_TABLE(gen);
         }
@@ -195,7 +195,7 @@ namespace DAL
         public static int ADD_KITCHEN(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.ADD_KITCHEN(gen);
+                return DAL_DT_SQL.ADD_KITCHEN(gen);
             else
                 return DAL_DT_MYSQL.ADD_KITCHEN(gen);
         }
@@ -203,7 +203,7 @@ namespace DAL
         public static bool UPDATE_KITCHEN(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.UPDATE_KITCHEN(gen);
+                return DAL_DT_SQL.UPDATE_KITCHEN(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_KITCHEN(gen);
         }
@@ -215,7 +215,7 @@ namespace DAL
         public static int ADD_TAX(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.ADD_TAX(gen);
+                return DAL_DT_SQL.ADD_TAX(gen);
             else
                 return DAL_DT_MYSQL.ADD_TAX(gen);
         }
@@ -223,7 +223,7 @@ namespace DAL
         public static bool UPDATE_TAX(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.UPDATE_TAX(gen);
+                return DAL_DT_SQL.UPDATE_TAX(gen);
             else
                 return DAL_DT_MYSQL.UPDATE_TAX(gen);
         }
@@ -235,7 +235,7 @@ namespace DAL
         public static int Group_Add(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Group_Add(gen);
+                return DAL_DT_SQL.Group_Add(gen);
             else
                 return DAL_DT_MYSQL.Group_Add(gen);
         }
@@ -243,7 +243,7 @@ namespace DAL
         public static bool Group_update(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Group_update(gen);
+                return DAL_DT_SQL.Group_update(gen);
             else
                 return DAL_DT_MYSQL.Group_update(gen);
         }
@@ -259,7 +259,7 @@ namespace DAL
         public static bool Material_Update(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Material_Update(gen);
+                return DAL_DT_SQL.Material_Update(gen);
             else
                 return DAL_DT_MYSQL.Material_Update(gen);
         }
@@ -267,7 +267,7 @@ namespace DAL
         public static int Material_Add(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.Material_Add(gen);
+                return DAL_DT_SQL.Material_Add(gen);
             else
                 return DAL_DT_MYSQL.Material_Add(gen);
         }
@@ -279,7 +279,7 @@ namespace DAL
         public static int CURRENCY_ADD(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.CURRENCY_ADD(gen);
+                return DAL_DT_SQL.CURRENCY_ADD(gen);
             else
                 return DAL_DT_MYSQL.CURRENCY_ADD(gen);
         }
@@ -287,7 +287,7 @@ namespace DAL
         public static bool CURRENCY_UPDATE(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.CURRENCY_UPDATE(gen);
+                return DAL_DT_SQL.CURRENCY_UPDATE(gen);
             else
                 return DAL_DT_MYSQL.CURRENCY_UPDATE(gen);
         }
@@ -301,7 +301,7 @@ namespace DAL
         public static DataTable currency_All_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.currency_All_Get();
+                return DAL_DT_SQL.currency_All_Get();
             else
                 return DAL_DT_MYSQL.currency_All_Get();
         }
@@ -317,7 +317,7 @@ namespace DAL
         public static int PATH_ADD(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.PATH_ADD(gen);
+                return DAL_DT_SQL.PATH_ADD(gen);
             else
                 return DAL_DT_MYSQL.PATH_ADD(gen);
         }
@@ -325,7 +325,7 @@ namespace DAL
         public static bool PATH_UPDATE(MODEL.GENERAL_DT gen)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.PATH_UPDATE(gen);
+                return DAL_DT_SQL.PATH_UPDATE(gen);
             else
                 return DAL_DT_MYSQL.PATH_UPDATE(gen);
         }
@@ -333,7 +333,7 @@ namespace DAL
         public static DataTable PATH_All_Get()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_DT_ACCDB.PATH_All_Get();
+                return DAL_DT_SQL.PATH_All_Get();
             else
                 return DAL_DT_MYSQL.PATH_All_Get();
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using MySql.Data.MySqlClient;
-using DAL_Debit_ACCDB = DAL_SQL.DAL_Debit;
+using DAL_Debit_SQL = DAL_SQL.DAL_Debit;
 using DAL_Debit_MYSQL = DAL_MYSQL.DAL_Debit;
 namespace DAL
 {
@@ -18,7 +18,7 @@ namespace DAL
         public static int Debit_New_NO()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_New_NO();
+                return DAL_Debit_SQL.Debit_New_NO();
             else
                 return DAL_Debit_MYSQL.Debit_New_NO();
         }
@@ -26,7 +26,7 @@ namespace DAL
         public static int Voucher_New_NO(int ty)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Voucher_New_NO(ty);
+                return DAL_Debit_SQL.Voucher_New_NO(ty);
             else
                 return DAL_Debit_MYSQL.Voucher_New_NO(ty);
         }
@@ -34,7 +34,7 @@ namespace DAL
         public static int Debit_Def_New_NO()
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Def_New_NO();
+                return DAL_Debit_SQL.Debit_Def_New_NO();
             else
                 return DAL_Debit_MYSQL.Debit_Def_New_NO();
         }
@@ -42,7 +42,7 @@ namespace DAL
         public static int Trip_New_NO(int ty)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Trip_New_NO(ty);
+                return DAL_Debit_SQL.Trip_New_NO(ty);
             else
                 return DAL_Debit_MYSQL.Trip_New_NO(ty);
         }
@@ -59,7 +59,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Add(deb);
+                return DAL_Debit_SQL.Debit_Add(deb);
             else
                 return DAL_Debit_MYSQL.Debit_Add(deb);
         }
@@ -71,7 +71,7 @@ namespace DAL
         public static bool? Debit_Update(MODEL.Debit deb, string notes)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Update(deb, notes);
+                return DAL_Debit_SQL.Debit_Update(deb, notes);
             else
                 return DAL_Debit_MYSQL.Debit_Update(deb, notes);
         }
@@ -84,7 +84,7 @@ namespace DAL
         public static bool Debit_Update_Identical(int deb_id, bool identical)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Update_Identical(deb_id, identical);
+                return DAL_Debit_SQL.Debit_Update_Identical(deb_id, identical);
             else
                 return DAL_Debit_MYSQL.Debit_Update_Identical(deb_id, identical);
 
@@ -100,7 +100,7 @@ namespace DAL
                 return null;
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Delete(deb_id, notes);
+                return DAL_Debit_SQL.Debit_Delete(deb_id, notes);
             else
                 return DAL_Debit_MYSQL.Debit_Delete(deb_id, notes);
         }
@@ -108,7 +108,7 @@ namespace DAL
         public static MODEL.Debit Debit_Get(int deb_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Get(deb_id);
+                return DAL_Debit_SQL.Debit_Get(deb_id);
             else
                 return DAL_Debit_MYSQL.Debit_Get(deb_id);
         }
@@ -119,7 +119,7 @@ namespace DAL
         public static MODEL.Debit Delete_Debit_Get(int op_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Delete_Debit_Get(op_id);
+                return DAL_Debit_SQL.Delete_Debit_Get(op_id);
             else
                 return DAL_Debit_MYSQL.Delete_Debit_Get(op_id);
         }
@@ -127,7 +127,7 @@ namespace DAL
         public static DataTable Debit_Daily(string cond, int acc_id, DateTime start_date, DateTime end_date)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Daily(cond, acc_id, start_date, end_date);
+                return DAL_Debit_SQL.Debit_Daily(cond, acc_id, start_date, end_date);
             else
                 return DAL_Debit_MYSQL.Debit_Daily(cond, acc_id, start_date, end_date);
         }
@@ -135,7 +135,7 @@ namespace DAL
         public static DataTable Debit_Box_Get(DateTime day_date, int acc_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Box_Get(day_date, acc_id);
+                return DAL_Debit_SQL.Debit_Box_Get(day_date, acc_id);
             else
                 return DAL_Debit_MYSQL.Debit_Box_Get(day_date, acc_id);
         }
@@ -150,7 +150,7 @@ namespace DAL
         public static decimal Factory_balance_Date_get(int fid, int cur_id, DateTime d)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Factory_balance_Date_get(fid, cur_id, d);
+                return DAL_Debit_SQL.Factory_balance_Date_get(fid, cur_id, d);
             else
                 return DAL_Debit_MYSQL.Factory_balance_Date_get(fid, cur_id, d);
 
@@ -159,7 +159,7 @@ namespace DAL
         public static decimal Factory_balance_Date_link_get(int fid, int cur_id, DateTime d)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Factory_balance_Date_link_get(fid, cur_id, d);
+                return DAL_Debit_SQL.Factory_balance_Date_link_get(fid, cur_id, d);
             else
                 return DAL_Debit_MYSQL.Factory_balance_Date_link_get(fid, cur_id, d);
 
@@ -173,7 +173,7 @@ namespace DAL
                 return null;
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Def_Add(def);
+                return DAL_Debit_SQL.Debit_Def_Add(def);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Add(def);
         }
@@ -188,7 +188,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Def_Update(def);
+                return DAL_Debit_SQL.Debit_Def_Update(def);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Update(def);
         }
@@ -203,7 +203,7 @@ namespace DAL
 
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Def_Delete(def_id);
+                return DAL_Debit_SQL.Debit_Def_Delete(def_id);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Delete(def_id);
         }
@@ -211,7 +211,7 @@ namespace DAL
         public static MODEL.DEBIT_DEF Debit_Def_Get(int def_id)
         {
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Debit_Def_Get(def_id);
+                return DAL_Debit_SQL.Debit_Def_Get(def_id);
             else
                 return DAL_Debit_MYSQL.Debit_Def_Get(def_id);
         }
@@ -226,7 +226,7 @@ namespace DAL
                 return null;
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Trip_Add(trp);
+                return DAL_Debit_SQL.Trip_Add(trp);
             else
                 return DAL_Debit_MYSQL.Trip_Add(trp);
         }
@@ -238,7 +238,7 @@ namespace DAL
                 return null;
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Trip_Update(trp);
+                return DAL_Debit_SQL.Trip_Update(trp);
             else
                 return DAL_Debit_MYSQL.Trip_Update(trp);
         }
@@ -252,7 +252,7 @@ namespace DAL
                 return null;
             #endregion
             if (DAL_GENERAL.connection_type == 0)
-                return DAL_Debit_ACCDB.Trip_Get(trp_id);
+                return DAL_Debit_SQL.Trip_Get(trp_id);
             else
                 return DAL_Debit_MYSQL.TRIP_Get(trp_id);
         }
