@@ -415,8 +415,8 @@ namespace DAL_SQL
                     bill.PAT_MARKUP = dtb.Rows[0]["PAT_MARKUP"] == DBNull.Value ? null : (int?)dtb.Rows[0]["PAT_MARKUP"];
 
 
-                    // PAT_ISSUED_NO is the only header column here that may be DBNull. It maps to
-                    // a null int.
+                    // Besides the markup, PAT_ISSUED_NO is the only header column here that may be
+                    // DBNull. It maps to a null int.
                     if (dtb.Rows[0]["PAT_ISSUED_NO"] == DBNull.Value)
                         bill.PAT_ISSUED_NO = null;
                     else
