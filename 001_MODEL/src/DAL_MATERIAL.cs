@@ -274,7 +274,7 @@ using MODEL; using MySql.Data.MySqlClient; using System; using System.Collection
         {
             DataView dv = new DataView(); try {
                 if (search.Length > 0) {
-                    search = System.Text.RegularExpressions.Regex.Replace(search.Replace("'", "''"), @"[\[\]\*%]", "[$0]");
+                    search = DAL.DAL_GENERAL.Like_Text(search);
                     string filter = @"MAT_NAME + ' ' + ISNULL(NCL_NAME , '') + ' ' + ISNULL(PARENT_NAME , '') + ' ' + ISNULL(ATC_NAME_ENG  , ' ') + ISNULL(ATC_CODE , '') + ' ' + ISNULL(AGN_NAME, '') + ' ' + ISNULL(MAT_BARCODE, '') + ' ' + ISNULL(MAT_NUMBER, '') + ' ' + ISNULL(MAT_BATCH_NO, '') LIKE  '%" + search + @"%' OR MAT_NAME_2 + ' ' + ISNULL(NCL_NAME , '') + ' ' + ISNULL(PARENT_NAME , '') + ' ' + ISNULL(ATC_NAME_ENG  , ' ') + ISNULL(ATC_CODE , '') + ' ' + ISNULL(AGN_NAME, '') + ' ' + ISNULL(MAT_BARCODE, '') + ' ' + ISNULL(MAT_NUMBER, '') + ' ' + ISNULL(MAT_BATCH_NO, '') + ' ' + ISNULL(KIND_NAME, 0) + ' ' + ISNULL(PARENT_SECOND_NAME, 0) LIKE  '%" + search + @"%' OR ATC_NAME_ARB LIKE  '%" + search + @"%' OR MAT_NOMA LIKE  '%" + search + @"%'"; dv = new DataView(dt, filter, "MAT_NAME_2", DataViewRowState.CurrentRows);
                 }
                 else { dv = new DataView(dt); }

@@ -914,6 +914,14 @@ namespace DAL
                 + DateTime.Now.Day.ToString() + "-" + result;
         }
         /// <summary>
+        /// Text for a RowFilter LIKE literal: single quotes doubled, and [ ] * % each put in
+        /// brackets, so they match themselves. Null gives "".
+        /// </summary>
+        public static string Like_Text(string text)
+        {
+            return System.Text.RegularExpressions.Regex.Replace((text ?? "").Replace("'", "''"), @"[\[\]\*%]", "[$0]");
+        }
+        /// <summary>
         /// Returns only the leading run of numeric characters, or "0" when there is none. For
         /// example, "12ab3" gives "12" and "ab" gives "0".
         /// </summary>

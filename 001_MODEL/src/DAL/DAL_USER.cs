@@ -79,7 +79,7 @@ namespace DAL
                 // A null filter becomes empty, so the pattern is '%%' and every row with a
                 // usr_name passes. Doubling single quotes keeps the text inside the RowFilter
                 // literal, for example O'Neil becomes O''Neil.
-                string safeFilter = System.Text.RegularExpressions.Regex.Replace((strFilter ?? "").Replace("'", "''"), @"[\[\]\*%]", "[$0]");
+                string safeFilter = DAL_GENERAL.Like_Text(strFilter);
                 // Rows are sorted by usr_name, and CurrentRows leaves out rows marked deleted in
                 // dt_usr.
                 DataView dv_usr = new DataView(dt_usr, "[usr_name] LIKE '%" + safeFilter + "%'", "usr_name", DataViewRowState.CurrentRows);
