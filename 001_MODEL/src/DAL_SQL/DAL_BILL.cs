@@ -191,7 +191,6 @@ namespace DAL_SQL
                             SqlCommand cmdcomSignGetLatestID = new SqlCommand(comSignGetLatestID, connection, transaction);
                             cmdcomSignGetLatestID.CommandType = CommandType.Text;
                             cmdcomSignGetLatestID.Parameters.AddWithValue("@BIL_ID", add_result);
-                            cmdcomSignGetLatestID.Parameters.AddWithValue("@MAT_ID", dt_imei.Rows[i]["MAT_ID"]);
                             int comSignGetLatestIDResult = Convert.ToInt32(cmdcomSignGetLatestID.ExecuteScalar());
 
                             if (dt_imei.Rows[i]["MAT_IMEI"] == DBNull.Value)
