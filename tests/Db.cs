@@ -8,7 +8,7 @@ namespace Tests
     public static class Db
     {
         public const string Server = "Server=127.0.0.1;Uid=backend;Pwd=backend;SslMode=none;charset=utf8";
-        public const string Backend = Server + ";Database=backend;Allow User Variables=true";
+        public const string Backend = Server + ";Database=backend";
 
         public static void Use()
         {

@@ -15,6 +15,8 @@ namespace Tests
         public DebitTests()
         {
             Db.Use();
+            // The voucher statements name @deb_AMOUNT, which this back end never sets; with this option MySql.Data reads it as NULL.
+            DAL_GENERAL.str_connection_string = Db.Backend + ";Allow User Variables=true";
             Db.Scalar("TRUNCATE debit; TRUNCATE debit_details; TRUNCATE debit_del; TRUNCATE debit_details_del; TRUNCATE debit_def;" +
                 "TRUNCATE trip; TRUNCATE account_voucher; DELETE FROM setup_logs; DELETE FROM ACCOUNT;" +
                 "INSERT INTO ACCOUNT (ACC_ID, ACC_NAME, acc_no) VALUES (101, 'Cash', 101), (102, 'Sales', 102)");

@@ -191,6 +191,7 @@ namespace DAL_MYSQL
                 if (ACC.BRANCH_ID == null) sqlCommand_CHILD.Parameters.Add("@BRANCH_ID", MySqlDbType.Int32).Value = DBNull.Value;
                 else sqlCommand_CHILD.Parameters.Add("@BRANCH_ID", MySqlDbType.Int32).Value = ACC.BRANCH_ID;
                 sqlCommand_CHILD.Parameters.Add("@USER_ID", MySqlDbType.Int32).Value = ACC.USER_ID;
+                sqlCommand_CHILD.Parameters.Add("@TIME", MySqlDbType.VarChar, 50).Value = ACC.TIME;
 
                 sqlCommand_CHILD.ExecuteNonQuery();
 
@@ -204,6 +205,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
                 if (ACC.BRANCH_ID == null) sqlCommand_ENT.Parameters.Add("@BRANCH_ID", MySqlDbType.Int32).Value = DBNull.Value;
                 else sqlCommand_ENT.Parameters.Add("@BRANCH_ID", MySqlDbType.Int32).Value = ACC.BRANCH_ID;
                 sqlCommand_ENT.Parameters.Add("@USER_ID", MySqlDbType.Int32).Value = ACC.USER_ID;
+                sqlCommand_ENT.Parameters.Add("@TIME", MySqlDbType.VarChar, 50).Value = ACC.TIME;
 
                 sqlCommand_ENT.ExecuteNonQuery();
                 //#############################################################################################

@@ -57,7 +57,7 @@ namespace DAL_MYSQL
                 try
                 {
                     string BILL_ADD_QUERY = "INSERT INTO tbl_bill(MEM_CUST_ID,MEM_EMP_ID,BIL_DESC,BIL_TYPE,BIL_TOTAL,BIL_DISCOUNT,BIL_BALANCE,BIL_DATE,BIL_PAYMENT_MOD,BIL_ENTERED_USER,MEM_SHIFT_ID,BIL_LAST_BALANCE,BIL_NO,Form_id,BIL_BON_NUM,BIL_DATE_WORK,BIL_BON_REF,BIL_BON_REF_DEBIT,BIL_SLE_REF,BIL_BON_REF_CACH,BIL_TOTAL_REALIZED,PAC_ID,BIL_ENTERED_USER_NAME,BIL_TAX_VALUE,BIL_TAX_PER,BIL_DISCOUNT_PER)" +
-                                                    " VALUES(@BIL_MEM_CUST_ID,@BIL_MEM_EMP_ID,@BIL_DESC,@bil_type_ID,@BIL_TOTAL,@BIL_DISCOUNT,@BIL_BALANCE,@BIL_DATE,@BIL_PAYMENT_MOD,@BIL_ENTERED_USER,@BIL_SHIFT_ID,@BIL_LAST_BALANCE,@BIL_NO,@Form_id,@BIL_BON_NUM,@BIL_DATE_WORK,@BIL_ADD_REF_ID,@BIL_ACC_REF_ID,@BIL_BANK_REF_ID,@BIL_CACH_REF_ID,@BIL_TOTAL_REALIZED,@BIL_PAC_ID,@BIL_ENTERED_USER_NAME,@BIL_TAX_VALUE,@BIL_TAX_PER,@BIL_DISCOUNT_PER)";
+                                                    " VALUES(@BIL_MEM_CUST_ID,@BIL_MEM_EMP_ID,@BIL_DESC,@bil_type_ID,@BIL_TOTAL,@BIL_DISCOUNT,@BIL_BALANCE,@BIL_DATE,@BIL_PAYMENT_MOD,@BIL_ENTERED_USER,@BIL_SHIFT_ID,@BIL_LAST_BALANCE,@BIL_NO,@Form_id,@BIL_BON_NUM,@BIL_DATE_WORK,@BIL_BON_REF,@BIL_BON_REF_DEBIT,@BIL_BANK_REF_ID,@BIL_CACH_REF,@BIL_TOTAL_REALIZED,@BIL_PAC_ID,@BIL_ENTERED_USER_NAME,@BIL_TAX_VALUE,@BIL_TAX_PER,@BIL_DISCOUNT_PER)";
 
                     MySqlCommand cmd = new MySqlCommand(BILL_ADD_QUERY, con, transaction);
                     cmd.CommandType = CommandType.Text;
@@ -124,6 +124,7 @@ namespace DAL_MYSQL
                     if (convertQ == 0) cmd.Parameters.AddWithValue("@BIL_ACC_QUEUE_NUM", DBNull.Value); else cmd.Parameters.AddWithValue("@BIL_ACC_QUEUE_NUM", bill.BIL_ACC_QUEUE_NUM);
                     if (bill.BIL_EARNINGS == null) cmd.Parameters.AddWithValue("@BIL_TOTAL_REALIZED", DBNull.Value); else cmd.Parameters.AddWithValue("@BIL_TOTAL_REALIZED", bill.BIL_EARNINGS);
                     cmd.Parameters.AddWithValue("@BIL_DATE_WORK", bill.BIL_DATE_WORK);
+                    cmd.Parameters.AddWithValue("@BIL_BON_NUM", DBNull.Value);
                     if (bill.BIL_WARE_HOUSE_FROM == null)
                     {
                         cmd.Parameters.AddWithValue("@BIL_WARE_HOUSE_FROM", DBNull.Value);
@@ -243,7 +244,7 @@ namespace DAL_MYSQL
                              "MEM_SHIFT_ID = @BIL_SHIFT_ID,BIL_LAST_BALANCE=@BIL_LAST_BALANCE,BIL_NO=@BIL_NO," +
                              "Form_id=@Form_id,BIL_BON_NUM=@BIL_BON_NUM,BIL_DATE_WORK=@BIL_DATE_WORK," +
                              "BIL_BON_REF=@BIL_ADD_REF_ID,BIL_BON_REF_DEBIT=@BIL_ADD_REF_ID_DEBIT," +
-                             "BIL_SLE_REF=@BIL_SLE_REF,BIL_BON_REF_CACH=@BIL_ACC_REF_ID,BIL_BON_CACH_DEBIT=@BIL_ACC_REF_ID_DEBIT," +
+                             "BIL_SLE_REF=@BIL_SLE_REF,BIL_BON_REF_CACH=@BIL_CACH_REF_ID,BIL_BON_CACH_DEBIT=@BIL_CACH_DEBIT," +
                              "BIL_CHEQUE_REF=@BIL_BANK_REF_ID,BIL_CHEQUE_REF_DEBIT=@BIL_BANK_REF_DEBIT,BIL_CACH_REF=@BIL_CACH_REF_ID,BIL_CACH_REF_DEBIT=@BIL_CACH_REF_DEBIT,BIL_TOTAL_REALIZED=@BIL_TOTAL_REALIZED,BIL_TAX_VALUE=@BIL_TAX_VALUE,BIL_TAX_PER=@BIL_TAX_PER,BIL_DISCOUNT_PER=@BIL_DISCOUNT_PER WHERE Bil_id=" + bill.BIL_ID + ";";
 
 
@@ -314,6 +315,7 @@ namespace DAL_MYSQL
 
                     cmd.Parameters.AddWithValue("@BIL_DATE", bill.BIL_DATE);
                     cmd.Parameters.AddWithValue("@BIL_DATE_WORK", bill.BIL_DATE_WORK);
+                    cmd.Parameters.AddWithValue("@BIL_BON_NUM", DBNull.Value);
                     if (bill.BIL_WARE_HOUSE_FROM == null)
                     {
                         cmd.Parameters.AddWithValue("@BIL_WARE_HOUSE_FROM", DBNull.Value);
