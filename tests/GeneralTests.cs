@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Local_setting_names_the_server_that_select_link_reads()
+        public void Local_setting_names_the_server_that_select_link_and_db_info_get_read()
         {
             var st = new DataTable();
             st.Columns.Add("st_name"); st.Columns.Add("st_value");
@@ -121,6 +121,8 @@ namespace Tests
             DAL_GENERAL.one_op("INSERT INTO t_general (id, d1) VALUES (120, '2024-05-06')");
             Assert.Equal(120, Convert.ToInt32(DAL_GENERAL.select_link("SELECT id FROM t_general WHERE id = 120").Rows[0][0]));
             Assert.Single(DAL_GENERAL.select_link("SELECT id FROM t_general WHERE d1 = @_Date_From", new DateTime(2024, 5, 6)).Rows);
+            st.Rows[0]["st_value"] = "127.0.0.1:3306:backend;Pwd=backend";
+            Assert.Equal("backend", DAL_GENERAL.db_info_get("backend")["SCHEMA_NAME"]);
         }
     }
 }

@@ -1092,7 +1092,7 @@ namespace DAL
             try
             {
                 conn.Open();
-                cmd.CommandText = "SELECT * FROM sys.databases  WHERE name = DB_NAME();";
+                cmd.CommandText = "SELECT * FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = DATABASE();";
 
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                 int rowsAffected = da.Fill(dt);
