@@ -75,8 +75,10 @@ namespace Tests
             var input = new BILL { ID_MA = 1, ID_NV = 2, BIL_NO = 1, DATE_BILL = Day, DATE_USE = Day, PAY_MONEY = 0, NOTES = "in" };
             var output = new BILL { DATE_BILL = Day, ID_NV = 2, NOTES = "out",
                 DT_MOVE = Table("PRODUCT_ID QTY PRICE PRODUCT_NO", new object[] { 501, 8, 3, "M501" }, new object[] { 502, 4, 5, "M502" }) };
+            Db.Scalar("INSERT INTO t_bill_input (ID_BILL, NOTES) VALUES (100000, 'other')");
             int id = DAL_MANFACT.BILL_ADD(bill, input, output);
             Assert.True(id > 0);
+            Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_bill_input_product WHERE ID_BILL = " + id)));
             Assert.Equal(2, DAL_MANFACT.Bill_New_NO());
             Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_bill_input_product")));
             Assert.Equal(2L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_stocke")));
@@ -89,9 +91,11 @@ namespace Tests
             Assert.Equal("bill 2", got.NOTES);
             Assert.Equal(Day, got.DATE_MAN);
             Assert.Single(got.DT_ORDER.Rows);
-            Assert.Equal(0L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_bill_input")));
+            Assert.Equal("other", Db.Scalar("SELECT GROUP_CONCAT(NOTES) FROM t_bill_input"));
             Assert.Equal(2L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM t_bill_material WHERE ID_BILL = " + id)));
 
+            Db.Scalar("DELETE FROM t_manfactory");
+            Assert.Equal("bill 2", DAL_MANFACT.BILL_GET_BY_ID(id).NOTES);
             Assert.True(DAL_MANFACT.BILL_DELETE(got, ""));
             Assert.Equal(0, DAL_MANFACT.BILL_GET_BY_ID(id).ID_BILL);
         }

@@ -601,11 +601,12 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                 /* ADD INPUT BILL INFORMATION*/
 
                 int i_ID_BILL_I;
-                // The t_bill_input header is written before its products so that LastInsertedId
-                // gives the ID_BILL for those product rows.
-                String insert_bill_input = @"INSERT INTO `t_bill_input` (`ID_BILL`, `ID_MA`, `ID_CUST`, `ID_NV`,`BIL_NO`,`TYPE`, `DATE_BILL`, `OBJ_SELLER`, `OBJ_BUYER`, `DATE_USE`, `PAY_MONEY`, `CANCEL_INVOICE_NO`, `CANCEL_INVOICE_DATE`, `BIL_TAX`, `NOTES`) VALUES (NULL, @ID_MA, @ID_CUST, @ID_NV, @BIL_NO,@TYPE,@DATE_BILL, @OBJ_SELLER,@OBJ_BUYER, @DATE_USE, @PAY_MONEY, @CANCEL_INVOICE_NO, @CANCEL_INVOICE_DATE, @BIL_TAX, @NOTES)";
+                // The t_bill_input header takes the bill's own id, which the update and delete look
+                // for, and is written before its products so that LastInsertedId gives it to them.
+                String insert_bill_input = @"INSERT INTO `t_bill_input` (`ID_BILL`, `ID_MA`, `ID_CUST`, `ID_NV`,`BIL_NO`,`TYPE`, `DATE_BILL`, `OBJ_SELLER`, `OBJ_BUYER`, `DATE_USE`, `PAY_MONEY`, `CANCEL_INVOICE_NO`, `CANCEL_INVOICE_DATE`, `BIL_TAX`, `NOTES`) VALUES (@ID_BILL, @ID_MA, @ID_CUST, @ID_NV, @BIL_NO,@TYPE,@DATE_BILL, @OBJ_SELLER,@OBJ_BUYER, @DATE_USE, @PAY_MONEY, @CANCEL_INVOICE_NO, @CANCEL_INVOICE_DATE, @BIL_TAX, @NOTES)";
                 MySqlCommand cmds = new MySqlCommand(insert_bill_input, conn, trans);
                 cmds.CommandType = CommandType.Text;
+                cmds.Parameters.AddWithValue("ID_BILL", iD_PK);
                 cmds.Parameters.AddWithValue("ID_MA", input.ID_MA);
 
                 // A customer id of 0 is stored as NULL instead of 0.
@@ -1078,11 +1079,11 @@ WHERE `t_manfactory`.ID_MAN=" + BIL_ID;
                 {
                     Obj_m.ID_BILL = Convert.ToInt32(bill.Rows[0]["ID_BILL"]);
                     // MAN_NO and MAN_DATE_MAN come from a LEFT JOIN, so they are NULL when the
-                    // bill has no matching order. The Convert calls then throw.
-                    Obj_m.MAN_NO = Convert.ToInt64(bill.Rows[0]["MAN_NO"]);
+                    // bill has no matching order, and are then left unset.
+                    if (bill.Rows[0]["MAN_NO"] != DBNull.Value) Obj_m.MAN_NO = Convert.ToInt64(bill.Rows[0]["MAN_NO"]);
                     Obj_m.BIL_DATE = Convert.ToDateTime(bill.Rows[0]["BIL_DATE"]);
                     Obj_m.PAY_MONEY = Convert.ToString(bill.Rows[0]["PAY_MONEY"]);
-                    Obj_m.DATE_MAN = Convert.ToDateTime(bill.Rows[0]["MAN_DATE_MAN"]);
+                    if (bill.Rows[0]["MAN_DATE_MAN"] != DBNull.Value) Obj_m.DATE_MAN = Convert.ToDateTime(bill.Rows[0]["MAN_DATE_MAN"]);
                     Obj_m.NOTES = Convert.ToString(bill.Rows[0]["NOTES"]);
                     Obj_m.TYPE = Convert.ToInt32(bill.Rows[0]["TYPE"]);
                     Obj_m.ID_MA = Convert.ToInt32(bill.Rows[0]["ID_MA"]);
