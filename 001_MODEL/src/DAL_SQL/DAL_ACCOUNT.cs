@@ -126,7 +126,7 @@ namespace DAL_SQL
             if (ACC.ACCOUNT_PARENT_TYPE == 0 || ACC.ACCOUNT_PARENT_TYPE== 1)
             {
                 if (DAL_GENERAL.select("SELECT acc_name FROM ACCOUNT WHERE ACCOUNT_ID_PK <>" + ACC.ACCOUNT_ID_PK.ToString() +
-                          " AND ACCOUNT_NAME=" + ACC.ACCOUNT_ID_PK.ToString()).Rows.Count > 0
+                          " AND ACCOUNT_NAME='" + (ACC.ACCOUNT_NAME ?? "").Replace("'", "''") + "'").Rows.Count > 0
                      )
                 {
                     return -1;
