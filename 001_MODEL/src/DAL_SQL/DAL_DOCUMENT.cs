@@ -33,16 +33,25 @@ namespace DAL_SQL
             {
                 try
                 {
-                    string sql_AddDocument = "insert into x_documents (doc_id,doc_date,doc_cust_code,doc_sp_code,doc_amount,doc_type,doc_exec,doc_da  oc_ref_no,doc_rec_no,doc_cheque_no,doc_cheque_date,doc_bank,doc_branch,doc_remark" +
-           ", doc_app,doc_void,entered_user, entered_time, modified_user, modified_time) output inserted.doc_id values(@doc_id,@doc_date,@doc_cust_code,@doc_sp_code,@doc_amount,@doc_type,@doc_exec,@doc_date,@doc_ref_no,@doc_rec_no,@doc_cheque_no,@doc_cheque_date,@doc_bank,@doc_branch,@doc_remark,0,0,@entered_user, now(), null, @modified_time)";
+                    string sql_AddDocument = "insert into x_documents (doc_id,doc_date,doc_cust_code,doc_sp_code,doc_amount,doc_type,doc_exec,doc_ref_no,doc_rec_no,doc_cheque_no,doc_cheque_date,doc_bank,doc_branch,doc_remark" +
+           ", doc_app,doc_void,entered_user, entered_time, modified_user, modified_time) output inserted.doc_id values(@doc_id,@doc_date,@doc_cust_code,@doc_sp_code,@doc_amount,@doc_type,@doc_exec,@doc_ref_no,@doc_rec_no,@doc_cheque_no,@doc_cheque_date,@doc_bank,@doc_branch,@doc_remark,0,0,@entered_user, getdate(), null, null)";
                     SqlCommand CMD_AddDoc = new SqlCommand(sql_AddDocument, sql_conn, sql_trans);
                     CMD_AddDoc.CommandType = CommandType.Text;
-                    CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_id", doc.DOC_ID));
-                    SqlParameter doc_date = CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_date", doc.DOC_DATE));
-                    SqlParameter doc_cust_code = CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_cust_code", doc.DOC_CUST_CODE));
-                    CMD_AddDoc.Parameters.Add(new SqlParameter("?doc_sp_code", doc.DOC_SP_CODE));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_id", doc.DOC_ID));
+                    SqlParameter doc_date = CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_date", doc.DOC_DATE));
+                    SqlParameter doc_cust_code = CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_cust_code", doc.DOC_CUST_CODE));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_sp_code", doc.DOC_SP_CODE));
                     SqlParameter doc_type = CMD_AddDoc.Parameters.Add(new SqlParameter("doc_type", doc.DOC_TYPE));
                     SqlParameter doc_exec = CMD_AddDoc.Parameters.Add(new SqlParameter("doc_exec", DAL.DAL_GENERAL.Entered_user.usr_id));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_amount", doc.DOC_AMOUNT));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_ref_no", doc.DOC_REFERENCE));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_rec_no", doc.DOC_REC_NO));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_cheque_no", doc.DOC_CHEQUE_NO));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_cheque_date", doc.DOC_CHEQUE_DATE));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_bank", doc.DOC_BANK));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_branch", doc.DOC_BRANCH));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@doc_remark", doc.DOC_REMARK));
+                    CMD_AddDoc.Parameters.Add(new SqlParameter("@entered_user", DAL.DAL_GENERAL.Entered_user.usr_id));
 
                     // ExecuteScalar returns the first column of the first row; the cast to int
                     // throws if that is null or not an int. Commit happens only after it succeeds.
