@@ -503,6 +503,7 @@ namespace DAL_SQL
 
 
                 tans.Commit();
+                result = true;
             }
             catch (SqlException e)
             {
@@ -534,6 +535,7 @@ namespace DAL_SQL
                 cmd.Parameters.AddWithValue("@MAT_NUMBER", new_number ?? "");
                 int n_eff = cmd.ExecuteNonQuery();
                 tans.Commit();
+                result = true;
             }
             catch (SqlException e)
             {
@@ -863,9 +865,9 @@ namespace DAL_SQL
 
         public static decimal Material_Balance_In_STORE(int med_id, int str_id_pk, int BIL_ID)
         {
-            string CmdStr = " select  top 1 qty as end_qty " +
+            string CmdStr = " select * from (select  top 1 qty as end_qty " +
                         " from ICM_STORE_BALANCE_HISTORY " +
-                        " where mat_id_fk=" + med_id + " and str_id_fk=" + str_id_pk + " and ICM_TRANS_ID is not null and ICM_BIL_ID <" + BIL_ID + " order by ID_pk desc" +
+                        " where mat_id_fk=" + med_id + " and str_id_fk=" + str_id_pk + " and ICM_TRANS_ID is not null and ICM_BIL_ID <" + BIL_ID + " order by ID_pk desc) h" +
                         " union all " +
                         " select sbl_qty as end_qty " +
                         " from ICM_STORE_BALANCE_INI " +
@@ -894,12 +896,12 @@ namespace DAL_SQL
 
         public static decimal Material_Balance_In_STORES(int med_id, string STR_IDS, DateTime TO_DATE)
         {
-            string CmdStr = " select  top 1 qty as end_qty " +
+            string CmdStr = " select * from (select  top 1 qty as end_qty " +
                 " from ICM_STORE_BALANCE_HISTORY " +
                 " where mat_id_fk=" + med_id + " and ICM_TRANS_ID is not null";
             if (STR_IDS.Length > 0)
                 CmdStr += " and str_id_fk in ( " + STR_IDS + ") ";
-            CmdStr += " order by ID_pk desc" +
+            CmdStr += " order by ID_pk desc) h" +
                 " union all " +
                 " select sbl_qty as end_qty " +
                 " from ICM_STORE_BALANCE_INI " +
@@ -923,12 +925,12 @@ namespace DAL_SQL
 
         public static decimal Material_Balance_In_STORES_Link(int med_id, string STR_IDS, DateTime TO_DATE)
         {
-            string CmdStr = " select  top 1 qty as end_qty " +
+            string CmdStr = " select * from (select  top 1 qty as end_qty " +
                 " from ICM_STORE_BALANCE_HISTORY " +
                 " where mat_id_fk=" + med_id + " and ICM_TRANS_ID is not null";
             if (STR_IDS.Length > 0)
                 CmdStr += " and str_id_fk in ( " + STR_IDS + ") ";
-            CmdStr += " order by ID_pk desc" +
+            CmdStr += " order by ID_pk desc) h" +
                 " union all " +
                 " select sbl_qty as end_qty " +
                 " from ICM_STORE_BALANCE_INI " +
