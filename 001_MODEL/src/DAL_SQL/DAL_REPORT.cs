@@ -1989,8 +1989,8 @@ namespace DAL_SQL
         {
             string Query = "";
             int value_id;
-            Query = "SELECT (SUM(" + p.DEBIT_FIELD + ") - SUM(" + p.DEBIT_FIELD + ")) - (SUM(" + p.CREDIT_FIELD + ") - SUM(" + p.CREDIT_FIELD +
-                ")) AS [account_balance] FROM V_Account_Balance_From_Query AS VAL WHERE VAL.txt_date<=@txt_todate AND VAL.txt_cost_id=";
+            Query = "SELECT SUM(" + p.DEBIT_FIELD + ") - SUM(" + p.CREDIT_FIELD +
+                ") AS [account_balance] FROM V_Account_Balance_From_Query AS VAL WHERE VAL.txt_date<=@txt_todate AND VAL.txt_cost_id=";
             value_id = p.COST_CENTER_ID;
             Query = Query + value_id.ToString() + " ";
             Query = Query + " AND VAL.txt_acc_no IN (" + p.ACC_IDS + ") AND VAL.txt_cur_id=";
