@@ -190,7 +190,7 @@ namespace DAL_SQL {
       trans.TRS_ID = TRS_IS_PK;
       conn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
       string 
-        GET_TRO_location_data_sp_name = ("SELECT TRS_NO, TRS_CREATOR_ID, TRS_CREATOR_DTM\r\nFROM            dbo.GST_" +
+        GET_TRO_location_data_sp_name = ("SELECT TRS_NO, TRS_CREATOR_ID, TRS_CREATOR_DTM, TRS_CREATOR, TRS_MODIFIER\r\nFROM            dbo.GST_" +
           "DELIVARY_TRANSPORTER_M WHERE TRS_ID_PK = " + TRS_IS_PK.ToString());
       try {
         conn.Open();
@@ -198,7 +198,7 @@ namespace DAL_SQL {
           adapter_GET_TRO_location_data = new SqlDataAdapter(GET_TRO_location_data_sp_name, conn);
         adapter_GET_TRO_location_data.Fill(dta);
         if (dta.Rows.Count > 0) {
-          trans.TRS_ID = (int)dta.Rows[0]["TRS_NO"];
+          trans.TRS_NUMBER = (int)dta.Rows[0]["TRS_NO"];
           trans.TRS_CREATOR_ID = (int)dta.Rows[0]["TRS_CREATOR_ID"];
           trans.TRS_CREATOR_DTM = (System.DateTime)dta.Rows[0]["TRS_CREATOR_DTM"];
           trans.TRS_CREATOR = System.Convert.ToInt32(dta.Rows[0]["TRS_CREATOR"].ToString());
