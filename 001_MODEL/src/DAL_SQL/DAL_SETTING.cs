@@ -1273,50 +1273,26 @@ namespace DAL_SQL
                        [Com_Otherlogo] = @EmpImage,[Com_Logo1] = @Com_Logo1,
                         [Com_Country] = @Com_Country, [Com_City] = @Com_City, [Com_Area] = @Com_Area
                     
-                         ,Gr_Printer_Size ,Gr_Sales_Tax_Type ,Gr_Running_Jobs_Mode         
-                          ,Gr_Profit_Margin_Calculation_Mode,Gr_Cost_Compression_Mode, Gr_Pass_Mode, Gr_Default_Sales_Type 
+                         ,Gr_Printer_Size = @test1 ,Gr_Sales_Tax_Type = @test2 ,Gr_Running_Jobs_Mode = @test3         
+                          ,Gr_Profit_Margin_Calculation_Mode = @test4,Gr_Cost_Compression_Mode = @test5, Gr_Pass_Mode = @test6, Gr_Default_Sales_Type = @test7 
 
-                          ,Gr_Item_Remarks_Mode 
-                          ,Gr_Print_RegistrationNumber  ,Gr_VAT_Rates,Gr_Default_Type_Paid_Installment 
-                          ,Gr_Print_Logo, Gr_Print_SlipNumber ,Gr_Print_Terms ,Gr_Default_Attention 
-                          ,Gr_Print_Tax_When_Save , Gr_Location_ID
+                          ,Gr_Item_Remarks_Mode = @test8 
+                          ,Gr_Print_RegistrationNumber = @test11  ,Gr_VAT_Rates = @test12,Gr_Default_Type_Paid_Installment = @test13 
+                          ,Gr_Print_Logo = @test16, Gr_Print_SlipNumber = @test17 ,Gr_Print_Terms = @test19 ,Gr_Default_Attention = @test20 
+                          ,Gr_Print_Tax_When_Save = @test21 , Gr_Location_ID = @test22
 
-                          ,Gr_Samll_Printer_Size
-                          ,Gr_Installment_Sale,Gr_Print_Date_Mode ,Gr_Print_Time_Mode 
-                          ,Gr_Load_Logo,Gr_BillFoot1,Gr_BillFoot2,smptp_host,smptp_port
-                          ,smptp_username,smptp_password,smptp_from_account,smptp_from_name,smptp_enable_ssl ,[Max_Validity_Hours]
-                          , Gr_Show_QTY , Gr_Show_Discount , Gr_Change_ItemPrice
-                           ,BR_COM, BR_PER, BR_USERS ,AP_COM ,AP_PER ,AP_USERS
-                           ,Gr_Reservation_Numbers ,Gr_Reservation_ComPort ,Gr_Reservation_Baud ,Gr_Card_Maestro_Store_ID ,Gr_Card_Visa_Store_ID
-                           ,Gr_Merge_WaitingList ,Gr_SPC_First_Num ,Gr_SPC_Second_Num
-                           ,Gr_Payment_Bank_Account_ID ,Gr_Card_Bank_Account_ID_Master,Gr_Card_Bank_Account_ID_Visa
-                           ,Gr_InvCompCode ,Gr_Invoice_Previewef
-                           ,Gr_Account_Type ,Gr_Posting_Mode3 ,Gr_Multi_Warrantee
-                           ,Gr_Railway ,Gr_Railway_Company_ID )
-                         VALUES (
-                         
-                          @test1  ,@test2  ,@test3  ,@test4 
-                          ,@test5 ,@test6 ,@test7 ,@test8  ,@test9
-
-                          ,@test10 
-                          ,@test11 ,@test12  ,@test13 ,@test14 ,@test15 ,@test16
-
-                          ,@test17
-                          ,@Gr_Installment_Sale,@test19 ,@test21  ,@test22  ,@test23 ,@test24 ,@test25 ,@test26
-
-                          ,@test27 ,@test28 ,@test29 ,@test30 ,@test31 ,@test32 ,@test33 ,@test34 ,@test35 ,@test36 ,@test37 ,@test40  
-
-                          , @test38 , @test39 , @test41
-                          , @test42,@test43,@test44,@test20 
-                         
-                            ,@test45,@test46,@test47, @test48
-                            ,@test49, @test50 , @test51 , @test601 ,@test601
-
-                          , @test61 ,@test62 ,@test63
-                          , @test64,@test65,@test66 
-                          , @test67,  @test68    
-                          , @test69, @test70                 
-                       ) ";
+                          ,Gr_Samll_Printer_Size = @test9
+                          ,Gr_Installment_Sale = @test10,Gr_Print_Date_Mode = @test14 ,Gr_Print_Time_Mode = @test15 
+                          ,Gr_Load_Logo = @Gr_Load_Logo,Gr_BillFoot1 = @gr_billfoot1,Gr_BillFoot2 = @gr_billfoot2,smptp_host = @test45,smptp_port = @test46
+                          ,smptp_username = @test47,smptp_password = @test48,smptp_from_account = @test49,smptp_from_name = @test50,smptp_enable_ssl = @test51 ,[Max_Validity_Hours] = @test601
+                          , Gr_Show_QTY = @test61 , Gr_Show_Discount = @test62 , Gr_Change_ItemPrice = @test63
+                           ,BR_COM = @test64, BR_PER = @test65, BR_USERS = @test66 ,AP_COM = @test67 ,AP_PER = @test68 ,AP_USERS = @test69
+                           ,Gr_Reservation_Numbers = @test70 ,Gr_Reservation_ComPort = @test71 ,Gr_Reservation_Baud = @test72 ,Gr_Card_Maestro_Store_ID = @test73 ,Gr_Card_Visa_Store_ID = @test74
+                           ,Gr_Merge_WaitingList = @test75 ,Gr_SPC_First_Num = @test76 ,Gr_SPC_Second_Num = @test77
+                           ,Gr_Payment_Bank_Account_ID = @test78 ,Gr_Card_Bank_Account_ID_Master = @test79,Gr_Card_Bank_Account_ID_Visa = @test80
+                           ,Gr_InvCompCode = @test81 ,Gr_Invoice_Previewef = @test82
+                           ,Gr_Account_Type = @test83 ,Gr_Posting_Mode3 = @test84 ,Gr_Multi_Warrantee = @test85
+                           ,Gr_Railway = @test86 ,Gr_Railway_Company_ID = @test87 ";
 
             // ExecuteNonQuery returns the number of rows affected. Errors are thrown on, so the
             // result is true only when the statement ran and its count was not 0.
