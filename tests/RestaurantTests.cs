@@ -109,6 +109,7 @@ namespace Tests
         {
             BILL bill = Bill(DateTime.Today);
             DAL_RESTURANT.BILL_UPDATE(bill);
+            Db.Scalar("INSERT INTO debit (deb_id, deb_notes) VALUES (" + bill.BIL_CODE + ", 'other'); INSERT INTO debit_details (deb_id) VALUES (" + bill.BIL_CODE + ")");
             int copy = DAL_RESTURANT.BILL_Fix(bill);
             Assert.True(copy > bill.Get_ID());
             Assert.Equal(copy, Count("SELECT bill_fix_id FROM bill WHERE bill_id = " + bill.Get_ID()));
@@ -118,6 +119,7 @@ namespace Tests
             Assert.Equal(DAL_GENERAL.V_ERROR_PAYMENT, DAL_RESTURANT.BILL_Fix(bill));
 
             Assert.True(DAL_RESTURANT.BILL_UnFix(bill, "wrong table") > 0);
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM debit_details WHERE deb_id = " + bill.BIL_CODE));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM bill WHERE bill_id = " + copy + " OR bill_fix_id IS NOT NULL"));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM debit WHERE deb_par_1 = " + copy));
             Assert.Equal("wrong table", Db.Scalar("SELECT al_text_note FROM Action_Log WHERE al_form_name = 'Reverse Bill'"));

@@ -658,7 +658,7 @@ namespace DAL
                     cmd2.Parameters.AddWithValue("@code", bill.BIL_CODE);
                     cmd2.ExecuteNonQuery(); //execute command           
 
-                    strQuery = "DELETE from DEBIT_DETAILS WHERE Deb_id= @code";
+                    strQuery = "DELETE from DEBIT_DETAILS WHERE Deb_id IN (SELECT deb_id FROM DEBIT WHERE deb_notes = CONCAT('BILL ', @code))";
                     cmd2 = new MySqlCommand(strQuery, conn, MTRANS);
                     cmd2.CommandType = CommandType.Text;
                     cmd2.Parameters.AddWithValue("@code", bill.BIL_CODE);
