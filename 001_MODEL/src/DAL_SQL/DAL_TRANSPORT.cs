@@ -206,13 +206,9 @@ namespace DAL_SQL {
         } else {
           trans.TRS_ID = 0;
         }
-        string str_UserName_Computer = "LOCAL_USER_NAME";
-        if (DAL.DAL_GENERAL.current_settings.time_format == 0) {
-          str_UserName_Computer = "GARMETRA_COMP_USER_NAME";
-        }
         string 
-          get_currency_details_sp_name = ("select ifnull(" + (str_UserName_Computer + ",\'admin\') from gst_general_setting") +
-          " where GNRL_ID_PK=" + TRS_IS_PK.ToString());
+          get_currency_details_sp_name = ("SELECT * FROM dbo.GST_DELIVARY_TRANSPORTER_D WHERE TRSD_PARENT_ID = " +
+          TRS_IS_PK.ToString());
         trans.DTL_GST_DELIVARY_TRANSPORTER_D = DAL.DAL_GENERAL.select(get_currency_details_sp_name);
       } catch(System.Data.SqlClient.SqlException ex) {
         throw ex;
