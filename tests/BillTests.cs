@@ -13,7 +13,7 @@ namespace Tests
         public BillTests()
         {
             Db.Use();
-            Db.Scalar("DELETE FROM tbl_bill; DELETE FROM tbl_bill_items; DELETE FROM bill_edit_log; DELETE FROM bill_edit_log_items");
+            Db.Scalar("DELETE FROM tbl_bill; DELETE FROM tbl_bill_items; DELETE FROM bill_edit_log; DELETE FROM bill_edit_log_items; DELETE FROM TBL_debits; DELETE FROM TBL_debits_accounts");
         }
 
         static BILL Bill(string desc, DateTime date)
@@ -105,6 +105,29 @@ namespace Tests
             string range = "BIL_DATE BETWEEN @_Date_From AND @_Date_To";
             Assert.Equal("Sam", Assert.Single(DAL_BILL.Bills_Get(range, new DateTime(2026, 3, 1), new DateTime(2026, 3, 31)).Rows.Cast<DataRow>())["emp_name"]);
             Assert.Empty(DAL_BILL.Bills_Get(range, new DateTime(2026, 5, 1), new DateTime(2026, 5, 31)).Rows);
+        }
+
+        [Fact]
+        public void A_cash_merge_adds_a_bill_with_its_lines_and_journal_in_the_callers_transaction()
+        {
+            BILL bill = Bill("merged", new DateTime(2026, 3, 4));
+            bill.BIL_WARE_HOUSE_TO = 3;
+            bill.BASKET_TABLE = new DataTable();
+            foreach (string c in "Mat_id MAT_QUANTITY_REAL mat_price_sold MAT_COST MAT_PRICE_NORMAL MAT_PRICE_WHOLESALE MAT_UNIT_NAME UNT_id MAT_ID_Old MAT_CODE_Old MAT_NAME_Old RELATION UNIT_NAME MAT_DESC_Old BIL_ITEM_ID Bil_id MAT_IS_SERIAL_CLASS".Split(' '))
+                bill.BASKET_TABLE.Columns.Add(c);
+            bill.BASKET_TABLE.Rows.Add(1, 2, 10, 6, 10, 9, "pc", 1, 1, "A1", "Pen", 1, "pc", "", 5, 4, false);
+            bill.DEBITS_TABLE = DAL_BILL.Build_Bill_Debit(bill);
+            using (var con = new MySql.Data.MySqlClient.MySqlConnection(Db.Backend))
+            {
+                con.Open();
+                var tran = con.BeginTransaction();
+                Back.BILL_CACH_MERG(bill, con, tran, 4);
+                tran.Commit();
+            }
+            DataRow row = Db.Query("SELECT * FROM tbl_bill").Rows[0];
+            Assert.Equal(new object[] { "merged", "SLE", new DateTime(2026, 3, 4), 9, 3 }, new[] { row["BIL_DESC"], row["BIL_TYPE"], row["BIL_DATE"], row["Form_id"], row["BIL_WARE_HOUSE_TO"] });
+            Assert.Equal(1L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM tbl_bill_items WHERE Bil_id = " + row["BIL_ID"])));
+            Assert.Equal(4L, Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM TBL_debits_accounts")));
         }
 
         [Fact]

@@ -798,7 +798,7 @@ namespace DAL_MYSQL
             int bill_id = 0;
 
             string BILL_CACH_MERG = "INSERT INTO tbl_bill(MEM_CUST_ID,MEM_EMP_ID,BIL_DESC,BIL_TYPE,BIL_TOTAL,BIL_DISCOUNT,BIL_BALANCE,BIL_DATE,BIL_PAYMENT_MOD,BIL_ENTERED_USER,MEM_SHIFT_ID,BIL_LAST_BALANCE,BIL_NO,Form_id,BIL_DATE_WORK,BIL_WARE_HOUSE_TO,BIL_WARE_HOUSE_FROM,BIL_PAC_ID,BIL_DEBTS_TOTAL,BIL_ENTERED_USER_NAME)" +
-                                    " VALUES(@BIL_MEM_CUST_ID,@BIL_MEM_EMP_ID,@BIL_DESC,@bil_type_ID,@BIL_TOTAL,@BIL_DISCOUNT,@BIL_BALANCE,@BIL_DATE,@BIL_PAYMENT_MOD,@BIL_ENTERED_USER,@BIL_SHIFT_ID,@BIL_LAST_BALANCE,@BIL_NO,@Form_id,@BIL_DATE_WORK,@BIL_TO,@BIL_FROM," +
+                                    " VALUES(@BIL_MEM_CUST_ID,@BIL_MEM_EMP_ID,@BIL_DESC,@BIL_TYPE,@BIL_TOTAL,@BIL_DISCOUNT,@BIL_BALANCE,@BIL_DATE,@BIL_PAYMENT_MOD,@BIL_ENTERED_USER,@BIL_SHIFT_ID,@BIL_LAST_BALANCE,@BIL_NO,@Form_id,@BIL_DATE_WORK,@BIL_WARE_HOUSE_TO,@BIL_WARE_HOUSE_FROM," +
                                     "@BIL_PAC_ID,0,@BIL_ENTERED_USER_NAME)";
 
             MySqlCommand cmd = new MySqlCommand(BILL_CACH_MERG, con, transaction);
@@ -807,6 +807,9 @@ namespace DAL_MYSQL
             cmd.Parameters.AddWithValue("@bil_payment_mod", bill.BIL_PAY_CACH_OR_BON);
             cmd.Parameters.AddWithValue("@BIL_MEM_EMP_ID", bill.BIL_MEM_EMP_ID);
             cmd.Parameters.AddWithValue("@BIL_TYPE", bill.BIL_TYPE);
+            cmd.Parameters.AddWithValue("@BIL_DESC", bill.BIL_DESC);
+            cmd.Parameters.AddWithValue("@BIL_DATE", bill.BIL_DATE);
+            cmd.Parameters.AddWithValue("@Form_id", bill.FORM_ID);
             cmd.Parameters.AddWithValue("@BIL_TOTAL", bill.BIL_TOTAL);
             cmd.Parameters.AddWithValue("@BIL_DISCOUNT", bill.BIL_DISCOUNT);
             cmd.Parameters.AddWithValue("@BIL_DISCOUNT_PER", bill.BIL_DISCOUNT_PER);
