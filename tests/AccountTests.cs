@@ -59,6 +59,14 @@ namespace Tests
             Assert.Equal("09:30", got.TIME);
             Assert.Equal(40m, Convert.ToDecimal(got.TBL_CUR_AMOUNT.Rows[0]["AMOUNT"]));
             Assert.Equal(GLOBAL_CONSTS.SQL_SET, DAL_ACCOUNT.GET(99).ACC_ID);
+
+            // Renaming 12 to 13 changes only the leading 12 of the ids below it, and codes their entries under 13.
+            ACCOUNT bank = Account(12, 0, "Bank");
+            Add(bank);
+            Db.Scalar("INSERT INTO ACCOUNT (ACC_ID, PARENT_ID, ACC_CODE) VALUES (1212, 101, 'E')");
+            bank.ACC_ID_NEW = 13; bank.ACC_CODE = "K";
+            Assert.Equal(GLOBAL_CONSTS.SQL_VALID, Licensed(() => Back.UPDATE(bank)));
+            Assert.Equal("K_13", Db.Scalar("SELECT ENT_ACC_CODE FROM ACCOUNT WHERE ACC_ID = 1312"));
         }
 
         [Fact]
@@ -72,6 +80,9 @@ namespace Tests
             Assert.False(DAL_ACCOUNT.ACCOUNT_NAME_CHECK("Cash", 11));
             Assert.True(DAL_ACCOUNT.Is_Found(new ACCOUNT { ACC_ID = GLOBAL_CONSTS.ID_TO_MODIFY_ALL }, "Cash en"));
             Assert.False(DAL_ACCOUNT.Is_Found(new ACCOUNT { ACC_ID = 11 }, "Cash en"));
+            Add(Account(13, 0, "O'Brien"));
+            Assert.True(DAL_ACCOUNT.ACCOUNT_NAME_CHECK("O'Brien", 1));
+            Assert.True(DAL_ACCOUNT.Is_Found(new ACCOUNT { ACC_ID = 11 }, "O'Brien en"));
 
             DAL_GENERAL.current_settings.DECIMAL_PLACES = 2;
             DataRow row = Assert.Single(DAL_ACCOUNT.GetAll("ACCOUNT.PARENT_ID = 1").Rows.Cast<DataRow>());

@@ -84,6 +84,12 @@ namespace Tests
             Assert.Equal("Syrup 2", Back.Material_Get(null, "2000", null, out count).mat_name);
             Assert.True(Back.Material_Update(id, "2001"));
             Assert.Equal("2001", Back.Material_Get(null, null, id, out count).mat_number);
+            MATERIAL bare = Item("2100", "Drops");
+            bare.MAT_ID_PK = Add(Item("2100", "Drops"));
+            bare.DT_CHILD = Children("333");
+            bare.Child_Count = 1;
+            Assert.True(Back.Material_Update(bare));
+            Assert.Equal("333", Back.Material_Get(null, "2100", null, out count).DT_CHILD.Rows[0]["MAT_BARCODE"]);
 
             Db.Scalar("INSERT INTO mat_sale (MAT_ID_FK, BILL_ID_FK, MAT_QTY_SMALL) VALUES (" + id + ", 1, 1)");
             Assert.Null(Back.Material_Delete(id));

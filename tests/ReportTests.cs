@@ -266,6 +266,11 @@ namespace Tests
             p.type = 0;
             DataRow top = DAL_REPORT.Debit_Top(p).Rows[0];
             Assert.Equal(new object[] { 602, 65m, 9.75m }, new[] { "txt_acc_no", "txt_account_total", "txt_paid" }.Select(c => c == "txt_acc_no" ? (object)Convert.ToInt32(top[c]) : Dec(top[c])));
+
+            // A hundred larger debtors push 602, which has paid, out of the top hundred.
+            Db.Scalar("INSERT INTO tbl_bill (BIL_ID, BIL_NO, BIL_TYPE, BIL_DATE, BIL_DATE_WORK, MEM_CUST_ID, BIL_TOTAL, BIL_DISCOUNT, BIL_BALANCE, BIL_TOTAL_REALIZED," +
+                " BIL_TAX_VALUE, BIL_DESC, BIL_ENTERED_USER_NAME) SELECT 1000 + seq, seq, 'SLE', '2026-03-10', '2026-03-10', 1000 + seq, 100, 0, 100, 0, 0, 'sale', 'clerk' FROM seq_1_to_100");
+            Assert.DoesNotContain(602, DAL_REPORT.Debit_Top(p).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["txt_acc_no"])));
         }
 
         [Fact]

@@ -183,7 +183,7 @@ namespace DAL_MYSQL
                 sqlCommand_PAR.ExecuteNonQuery();
 
                 //#############################################################################################
-                string strSQLCommand_CHILD = @"UPDATE ACCOUNT SET ACC_ID=REPLACE(ACC_ID, '" + ACC.ACC_ID + "', '" + ACC.ACC_ID_NEW + @"'),TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
+                string strSQLCommand_CHILD = @"UPDATE ACCOUNT SET ACC_ID=CONCAT('" + ACC.ACC_ID_NEW + "', SUBSTRING(ACC_ID, LENGTH('" + ACC.ACC_ID + @"') + 1)),TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
                                                                                   WHERE ACC_ID<> '" + ACC.ACC_ID + "' AND PARENT_ID<> '" + ACC.ACC_ID + "' AND ACC_ID LIKE '" + ACC.ACC_ID + "%'";
                 MySqlCommand sqlCommand_CHILD = new MySqlCommand(strSQLCommand_CHILD, SQLConnection, transactionBlock);
                 sqlCommand_CHILD.CommandType = CommandType.Text;
@@ -196,9 +196,9 @@ namespace DAL_MYSQL
                 sqlCommand_CHILD.ExecuteNonQuery();
 
                 //#############################################################################################
-                String strSQLCommand_ENT = @"UPDATE ACCOUNT SET ENT_ACC_CODE = (SELECT CONCAT(ACC_CODE, '_', ACC_ID) AS ENT_ACC_CODE FROM (SELECT * FROM ACCOUNT) AS A WHERE a.ACC_ID='" + ACC.ACC_ID + @"'), 
+                String strSQLCommand_ENT = @"UPDATE ACCOUNT SET ENT_ACC_CODE = (SELECT CONCAT(ACC_CODE, '_', ACC_ID) AS ENT_ACC_CODE FROM (SELECT * FROM ACCOUNT) AS A WHERE a.ACC_ID='" + ACC.ACC_ID_NEW + @"'), 
 TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
-                              WHERE LENGTH(ACC_CODE)>0 AND PARENT_ID=101 AND ACC_ID LIKE '" + ACC.ACC_ID + "%'";
+                              WHERE LENGTH(ACC_CODE)>0 AND PARENT_ID=101 AND ACC_ID LIKE '" + ACC.ACC_ID_NEW + "%'";
                 MySqlCommand sqlCommand_ENT = new MySqlCommand(strSQLCommand_ENT, SQLConnection, transactionBlock);
                 sqlCommand_ENT.CommandType = CommandType.Text;
                 sqlCommand_ENT.Parameters.Add("@BALANCE", MySqlDbType.Decimal).Value = ACC.BALANCE;
@@ -411,7 +411,7 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
         }
         public static bool ACCOUNT_NAME_CHECK(string acc_name, int acc_id_pk)
         {
-            if (new DataView(DAL.DAL_GENERAL.tbl_ACCOUNT_GET_ALL.Table, "ACC_NAME='" + acc_name + "' AND ACC_ID<>" + acc_id_pk,
+            if (new DataView(DAL.DAL_GENERAL.tbl_ACCOUNT_GET_ALL.Table, "ACC_NAME='" + acc_name?.Replace("'", "''") + "' AND ACC_ID<>" + acc_id_pk,
               "", DataViewRowState.CurrentRows).Count > 0) return true;
             return false;
         }
@@ -487,8 +487,8 @@ TIME=@TIME, BALANCE=@BALANCE, BRANCH_ID= @BRANCH_ID, USER_ID=@USER_ID
         {
             bool return_value = false;
             string condition = "";
-            if (MODEL.GLOBAL_CONSTS.ID_TO_MODIFY_ALL == acc.ACC_ID) condition = "A_E_NAME='" + name + "'";
-            else condition = "A_E_NAME='" + name + @"' 
+            if (MODEL.GLOBAL_CONSTS.ID_TO_MODIFY_ALL == acc.ACC_ID) condition = "A_E_NAME='" + name?.Replace("'", "''") + "'";
+            else condition = "A_E_NAME='" + name?.Replace("'", "''") + @"' 
                                                                AND ACC_ID <> " + acc.ACC_ID;
             if (new DataView(DAL.DAL_GENERAL.tbl_ACCOUNT_GET_ALL.Table, condition, "", DataViewRowState.CurrentRows).Count > 0) return_value = true;
             return return_value;

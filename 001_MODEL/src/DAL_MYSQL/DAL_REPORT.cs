@@ -777,7 +777,7 @@ namespace DAL_MYSQL
             foreach (DataRow dr in dt_credit.Rows)
             {
                 object acc_no = dr["txt_acc_no"];
-                Select.Select("txt_acc_no=" + (acc_no == null ? null : acc_no.ToString()))[0]["txt_paid"] = dr[1];
+                foreach (DataRow top in Select.Select("txt_acc_no=" + (acc_no == null ? null : acc_no.ToString()))) top["txt_paid"] = dr[1];
             }
             return Select;
         }
@@ -1490,7 +1490,7 @@ namespace DAL_MYSQL
                 Condition = " WHERE VAL.txt_date<@txt_todate";
                 Condition = Condition + " AND VAL.txt_eff=1";
                 value_id = parm.STORE_ID;
-                Condition = Condition + " AND VAL.txt_store_id=" + value_id.ToString();
+                if (value_id != 0) Condition = Condition + " AND VAL.txt_store_id=" + value_id.ToString();
                 Condition = Condition + " AND VAL.txt_acc_no IN (" + parm.ACC_IDS + ")";
                 debit_field = "";
                 credit_field = "";
@@ -1527,7 +1527,7 @@ namespace DAL_MYSQL
             {
                 string Detail_Condition = " WHERE VAL.txt_date BETWEEN @txt_todate AND @txt_enddate";
                 value_id = parm.STORE_ID;
-                Detail_Condition = Detail_Condition + " AND VAL.txt_store_id=" + value_id.ToString();
+                if (value_id != 0) Detail_Condition = Detail_Condition + " AND VAL.txt_store_id=" + value_id.ToString();
                 Detail_Condition = Detail_Condition + " AND VAL.txt_acc_no IN (" + parm.ACC_IDS + ")";
                 Query_Detail = "SELECT VAL.txt_acc_no, 0.0 AS `txt_start_debits`, 0.0 AS `txt_start_credits`, 0.0 AS `txt_start_debits2`, " + parm.CREDIT_FIELD + " AS `txt_credits`, " + parm.DEBIT_FIELD + " AS `txt_debits`, 'ADDED[AFTER]' AS `txt_serial` FROM V_Account_Balance_From_Query AS VAL" + Detail_Condition;
             }
