@@ -848,7 +848,7 @@ namespace DAL
                 DataRow[] drr_FIN_EX_RATE = DAL_GENERAL.GET_TOTAL_BILL_SOURCE(drr_S_id_STORE, DAL_GENERAL.Col_DEBIT_OPERATION_EX_MONEY_Fensial);
                 total_qun = DAL_GENERAL.ConvertNumber_Round(DAL_GENERAL.aggregate_BILL_TOTAL(drr_FIN_EX_RATE, DAL_GENERAL.Col_Bill_DET_Service_Far_Qnt, DAL_GENERAL.Ag_Sum), 4);
 
-                total_value = DAL_GENERAL.ConvertNumber_Round(DAL_GENERAL.Set_Value_to_USD(DAL_GENERAL.aggregate_BILL_TOTAL(drr_FIN_EX_RATE, DAL_GENERAL.Col_Bill_DET_Service_Far_Value, DAL_GENERAL.Ag_Sum), DAL_GENERAL.ConvertToDecimal(dr[DAL_GENERAL.Col_DEBIT_OPERATION_EX_MONEY_Fensial]), false), 4);
+                total_value = DAL_GENERAL.ConvertNumber_Round(DAL_GENERAL.aggregate_BILL_TOTAL(drr_FIN_EX_RATE, DAL_GENERAL.Col_Bill_DET_Service_Far_Value, DAL_GENERAL.Ag_Sum), 4);
 
                 dr[Total_Value_Col] = total_value;
 

@@ -509,7 +509,7 @@ namespace DAL_SQL
                   DataTable results = dt_out;
                   
                   string likeValue = EscapeLikeValue(strFilter);
-                  DataView DV_filter = new DataView(results, "ACCOUNT_PARENT_TYPE='3' AND ACCOUNT_NAME LIKE '%" + likeValue + "%' OR ACCOUNT_ID_PK LIKE '%" + likeValue + "%'", "", DataViewRowState.CurrentRows);
+                  DataView DV_filter = new DataView(results, "ACCOUNT_PARENT_TYPE='3' AND (ACCOUNT_NAME LIKE '%" + likeValue + "%' OR ACCOUNT_ID_PK LIKE '%" + likeValue + "%')", "", DataViewRowState.CurrentRows);
                   return DV_filter;
               }
               catch (SqlException sql_ex)

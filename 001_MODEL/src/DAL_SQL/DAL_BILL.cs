@@ -1258,8 +1258,7 @@ namespace DAL_SQL
             {
                 if (dt_imei.Rows[i]["MAT_IMEI"] == DBNull.Value)
                 {
-                    string strINSERT_STR_MAT_IMEI_OUT = @"insert into STR_MAT_IMEI_OUT (STR_IMEI_OUT_ID,BIL_ID,STR_IMEI_OUT_COST,STR_IMEI_OUT_DATE,MAT_ID,
-                                    MAT_IMEI_ID) Values (@STR_IMEI_OUT_ID,@BIL_ID,@STR_IMEI_OUT_COST,@STR_IMEI_OUT_DATE,@MAT_ID,@MAT_IMEI_ID)";
+                    string strINSERT_STR_MAT_IMEI_OUT = @"insert into STR_MAT_IMEI_OUT (BIL_ID,STR_IMEI_OUT_COST,STR_IMEI_OUT_DATE,MAT_ID) Values (@BIL_ID,@STR_IMEI_OUT_COST,@STR_IMEI_OUT_DATE,@MAT_ID)";
 
                     SqlCommand cmdINSERT_STR_MAT_IMEI_OUT = new SqlCommand(strINSERT_STR_MAT_IMEI_OUT, con, transaction);
                     cmdINSERT_STR_MAT_IMEI_OUT.CommandType = CommandType.Text;
@@ -1276,8 +1275,8 @@ namespace DAL_SQL
                     string[] dt_imei_id = Convert.ToString(dt_imei.Rows[i]["MAT_IMEI"]).Split(',');
                     for (int j = 0; j < dt_imei_id.Length; j++)
                     {
-                        string strINSERT_STR_MAT_IMEI_OUT = @"insert into STR_MAT_IMEI_OUT (STR_IMEI_OUT_ID,BIL_ID,STR_IMEI_OUT_COST,STR_IMEI_OUT_COUNT,STR_IMEI_OUT_DATE,MAT_ID,
-                                    MAT_IMEI_ID) Values (@STR_IMEI_OUT_ID,@BIL_ID,@STR_IMEI_OUT_COST,@STR_IMEI_OUT_COUNT,@STR_IMEI_OUT_DATE,@MAT_ID,
+                        string strINSERT_STR_MAT_IMEI_OUT = @"insert into STR_MAT_IMEI_OUT (BIL_ID,STR_IMEI_OUT_COST,STR_IMEI_OUT_COUNT,STR_IMEI_OUT_DATE,MAT_ID,
+                                    MAT_IMEI_ID) Values (@BIL_ID,@STR_IMEI_OUT_COST,@STR_IMEI_OUT_COUNT,@STR_IMEI_OUT_DATE,@MAT_ID,
                                     @MAT_IMEI_ID )";
 
                         SqlCommand cmdINSERT_STR_MAT_IMEI_OUT  = new SqlCommand(strINSERT_STR_MAT_IMEI_OUT, con, transaction);

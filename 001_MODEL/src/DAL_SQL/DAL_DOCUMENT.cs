@@ -18,7 +18,7 @@ namespace DAL_SQL
         }
         /// <summary>
         /// Inserts one document inside its own transaction and returns the value the insert yields,
-        /// or 1062 when a SqlException is caught.
+        /// or -1 when a SqlException is caught.
         /// </summary>
         public static int DOCUMENT_ADD(MODEL.DOCUMENT doc)
         {
@@ -62,9 +62,8 @@ namespace DAL_SQL
                 {
                     sql_trans.Rollback();
                     sql_conn.Close();
-                    // Callers get 1062 here instead of a document number, so they must check for
-                    // that value.
-                    id = 1062;
+                    // -1 tells the caller the insert failed and was rolled back.
+                    id = -1;
                 }
             }
             finally

@@ -734,7 +734,9 @@ namespace DAL_SQL
             }
 
             DataTable dt1 = DAL.DAL_GENERAL.select(CmdStr1);
-            string CmdStr2 = " SELECT mat_id_pk  from ICM_BILL_DET where BIL_ID_FK in (select bil_id_pk from ICM_BILL where bil_date <= dateadd(day," + DAL.DAL_GENERAL.get_med_date() + ",getdate()) )  group by mat_id_pk order by count(*) desc   ";
+            dt1.Columns.Add("balance_store", typeof(decimal));
+            dt1.Columns.Add("balance_stores", typeof(int));
+            string CmdStr2 = " SELECT mat_id_pk, count(*) as balance_stores  from ICM_BILL_DET where BIL_ID_FK in (select bil_id_pk from ICM_BILL where bil_date <= dateadd(day," + DAL.DAL_GENERAL.get_med_date() + ",getdate()) )  group by mat_id_pk order by count(*) desc   ";
             DataTable dt2 = DAL.DAL_GENERAL.select(CmdStr2);
 
             string CmdStr4 = "select mat_id_pk,mat_number ,barcode, case materal_type_id_fk  when 1 then convert(nvarchar,mat_child_flag)+'  ( '+mat_name_1 +' ) '   else mat_name_1  end as mat_name_1,mat_bil_price, qt_balance, mat_last_edit_date from icm_material left outer join " +
@@ -817,7 +819,7 @@ namespace DAL_SQL
                                                         " ,last_con_id, last_con_date,last_del_id, last_del_date" +
                                                         " FROM [SYS_CONTAINER]" +
                                                          " left outer join (" +
-                                                        " SELECT mat_id_fk,max(CON_ID) last_con_id, max(CON_DATE) last_con_date,last_del_id, last_del_date" +
+                                                        " SELECT mat_id_fk,max(CON_ID) last_con_id, max(CON_DATE) last_con_date,max(last_del_id) last_del_id, max(last_del_date) last_del_date" +
                                                         " FROM SYS_CONTAINER_DET where typ_id= 7 group by Mat_id_fk) DET  on DET.Mat_id_fk = SYS_CONTAINER.ID_FK" +
                                                         " where sys_container.typ_id = 7 and ID_FK in (SELECT mat_id_pk FROM ICM_MATERIAL WHERE BARCODE='" + barcode + "' )" +
                                                         " ) b where b.row_num = 1)CON on CON.ID_FK = ICM_MATERIAL.mat_id_pk" +
@@ -1016,7 +1018,6 @@ namespace DAL_SQL
 
                 string CmdStr5 = "Select * from ICM_MATERIAL where mat_id_pk in  ( "
                     + mat_ids + " )  and materal_type_id_fk=0";
-                DataTable dt5 = DAL.DAL_GENERAL.select(CmdStr5);
 
                 // preparing equal string
                 equal = equal.Replace("old", column);
@@ -1028,6 +1029,9 @@ namespace DAL_SQL
                 SqlCommand cmd4 = new SqlCommand(CmdStr4, connection, tans);
                 cmd4.CommandType = CommandType.Text;
                 int n1 = cmd4.ExecuteNonQuery();
+                // The rounding works on the new prices, read in the update's transaction.
+                DataTable dt5 = new DataTable();
+                new SqlDataAdapter(new SqlCommand(CmdStr5, connection, tans)).Fill(dt5);
 
                 if (round_type != 0)
                 {
@@ -1046,36 +1050,16 @@ namespace DAL_SQL
                                 if (round_type == 1)// celing
                                 {
                                     if (int.Parse(B) >= 50)
-                                        final = A + "100";
+                                        final = (int.Parse("0" + A) + 1) + "00";
                                     else
-                                    {
-                                        if (org.Length >= 4)
-                                        {
-                                            int x = int.Parse(org.Substring(org.Length - 4, 2));
-                                            string B2 = org.Substring(0, org.Length - 4);
-                                            int x1 = x + 50;
-                                            final = B2 + x1.ToString();
-                                        }
-                                        else
-                                            final = "150";
-                                    }
+                                        final = A + "50";
                                 }
                                 else if (round_type == 2)// flor
                                 {
                                     if (int.Parse(B) >= 50)
                                         final = A + "50";
                                     else
-                                    {
-                                        if (org.Length >= 4)
-                                        {
-                                            int x = int.Parse(org.Substring(org.Length - 4, 2));
-                                            string B2 = org.Substring(0, org.Length - 4);
-                                            int x1 = x + 50;
-                                            final = B2 + x1.ToString();
-                                        }
-                                        else
-                                            final = "0";
-                                    }
+                                        final = A + "00";
                                 }
                             }
                             else
@@ -1094,17 +1078,7 @@ namespace DAL_SQL
                                     if (int.Parse(B) >= 50)
                                         final = A + "00";
                                     else
-                                    {
-                                        if (org.Length >= 4)
-                                        {
-                                            int x = int.Parse(org.Substring(org.Length - 4, 2));
-                                            string B2 = org.Substring(0, org.Length - 4);
-                                            int x1 = x;
-                                            final = B2 + x1.ToString();
-                                        }
-                                        else
-                                            final = "0";
-                                    }
+                                        final = A + "00";
                                 }
                             }
                             else

@@ -156,8 +156,8 @@ namespace DAL_SQL
             foreach(DataRow row in dt.Rows)
             {
                 rem.REM_TR_Click = Convert.ToInt16(DAL_GENERAL.CheckNull(row["TR_Click"]));
-                rem.rem_id = Convert.ToInt16(DAL_GENERAL.CheckNull(row["remID"]));
-                rem.REM_Per_ID = Convert.ToInt16(DAL_GENERAL.CheckNull(row["personID"]));
+                rem.rem_id = Convert.ToInt32(DAL_GENERAL.CheckNull(row["remID"]));
+                rem.REM_Per_ID = Convert.ToInt32(DAL_GENERAL.CheckNull(row["personID"]));
                 rem.REM_Nummer = Convert.ToInt16(DAL_GENERAL.CheckNull(row["nummer"]));
                 rem.rem_date = Convert.ToDateTime(DAL_GENERAL.CheckNull(row["rem_date"]));
                 rem.REM_Todaydate = Convert.ToDateTime(DAL_GENERAL.CheckNull(row["rem_todayDate"]));

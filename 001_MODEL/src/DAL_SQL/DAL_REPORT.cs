@@ -1190,10 +1190,10 @@ namespace DAL_SQL
         /// <returns></returns>
         public static DataTable Min_Quntity_Report()
         {
-            string Query = "SELECT * FROM Material INNER JOIN Material";
+            string Query = "SELECT Material.*, NULL AS [txt_last_date], '' AS [txt_acc_name] FROM Material WHERE Material.txt_quantity < Material.txt_min";
 
             DataTable dt = DAL_GENERAL.SQUERY_SELECT(Query);
-            DataTable dt_debit = DAL_GENERAL.SQUERY_SELECT("Debit_Details");
+            DataTable dt_debit = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id AS txt_acc_no, txt_out AS txt_quantity_out, txt_date, txt_acc_name FROM Material_Serial WHERE txt_out > 0 ORDER BY txt_date DESC");
 
             foreach (DataRow dr in dt.Rows)
             {
@@ -1285,18 +1285,18 @@ namespace DAL_SQL
                 debit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.cur_price.ToString() + " END)";
                 value_id = parm.cur_id;
                 cur_price = parm.cur_price;
-                credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END";
+                credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END)";
                 value_id = parm.cur_id;
                 cur_price = parm.cur_price;
-                debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END";
+                debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END)";
                 value_id = parm.cur_id;
                 cur_price = parm.cur_price;
                 credit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.cur_price.ToString() + " END)";
             }
             Query_adm = "SELECT SUM(ROUND(" + debit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS [txt_debits], SUM(ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                "))) AS [txt_credits], SUM(ROUND(" + debit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                "))) AS [txt_debits2], SUM(ROUND(" + credit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                ")) AS [txt_credits], SUM(ROUND(" + debit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                ")) AS [txt_debits2], SUM(ROUND(" + credit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS [txt_credits2] FROM V_BILLS_VALUES AS VAL INNER JOIN Bill ON VAL.txt_bill_id=Bill.id_pk" + Condition + " ORDER BY 1";
             ds = new DataSet();
             ds.Tables.Add(DAL_GENERAL.SQUERY_SELECT(Query_adm, parm.FROM_DATE, parm.TO_DATE));
@@ -1307,8 +1307,8 @@ namespace DAL_SQL
             dt_total = new DataTable();
             dt_total = DAL_GENERAL.SQUERY_SELECT("SELECT Bill.txt_acc_no, SUM(ROUND(" + debit_field + ", " + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS [txt_debits], SUM(ROUND(" + credit_field + ", " + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                "))) AS [txt_credits], SUM(ROUND(" + debit_field2 + ", " + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                "))) AS [txt_debits2], SUM(ROUND(" + credit_field2 + ", " + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                ")) AS [txt_credits], SUM(ROUND(" + debit_field2 + ", " + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                ")) AS [txt_debits2], SUM(ROUND(" + credit_field2 + ", " + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                 ")) AS [txt_credits2] FROM V_BILLS_VALUES AS VAL INNER JOIN Bill ON VAL.txt_bill_id=Bill.id_pk" + Condition + " GROUP BY Bill.txt_acc_no", parm.FROM_DATE, parm.TO_DATE);
             ds.Tables.Add(dt_total);
             return ds;
@@ -1443,7 +1443,7 @@ namespace DAL_SQL
             foreach (DataRow dr in dt_credit.Rows)
             {
                 object acc_no = dr["txt_acc_no"];
-                Select.Select("txt_acc_no=" + (acc_no == null ? null : acc_no.ToString()))[0]["txt_paid"] = dr[1];
+                foreach (DataRow top in Select.Select("txt_acc_no=" + (acc_no == null ? null : acc_no.ToString()))) top["txt_paid"] = dr[1];
             }
             return Select;
         }
@@ -2082,9 +2082,9 @@ namespace DAL_SQL
                     credit_field2 = "SUM((CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.cur_price.ToString() + " END))";
                 }
                 Query_Main = "SELECT VAL.txt_acc_no, ROUND(" + debit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                    ")) AS [txt_start_debits], SUM(ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                    "))) AS [txt_start_credits], SUM(ROUND(" + debit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                    "))) AS [txt_start_debits2], SUM(ROUND(" + credit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                    ") AS [txt_start_debits], ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                    ") AS [txt_start_credits], ROUND(" + debit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                    ") AS [txt_start_debits2], ROUND(" + credit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                     ") AS [txt_start_credits2] FROM V_BILLS_VALUES AS VAL" + Condition + " GROUP BY VAL.txt_acc_no";
                 dt_main = DAL_GENERAL.SQUERY_SELECT(Query_Main, parm.FROM_DATE, parm.TO_DATE);
             }
@@ -2158,7 +2158,7 @@ namespace DAL_SQL
                 Condition = " WHERE VAL.txt_date<@txt_todate";
                 Condition = Condition + " AND VAL.txt_eff=1";
                 value_id = parm.STORE_ID;
-                Condition = Condition + " AND VAL.txt_store_id=" + value_id.ToString();
+                if (value_id != 0) Condition = Condition + " AND VAL.txt_store_id=" + value_id.ToString();
                 Condition = Condition + " AND VAL.txt_acc_no IN (" + parm.ACC_IDS + ")";
                 debit_field = "";
                 credit_field = "";
@@ -2178,25 +2178,25 @@ namespace DAL_SQL
                     debit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_data / " + parm.cur_price.ToString() + " END)";
                     value_id = parm.cur_id;
                     cur_price = parm.cur_price;
-                    credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END";
+                    credit_field = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_data2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_data / " + parm.cur_price.ToString() + " END)";
                     value_id = parm.cur_id;
                     cur_price = parm.cur_price;
-                    debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END";
+                    debit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_deb_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_deb_b_info / " + parm.cur_price.ToString() + " END)";
                     value_id = parm.cur_id;
                     cur_price = parm.cur_price;
                     credit_field2 = "(CASE WHEN VAL.txt_cur_id=" + value_id.ToString() + " THEN VAL.txt_cred_b_info2 * " + cur_price.ToString() + " ELSE VAL.txt_cred_b_info / " + parm.cur_price.ToString() + " END)";
                 }
                 Query_Main = "SELECT VAL.txt_acc_no, ROUND(" + debit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                    ")) AS [txt_start_debits], SUM(ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                    "))) AS [txt_start_credits], SUM(ROUND(" + debit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
-                    "))) AS [txt_start_debits2], SUM(ROUND(" + credit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                    ") AS [txt_start_debits], ROUND(" + credit_field + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                    ") AS [txt_start_credits], ROUND(" + debit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
+                    ") AS [txt_start_debits2], ROUND(" + credit_field2 + "," + GENERAL.GE(DAL_GENERAL.current_settings).ToString() +
                     ") AS [txt_credits], 0.0 AS [txt_debits], 'ADDED[BEFORE]' AS [txt_serial] FROM V_BILLS_VALUES AS VAL" + Condition;
             }
             if (parm.SHOW_DETAILS)
             {
                 string Detail_Condition = " WHERE VAL.txt_date BETWEEN @txt_todate AND @txt_enddate";
                 value_id = parm.STORE_ID;
-                Detail_Condition = Detail_Condition + " AND VAL.txt_store_id=" + value_id.ToString();
+                if (value_id != 0) Detail_Condition = Detail_Condition + " AND VAL.txt_store_id=" + value_id.ToString();
                 Detail_Condition = Detail_Condition + " AND VAL.txt_acc_no IN (" + parm.ACC_IDS + ")";
                 Query_Detail = "SELECT VAL.txt_acc_no, 0.0 AS [txt_start_debits], 0.0 AS [txt_start_credits], 0.0 AS [txt_start_debits2], " + parm.CREDIT_FIELD + " AS [txt_credits], " + parm.DEBIT_FIELD + " AS [txt_debits], 'ADDED[AFTER]' AS [txt_serial] FROM V_Account_Balance_From_Query AS VAL" + Detail_Condition;
             }

@@ -639,14 +639,12 @@ namespace DAL_SQL
                         p15 = cmdBilDetails.Parameters.AddWithValue("@BD_Note_Notes", "");
                         SqlParameter p31;
                         // rate is always 1 here, so the exchange-rate columns carry the row's _EX
-                        // prices scaled by one.
+                        // prices and its additions scaled by one.
                         p31 = cmdBilDetails.Parameters.AddWithValue("@COST_PRICE_EXRATE", ExchangeRate.exchange_rate(System.Convert.ToDecimal(dr["BD_COST_PRICE_EX"]), rate));
                         SqlParameter p32;
                         p32 = cmdBilDetails.Parameters.AddWithValue("@SELL_PRICE_EXRATE", ExchangeRate.exchange_rate(System.Convert.ToDecimal(dr["BD_SELL_PRICE_EX"]), rate));
                         SqlParameter p33;
-                        // Additions_EXRATE is built from BD_SELL_PRICE_EX, the same source as
-                        // SELL_PRICE_EXRATE.
-                        p33 = cmdBilDetails.Parameters.AddWithValue("@Additions_EXRATE", ExchangeRate.exchange_rate(System.Convert.ToDecimal(dr["BD_SELL_PRICE_EX"]), rate));
+                        p33 = cmdBilDetails.Parameters.AddWithValue("@Additions_EXRATE", ExchangeRate.exchange_rate(System.Convert.ToDecimal(dr["BD_Additions"]), rate));
                         int n_detail;
                         n_detail = cmdBilDetails.ExecuteNonQuery();
                     }

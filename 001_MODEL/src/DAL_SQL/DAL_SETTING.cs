@@ -1783,7 +1783,7 @@ namespace DAL_SQL
                         + "   WHERE [item_barcode_acourt_id] = " + accourt + "";
 
 
-            return DAL_GENERAL.one_op(qu1_2_3) && DAL_GENERAL.one_op(qu4);
+            return DAL_GENERAL.one_op(qu4) && DAL_GENERAL.one_op(qu1_2_3);
         }
 
         /// <summary>

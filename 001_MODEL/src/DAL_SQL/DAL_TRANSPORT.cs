@@ -15,8 +15,8 @@ namespace DAL_SQL {
       SqlConnection conn = new SqlConnection();
       conn.ConnectionString = DAL.DAL_GENERAL.str_connection_string;
       cmd.Connection = conn;
-      cmd.CommandType = CommandType.StoredProcedure;
-      string sp_name = "dbo.MAX_MASTER_MAX(\'GST_DELIVARY_TRANSPORTER_M\')";
+      cmd.CommandType = CommandType.Text;
+      string sp_name = "SELECT dbo.MAX_MASTER_MAX(\'GST_DELIVARY_TRANSPORTER_M\')";
       cmd.CommandText = sp_name;
       try {
         conn.Open();
