@@ -1074,12 +1074,7 @@ namespace DAL_SQL
                                 if (round_type == 3)
                                     final = A + "00";
                                 else if (round_type == 4)
-                                {
-                                    if (int.Parse(B) >= 50)
-                                        final = A + "00";
-                                    else
-                                        final = A + "00";
-                                }
+                                    final = A + "00";
                             }
                             else
                                 final = org;
