@@ -169,6 +169,17 @@ namespace Tests
         }
 
         [Fact]
+        public void The_mysql_bill_journal_posts_to_the_restaurant_department_and_items_to_their_own()
+        {
+            var selling = new DataTable();
+            foreach (string c in "ITEM_ACC_ID PERCENTAGE_OF_TOTAL DEPARTMENT_ID".Split(' ')) selling.Columns.Add(c);
+            selling.Rows.Add(0, 0.1m, 4);
+            DAL_GENERAL.setting_resturant = new SETTING_RESTURANT { DEPARTMENT_ID = 3, CURRENCY_ID = 2, ITEM_SELLING = selling };
+            DataTable journal = Back.Build_Bill_Debit(new BILL { BIL_ID = 9, GRAND_TOTAL_USD = 10m, FEE_AMOUNT = 1m });
+            Assert.Equal(new[] { 3, 3, 3, 3, 4, 4 }, journal.Rows.Cast<DataRow>().Select(r => (int)r["DEPARTMENT_ID"]));
+        }
+
+        [Fact]
         public void The_mysql_back_end_adds_a_bill_and_reads_it_back()
         {
             int id = Back.BILL_ADD(new BILL { BIL_NO = 42, BIL_DATE_TIME = new DateTime(2026, 2, 3, 12, 0, 0), BIL_TABLE_ID = 5, CURRENCY_ID = 2, RATE = 1.5m });

@@ -67,8 +67,6 @@ namespace DAL_MYSQL
             DataColumn col_REF_DOC_NO = dt_journal_debit.Columns.Add("REF_DOC_NO", typeof(string));
             DataColumn col_POST_NAME = dt_journal_debit.Columns.Add("POST_NAME", typeof(string));
             // Reads the global restaurant settings, so Setting_Resturant_Get must have run first.
-            // The department_id local is not used below; the pair rows put currency_id in
-            // DEPARTMENT_ID.
             Int32 department_id = DAL_GENERAL.setting_resturant.DEPARTMENT_ID;
             Int32 currency_id = DAL_GENERAL.setting_resturant.CURRENCY_ID;
             Int32 currency_id_1 = bill.CURRENCY_ID;
@@ -78,7 +76,7 @@ namespace DAL_MYSQL
             DataRow dr_total = dt_journal_debit.NewRow();
             dr_total[col_ACCOUNT_ID] = bill.GRAND_TOTAL_USD;
             dr_total[col_DEBIT_AMOUNT] = 0.0m;
-            dr_total[col_DEPARTMENT_ID] = currency_id;
+            dr_total[col_DEPARTMENT_ID] = department_id;
             dr_total[col_CURRENCY_ID] = 1;
             dr_total[col_RATE] = 1;
             dr_total[col_FCY_AMOUNT] = 0.0m;
@@ -92,7 +90,7 @@ namespace DAL_MYSQL
             DataRow dr_total_acc = dt_journal_debit.NewRow();
             dr_total_acc[col_ACCOUNT_ID] = 0;
             dr_total_acc[col_DEBIT_AMOUNT] = bill.GRAND_TOTAL_USD;
-            dr_total_acc[col_DEPARTMENT_ID] = currency_id;
+            dr_total_acc[col_DEPARTMENT_ID] = department_id;
             dr_total_acc[col_CURRENCY_ID] = 1;
             dr_total_acc[col_RATE] = 1;
             dr_total_acc[col_FCY_AMOUNT] = 0m;
@@ -107,7 +105,7 @@ namespace DAL_MYSQL
                 DataRow dr_fee = dt_journal_debit.NewRow();
                 dr_fee[col_ACCOUNT_ID] = bill.FEE_AMOUNT;
                 dr_fee[col_DEBIT_AMOUNT] = 0.0m;
-                dr_fee[col_DEPARTMENT_ID] = currency_id;
+                dr_fee[col_DEPARTMENT_ID] = department_id;
                 dr_fee[col_CURRENCY_ID] = DAL.DAL_GENERAL.setting_resturant.CURRENCY_ID;
                 dr_fee[col_RATE] = 1;
                 dr_fee[col_FCY_AMOUNT] = 0.0m;
@@ -118,7 +116,7 @@ namespace DAL_MYSQL
                 DataRow dr_fee_acc = dt_journal_debit.NewRow();
                 dr_fee_acc[col_ACCOUNT_ID] = 0;
                 dr_fee_acc[col_DEBIT_AMOUNT] = bill.FEE_AMOUNT;
-                dr_fee_acc[col_DEPARTMENT_ID] = currency_id;
+                dr_fee_acc[col_DEPARTMENT_ID] = department_id;
                 dr_fee_acc[col_CURRENCY_ID] = DAL.DAL_GENERAL.setting_resturant.CURRENCY_ID;
                 dr_fee_acc[col_RATE] = 1;
                 dr_fee_acc[col_FCY_AMOUNT] = 0.0m;
@@ -200,7 +198,7 @@ namespace DAL_MYSQL
                 DataRow dr = dt_journal_debit.NewRow();
                 dr[col_ACCOUNT_ID] = credit_amount;
                 dr[col_DEBIT_AMOUNT] = 0.0m;
-                dr[col_DEPARTMENT_ID] = currency_id;
+                dr[col_DEPARTMENT_ID] = department_id_1;
                 dr[col_CURRENCY_ID] = 1;
                 dr[col_RATE] = 1;
                 dr[col_FCY_AMOUNT] = 0.0m;
@@ -211,7 +209,7 @@ namespace DAL_MYSQL
                 DataRow dr_acc = dt_journal_debit.NewRow();
                 dr_acc[col_ACCOUNT_ID] = 0;
                 dr_acc[col_DEBIT_AMOUNT] = credit_amount;
-                dr_acc[col_DEPARTMENT_ID] = currency_id;
+                dr_acc[col_DEPARTMENT_ID] = department_id_1;
                 dr_acc[col_CURRENCY_ID] = 1;
                 dr_acc[col_RATE] = 1;
                 dr_acc[col_FCY_AMOUNT] = 0.0m;

@@ -617,8 +617,13 @@ namespace DAL_SQL
             credits = 0;
             balance = 0;
 
-            dt_debit = OBJ.txt_sub_debits.Select("txt_debits <> 0").CopyToDataTable();
-            debits = (decimal)dt_debit.Compute("SUM(txt_debits)", String.Empty);
+            dt_debit = OBJ.txt_sub_debits.Clone();
+            cr = OBJ.txt_sub_debits.Select("txt_debits <> 0");
+            if (cr.Length > 0)
+            {
+                dt_debit = cr.CopyToDataTable();
+                debits = (decimal)dt_debit.Compute("SUM(txt_debits)", String.Empty);
+            }
             dt_debit.TableName = "Stmt_Debit";
             dt_debit.Columns["txt_credits"].ColumnName = "Col4";
             dt_debit.Columns["txt_acc_name"].ColumnName = "Col3";
@@ -913,7 +918,7 @@ namespace DAL_SQL
             Query = Query + Condition + " ORDER BY Material.id_pk, Material_Serial.txt_date ASC";
             dt = DAL_GENERAL.SQUERY_SELECT(Query, p.FROM_DATE, p.TO_DATE);
             dt_result = dt.Clone();
-            dt_sold = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id, txt_serial FROM Material_Serial_Sold");
+            dt_sold = DAL_GENERAL.SQUERY_SELECT("SELECT txt_mat_id AS txt_acc_no, txt_serial FROM Material_Serial_Sold");
             foreach (DataRow dr in dt.Rows)
             {
                 object id = dr["id_pk"];
