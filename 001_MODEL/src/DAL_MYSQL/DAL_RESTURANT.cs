@@ -68,7 +68,6 @@ namespace DAL_MYSQL
             DataColumn col_POST_NAME = dt_journal_debit.Columns.Add("POST_NAME", typeof(string));
             // Reads the global restaurant settings, so Setting_Resturant_Get must have run first.
             Int32 department_id = DAL_GENERAL.setting_resturant.DEPARTMENT_ID;
-            Int32 currency_id = DAL_GENERAL.setting_resturant.CURRENCY_ID;
             Int32 currency_id_1 = bill.CURRENCY_ID;
             // A bill in the world currency is mapped to the restaurant's own currency.
             // currency_id_1 is computed but no row below reads it.

@@ -618,10 +618,10 @@ namespace DAL_SQL
             balance = 0;
 
             dt_debit = OBJ.txt_sub_debits.Clone();
-            cr = OBJ.txt_sub_debits.Select("txt_debits <> 0");
-            if (cr.Length > 0)
+            DataRow[] deb_rows = OBJ.txt_sub_debits.Select("txt_debits <> 0");
+            if (deb_rows.Length > 0)
             {
-                dt_debit = cr.CopyToDataTable();
+                dt_debit = deb_rows.CopyToDataTable();
                 debits = (decimal)dt_debit.Compute("SUM(txt_debits)", String.Empty);
             }
             dt_debit.TableName = "Stmt_Debit";
